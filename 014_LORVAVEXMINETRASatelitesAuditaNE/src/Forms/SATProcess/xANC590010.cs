@@ -1,0 +1,1494 @@
+namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
+{
+    using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
+    using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
+    using LORVAVEX.MINETRA.WinForms;
+    using LORVAVEX.PROCNASA.GLOBAL;
+    using DevExpress.Utils;
+    using DevExpress.XtraBars;
+    using DevExpress.XtraBars.Navigation;
+    using DevExpress.XtraEditors;
+    using DevExpress.XtraRichEdit;
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Data;
+    using System.Linq;
+    using System.Windows.Forms;
+
+    public class xANC590010 : eBookGeneralRibbonForm
+    {
+        private bool IsCancelledByUser = false;
+
+        public bool IsAuto { set; get; }
+
+        public bool RetryProcess { get; set; }
+
+        public string UUIDEmitidos { set; get; }
+
+        public string UUIDRecibidos { set; get; }
+
+        public System.Windows.Forms.WebBrowser SatBrowserHide;
+
+        public ctrlProgress SATProgress;
+
+        private System.ComponentModel.IContainer components = null;
+        private DevExpress.XtraEditors.PanelControl panelControl1;
+        private DevExpress.XtraBars.BarButtonItem StartBarButtonItem;
+        private DevExpress.XtraBars.Ribbon.RibbonPage GeneralRibbonPage;
+        private DevExpress.XtraBars.Ribbon.RibbonPageGroup ProcessPageGroup;
+        private DevExpress.XtraEditors.PanelControl ProgressPanelControl;
+        private DevExpress.XtraEditors.PanelControl panelControl4;
+        private DevExpress.XtraEditors.PanelControl panelControl3;
+        private DevExpress.XtraEditors.PanelControl panelControl7;
+        private DevExpress.XtraEditors.PanelControl panelControl6;
+        private DevExpress.XtraEditors.GroupControl groupControl4;
+        private DevExpress.XtraEditors.CheckEdit ProEmpCheckEdit;
+        private DevExpress.XtraEditors.CheckEdit ProSupCheckEdit;
+        private DevExpress.XtraEditors.CheckEdit ProductsCheckEdit;
+        private DevExpress.XtraEditors.CheckEdit EmployeesCheckEdit;
+        private DevExpress.XtraEditors.CheckEdit SuppliersCheckEdit;
+        private DevExpress.XtraEditors.CheckEdit ClientsCheckEdit;
+        private DevExpress.XtraEditors.LabelControl CompanyLabelControl;
+        private System.Windows.Forms.Timer ResultTimer;
+        private DevExpress.XtraEditors.CheckEdit OverwriteCheckEdit;
+        private DevExpress.XtraBars.BarButtonItem StopBarButtonItem;
+        private DevExpress.XtraEditors.CheckEdit KeepFilescheckEdit;
+        private DevExpress.XtraBars.BarButtonItem RetryBarButtonItem;
+        private DevExpress.XtraBars.Navigation.NavigationPane ParamsNavigationPane;
+        private DevExpress.XtraBars.Navigation.NavigationPage BasicNavigationPage;
+        private DevExpress.XtraBars.Navigation.NavigationPage XtrasNavigationPage;
+        private DevExpress.XtraEditors.GroupControl groupControl6;
+        private DevExpress.Utils.Behaviors.BehaviorManager behaviorManager1;
+        private DevExpress.XtraEditors.GroupControl groupControl5;
+        private DevExpress.XtraEditors.SplitContainerControl splitContainerControl1;
+        private DevExpress.XtraEditors.CheckEdit InvoicesCheckEdit;
+        private DevExpress.XtraEditors.CheckEdit ReceivedCheckEdit;
+        private DevExpress.XtraRichEdit.RichEditControl UUIDEmitidostextEdit;
+        private DevExpress.XtraRichEdit.RichEditControl UUIDRecibidostextEdit;
+
+        public xANC590010()
+        {
+            InitializeComponent();
+        }
+        #region Forms Events
+
+        private void xANC590010_Load(object sender, EventArgs e)
+        {
+
+            // A retry keeps the tables of the earlier run. Only a new run creates them.
+            var Process = new CLS_SATProcess_BAL();
+            if (!RetryProcess)
+                Process.CreateTablesSATProcess();
+
+            FormNameBarStaticItem.Caption = Name;
+            
+            // The Quiet step lets the form close if validation below fails.
+            CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.Quiet;
+
+            //Informacion Empresa
+            var companyBAL = new CLS_CompaniaBAL();
+            CLS_CompaniaInfo companyInfo = companyBAL.GetCompaniaInfo();
+
+            //Verificamos
+            var isok = true;
+            if (companyInfo == null)
+                isok = false;
+
+            if (!isok)
+            {
+                MessageBox.Show("Falta configurar datos de la Empresa", "Información", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                Close();
+                return;
+            }
+
+            //Informacion General
+            var generalBAL = new CLS_GeneralConfig_BAL();
+            
+            CLS_SATProcess.GeneralConfig = generalBAL.GetGeneralConfigInfo();
+
+            // The general config needs to exist, to have a positive Id and to hold the SAT
+            // password.
+            if (CLS_SATProcess.GeneralConfig == null)
+                isok = false;
+
+            if (CLS_SATProcess.GeneralConfig != null)
+                if (CLS_SATProcess.GeneralConfig.Id <= 0)
+                    isok = false;
+
+            if (CLS_SATProcess.GeneralConfig != null)
+                if (string.IsNullOrEmpty(CLS_SATProcess.GeneralConfig.ContrasenaSAT))
+                    isok = false;
+
+            if (!isok)
+            {
+                MessageBox.Show("Falta guardar la configuración general", "Información", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                Close();
+                return;
+            }
+
+            // The designer text holds "{0} - {1}", which is filled with the RFC and the company
+            // name.
+            CompanyLabelControl.Text = string.Format(CompanyLabelControl.Text, companyInfo.Rfc, companyInfo.RazonSocial);
+
+            ////Forzamos valores de configuración General
+            ClientsCheckEdit.Checked = CLS_SATProcess.GeneralConfig.AutoImmportClient;
+            SuppliersCheckEdit.Checked = CLS_SATProcess.GeneralConfig.AutoImmportSupplier;
+            EmployeesCheckEdit.Checked = CLS_SATProcess.GeneralConfig.AutoImmportTrabajador;
+            ProductsCheckEdit.Checked = CLS_SATProcess.GeneralConfig.AutoImmportProduct;
+            ProSupCheckEdit.Checked = CLS_SATProcess.GeneralConfig.AutoImportSupplierProduct;
+            ProEmpCheckEdit.Checked = CLS_SATProcess.GeneralConfig.AutoImportTrabajadorProduct;
+
+            UUIDEmitidostextEdit.Enabled = false;
+            UUIDRecibidostextEdit.Enabled = false;
+
+            if (IsAuto)
+            {
+                //Login en el SAT en automatico
+                xANC100012 xFAC100012 = new xANC100012();
+                xFAC100012.ShowDialog();
+
+                if (!string.IsNullOrEmpty(xFAC100012.ErrorMessage))
+                    MessageBox.Show(xFAC100012.ErrorMessage);
+
+                if (xFAC100012.WebBrowserSAT == null)
+                    Close();
+            }
+            else
+            {
+                //Login manual
+                xANC490010 xFAC490010 = new xANC490010();
+                xFAC490010.ShowDialog();
+
+                if (xANC490010.WebSAT == null)
+                    Close();
+
+
+            }
+
+            CheckForIllegalCrossThreadCalls = false;
+
+            SatBrowserHide = new WebBrowser();
+            SatBrowserHide.ScriptErrorsSuppressed = true;
+            SatBrowserHide.DocumentCompleted += SATWebBrowser_DocumentCompleted2;            
+
+            if (IsAuto)
+            {
+
+                // When both lists are equal, for example both null or both empty, overwrite and
+                // keep files are forced off. Otherwise the current settings apply.
+                if (UUIDEmitidos == UUIDRecibidos)
+                {
+                    OverwriteCheckEdit.Checked = false;
+                    KeepFilescheckEdit.Checked = false;
+                }
+                else
+                {
+                    OverwriteCheckEdit.Checked = CLS_SATProcess.CurrentSettings.Overwrite;
+                    KeepFilescheckEdit.Checked = CLS_SATProcess.CurrentSettings.KeepFiles;
+                }
+
+
+                // A type is selected only when its UUID list is non-empty.
+                InvoicesCheckEdit.Checked = !string.IsNullOrEmpty(UUIDEmitidos);
+                ReceivedCheckEdit.Checked = !string.IsNullOrEmpty(UUIDRecibidos);
+
+                UUIDEmitidostextEdit.Text = UUIDEmitidos;
+                UUIDRecibidostextEdit.Text = UUIDRecibidos;
+
+                // In automatic mode the run starts without a user click.
+                StartBarButtonItem.PerformClick();
+            }
+
+            // In retry mode only the retry button is shown and the parameters are locked. The
+            // progress control is rebuilt from the settings of the earlier run.
+            if (RetryProcess)
+            {
+                StartBarButtonItem.Visibility = BarItemVisibility.Never;
+                StopBarButtonItem.Visibility = BarItemVisibility.Never;
+                RetryBarButtonItem.Visibility = BarItemVisibility.Always;
+
+                OverwriteCheckEdit.Checked = CLS_SATProcess.CurrentSettings.Overwrite;
+                KeepFilescheckEdit.Checked = CLS_SATProcess.CurrentSettings.KeepFiles;
+
+                ClientsCheckEdit.Checked = CLS_SATProcess.CurrentSettings.ImportClients;
+                SuppliersCheckEdit.Checked = CLS_SATProcess.CurrentSettings.ImportSuppliers;
+                EmployeesCheckEdit.Checked = CLS_SATProcess.CurrentSettings.ImportEmployes;
+                ProductsCheckEdit.Checked = CLS_SATProcess.CurrentSettings.ImportProducts;
+                ProSupCheckEdit.Checked = CLS_SATProcess.CurrentSettings.ImportSuplierProduct;
+                ProEmpCheckEdit.Checked = CLS_SATProcess.CurrentSettings.ImportEmployesProduct;
+
+                ParamsNavigationPane.Enabled = false;
+
+                // The None step is not in the closable list, so the form cannot be closed while
+                // retrying.
+                CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.None;
+
+                SATProgress = new ctrlProgress(
+                     CLS_SATProcess.CurrentSettings.Id,
+                     CLS_SATProcess.CurrentSettings.InitialDate,
+                     CLS_SATProcess.CurrentSettings.FinalDate
+                    );
+
+                SATProgress.Dock = DockStyle.Top;
+                ProgressPanelControl.Controls.Add(SATProgress);
+                SATProgress.HideWaitPanel();
+
+                if (CLS_SATProcess.CurrentSettings.SaveInvoice)
+                {
+                    // The third argument is the CFDI type as an int, here the invoice type,
+                    // matching the int cast used in GetInvoices. The received block passes 1.
+                    SATProgress.Refresh(CLS_SATProcess.CurrentSettings.InitialDate, CLS_SATProcess.CurrentSettings.FinalDate, 0);
+                }
+
+                if (CLS_SATProcess.CurrentSettings.SaveReceived)
+                {
+                    SATProgress.Refresh(CLS_SATProcess.CurrentSettings.InitialDate, CLS_SATProcess.CurrentSettings.FinalDate, 1);
+                }
+
+            }
+
+        }
+
+        /// <summary>
+        /// Starts a new run. It saves the settings, records the process row, stores invalid UUIDs,
+        /// queues valid ones, then opens the portal.
+        /// </summary>
+        private void StartBarButtonItem_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            //Guardamos las opciones usadas en esta nueva ejecucion
+            CLS_SATProcess.CurrentSettings = new CLS_SATProcess_Info();
+            CLS_SATProcess.CurrentSettings.SaveInvoice = InvoicesCheckEdit.Checked;
+            CLS_SATProcess.CurrentSettings.SaveReceived = ReceivedCheckEdit.Checked;
+            CLS_SATProcess.CurrentSettings.InitialDate = DateTime.Today;
+            // The range covers the whole of today, for example 00:00:00 to 23:59:59.
+            CLS_SATProcess.CurrentSettings.FinalDate = DateTime.Today.AddDays(1).AddSeconds(-1);
+            CLS_SATProcess.CurrentSettings.StartOn = DateTime.Now;
+            CLS_SATProcess.CurrentSettings.EndOn = DateTime.Now;
+            CLS_SATProcess.CurrentSettings.Complement = string.Empty;
+            CLS_SATProcess.CurrentSettings.ProcessUser = gUsuario.Iniciales;
+
+            CLS_SATProcess.CurrentSettings.Overwrite = OverwriteCheckEdit.Checked;
+            CLS_SATProcess.CurrentSettings.KeepFiles = KeepFilescheckEdit.Checked;
+
+            CLS_SATProcess.CurrentSettings.ImportClients = ClientsCheckEdit.Checked;
+            CLS_SATProcess.CurrentSettings.ImportSuppliers = SuppliersCheckEdit.Checked;
+            CLS_SATProcess.CurrentSettings.ImportEmployes = EmployeesCheckEdit.Checked;
+            CLS_SATProcess.CurrentSettings.ImportProducts = ProductsCheckEdit.Checked;
+            CLS_SATProcess.CurrentSettings.ImportSuplierProduct = ProSupCheckEdit.Checked;
+            CLS_SATProcess.CurrentSettings.ImportEmployesProduct = ProEmpCheckEdit.Checked;
+
+            if (!InvoicesCheckEdit.Checked && !ReceivedCheckEdit.Checked)
+            {
+                MessageBox.Show("Seleccione el tipo de comprobante", "Información", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return;
+            }
+
+            if (CLS_SATProcess.CurrentSettings.Complement == "0")
+                CLS_SATProcess.CurrentSettings.Complement = string.Empty;
+
+            //Aqui guardamos en la tabla del proceso, el rango de busqueda
+            CLS_SATProcess.CurrentSettings.Id = CLS_SATProcess_DAL.InsertProcess(CLS_SATProcess.CurrentSettings);
+
+            // An Id of 0 means the process row was not created, so nothing else is started.
+            if (CLS_SATProcess.CurrentSettings.Id == 0)
+            {
+                MessageBox.Show("El proceso no puede inciar.", "Información", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return;
+            }
+
+            CLS_ResultSATProcess_BAL.SaveFomSATProcess(CLS_SATProcess.CurrentSettings);
+
+            CLS_SATProcess.VerifySATProcessCFDIColumns();
+            CLS_SATProcess.VerifySATProcessCANCColumns();
+            CLS_SATProcess.VerifyUUIDsColumns();
+            // The over-500 markers are cleared for this run. ResultTimer_Tick turns them into the
+            // final notes.
+            CLS_SATProcess.Times500Invoices = string.Empty;
+            CLS_SATProcess.Times500Received = string.Empty;
+            
+            // Start stays disabled until ResultTimer sees every stage done.
+            StartBarButtonItem.Enabled = false;
+            StopBarButtonItem.Enabled = true;
+            ParamsNavigationPane.Enabled = false;
+
+            var UUIDs = new List<string>();
+            var UUIDsInvoice = new List<string>();
+            var UUIDsReceived = new List<string>();
+            
+            if (InvoicesCheckEdit.Checked)
+            {
+                CLS_SATProcess.AddCFDIType(CLS_SATProcess.CFDIType.Invoice);
+
+                // Blank entries, such as those from ",," or a trailing comma, are dropped before
+                // validation.
+                UUIDsInvoice.AddRange(UUIDEmitidostextEdit.Text.Split(',').ToList().Where(u => u.Length > 0).ToList());
+
+                // Entries whose untrimmed length is not 36, or that have an inner space, are kept
+                // apart as invalid. The length test runs before trimming, so a 36-character value
+                // with a leading space measures 37 and lands here.
+                UUIDs.AddRange(UUIDsInvoice.Where(u => u.Length != 36 || u.Trim().Contains(" ")));
+
+                // The same two tests, inverted, pick the valid entries, and each is queued trimmed
+                // under the invoice type.
+                foreach (var UUID in UUIDsInvoice.Where(u => u.Length == 36 && !u.Trim().Contains(" ")))
+                {
+                    CLS_SATProcess.AddUUID(UUID.Trim(), CLS_SATProcess.CFDIType.Invoice);
+                }
+            }
+
+            if (ReceivedCheckEdit.Checked)
+            {
+                CLS_SATProcess.AddCFDIType(CLS_SATProcess.CFDIType.Received);
+
+                UUIDsReceived.AddRange(UUIDRecibidostextEdit.Text.Split(',').ToList().Where(u => u.Length > 0).ToList());
+
+                UUIDs.AddRange(UUIDsReceived.Where(u => u.Length != 36 || u.Trim().Contains(" ")));
+
+                foreach (var UUID in UUIDsReceived.Where(u => u.Length == 36 && !u.Trim().Contains(" ")))
+                {
+                    CLS_SATProcess.AddUUID(UUID.Trim(), CLS_SATProcess.CFDIType.Received);
+                }
+            }
+
+            // Duplicates are removed only from the invalid list, so a bad value typed in both
+            // boxes is stored once.
+            UUIDs = UUIDs.Distinct().ToList();
+
+            if (UUIDs.Count > 0)
+            {
+                DataRow dr = null;
+                CLS_SATProcess.VerifySATProcessCFDIColumns();
+                foreach (var UUID in UUIDs)
+                {
+                    //Guardamos en la tabla de los RFC a procesar, que estan en espera.
+                    dr = CLS_SATProcess.SATProcessCFDI.NewRow();
+                    // Invalid entries are stored under this session with no CFDI type and zero
+                    // download and import flags, so they show in the results without being
+                    // searched.
+                    dr["URL"] = "UUID no válido";
+                    dr["UUID"] = UUID;
+                    dr["Cancelled"] = DBNull.Value;
+                    dr["SessionId"] = CLS_SATProcess.CurrentSettings.Id;
+                    dr["CFDIType"] = DBNull.Value;
+                    dr["Downloaded"] = 0;
+                    dr["Imported"] = 0;
+                    dr["DateCancellation"] = DBNull.Value;
+                    dr["Cancelled"] = DBNull.Value;
+                    CLS_SATProcess.SATProcessCFDI.Rows.Add(dr);
+                }
+
+                CLS_SATProcess_DAL.InsertCFDI(CLS_SATProcess.SATProcessCFDI);
+
+                // The static table is emptied once stored, so these rows are inserted only once.
+                CLS_SATProcess.SATProcessCFDI.Rows.Clear();
+            }
+
+            //Aqui cargamos el porgrees bar 
+            SATProgress = new ctrlProgress(
+                    CLS_SATProcess.CurrentSettings.Id,
+                    CLS_SATProcess.CurrentSettings.InitialDate,
+                    CLS_SATProcess.CurrentSettings.FinalDate
+                );
+
+            SATProgress.Dock = DockStyle.Top;
+            // The progress control gets the count of queued valid UUIDs.
+            SATProgress.SearchByRFC = CLS_SATProcess.UUIDs.Rows.Count;
+            ProgressPanelControl.Controls.Add(SATProgress);
+
+            // The step must be set before Navigate, because the DocumentCompleted handler decides
+            // what to do from it.
+            CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
+
+            CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
+
+            SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+
+        }
+
+        /// <summary>
+        /// Drives the search as a state machine. Each Navigate raises this handler, which acts on
+        /// CurrentStep. The order is GoToSelectCFDIType, then IntoSelectCFDIType for each UUID of
+        /// the current type, back to GoToSelectCFDIType for the next type, then Logout once no type
+        /// remains, then SearchFinished.
+        /// </summary>
+        private void SATWebBrowser_DocumentCompleted2(object sender, WebBrowserDocumentCompletedEventArgs e)
+        {
+            try
+            {
+                if (SatBrowserHide.Document == null)
+                {
+                    return;
+                }
+
+                // Landing on one of the login pages while not logging out means the portal dropped
+                // the session. The throw turns this into SearchFailed in the catch below.
+                if (SatBrowserHide.Url.ToString().Contains("https://cfdiau.sat.gob.mx/nidp/lofc.jsp") ||
+                    SatBrowserHide.Url.ToString().Contains("https://cfdiau.sat.gob.mx/nidp/wsfed/ep?id=SATUPCFDiCon"))
+                    if (CLS_SATProcess.CurrentStep != CLS_SATProcess.SATStep.Logout)
+                        throw new Exception("La sesión con el SAT expiró, el SAT no respondió.");
+
+                switch (CLS_SATProcess.CurrentStep)
+                {
+                    case CLS_SATProcess.SATStep.GoToSelectCFDIType:
+                        //This is FISRT Time
+                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/" &&
+                            CLS_SATProcess.CanFindCFDIType()
+                            )
+                            SearchCFDI();
+                        else
+                        {
+                            //Cerramos sesion
+                            CloseSessionSAT();
+                        }
+                        break;
+                    case CLS_SATProcess.SATStep.IntoSelectCFDIType:
+                        //Into
+                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/" &&
+                            (int)CLS_SATProcess.CurrentCFDIType == (int)CLS_SATProcess.CFDIType.Invoice)
+                        {
+                            GetInvoices();
+                        }
+
+                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/" &&
+                            CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
+                        {
+                            GetReceived();
+                        }
+                        break;
+                    case CLS_SATProcess.SATStep.Logout:
+                        if (CLS_SATProcess.CurrentLink == "https://cfdiau.sat.gob.mx/nidp/lofc.jsp")
+                        {
+                            CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.SearchFinished;
+                        }
+                        break;
+                }
+            }
+            catch (Exception Exc)
+            {
+                CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.SearchFailed;
+                CLS_SATProcess.CurrentSettings.Comments = Exc.Message;
+            }
+            finally
+            {
+                // The finally block runs on success and on error alike, so finished and failed
+                // runs both reach ShowResults here.
+                if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFinished)
+                {
+                    CLS_SATProcess.CurrentSettings.Comments = string.Empty;
+
+                    if (IsCancelledByUser)
+                        CLS_SATProcess.CurrentSettings.Comments = "Proceso detenido por el usuario";
+
+                    // Unsubscribing before ShowResults means later page loads cannot re-enter this
+                    // block and restart the result timer.
+                    SatBrowserHide.DocumentCompleted -= SATWebBrowser_DocumentCompleted2;
+                    ShowResults();
+                }
+
+                if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFailed)
+                {
+                    // The newline is passed as {1} and the error text as {0}, so the message reads
+                    // as two lines.
+                    MessageBox.Show(string.Format("Error durante la búsqueda," +
+                        " el proceso se detendrá después de descargar e importar los encontrados.{1}Error: {0}",
+                        CLS_SATProcess.CurrentSettings.Comments, "\n"), "Información",
+                            MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+
+                    SatBrowserHide.DocumentCompleted -= SATWebBrowser_DocumentCompleted2;
+                    ShowResults();
+                }
+
+                if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh)
+                {
+                    if (SatBrowserHide.Document.Url.ToString() == "https://portalcfdi.facturaelectronica.sat.gob.mx/")
+                    {
+                        var strCookie = XMLSATHandler.getCookie(SatBrowserHide.Document.Url.ToString());
+                        CLS_SATProcess_DAL.SetCookieToProcces(CLS_SATProcess.CurrentSettings.Id, strCookie);
+                    }
+                }
+            }
+        }
+        #endregion
+
+        private void xANC210015_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            bool iscancelable = false;
+            // Closing is allowed only before a run starts or after the search has ended. During
+            // the search the close is cancelled.
+            if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.Quiet ||
+                CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFinished ||
+                CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFailed ||
+                CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh)
+                iscancelable = true;
+
+            if (!iscancelable)
+            {
+                MessageBox.Show("No puede detener el proceso en este momento. [En ejecución]", "Información", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                e.Cancel = true;
+            }
+        }
+
+        private void ResultTimer_Tick(object sender, EventArgs e)
+        {
+            var canclose = false;
+            var canclose2 = false;
+            var canclose3 = false;
+
+            // Each stage counts as done when the process is finished for this Id or its running
+            // flag is off. The form closes only when all three stages are done.
+            if (CLS_SATProcess_DAL.IsDownloadFinished(CLS_SATProcess.CurrentSettings.Id) || !CLS_SATProcess.DownloadRunning)
+                canclose = true;
+
+            if (CLS_SATProcess_DAL.IsImportFinished(CLS_SATProcess.CurrentSettings.Id) || !CLS_SATProcess.ImportRunning)
+                canclose2 = true;
+
+            //Aqui validamos si el proceso de PAgo de recibidos concluye o si ya no se está ejecutango
+            if (CLS_SATProcess_DAL.IsImportReceivedFinished(CLS_SATProcess.CurrentSettings.Id) || !CLS_SATProcess.ImportReceivedRunning)
+                canclose3 = true;
+
+            if (canclose && canclose2 && canclose3)
+            {
+                StartBarButtonItem.Enabled = true;
+                CLS_SATProcess_DAL.SetEndTimeToProcces(CLS_SATProcess.CurrentSettings.Id, DateTime.Now);
+
+                var finalobservations = string.Empty;
+                if (!string.IsNullOrEmpty(CLS_SATProcess.Times500Invoices))
+                {
+                    // The last character of the accumulated string is dropped, so "a,b," is shown
+                    // as "a,b".
+                    finalobservations = finalobservations + "Mas de 500 comprobantes emitidos en " + CLS_SATProcess.Times500Invoices.Substring(0, CLS_SATProcess.Times500Invoices.Length - 1) + ". No se pueden importar.";
+                }
+
+                if (!string.IsNullOrEmpty(CLS_SATProcess.Times500Received))
+                {
+                    finalobservations = finalobservations + " Mas de 500 comprobantes recibidos en " + CLS_SATProcess.Times500Received.Substring(0, CLS_SATProcess.Times500Received.Length - 1) + ". No se pueden importar.";
+                }
+
+                // These notes are stored only when the search left no comment, so an error or a
+                // stop message is not joined with them.
+                if (!string.IsNullOrEmpty(finalobservations) && string.IsNullOrEmpty(CLS_SATProcess.CurrentSettings.Comments))
+                {
+                    CLS_SATProcess_DAL.AddMssgToProcess(CLS_SATProcess.CurrentSettings.Id, finalobservations);
+                }
+
+                if (!CLS_SATProcess.CurrentSettings.KeepFiles)
+                {
+                    //Eliminamos los archivos XML descargados
+                    try
+                    {
+                        var folderin = System.IO.Path.Combine(System.IO.Path.GetFullPath(CLS_SATProcess.GeneralConfig.FolderFacturasEmitidas), CLS_SATProcess.CurrentSettings.Id.ToString());
+                        var folderrec = System.IO.Path.Combine(System.IO.Path.GetFullPath(CLS_SATProcess.GeneralConfig.FolderFacturasRecibidas), CLS_SATProcess.CurrentSettings.Id.ToString());
+
+                        // Folders are removed only when the process cannot be retried, so a retry
+                        // still finds its XML files. Any IO error is ignored so the report still
+                        // launches.
+                        if (!CLS_SATProcess_DAL.CanRetryProcess(CLS_SATProcess.CurrentSettings.Id))
+                        {
+                            if (System.IO.Directory.Exists(folderin))
+                                System.IO.Directory.Delete(folderin);
+
+                            if (System.IO.Directory.Exists(folderrec))
+                                System.IO.Directory.Delete(folderrec);
+                        }
+
+
+                    }
+                    catch { }
+
+                }
+
+                CLS_SATProcess.LaunchReport();
+                ResultTimer.Stop();
+
+                // A retry run sits in step None, which blocks FormClosing. Quiet lets the Close
+                // below go through.
+                if (RetryProcess)
+                {
+                    CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.Quiet;
+                }
+
+                Close();
+            }
+            else
+            {
+                // While the stages are still running, a normal run reloads the portal root on
+                // every tick in the OnlyRefresh step.
+                if (!RetryProcess)
+                {
+                    CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.OnlyRefresh;
+                    SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                }
+            }
+        }
+
+        private void StopBarButtonItem_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            var confirmation = MessageBox.Show("Al detener el proceso, se cancelará la búsqueda, sin embargo la descarga e importación continuará con los comprobantes encontrados hasta el momento.\n¿Realmente desea detenerlo?", "Confirmar", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+
+            if (confirmation != DialogResult.Yes)
+                return;
+
+            // Marking every RFC, range and type as processed or finished ends the search at its
+            // next check. Downloading and importing go on with what was found.
+            CLS_SATProcess.SetAllRFCsAsProcessed();
+            CLS_SATProcess.SetAllRanksAsProcessed();
+            CLS_SATProcess.SetAllCFDITypeAsFinished();
+            StopBarButtonItem.Enabled = false;
+            IsCancelledByUser = true;
+        }
+
+        #region CFDI Methods (private)
+
+        private void GetInvoices()
+        {
+            CLS_SATProcess.CurrentCFDIType = CLS_SATProcess.CFDIType.Invoice;
+
+            var XMLSATHandler = new CLS_SATProcess();
+
+            // Each call handles one queued UUID and then recurses, so the call depth grows with
+            // the number of invoice UUIDs.
+            if (CLS_SATProcess.CanGetNextUUID())
+            {
+                CLS_SATProcess.CurrentUUID = CLS_SATProcess.GetNextUUID();
+                SATProgress.Refresh(CLS_SATProcess.CurrentUUID, (int)CLS_SATProcess.CurrentCFDIType);
+
+                XMLSATHandler.NextUUIDInvoice(SatBrowserHide, SATProgress);
+
+                CLS_SATProcess.SetUUIDAsProcessed(CLS_SATProcess.CurrentUUID);
+
+                GetInvoices();
+            }
+            else
+            {
+                if (!CLS_SATProcess.ExpiredNumClickSearch)
+                {
+                    // Once no UUID is left, the type is marked finished and the portal root is
+                    // reloaded, so SearchCFDI or the logout picks the next action.
+                    CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Invoice);
+                    CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
+                    CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
+                    SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                }
+            }
+        }
+
+        private void GetReceived()
+        {
+            CLS_SATProcess.CurrentCFDIType = CLS_SATProcess.CFDIType.Received;
+
+            var XMLSATHandler = new CLS_SATProcess();
+
+            // Each call handles one queued UUID and then recurses, so the call depth grows with
+            // the number of received UUIDs.
+            if (CLS_SATProcess.CanGetNextUUID())
+            {
+                CLS_SATProcess.CurrentUUID = CLS_SATProcess.GetNextUUID();
+                SATProgress.Refresh(CLS_SATProcess.CurrentUUID, (int)CLS_SATProcess.CurrentCFDIType);
+
+                XMLSATHandler.NextUUIDReceived(SatBrowserHide, SATProgress);
+
+                CLS_SATProcess.SetUUIDAsProcessed(CLS_SATProcess.CurrentUUID);
+
+                GetReceived();
+            }
+            else
+            {
+                if (!CLS_SATProcess.ExpiredNumClickSearch)
+                {
+                    CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Received);
+                    CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
+                    CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
+                    SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                }
+            }
+        }
+
+        private void SearchCFDI()
+        {
+            CLS_SATProcess.CurrentCFDIType = CLS_SATProcess.GetNextType();
+
+            if ((int)CLS_SATProcess.CurrentCFDIType == (int)CLS_SATProcess.CFDIType.Invoice)
+                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/";
+
+            if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
+                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/";
+
+            // The step is set before Navigate so the handler treats the query page as
+            // IntoSelectCFDIType.
+            CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.IntoSelectCFDIType;
+            SatBrowserHide.Navigate(CLS_SATProcess.CurrentLink);
+        }
+
+        /// <summary>
+        /// Records the end of the search and the amounts, then hands over to ResultTimer. The timer
+        /// polls every 5000 ms until downloading and importing are done.
+        /// </summary>
+        private void ShowResults()
+        {
+            CLS_SATProcess_DAL.SetFinishSearchToProcces(CLS_SATProcess.CurrentSettings.Id, CLS_SATProcess.CurrentSettings.Comments);
+            CLS_ResultSATProcess_BAL.UpdateAmounts(CLS_SATProcess.CurrentSettings.Id);
+
+            ResultTimer.Enabled = true;
+            ResultTimer.Start();
+
+        }
+
+        /// <summary>
+        /// Setting CurrentLink to the login page matches what the Logout case compares against, so
+        /// the next completed page marks the search finished. The Logout step also exempts the
+        /// login pages from the expiry check.
+        /// </summary>
+        private void CloseSessionSAT()
+        {
+            CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.Logout;
+            CLS_SATProcess.CurrentLink = "https://cfdiau.sat.gob.mx/nidp/lofc.jsp";
+            SatBrowserHide.Navigate(string.Format("{0}{1}", "https://portalcfdi.facturaelectronica.sat.gob.mx/", "/logout.aspx?salir=y"));
+        }
+
+        #endregion
+
+        /// <summary>
+        /// A UUID box can only be edited while its type is checked. Load disables both at first.
+        /// </summary>
+        private void InvoicesCheckEdit_CheckedChanged(object sender, EventArgs e)
+        {
+            UUIDEmitidostextEdit.Enabled = InvoicesCheckEdit.Checked;
+        }
+
+        private void ReceivedCheckEdit_CheckedChanged(object sender, EventArgs e)
+        {
+            UUIDRecibidostextEdit.Enabled = ReceivedCheckEdit.Checked;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(xANC590010));
+            DevExpress.Utils.SuperToolTip superToolTip1 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem1 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem1 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem1 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem2 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip2 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem3 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem2 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem2 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem4 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip3 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem5 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem3 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem3 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem6 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip4 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem7 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem4 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem4 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem8 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip5 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem9 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem5 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem5 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem10 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip6 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem11 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem6 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem6 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem12 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip7 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem13 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem7 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem7 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem14 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip8 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem15 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem8 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem8 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem16 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip9 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem17 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem9 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem9 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem18 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip10 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem19 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem10 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem10 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem20 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip11 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem21 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem11 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem11 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem22 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip12 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem23 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem12 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem12 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem24 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip13 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem25 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem13 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem13 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem26 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip14 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem27 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem14 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem14 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem28 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.SuperToolTip superToolTip15 = new DevExpress.Utils.SuperToolTip();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem29 = new DevExpress.Utils.ToolTipTitleItem();
+            DevExpress.Utils.ToolTipItem toolTipItem15 = new DevExpress.Utils.ToolTipItem();
+            DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem15 = new DevExpress.Utils.ToolTipSeparatorItem();
+            DevExpress.Utils.ToolTipTitleItem toolTipTitleItem30 = new DevExpress.Utils.ToolTipTitleItem();
+            this.panelControl1 = new DevExpress.XtraEditors.PanelControl();
+            this.panelControl7 = new DevExpress.XtraEditors.PanelControl();
+            this.ParamsNavigationPane = new DevExpress.XtraBars.Navigation.NavigationPane();
+            this.BasicNavigationPage = new DevExpress.XtraBars.Navigation.NavigationPage();
+            this.groupControl5 = new DevExpress.XtraEditors.GroupControl();
+            this.splitContainerControl1 = new DevExpress.XtraEditors.SplitContainerControl();
+            this.UUIDEmitidostextEdit = new DevExpress.XtraRichEdit.RichEditControl();
+            this.InvoicesCheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.UUIDRecibidostextEdit = new DevExpress.XtraRichEdit.RichEditControl();
+            this.ReceivedCheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.XtrasNavigationPage = new DevExpress.XtraBars.Navigation.NavigationPage();
+            this.groupControl6 = new DevExpress.XtraEditors.GroupControl();
+            this.KeepFilescheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.OverwriteCheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.groupControl4 = new DevExpress.XtraEditors.GroupControl();
+            this.ProEmpCheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.ClientsCheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.ProSupCheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.SuppliersCheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.ProductsCheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.EmployeesCheckEdit = new DevExpress.XtraEditors.CheckEdit();
+            this.panelControl6 = new DevExpress.XtraEditors.PanelControl();
+            this.CompanyLabelControl = new DevExpress.XtraEditors.LabelControl();
+            this.GeneralRibbonPage = new DevExpress.XtraBars.Ribbon.RibbonPage();
+            this.ProcessPageGroup = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
+            this.StartBarButtonItem = new DevExpress.XtraBars.BarButtonItem();
+            this.StopBarButtonItem = new DevExpress.XtraBars.BarButtonItem();
+            this.RetryBarButtonItem = new DevExpress.XtraBars.BarButtonItem();
+            this.panelControl3 = new DevExpress.XtraEditors.PanelControl();
+            this.panelControl4 = new DevExpress.XtraEditors.PanelControl();
+            this.ProgressPanelControl = new DevExpress.XtraEditors.PanelControl();
+            this.ResultTimer = new System.Windows.Forms.Timer(this.components);
+            this.behaviorManager1 = new DevExpress.Utils.Behaviors.BehaviorManager(this.components);
+            ((System.ComponentModel.ISupportInitialize)(this.RibbonControl)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ClientPanel)).BeginInit();
+            this.ClientPanel.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.GeneralSmallImageCollection)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.RepositoryItemProgressBar1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl1)).BeginInit();
+            this.panelControl1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl7)).BeginInit();
+            this.panelControl7.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.ParamsNavigationPane)).BeginInit();
+            this.ParamsNavigationPane.SuspendLayout();
+            this.BasicNavigationPage.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.groupControl5)).BeginInit();
+            this.groupControl5.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainerControl1)).BeginInit();
+            this.splitContainerControl1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.InvoicesCheckEdit.Properties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ReceivedCheckEdit.Properties)).BeginInit();
+            this.XtrasNavigationPage.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.groupControl6)).BeginInit();
+            this.groupControl6.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.KeepFilescheckEdit.Properties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.OverwriteCheckEdit.Properties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.groupControl4)).BeginInit();
+            this.groupControl4.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.ProEmpCheckEdit.Properties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ClientsCheckEdit.Properties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ProSupCheckEdit.Properties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.SuppliersCheckEdit.Properties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ProductsCheckEdit.Properties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.EmployeesCheckEdit.Properties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl6)).BeginInit();
+            this.panelControl6.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl3)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl4)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ProgressPanelControl)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.behaviorManager1)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // RibbonControl
+            // 
+            this.RibbonControl.ApplicationButtonImageOptions.Image = ((System.Drawing.Image)(resources.GetObject("RibbonControl.ApplicationButtonImageOptions.Image")));
+            this.RibbonControl.ExpandCollapseItem.Id = 0;
+            this.RibbonControl.Items.AddRange(new DevExpress.XtraBars.BarItem[] {
+            this.StartBarButtonItem,
+            this.StopBarButtonItem,
+            this.RetryBarButtonItem});
+            this.RibbonControl.MaxItemId = 12;
+            this.RibbonControl.Pages.AddRange(new DevExpress.XtraBars.Ribbon.RibbonPage[] {
+            this.GeneralRibbonPage});
+            this.RibbonControl.SearchEditItem.Alignment = DevExpress.XtraBars.BarItemLinkAlignment.Left;
+            this.RibbonControl.SearchEditItem.EditWidth = 150;
+            this.RibbonControl.SearchEditItem.Id = -5000;
+            this.RibbonControl.SearchEditItem.ImageOptions.AllowGlyphSkinning = DevExpress.Utils.DefaultBoolean.True;
+            this.RibbonControl.Size = new System.Drawing.Size(790, 130);
+            this.RibbonControl.Toolbar.ShowCustomizeItem = false;
+            // 
+            // ClientPanel
+            // 
+            this.ClientPanel.Controls.Add(this.ProgressPanelControl);
+            this.ClientPanel.Controls.Add(this.panelControl4);
+            this.ClientPanel.Controls.Add(this.panelControl3);
+            this.ClientPanel.Controls.Add(this.panelControl1);
+            this.ClientPanel.Location = new System.Drawing.Point(0, 130);
+            this.ClientPanel.Size = new System.Drawing.Size(790, 511);
+            // 
+            // GeneralSmallImageCollection
+            // 
+            this.GeneralSmallImageCollection.ImageStream = ((DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("GeneralSmallImageCollection.ImageStream")));
+            this.GeneralSmallImageCollection.Images.SetKeyName(0, "exit_24_hot.png");
+            this.GeneralSmallImageCollection.Images.SetKeyName(1, "user_32.png");
+            this.GeneralSmallImageCollection.Images.SetKeyName(2, "win_32_hot.png");
+            this.GeneralSmallImageCollection.Images.SetKeyName(3, "Help.png");
+            this.GeneralSmallImageCollection.Images.SetKeyName(4, "1412975925_Revert.png");
+            // 
+            // panelControl1
+            // 
+            this.panelControl1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.panelControl1.Controls.Add(this.panelControl7);
+            this.panelControl1.Controls.Add(this.panelControl6);
+            this.panelControl1.Dock = System.Windows.Forms.DockStyle.Top;
+            this.panelControl1.Location = new System.Drawing.Point(0, 0);
+            this.panelControl1.Name = "panelControl1";
+            this.panelControl1.Size = new System.Drawing.Size(790, 286);
+            this.panelControl1.TabIndex = 0;
+            // 
+            // panelControl7
+            // 
+            this.panelControl7.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.panelControl7.Controls.Add(this.ParamsNavigationPane);
+            this.panelControl7.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.panelControl7.Location = new System.Drawing.Point(0, 24);
+            this.panelControl7.Name = "panelControl7";
+            this.panelControl7.Size = new System.Drawing.Size(790, 262);
+            this.panelControl7.TabIndex = 1;
+            // 
+            // ParamsNavigationPane
+            // 
+            this.ParamsNavigationPane.Controls.Add(this.BasicNavigationPage);
+            this.ParamsNavigationPane.Controls.Add(this.XtrasNavigationPage);
+            this.ParamsNavigationPane.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.ParamsNavigationPane.Location = new System.Drawing.Point(0, 0);
+            this.ParamsNavigationPane.Name = "ParamsNavigationPane";
+            this.ParamsNavigationPane.Pages.AddRange(new DevExpress.XtraBars.Navigation.NavigationPageBase[] {
+            this.BasicNavigationPage,
+            this.XtrasNavigationPage});
+            this.ParamsNavigationPane.RegularSize = new System.Drawing.Size(790, 262);
+            this.ParamsNavigationPane.SelectedPage = this.BasicNavigationPage;
+            this.ParamsNavigationPane.Size = new System.Drawing.Size(790, 262);
+            this.ParamsNavigationPane.TabIndex = 2;
+            this.ParamsNavigationPane.Text = "navigationPane1";
+            // 
+            // BasicNavigationPage
+            // 
+            this.BasicNavigationPage.Caption = "Básico";
+            this.BasicNavigationPage.Controls.Add(this.groupControl5);
+            this.BasicNavigationPage.Name = "BasicNavigationPage";
+            this.BasicNavigationPage.Size = new System.Drawing.Size(725, 202);
+            toolTipTitleItem1.Text = "Básico";
+            toolTipItem1.LeftIndent = 6;
+            toolTipItem1.Text = "Parámetros para la descarga de comprobantes.";
+            toolTipTitleItem2.LeftIndent = 6;
+            toolTipTitleItem2.Text = "RalleNia";
+            superToolTip1.Items.Add(toolTipTitleItem1);
+            superToolTip1.Items.Add(toolTipItem1);
+            superToolTip1.Items.Add(toolTipSeparatorItem1);
+            superToolTip1.Items.Add(toolTipTitleItem2);
+            this.BasicNavigationPage.SuperTip = superToolTip1;
+            // 
+            // groupControl5
+            // 
+            this.groupControl5.Controls.Add(this.splitContainerControl1);
+            this.groupControl5.Location = new System.Drawing.Point(15, 15);
+            this.groupControl5.Name = "groupControl5";
+            this.groupControl5.Size = new System.Drawing.Size(695, 184);
+            this.groupControl5.TabIndex = 5;
+            this.groupControl5.Text = "Tipo de Comprobante";
+            // 
+            // splitContainerControl1
+            // 
+            this.splitContainerControl1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.splitContainerControl1.Location = new System.Drawing.Point(2, 20);
+            this.splitContainerControl1.Name = "splitContainerControl1";
+            this.splitContainerControl1.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Simple;
+            this.splitContainerControl1.Panel1.Controls.Add(this.UUIDEmitidostextEdit);
+            this.splitContainerControl1.Panel1.Controls.Add(this.InvoicesCheckEdit);
+            this.splitContainerControl1.Panel1.Text = "Panel1";
+            this.splitContainerControl1.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Simple;
+            this.splitContainerControl1.Panel2.Controls.Add(this.UUIDRecibidostextEdit);
+            this.splitContainerControl1.Panel2.Controls.Add(this.ReceivedCheckEdit);
+            this.splitContainerControl1.Panel2.Text = "Panel2";
+            this.splitContainerControl1.Size = new System.Drawing.Size(691, 162);
+            this.splitContainerControl1.SplitterPosition = 341;
+            this.splitContainerControl1.TabIndex = 0;
+            this.splitContainerControl1.Text = "splitContainerControl1";
+            // 
+            // UUIDEmitidostextEdit
+            // 
+            this.UUIDEmitidostextEdit.ActiveViewType = DevExpress.XtraRichEdit.RichEditViewType.Simple;
+            this.UUIDEmitidostextEdit.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.UUIDEmitidostextEdit.LayoutUnit = DevExpress.XtraRichEdit.DocumentLayoutUnit.Pixel;
+            this.UUIDEmitidostextEdit.Location = new System.Drawing.Point(7, 28);
+            this.UUIDEmitidostextEdit.MenuManager = this.RibbonControl;
+            this.UUIDEmitidostextEdit.Name = "UUIDEmitidostextEdit";
+            this.UUIDEmitidostextEdit.Options.ClipboardFormats.AllowRtf = false;
+            this.UUIDEmitidostextEdit.Size = new System.Drawing.Size(319, 120);
+            this.UUIDEmitidostextEdit.TabIndex = 7;
+            this.UUIDEmitidostextEdit.Views.SimpleView.AllowDisplayLineNumbers = true;
+            // 
+            // InvoicesCheckEdit
+            // 
+            this.InvoicesCheckEdit.Location = new System.Drawing.Point(7, 3);
+            this.InvoicesCheckEdit.Name = "InvoicesCheckEdit";
+            this.InvoicesCheckEdit.Properties.Caption = "Emitidos";
+            this.InvoicesCheckEdit.Size = new System.Drawing.Size(75, 19);
+            toolTipTitleItem3.Text = "Emitidos";
+            toolTipItem2.LeftIndent = 6;
+            toolTipItem2.Text = "Seleccione esta opción para buscar comprobantes emitidos.";
+            toolTipTitleItem4.LeftIndent = 6;
+            toolTipTitleItem4.Text = "RalleNia";
+            superToolTip2.Items.Add(toolTipTitleItem3);
+            superToolTip2.Items.Add(toolTipItem2);
+            superToolTip2.Items.Add(toolTipSeparatorItem2);
+            superToolTip2.Items.Add(toolTipTitleItem4);
+            this.InvoicesCheckEdit.SuperTip = superToolTip2;
+            this.InvoicesCheckEdit.TabIndex = 0;
+            this.InvoicesCheckEdit.CheckedChanged += new System.EventHandler(this.InvoicesCheckEdit_CheckedChanged);
+            // 
+            // UUIDRecibidostextEdit
+            // 
+            this.UUIDRecibidostextEdit.ActiveViewType = DevExpress.XtraRichEdit.RichEditViewType.Simple;
+            this.UUIDRecibidostextEdit.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.UUIDRecibidostextEdit.LayoutUnit = DevExpress.XtraRichEdit.DocumentLayoutUnit.Pixel;
+            this.UUIDRecibidostextEdit.Location = new System.Drawing.Point(11, 28);
+            this.UUIDRecibidostextEdit.MenuManager = this.RibbonControl;
+            this.UUIDRecibidostextEdit.Name = "UUIDRecibidostextEdit";
+            this.UUIDRecibidostextEdit.Options.ClipboardFormats.AllowRtf = false;
+            this.UUIDRecibidostextEdit.Size = new System.Drawing.Size(319, 120);
+            this.UUIDRecibidostextEdit.TabIndex = 8;
+            this.UUIDRecibidostextEdit.Views.SimpleView.AllowDisplayLineNumbers = true;
+            // 
+            // ReceivedCheckEdit
+            // 
+            this.ReceivedCheckEdit.Location = new System.Drawing.Point(11, 3);
+            this.ReceivedCheckEdit.Name = "ReceivedCheckEdit";
+            this.ReceivedCheckEdit.Properties.Caption = "Recibidos";
+            this.ReceivedCheckEdit.Size = new System.Drawing.Size(71, 19);
+            toolTipTitleItem5.Text = "Recibidos";
+            toolTipItem3.LeftIndent = 6;
+            toolTipItem3.Text = "Seleccione esta opción para buscar comprobantes recibidos.";
+            toolTipTitleItem6.LeftIndent = 6;
+            toolTipTitleItem6.Text = "RalleNia";
+            superToolTip3.Items.Add(toolTipTitleItem5);
+            superToolTip3.Items.Add(toolTipItem3);
+            superToolTip3.Items.Add(toolTipSeparatorItem3);
+            superToolTip3.Items.Add(toolTipTitleItem6);
+            this.ReceivedCheckEdit.SuperTip = superToolTip3;
+            this.ReceivedCheckEdit.TabIndex = 1;
+            this.ReceivedCheckEdit.CheckedChanged += new System.EventHandler(this.ReceivedCheckEdit_CheckedChanged);
+            // 
+            // XtrasNavigationPage
+            // 
+            this.XtrasNavigationPage.Caption = "Extras";
+            this.XtrasNavigationPage.Controls.Add(this.groupControl6);
+            this.XtrasNavigationPage.Controls.Add(this.groupControl4);
+            this.XtrasNavigationPage.Name = "XtrasNavigationPage";
+            this.XtrasNavigationPage.Size = new System.Drawing.Size(725, 167);
+            toolTipTitleItem7.Text = "Extras";
+            toolTipItem4.LeftIndent = 6;
+            toolTipItem4.Text = "Opciones de importación adicionales (Preconfigurados).";
+            toolTipTitleItem8.LeftIndent = 6;
+            toolTipTitleItem8.Text = "RalleNia";
+            superToolTip4.Items.Add(toolTipTitleItem7);
+            superToolTip4.Items.Add(toolTipItem4);
+            superToolTip4.Items.Add(toolTipSeparatorItem4);
+            superToolTip4.Items.Add(toolTipTitleItem8);
+            this.XtrasNavigationPage.SuperTip = superToolTip4;
+            // 
+            // groupControl6
+            // 
+            this.groupControl6.Controls.Add(this.KeepFilescheckEdit);
+            this.groupControl6.Controls.Add(this.OverwriteCheckEdit);
+            this.groupControl6.Location = new System.Drawing.Point(3, 3);
+            this.groupControl6.Name = "groupControl6";
+            this.groupControl6.Size = new System.Drawing.Size(328, 103);
+            this.groupControl6.TabIndex = 0;
+            this.groupControl6.Text = "Opciones";
+            // 
+            // KeepFilescheckEdit
+            // 
+            this.KeepFilescheckEdit.Location = new System.Drawing.Point(10, 48);
+            this.KeepFilescheckEdit.MenuManager = this.RibbonControl;
+            this.KeepFilescheckEdit.Name = "KeepFilescheckEdit";
+            this.KeepFilescheckEdit.Properties.Caption = "Mantener XML's descargados";
+            this.KeepFilescheckEdit.Size = new System.Drawing.Size(173, 19);
+            toolTipTitleItem9.Text = "Mantener XML's";
+            toolTipItem5.LeftIndent = 6;
+            toolTipItem5.Text = "Seleccione para guardar en el directorio configurado todos los XML descargados, además de guardarlo en el sistema.";
+            toolTipTitleItem10.LeftIndent = 6;
+            toolTipTitleItem10.Text = "RalleNia";
+            superToolTip5.Items.Add(toolTipTitleItem9);
+            superToolTip5.Items.Add(toolTipItem5);
+            superToolTip5.Items.Add(toolTipSeparatorItem5);
+            superToolTip5.Items.Add(toolTipTitleItem10);
+            this.KeepFilescheckEdit.SuperTip = superToolTip5;
+            this.KeepFilescheckEdit.TabIndex = 2;
+            // 
+            // OverwriteCheckEdit
+            // 
+            this.OverwriteCheckEdit.Location = new System.Drawing.Point(10, 23);
+            this.OverwriteCheckEdit.MenuManager = this.RibbonControl;
+            this.OverwriteCheckEdit.Name = "OverwriteCheckEdit";
+            this.OverwriteCheckEdit.Properties.Caption = "Sobrescribir Comprobantes Existentes";
+            this.OverwriteCheckEdit.Size = new System.Drawing.Size(231, 19);
+            toolTipTitleItem11.Text = "Sobreescribir";
+            toolTipItem6.LeftIndent = 6;
+            toolTipItem6.Text = "Seleccione esta opción para actualizar en el sistema los comprobantes que se descargarán.";
+            toolTipTitleItem12.LeftIndent = 6;
+            toolTipTitleItem12.Text = "RalleNia";
+            superToolTip6.Items.Add(toolTipTitleItem11);
+            superToolTip6.Items.Add(toolTipItem6);
+            superToolTip6.Items.Add(toolTipSeparatorItem6);
+            superToolTip6.Items.Add(toolTipTitleItem12);
+            this.OverwriteCheckEdit.SuperTip = superToolTip6;
+            this.OverwriteCheckEdit.TabIndex = 0;
+            // 
+            // groupControl4
+            // 
+            this.groupControl4.Controls.Add(this.ProEmpCheckEdit);
+            this.groupControl4.Controls.Add(this.ClientsCheckEdit);
+            this.groupControl4.Controls.Add(this.ProSupCheckEdit);
+            this.groupControl4.Controls.Add(this.SuppliersCheckEdit);
+            this.groupControl4.Controls.Add(this.ProductsCheckEdit);
+            this.groupControl4.Controls.Add(this.EmployeesCheckEdit);
+            this.groupControl4.Location = new System.Drawing.Point(337, 3);
+            this.groupControl4.Name = "groupControl4";
+            this.groupControl4.Size = new System.Drawing.Size(328, 103);
+            this.groupControl4.TabIndex = 2;
+            this.groupControl4.Text = "Alta automática";
+            // 
+            // ProEmpCheckEdit
+            // 
+            this.ProEmpCheckEdit.Location = new System.Drawing.Point(177, 50);
+            this.ProEmpCheckEdit.MenuManager = this.RibbonControl;
+            this.ProEmpCheckEdit.Name = "ProEmpCheckEdit";
+            this.ProEmpCheckEdit.Properties.Caption = "Trabajador - Concepto";
+            this.ProEmpCheckEdit.Size = new System.Drawing.Size(146, 19);
+            toolTipTitleItem13.Text = "Trabajador - Concepto";
+            toolTipItem7.LeftIndent = 6;
+            toolTipItem7.Text = "Seleccione esta opción para llenar el catálogo de percepciones y deducciones del sistema con la información de los comprobantes descargados.";
+            toolTipTitleItem14.LeftIndent = 6;
+            toolTipTitleItem14.Text = "RalleNia";
+            superToolTip7.Items.Add(toolTipTitleItem13);
+            superToolTip7.Items.Add(toolTipItem7);
+            superToolTip7.Items.Add(toolTipSeparatorItem7);
+            superToolTip7.Items.Add(toolTipTitleItem14);
+            this.ProEmpCheckEdit.SuperTip = superToolTip7;
+            this.ProEmpCheckEdit.TabIndex = 5;
+            // 
+            // ClientsCheckEdit
+            // 
+            this.ClientsCheckEdit.Location = new System.Drawing.Point(5, 24);
+            this.ClientsCheckEdit.MenuManager = this.RibbonControl;
+            this.ClientsCheckEdit.Name = "ClientsCheckEdit";
+            this.ClientsCheckEdit.Properties.Caption = "Clientes";
+            this.ClientsCheckEdit.Size = new System.Drawing.Size(75, 19);
+            toolTipTitleItem15.Text = "Clientes";
+            toolTipItem8.LeftIndent = 6;
+            toolTipItem8.Text = "Seleccione esta opción para llenar el catálogo de clientes del sistema con la información de los comprobantes descargados.";
+            toolTipTitleItem16.LeftIndent = 6;
+            toolTipTitleItem16.Text = "RalleNia";
+            superToolTip8.Items.Add(toolTipTitleItem15);
+            superToolTip8.Items.Add(toolTipItem8);
+            superToolTip8.Items.Add(toolTipSeparatorItem8);
+            superToolTip8.Items.Add(toolTipTitleItem16);
+            this.ClientsCheckEdit.SuperTip = superToolTip8;
+            this.ClientsCheckEdit.TabIndex = 0;
+            // 
+            // ProSupCheckEdit
+            // 
+            this.ProSupCheckEdit.Location = new System.Drawing.Point(177, 24);
+            this.ProSupCheckEdit.MenuManager = this.RibbonControl;
+            this.ProSupCheckEdit.Name = "ProSupCheckEdit";
+            this.ProSupCheckEdit.Properties.Caption = "Proveedor - Producto";
+            this.ProSupCheckEdit.Size = new System.Drawing.Size(127, 19);
+            toolTipTitleItem17.Text = "Proveedor - Producto";
+            toolTipItem9.LeftIndent = 6;
+            toolTipItem9.Text = "Seleccione esta opción para llenar el catálogo de Proveedor - Producto del sistema con la información de los comprobantes descargados.";
+            toolTipTitleItem18.LeftIndent = 6;
+            toolTipTitleItem18.Text = "RalleNia";
+            superToolTip9.Items.Add(toolTipTitleItem17);
+            superToolTip9.Items.Add(toolTipItem9);
+            superToolTip9.Items.Add(toolTipSeparatorItem9);
+            superToolTip9.Items.Add(toolTipTitleItem18);
+            this.ProSupCheckEdit.SuperTip = superToolTip9;
+            this.ProSupCheckEdit.TabIndex = 2;
+            // 
+            // SuppliersCheckEdit
+            // 
+            this.SuppliersCheckEdit.Location = new System.Drawing.Point(86, 25);
+            this.SuppliersCheckEdit.MenuManager = this.RibbonControl;
+            this.SuppliersCheckEdit.Name = "SuppliersCheckEdit";
+            this.SuppliersCheckEdit.Properties.Caption = "Proveedores";
+            this.SuppliersCheckEdit.Size = new System.Drawing.Size(92, 19);
+            toolTipTitleItem19.Text = "Proveedores";
+            toolTipItem10.LeftIndent = 6;
+            toolTipItem10.Text = "Seleccione esta opción para llenar el catálogo de proveedores del sistema con la información de los comprobantes descargados.";
+            toolTipTitleItem20.LeftIndent = 6;
+            toolTipTitleItem20.Text = "RalleNia";
+            superToolTip10.Items.Add(toolTipTitleItem19);
+            superToolTip10.Items.Add(toolTipItem10);
+            superToolTip10.Items.Add(toolTipSeparatorItem10);
+            superToolTip10.Items.Add(toolTipTitleItem20);
+            this.SuppliersCheckEdit.SuperTip = superToolTip10;
+            this.SuppliersCheckEdit.TabIndex = 1;
+            // 
+            // ProductsCheckEdit
+            // 
+            this.ProductsCheckEdit.Location = new System.Drawing.Point(5, 49);
+            this.ProductsCheckEdit.MenuManager = this.RibbonControl;
+            this.ProductsCheckEdit.Name = "ProductsCheckEdit";
+            this.ProductsCheckEdit.Properties.Caption = "Productos";
+            this.ProductsCheckEdit.Size = new System.Drawing.Size(75, 19);
+            toolTipTitleItem21.Text = "Productos";
+            toolTipItem11.LeftIndent = 6;
+            toolTipItem11.Text = "Seleccione esta opción para llenar el catálogo de productos del sistema con la información de los comprobantes descargados.";
+            toolTipTitleItem22.LeftIndent = 6;
+            toolTipTitleItem22.Text = "RalleNia";
+            superToolTip11.Items.Add(toolTipTitleItem21);
+            superToolTip11.Items.Add(toolTipItem11);
+            superToolTip11.Items.Add(toolTipSeparatorItem11);
+            superToolTip11.Items.Add(toolTipTitleItem22);
+            this.ProductsCheckEdit.SuperTip = superToolTip11;
+            this.ProductsCheckEdit.TabIndex = 3;
+            // 
+            // EmployeesCheckEdit
+            // 
+            this.EmployeesCheckEdit.Location = new System.Drawing.Point(86, 49);
+            this.EmployeesCheckEdit.MenuManager = this.RibbonControl;
+            this.EmployeesCheckEdit.Name = "EmployeesCheckEdit";
+            this.EmployeesCheckEdit.Properties.Caption = "Trabajadores";
+            this.EmployeesCheckEdit.Size = new System.Drawing.Size(92, 19);
+            toolTipTitleItem23.Text = "Trabajadores";
+            toolTipItem12.LeftIndent = 6;
+            toolTipItem12.Text = "Seleccione esta opción para llenar el catálogo de trabajadores del sistema con la información de los comprobantes descargados.";
+            toolTipTitleItem24.LeftIndent = 6;
+            toolTipTitleItem24.Text = "RalleNia";
+            superToolTip12.Items.Add(toolTipTitleItem23);
+            superToolTip12.Items.Add(toolTipItem12);
+            superToolTip12.Items.Add(toolTipSeparatorItem12);
+            superToolTip12.Items.Add(toolTipTitleItem24);
+            this.EmployeesCheckEdit.SuperTip = superToolTip12;
+            this.EmployeesCheckEdit.TabIndex = 4;
+            // 
+            // panelControl6
+            // 
+            this.panelControl6.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.panelControl6.Controls.Add(this.CompanyLabelControl);
+            this.panelControl6.Dock = System.Windows.Forms.DockStyle.Top;
+            this.panelControl6.Location = new System.Drawing.Point(0, 0);
+            this.panelControl6.Name = "panelControl6";
+            this.panelControl6.Size = new System.Drawing.Size(790, 24);
+            this.panelControl6.TabIndex = 0;
+            // 
+            // CompanyLabelControl
+            // 
+            this.CompanyLabelControl.Appearance.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.CompanyLabelControl.Appearance.Options.UseFont = true;
+            this.CompanyLabelControl.Location = new System.Drawing.Point(19, 6);
+            this.CompanyLabelControl.Name = "CompanyLabelControl";
+            this.CompanyLabelControl.Size = new System.Drawing.Size(207, 16);
+            this.CompanyLabelControl.TabIndex = 0;
+            this.CompanyLabelControl.Text = "Datos de la Empresa:   {0} - {1}";
+            // 
+            // GeneralRibbonPage
+            // 
+            this.GeneralRibbonPage.Groups.AddRange(new DevExpress.XtraBars.Ribbon.RibbonPageGroup[] {
+            this.ProcessPageGroup});
+            this.GeneralRibbonPage.Name = "GeneralRibbonPage";
+            this.GeneralRibbonPage.Text = "General";
+            // 
+            // ProcessPageGroup
+            // 
+            this.ProcessPageGroup.ItemLinks.Add(this.StartBarButtonItem);
+            this.ProcessPageGroup.ItemLinks.Add(this.StopBarButtonItem);
+            this.ProcessPageGroup.ItemLinks.Add(this.RetryBarButtonItem);
+            this.ProcessPageGroup.Name = "ProcessPageGroup";
+            this.ProcessPageGroup.Text = "Proceso";
+            // 
+            // StartBarButtonItem
+            // 
+            this.StartBarButtonItem.Caption = "Iniciar";
+            this.StartBarButtonItem.Id = 9;
+            this.StartBarButtonItem.ImageOptions.LargeImage = ((System.Drawing.Image)(resources.GetObject("StartBarButtonItem.ImageOptions.LargeImage")));
+            this.StartBarButtonItem.Name = "StartBarButtonItem";
+            this.StartBarButtonItem.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.Large;
+            toolTipTitleItem25.Text = "Iniciar";
+            toolTipItem13.LeftIndent = 6;
+            toolTipItem13.Text = "Pulse para iniciar el proceso de búsqueda, descarga e importación de comprobantes.";
+            toolTipTitleItem26.LeftIndent = 6;
+            toolTipTitleItem26.Text = "RalleNia";
+            superToolTip13.Items.Add(toolTipTitleItem25);
+            superToolTip13.Items.Add(toolTipItem13);
+            superToolTip13.Items.Add(toolTipSeparatorItem13);
+            superToolTip13.Items.Add(toolTipTitleItem26);
+            this.StartBarButtonItem.SuperTip = superToolTip13;
+            this.StartBarButtonItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.StartBarButtonItem_ItemClick);
+            // 
+            // StopBarButtonItem
+            // 
+            this.StopBarButtonItem.Caption = "Detener";
+            this.StopBarButtonItem.Enabled = false;
+            this.StopBarButtonItem.Id = 10;
+            this.StopBarButtonItem.ImageOptions.LargeImage = ((System.Drawing.Image)(resources.GetObject("StopBarButtonItem.ImageOptions.LargeImage")));
+            this.StopBarButtonItem.Name = "StopBarButtonItem";
+            toolTipTitleItem27.Text = "Detener";
+            toolTipItem14.LeftIndent = 6;
+            toolTipItem14.Text = "Pulse para detener el proceso de búsqueda, descarga e importación de comprobantes.";
+            toolTipTitleItem28.LeftIndent = 6;
+            toolTipTitleItem28.Text = "RalleNia";
+            superToolTip14.Items.Add(toolTipTitleItem27);
+            superToolTip14.Items.Add(toolTipItem14);
+            superToolTip14.Items.Add(toolTipSeparatorItem14);
+            superToolTip14.Items.Add(toolTipTitleItem28);
+            this.StopBarButtonItem.SuperTip = superToolTip14;
+            this.StopBarButtonItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.StopBarButtonItem_ItemClick);
+            // 
+            // RetryBarButtonItem
+            // 
+            this.RetryBarButtonItem.Caption = "Reanudar";
+            this.RetryBarButtonItem.Id = 11;
+            this.RetryBarButtonItem.ImageOptions.LargeImage = ((System.Drawing.Image)(resources.GetObject("RetryBarButtonItem.ImageOptions.LargeImage")));
+            this.RetryBarButtonItem.Name = "RetryBarButtonItem";
+            this.RetryBarButtonItem.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.Large;
+            toolTipTitleItem29.Text = "Reanudar";
+            toolTipItem15.LeftIndent = 6;
+            toolTipItem15.Text = "Pulse para reanudar el proceso de importación de comprobantes.";
+            toolTipTitleItem30.LeftIndent = 6;
+            toolTipTitleItem30.Text = "RalleNia";
+            superToolTip15.Items.Add(toolTipTitleItem29);
+            superToolTip15.Items.Add(toolTipItem15);
+            superToolTip15.Items.Add(toolTipSeparatorItem15);
+            superToolTip15.Items.Add(toolTipTitleItem30);
+            this.RetryBarButtonItem.SuperTip = superToolTip15;
+            this.RetryBarButtonItem.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
+            // 
+            // panelControl3
+            // 
+            this.panelControl3.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.panelControl3.Dock = System.Windows.Forms.DockStyle.Right;
+            this.panelControl3.Location = new System.Drawing.Point(779, 286);
+            this.panelControl3.Name = "panelControl3";
+            this.panelControl3.Size = new System.Drawing.Size(11, 225);
+            this.panelControl3.TabIndex = 2;
+            // 
+            // panelControl4
+            // 
+            this.panelControl4.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.panelControl4.Dock = System.Windows.Forms.DockStyle.Left;
+            this.panelControl4.Location = new System.Drawing.Point(0, 286);
+            this.panelControl4.Name = "panelControl4";
+            this.panelControl4.Size = new System.Drawing.Size(10, 225);
+            this.panelControl4.TabIndex = 3;
+            // 
+            // ProgressPanelControl
+            // 
+            this.ProgressPanelControl.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.ProgressPanelControl.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.ProgressPanelControl.Location = new System.Drawing.Point(10, 286);
+            this.ProgressPanelControl.Name = "ProgressPanelControl";
+            this.ProgressPanelControl.Size = new System.Drawing.Size(769, 225);
+            this.ProgressPanelControl.TabIndex = 4;
+            // 
+            // ResultTimer
+            // 
+            this.ResultTimer.Interval = 5000;
+            this.ResultTimer.Tick += new System.EventHandler(this.ResultTimer_Tick);
+            // 
+            // xANC590010
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(790, 672);
+            this.DescripcionFormulario = "Descarga comprobantes segun los UUID especificados";
+            this.FechaCreacionFormulario = new System.DateTime(2019, 6, 4, 11, 35, 58, 0);
+            this.IconOptions.Icon = ((System.Drawing.Icon)(resources.GetObject("xANC590010.IconOptions.Icon")));
+            this.KeyPreview = true;
+            this.Name = "xANC590010";
+            this.ProgramadorAutor = "Ing. Luis Herrera Campos";
+            this.Text = "Descargar Comprobantes [Filtro UUID]";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.xANC210015_FormClosing);
+            this.Load += new System.EventHandler(this.xANC590010_Load);
+            ((System.ComponentModel.ISupportInitialize)(this.RibbonControl)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ClientPanel)).EndInit();
+            this.ClientPanel.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.GeneralSmallImageCollection)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.RepositoryItemProgressBar1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl1)).EndInit();
+            this.panelControl1.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl7)).EndInit();
+            this.panelControl7.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.ParamsNavigationPane)).EndInit();
+            this.ParamsNavigationPane.ResumeLayout(false);
+            this.BasicNavigationPage.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.groupControl5)).EndInit();
+            this.groupControl5.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainerControl1)).EndInit();
+            this.splitContainerControl1.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.InvoicesCheckEdit.Properties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ReceivedCheckEdit.Properties)).EndInit();
+            this.XtrasNavigationPage.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.groupControl6)).EndInit();
+            this.groupControl6.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.KeepFilescheckEdit.Properties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.OverwriteCheckEdit.Properties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.groupControl4)).EndInit();
+            this.groupControl4.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.ProEmpCheckEdit.Properties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ClientsCheckEdit.Properties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ProSupCheckEdit.Properties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.SuppliersCheckEdit.Properties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ProductsCheckEdit.Properties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.EmployeesCheckEdit.Properties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl6)).EndInit();
+            this.panelControl6.ResumeLayout(false);
+            this.panelControl6.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl3)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.panelControl4)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ProgressPanelControl)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.behaviorManager1)).EndInit();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        #endregion
+    }
+}
