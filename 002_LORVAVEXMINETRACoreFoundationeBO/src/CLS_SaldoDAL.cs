@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.DataAccess;
 

@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using System.IO;
 
-public class Funciones
+internal class Funciones
 {
     public Funciones()
     {
@@ -10,7 +10,16 @@ public class Funciones
 
     public static DateTime GetDateTimeNow()
     {
-        TimeZoneInfo tz = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time (Mexico)");
+        TimeZoneInfo tz;
+        try
+        {
+            tz = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time (Mexico)");
+        }
+        catch (TimeZoneNotFoundException)
+        {
+            // Outside Windows (Mono on Linux) the zone goes by its IANA name.
+            tz = TimeZoneInfo.FindSystemTimeZoneById("America/Mexico_City");
+        }
         return TimeZoneInfo.ConvertTime(DateTime.UtcNow, TimeZoneInfo.Utc, tz);
     }
 

@@ -141,7 +141,7 @@ namespace ConnectorSATCore.BusinessLayer {
                 }
 
                 // Generamos la solicitud
-                var maker = new SOAP("https://cfdidescargamasivasolicitud.clouda.sat.gob.mx/SolicitaDescargaService.svc?wsdl");
+                var maker = new SOAP(Properties.Settings.Default.SolicitaDescargaServiceUrl);
                 // Now build the custom request
                 var soapRequest = BuildRequestPOSTNew(emitedsInfo, receivedInfo, token);
                 // Declare an object to get the response
@@ -295,7 +295,7 @@ namespace ConnectorSATCore.BusinessLayer {
         private WsRequestInfo BuildRequestPOSTNew(SolicitudDescargaMasivaTerceroEmitidos emitedRequest, SolicitudDescargaMasivaTerceroRecibidos receivedRequest, string token) {
             WsRequestInfo response = new WsRequestInfo();
 
-            string strServiceUrl = "https://cfdidescargamasivasolicitud.clouda.sat.gob.mx/SolicitaDescargaService.svc?WSDL";
+            string strServiceUrl = Properties.Settings.Default.SolicitaDescargaServiceUrl;
 
             var typePackage = (emitedRequest != null) ? "Emitidos" : "Recibidos";
 
@@ -730,7 +730,7 @@ namespace ConnectorSATCore.BusinessLayer {
 
                 // The URL here only builds the SOAP helper. The POST target comes from
                 // BuildVerifyPOST.
-                var maker = new SOAP("https://cfdidescargamasivasolicitud.clouda.sat.gob.mx/VerificaSolicitudDescargaService.svc?wsdl");
+                var maker = new SOAP(Properties.Settings.Default.VerificaSolicitudDescargaServiceUrl);
                 // Now build the custom request
                 var soapRequest = BuildVerifyPOST(request, token);
                 // Declare an object to get the response
@@ -888,7 +888,7 @@ namespace ConnectorSATCore.BusinessLayer {
         /// </summary>
         private WsRequestInfo BuildVerifyPOST(ConnectorSATCore.Verifier.VerificaSolicitudDescargaMasivaTercero request, string token) {
             WsRequestInfo response = new WsRequestInfo();
-            string strServiceUrl = "https://cfdidescargamasivasolicitud.clouda.sat.gob.mx/VerificaSolicitudDescargaService.svc?wsdl";
+            string strServiceUrl = Properties.Settings.Default.VerificaSolicitudDescargaServiceUrl;
             response.SoapAction = "http://DescargaMasivaTerceros.sat.gob.mx/IVerificaSolicitudDescargaService/VerificaSolicitudDescarga";
             response.MethodName = "VerificaSolicitudDescarga";
             response.CustomHttpRequest = (HttpWebRequest)WebRequest.Create(strServiceUrl);
@@ -1027,7 +1027,7 @@ namespace ConnectorSATCore.BusinessLayer {
                     };
 
                     // Downloads use a different host from request and verify.
-                    var maker = new SOAP("https://cfdidescargamasiva.clouda.sat.gob.mx/DescargaMasivaService.svc?wsdl");
+                    var maker = new SOAP(Properties.Settings.Default.DescargaMasivaServiceUrl);
                     // Now build the custom request
                     var soapRequest = BuildDownloadPOST(request, token);
                     // Declare an object to get the response
@@ -1155,7 +1155,7 @@ namespace ConnectorSATCore.BusinessLayer {
         /// </summary>
         private WsRequestInfo BuildDownloadPOST(ConnectorSATCore.Downloader.PeticionDescargaMasivaTerceros request, string token) {
             WsRequestInfo response = new WsRequestInfo();
-            string strServiceUrl = "https://cfdidescargamasiva.clouda.sat.gob.mx/DescargaMasivaService.svc?wsdl";
+            string strServiceUrl = Properties.Settings.Default.DescargaMasivaServiceUrl;
             response.SoapAction = "http://DescargaMasivaTerceros.sat.gob.mx/IDescargaMasivaTercerosService/Descargar";
             response.MethodName = "Descargar";
             response.CustomHttpRequest = (HttpWebRequest)WebRequest.Create(strServiceUrl);
@@ -1462,7 +1462,7 @@ namespace ConnectorSATCore.BusinessLayer {
             var securityBinding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
 
             securityBinding.Security.Message.ClientCredentialType = BasicHttpMessageCredentialType.Certificate;
-            var endpointAddress = new EndpointAddress("https://cfdidescargamasivasolicitud.clouda.sat.gob.mx/Autenticacion/Autenticacion.svc");
+            var endpointAddress = new EndpointAddress(Properties.Settings.Default.AutenticacionUrl);
             var autenticacionService = new ConnectorSATCore.Authenticator.AutenticacionClient(securityBinding, endpointAddress);
 
             // This sets a process-wide static. After the first token call it affects every HTTPS

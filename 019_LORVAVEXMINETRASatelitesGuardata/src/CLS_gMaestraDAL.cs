@@ -4,11 +4,10 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using Microsoft.VisualBasic.CompilerServices;
-using LORVAVEX.CFDI.ENGINE.Serializer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 {

@@ -425,7 +425,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 
 		/// <summary>
 		/// Writes the XML to a temporary file in the working directory, named from VBMath.Rnd, then
-		/// calls the overload that is resolved by the converted arguments, and deletes the file
+		/// builds the record from that file for the master row Id, and deletes the file
 		/// afterwards.
 		/// </summary>
 		public static CLS_gComprobanteInfo CreategComprobanteObject(int Id, string xml)
@@ -436,7 +436,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 			string FullPath = Path.Combine(Directory.GetCurrentDirectory(), string.Format("{0}.xml", Microsoft.VisualBasic.VBMath.Rnd()));
 			XMLDoc.Save(FullPath);
 
-			CLS_gComprobanteInfo _gComprobanteInfo = CreategComprobanteObject(Conversions.ToInteger(FullPath), Conversions.ToString(Id));
+			CLS_gComprobanteInfo _gComprobanteInfo = CreategComprobanteObject(FullPath, Id, XMLDoc.DocumentElement.GetAttribute("Version"));
 
 			// If the call above throws, this line is never reached and the temporary file stays on
 			// disk.

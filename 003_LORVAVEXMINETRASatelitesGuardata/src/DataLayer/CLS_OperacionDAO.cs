@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.UTILITY;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;

@@ -21,7 +21,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         /// </summary>
         public List<CLS_Pago> GetPagosG(string FileName)
         {
-            EntityObjects.CLS_Pago cLS_Pago = new EntityObjects.CLS_Pago();
+            CLS_Pago cLS_Pago = new CLS_Pago();
             CLS_ComplementosPagosBAL cLS_ComplementosPagosBAL = new CLS_ComplementosPagosBAL();
             List<CLS_Pago> list = new List<CLS_Pago>();
             CLS_DoctoRelacionado cLS_DoctoRelacionado2 = new CLS_DoctoRelacionado();
@@ -99,7 +99,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
                         }
                         if (Conversions.ToBoolean(dataSet.Tables["Pago"].Columns.Contains("NumOperacion").ToString()))
                         {
-                            cLS_Pago.NumOperacion = row["NumOperacion"].ToString();
+                            cLS_Pagos.NumOperacion = row["NumOperacion"].ToString();
                         }
                         if (Conversions.ToBoolean(dataSet.Tables["Pago"].Columns.Contains("RfcEmisorCtaOrd").ToString()))
                         {

@@ -7,6 +7,7 @@ using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 {
@@ -254,9 +255,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
             }
             catch (Exception ex)
             {
-                // The prefix names a different class than the other messages here, so log searches
-                // on the class name miss update failures.
-                var userError = string.Format("CLS_EstadoDeCuentaCombustibleDAL.Update: {0}", ex.Message);
+                var userError = string.Format("CLS_ConceptoEstadoDeCuentaCombustibleDAL.Update: {0}", ex.Message);
                 Console.WriteLine(userError);
                 throw new Exception(userError);
             }

@@ -17,7 +17,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
     /// replace SQL functions. Each public method rethrows any failure as a new exception prefixed
     /// with class and method name.
     /// </summary>
-    public class CLS_FixesDAL
+    public partial class CLS_FixesDAL
     {
         private string _ConnectionString;
         public string ConnectionString { get => _ConnectionString; set => _ConnectionString = value; }

@@ -219,7 +219,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
                     throw new Exception("El Id de sucursal no es válido: [ParameterList(0)]");
                 }
                 CLS_ImportLayoutTxt cLS_ImportLayoutTxt = new CLS_ImportLayoutTxt();
-                cLS_ImportLayoutTxt.ExecutionPath = ExecutionPath;
+                cLS_ImportLayoutTxt.ExecutionPath = m_ExecutionPath;
                 cLS_ImportLayoutTxt.Import_by_sucursal(Conversions.ToInteger(ParameterList[0]));
                 m_Response.OK = true;
                 m_Response.Description = "Importación ejecutada correctamente.";
@@ -260,10 +260,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
                     // given. An empty result still reports success.
                     if (dt.Rows.Count > 0 && ParameterList[1].Count() > 0)
                     {
-                        // The format specifier has a leading space, so the file name starts with a
-                        // space before the date. For example, 2024-03-05 gives " 20240305.csv".
+                        // The file is named after the date, e.g. 2024-03-05 gives "20240305.csv".
                         // Runs on the same day overwrite the same file.
-                        var pathFile = Path.Combine(ParameterList[1], string.Format("{0: yyyyMMdd}.csv", DateTime.Now));
+                        var pathFile = Path.Combine(ParameterList[1], string.Format("{0:yyyyMMdd}.csv", DateTime.Now));
                         Export2ExcelFile(dt, pathFile);
                     }
                     m_Response.Description = "El proceso de actualización se realizó correctamente.";
@@ -274,7 +273,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             {
                 ProjectData.SetProjectError(ex);
                 var value = ex;
-                LORVAVEX.PROCNASA.Classes.Funciones.WriteLog("LogDeSeguimiento_SZ", string.Format("ZSUpdateStatusCfdisGuardata: {0}", value.Message));
+                Funciones.WriteLog("LogDeSeguimiento_SZ", string.Format("ZSUpdateStatusCfdisGuardata: {0}", value.Message));
                 throw new Exception(string.Format("ZSUpdateStatusCfdisGuardata: {0}", value.Message));
             }
         }
@@ -313,7 +312,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             {
                 ProjectData.SetProjectError(ex);
                 var value = ex;
-                LORVAVEX.PROCNASA.Classes.Funciones.WriteLog("Save2CsvFile", string.Format("Save2CsvFile exeption: {0}", value.Message));
+                Funciones.WriteLog("Save2CsvFile", string.Format("Save2CsvFile exeption: {0}", value.Message));
                 throw;
             }
             return -1;
@@ -362,7 +361,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             {
                 ProjectData.SetProjectError(ex);
                 var ex2 = ex;
-                LORVAVEX.PROCNASA.Classes.Funciones.WriteLog("Save2ExcelFile", string.Format("Save2ExcelFile exeption: {0}", ex2.Message));
+                Funciones.WriteLog("Save2ExcelFile", string.Format("Save2ExcelFile exeption: {0}", ex2.Message));
                 throw;
             }
             return 0;

@@ -4,7 +4,6 @@ using System;
 using System.Data.SqlClient;
 using System.Text;
 using System.Diagnostics;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataAccessLayer;
 using LORVAVEX.PROCNASA.DataAccess;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer

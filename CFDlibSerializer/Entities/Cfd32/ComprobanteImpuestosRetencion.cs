@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace CFDlibSerializer.Entities.Cfd32
+{
+    public class ComprobanteImpuestosRetencion
+    {
+        [XmlAttribute]
+        public string impuesto { get; set; }
+        [XmlAttribute]
+        public decimal importe { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Xml.Serialization;
+
+namespace CFDlibSerializer.Entities.Cfd32
+{
+    /// <summary>
+    /// Domicilio fiscal (tipo t_UbicacionFiscal del esquema 3.2)
+    /// </summary>
+    public class t_UbicacionFiscal
+    {
+        [XmlAttribute]
+        public string calle { get; set; }
+        [XmlAttribute]
+        public string noExterior { get; set; }
+        [XmlAttribute]
+        public string noInterior { get; set; }
+        [XmlAttribute]
+        public string colonia { get; set; }
+        [XmlAttribute]
+        public string localidad { get; set; }
+        [XmlAttribute]
+        public string referencia { get; set; }
+        [XmlAttribute]
+        public string municipio { get; set; }
+        [XmlAttribute]
+        public string estado { get; set; }
+        [XmlAttribute]
+        public string pais { get; set; }
+        [XmlAttribute]
+        public string codigoPostal { get; set; }
+    }
+}

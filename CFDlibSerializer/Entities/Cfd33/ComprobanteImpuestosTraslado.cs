@@ -1,0 +1,16 @@
+using System.Xml.Serialization;
+
+namespace CFDlibSerializer.Entities.Cfd33
+{
+    public class ComprobanteImpuestosTraslado
+    {
+        [XmlAttribute]
+        public string Impuesto { get; set; }
+        [XmlAttribute]
+        public c_TipoFactor TipoFactor { get; set; }
+        [XmlAttribute]
+        public decimal TasaOCuota { get; set; }
+        [XmlAttribute]
+        public decimal Importe { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace CFDlibSerializer.Entities.Cfd40
+{
+    public class ComprobanteConceptoImpuestos
+    {
+        [XmlArrayItem("Traslado")]
+        public List<ComprobanteConceptoImpuestosTraslado> Traslados { get; set; }
+        [XmlArrayItem("Retencion")]
+        public List<ComprobanteConceptoImpuestosRetencion> Retenciones { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+namespace CFDlibSerializer.Entities.Cfd40
+{
+    public class ComprobanteEmisor
+    {
+        [XmlAttribute]
+        public string Rfc { get; set; }
+        [XmlAttribute]
+        public string Nombre { get; set; }
+        [XmlAttribute]
+        public string RegimenFiscal { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Xml.Serialization;
+
+namespace CFDlibSerializer.Entities.Cfd40
+{
+    /// <summary>
+    /// Catalogo c_TipoFactor del SAT
+    /// </summary>
+    public enum c_TipoFactor
+    {
+        [XmlEnum("Tasa")]
+        TASA,
+        [XmlEnum("Cuota")]
+        CUOTA,
+        [XmlEnum("Exento")]
+        EXENTO
+    }
+}

@@ -1,0 +1,10 @@
+namespace ConnectorSATCore.EntityObjects.Interfaces
+{
+    /// <summary>
+    /// One package of a finished request.
+    /// </summary>
+    public interface IPaquete
+    {
+        string IdPaquete { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace ConnectorSATCore.SolicitaDescargaService
+{
+    /// <summary>
+    /// Request for the CFDIs one taxpayer issued (SolicitaDescargaEmitidos).
+    /// </summary>
+    public class SolicitudDescargaMasivaTerceroEmitidos
+    {
+        public string RfcSolicitante { get; set; }
+        public string RfcEmisor { get; set; }
+        public string[] RfcReceptores { get; set; }
+        public DateTime FechaInicial { get; set; }
+        public DateTime FechaFinal { get; set; }
+        public TipoDescargaMasivaTerceros TipoSolicitud { get; set; }
+        public string EstadoComprobante { get; set; }
+        public string Complemento { get; set; }
+        public SignatureType Signature { get; set; }
+    }
+}

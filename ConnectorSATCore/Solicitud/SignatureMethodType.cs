@@ -1,0 +1,16 @@
+using System;
+using System.Xml.Serialization;
+
+namespace ConnectorSATCore.Solicitud
+{
+    /// <summary>
+    /// Signature algorithm of the SignedInfo.
+    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "http://www.w3.org/2000/09/xmldsig#")]
+    public class SignatureMethodType
+    {
+        [XmlAttribute(DataType = "anyURI")]
+        public string Algorithm { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos
+{
+    /// <summary>
+    /// The taxes of a Pago: totals and their withholdings and transfers, values as text.
+    /// </summary>
+    public class CLS_Impuestos
+    {
+        public string TotalImpuestosRetenidos { get; set; }
+        public string TotalImpuestosTrasladados { get; set; }
+        public List<CLS_Retencion> Retenciones { get; set; }
+        public List<CLS_Traslado> Traslados { get; set; }
+    }
+}

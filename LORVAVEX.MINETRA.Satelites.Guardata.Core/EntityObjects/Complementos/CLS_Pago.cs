@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+
+namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos
+{
+    /// <summary>
+    /// One Pago element of a payments complement (Pagos 1.0) as read from the XML: the values stay
+    /// text, with its related documents and taxes, and the issuer RFC of the CFDI.
+    /// </summary>
+    public class CLS_Pago
+    {
+        /// <summary>
+        /// Physical columns of the payments book (ComplementosPagosPago); the data layer reads
+        /// them through an instance.
+        /// </summary>
+        public class FieldNames
+        {
+            public string CertPago { get; } = "CertPago";
+            public string CadPago { get; } = "CadPago";
+            public string SelloPago { get; } = "SelloPago";
+        }
+
+        public string RFC { get; set; }
+        public string FechaPago { get; set; }
+        public string FormaDePagoP { get; set; }
+        public string MonedaP { get; set; }
+        public string Monto { get; set; }
+        public string NumOperacion { get; set; }
+        public string RfcEmisorCtaOrd { get; set; }
+        public string NomBancoOrdExt { get; set; }
+        public string CtaOrdenante { get; set; }
+        public string RfcEmisorCtaBen { get; set; }
+        public string CtaBeneficiario { get; set; }
+        public string TipoCadPago { get; set; }
+        public string CertPago { get; set; }
+        public string CadPago { get; set; }
+        public string SelloPago { get; set; }
+
+        public List<CLS_DoctoRelacionado> Documentos { get; set; }
+        public List<CLS_Impuestos> Impuestos { get; set; }
+    }
+}

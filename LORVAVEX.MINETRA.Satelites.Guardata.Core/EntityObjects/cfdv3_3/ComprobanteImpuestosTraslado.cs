@@ -1,0 +1,22 @@
+using System;
+using System.Xml.Serialization;
+
+namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3
+{
+    /// <summary>
+    /// A document-level transfer.
+    /// </summary>
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = Comprobante.CfdNamespace)]
+    public class ComprobanteImpuestosTraslado
+    {
+        [XmlAttribute]
+        public string Impuesto { get; set; }
+        [XmlAttribute]
+        public string TipoFactor { get; set; }
+        [XmlAttribute]
+        public decimal TasaOCuota { get; set; }
+        [XmlAttribute]
+        public decimal Importe { get; set; }
+    }
+}

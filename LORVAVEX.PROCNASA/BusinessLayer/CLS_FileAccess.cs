@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+
+namespace LORVAVEX.PROCNASA.BusinessLayer
+{
+    /// <summary>
+    /// Writes files to disk for the programs.
+    /// </summary>
+    public class CLS_FileAccess
+    {
+        /// <summary>
+        /// Writes the bytes to the file, replacing it and creating its folder when missing; false
+        /// when there is nothing to write.
+        /// </summary>
+        public static bool WriteFile(string FileName, byte[] Data)
+        {
+            if (string.IsNullOrWhiteSpace(FileName) || Data == null)
+            {
+                return false;
+            }
+            string folder = Path.GetDirectoryName(Path.GetFullPath(FileName));
+            if (!Directory.Exists(folder))
+            {
+                Directory.CreateDirectory(folder);
+            }
+            File.WriteAllBytes(FileName, Data);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.Data;
+using System.Data.SqlClient;
+using LORVAVEX.PROCNASA.DataAccess;
+
+namespace LORVAVEX.PROCNASA.Classes
+{
+    /// <summary>
+    /// A user of the suite, kept in the table DBPASSWORD of the password database
+    /// (GLOBAL.CONFIG.PassConnectionString): initials, login, password and name.
+    /// </summary>
+    public class CLS_USUARIO
+    {
+        public const string TableName = "DBPASSWORD";
+
+        public string Iniciales { get; set; }
+        public string Login { get; set; }
+        public string Password { get; set; }
+        public string Nombre { get; set; }
+
+        public static bool ExistUsuario_(string Login, string Password)
+        {
+            DataTable table = SqlHelper.ExecuteDatatableWithParameters("SELECT INICPW FROM " + TableName + " WHERE LOGINPW = @Login AND PASSPW = @Password",
+                GLOBAL.CONFIG.PassConnectionString, new SqlParameter("@Login", Login ?? ""), new SqlParameter("@Password", Password ?? ""));
+            return table.Rows.Count > 0;
+        }
+
+        public static CLS_USUARIO GetUsuaurioByLogin_(string Login)
+        {
+            return GetFirst("LOGINPW", Login);
+        }
+
+        public static CLS_USUARIO GetUsuaurioByInicialesDbPass(string Iniciales)
+        {
+            return GetFirst("INICPW", Iniciales);
+        }
+
+        /// <summary>
+        /// Null when no user has that value.
+        /// </summary>
+        private static CLS_USUARIO GetFirst(string Column, string Value)
+        {
+            DataTable table = SqlHelper.ExecuteDatatableWithParameters("SELECT INICPW, LOGINPW, PASSPW, NOMPW FROM " + TableName + " WHERE " + Column + " = @Value",
+                GLOBAL.CONFIG.PassConnectionString, new SqlParameter("@Value", Value ?? ""));
+            if (table.Rows.Count == 0)
+            {
+                return null;
+            }
+            DataRow row = table.Rows[0];
+            return new CLS_USUARIO
+            {
+                Iniciales = row["INICPW"].ToString(),
+                Login = row["LOGINPW"].ToString(),
+                Password = row["PASSPW"].ToString(),
+                Nombre = row["NOMPW"].ToString()
+            };
+        }
+    }
+}

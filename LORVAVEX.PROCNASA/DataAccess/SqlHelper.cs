@@ -1,0 +1,162 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Data.SqlClient;
+
+namespace LORVAVEX.PROCNASA.DataAccess
+{
+    /// <summary>
+    /// Runs SQL Server commands on a connection string and hands back tables, scalars and row
+    /// counts. Every call opens and closes its own connection.
+    /// </summary>
+    public class SqlHelper
+    {
+        public const int DefaultTimeout = 30;
+
+        public static DataTable ExecuteDatatable(string Sql, string ConnectionString, int Timeout = DefaultTimeout)
+        {
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            using (SqlCommand command = new SqlCommand(Sql, connection) { CommandTimeout = Timeout })
+            using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+            {
+                DataTable table = new DataTable();
+                adapter.Fill(table);
+                return table;
+            }
+        }
+
+        /// <summary>
+        /// Same as ExecuteDatatable, with the values passed as SQL parameters.
+        /// </summary>
+        public static DataTable ExecuteDatatableWithParameters(string Sql, string ConnectionString, params SqlParameter[] Parameters)
+        {
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            using (SqlCommand command = new SqlCommand(Sql, connection) { CommandTimeout = DefaultTimeout })
+            using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+            {
+                command.Parameters.AddRange(Parameters);
+                DataTable table = new DataTable();
+                adapter.Fill(table);
+                return table;
+            }
+        }
+
+        public static int ExecuteNonQuery(string Sql, string ConnectionString, int Timeout = DefaultTimeout)
+        {
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            using (SqlCommand command = new SqlCommand(Sql, connection) { CommandTimeout = Timeout })
+            {
+                connection.Open();
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        public static object ExecuteScalar(string Sql, string ConnectionString, int Timeout = DefaultTimeout)
+        {
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            using (SqlCommand command = new SqlCommand(Sql, connection) { CommandTimeout = Timeout })
+            {
+                connection.Open();
+                return command.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// Runs a stored procedure whose parameters come as name/value pairs ("@Name" keys).
+        /// </summary>
+        public static DataTable GetTableFromStoredProcedure(string ProcedureName, Hashtable Parameters, string ConnectionString, int Timeout = DefaultTimeout)
+        {
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            using (SqlCommand command = CreateProcedureCommand(ProcedureName, Parameters, connection, Timeout))
+            using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+            {
+                DataTable table = new DataTable();
+                adapter.Fill(table);
+                return table;
+            }
+        }
+
+        public static int ExecuteStoredProcedure(string ProcedureName, Hashtable Parameters, string ConnectionString, int Timeout = DefaultTimeout)
+        {
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            using (SqlCommand command = CreateProcedureCommand(ProcedureName, Parameters, connection, Timeout))
+            {
+                connection.Open();
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// True when a routine of that name exists in the current project's database.
+        /// </summary>
+        public static bool StoreProcedureExists(string ProcedureName, string ConnectionString = null)
+        {
+            using (SqlConnection connection = new SqlConnection(ConnectionString ?? GLOBAL.CONFIG.SystemConnectionString))
+            using (SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM INFORMATION_SCHEMA.ROUTINES WHERE SPECIFIC_NAME = @Name", connection))
+            {
+                command.Parameters.AddWithValue("@Name", ProcedureName);
+                connection.Open();
+                return Convert.ToInt32(command.ExecuteScalar()) > 0;
+            }
+        }
+
+        /// <summary>
+        /// SQL login when a user is given, Windows integrated security otherwise.
+        /// </summary>
+        public static string BuildSQLConnectionString(string Server, string User, string Password, string DataBase)
+        {
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder { DataSource = Server ?? "", InitialCatalog = DataBase ?? "" };
+            if (string.IsNullOrEmpty(User))
+            {
+                builder.IntegratedSecurity = true;
+            }
+            else
+            {
+                builder.UserID = User;
+                builder.Password = Password ?? "";
+            }
+            return builder.ConnectionString;
+        }
+
+        public static bool VerifyDatabaseConnection(string ConnectionString, int Timeout = 15)
+        {
+            try
+            {
+                SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(ConnectionString) { ConnectTimeout = Timeout };
+                using (SqlConnection connection = new SqlConnection(builder.ConnectionString))
+                {
+                    connection.Open();
+                    return true;
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public static bool VerifyDatabaseConnection(string Server, string User, string Password, string DataBase)
+        {
+            return VerifyDatabaseConnection(BuildSQLConnectionString(Server, User, Password, DataBase));
+        }
+
+        public static bool VerifyDatabaseConnectionWithWindowsAuth(string Server, string DataBase)
+        {
+            return VerifyDatabaseConnection(BuildSQLConnectionString(Server, null, null, DataBase));
+        }
+
+        private static SqlCommand CreateProcedureCommand(string ProcedureName, Hashtable Parameters, SqlConnection Connection, int Timeout)
+        {
+            SqlCommand command = new SqlCommand(ProcedureName, Connection) { CommandType = CommandType.StoredProcedure, CommandTimeout = Timeout };
+            if (Parameters != null)
+            {
+                foreach (DictionaryEntry entry in Parameters)
+                {
+                    string name = entry.Key.ToString();
+                    command.Parameters.AddWithValue(name.StartsWith("@") ? name : "@" + name, entry.Value ?? DBNull.Value);
+                }
+            }
+            return command;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using ConnectorSATCore.EntityObjects.Interfaces;
+
+using System;
+
+namespace ConnectorSATCore.Tests
+{
+    /// <summary>
+    /// A download request as the suite's own request entity carries it.
+    /// </summary>
+    public class CLS_Solicitud : ISolicitud
+    {
+        public string RFCSolicitante { get; set; }
+        public string RFCEmisor { get; set; }
+        public string RFCReceptor { get; set; }
+        public DateTime FechaInicial { get; set; }
+        public DateTime FechaFinal { get; set; }
+        public string IdSolicitud { get; set; }
+        public string CodEstatus { get; set; }
+        public string Mensaje { get; set; }
+        public int Status { get; set; }
+    }
+}
