@@ -2,27 +2,37 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
+using LORVAVEX.PROCNASA.Clases;
 
 namespace LORVAVEX.PROCNASA.DataAccess
 {
     /// <summary>
     /// Runs SQL Server commands on a connection string and hands back tables, scalars and row
-    /// counts. Every call opens and closes its own connection.
+    /// counts. Every call opens and closes its own connection, but while CHKConnections is set a
+    /// call on one of its databases runs on its open connection, inside its transaction.
     /// </summary>
     public class SqlHelper
     {
         public const int DefaultTimeout = 30;
 
+        /// <summary>
+        /// The connections a module's structure check (CHK) opened: every step then commits or rolls
+        /// back together.
+        /// </summary>
+        public static CLS_CHKConnections CHKConnections { get; set; }
+
         public static DataTable ExecuteDatatable(string Sql, string ConnectionString, int Timeout = DefaultTimeout)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            using (SqlCommand command = new SqlCommand(Sql, connection) { CommandTimeout = Timeout })
-            using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+            return Run(ConnectionString, (connection, transaction) =>
             {
-                DataTable table = new DataTable();
-                adapter.Fill(table);
-                return table;
-            }
+                using (SqlCommand command = new SqlCommand(Sql, connection, transaction) { CommandTimeout = Timeout })
+                using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+                {
+                    DataTable table = new DataTable();
+                    adapter.Fill(table);
+                    return table;
+                }
+            });
         }
 
         /// <summary>
@@ -30,35 +40,39 @@ namespace LORVAVEX.PROCNASA.DataAccess
         /// </summary>
         public static DataTable ExecuteDatatableWithParameters(string Sql, string ConnectionString, params SqlParameter[] Parameters)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            using (SqlCommand command = new SqlCommand(Sql, connection) { CommandTimeout = DefaultTimeout })
-            using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+            return Run(ConnectionString, (connection, transaction) =>
             {
-                command.Parameters.AddRange(Parameters);
-                DataTable table = new DataTable();
-                adapter.Fill(table);
-                return table;
-            }
+                using (SqlCommand command = new SqlCommand(Sql, connection, transaction) { CommandTimeout = DefaultTimeout })
+                using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+                {
+                    command.Parameters.AddRange(Parameters);
+                    DataTable table = new DataTable();
+                    adapter.Fill(table);
+                    return table;
+                }
+            });
         }
 
         public static int ExecuteNonQuery(string Sql, string ConnectionString, int Timeout = DefaultTimeout)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            using (SqlCommand command = new SqlCommand(Sql, connection) { CommandTimeout = Timeout })
+            return Run(ConnectionString, (connection, transaction) =>
             {
-                connection.Open();
-                return command.ExecuteNonQuery();
-            }
+                using (SqlCommand command = new SqlCommand(Sql, connection, transaction) { CommandTimeout = Timeout })
+                {
+                    return command.ExecuteNonQuery();
+                }
+            });
         }
 
         public static object ExecuteScalar(string Sql, string ConnectionString, int Timeout = DefaultTimeout)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            using (SqlCommand command = new SqlCommand(Sql, connection) { CommandTimeout = Timeout })
+            return Run(ConnectionString, (connection, transaction) =>
             {
-                connection.Open();
-                return command.ExecuteScalar();
-            }
+                using (SqlCommand command = new SqlCommand(Sql, connection, transaction) { CommandTimeout = Timeout })
+                {
+                    return command.ExecuteScalar();
+                }
+            });
         }
 
         /// <summary>
@@ -66,24 +80,29 @@ namespace LORVAVEX.PROCNASA.DataAccess
         /// </summary>
         public static DataTable GetTableFromStoredProcedure(string ProcedureName, Hashtable Parameters, string ConnectionString, int Timeout = DefaultTimeout)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            using (SqlCommand command = CreateProcedureCommand(ProcedureName, Parameters, connection, Timeout))
-            using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+            return Run(ConnectionString, (connection, transaction) =>
             {
-                DataTable table = new DataTable();
-                adapter.Fill(table);
-                return table;
-            }
+                using (SqlCommand command = CreateProcedureCommand(ProcedureName, Parameters, connection, Timeout))
+                using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+                {
+                    command.Transaction = transaction;
+                    DataTable table = new DataTable();
+                    adapter.Fill(table);
+                    return table;
+                }
+            });
         }
 
         public static int ExecuteStoredProcedure(string ProcedureName, Hashtable Parameters, string ConnectionString, int Timeout = DefaultTimeout)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            using (SqlCommand command = CreateProcedureCommand(ProcedureName, Parameters, connection, Timeout))
+            return Run(ConnectionString, (connection, transaction) =>
             {
-                connection.Open();
-                return command.ExecuteNonQuery();
-            }
+                using (SqlCommand command = CreateProcedureCommand(ProcedureName, Parameters, connection, Timeout))
+                {
+                    command.Transaction = transaction;
+                    return command.ExecuteNonQuery();
+                }
+            });
         }
 
         /// <summary>
@@ -91,13 +110,14 @@ namespace LORVAVEX.PROCNASA.DataAccess
         /// </summary>
         public static bool StoreProcedureExists(string ProcedureName, string ConnectionString = null)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString ?? GLOBAL.CONFIG.SystemConnectionString))
-            using (SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM INFORMATION_SCHEMA.ROUTINES WHERE SPECIFIC_NAME = @Name", connection))
+            return Run(ConnectionString ?? GLOBAL.CONFIG.SystemConnectionString, (connection, transaction) =>
             {
-                command.Parameters.AddWithValue("@Name", ProcedureName);
-                connection.Open();
-                return Convert.ToInt32(command.ExecuteScalar()) > 0;
-            }
+                using (SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM INFORMATION_SCHEMA.ROUTINES WHERE SPECIFIC_NAME = @Name", connection, transaction))
+                {
+                    command.Parameters.AddWithValue("@Name", ProcedureName);
+                    return Convert.ToInt32(command.ExecuteScalar()) > 0;
+                }
+            });
         }
 
         /// <summary>
@@ -143,6 +163,24 @@ namespace LORVAVEX.PROCNASA.DataAccess
         public static bool VerifyDatabaseConnectionWithWindowsAuth(string Server, string DataBase)
         {
             return VerifyDatabaseConnection(BuildSQLConnectionString(Server, null, null, DataBase));
+        }
+
+        /// <summary>
+        /// Runs the work on the CHK transaction of that database when there is one, else on a
+        /// connection of its own, opened and closed here.
+        /// </summary>
+        private static T Run<T>(string ConnectionString, Func<SqlConnection, SqlTransaction, T> Work)
+        {
+            SqlTransaction transaction = CHKConnections?.GetTransaction(ConnectionString);
+            if (transaction != null)
+            {
+                return Work(transaction.Connection, transaction);
+            }
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            {
+                connection.Open();
+                return Work(connection, null);
+            }
         }
 
         private static SqlCommand CreateProcedureCommand(string ProcedureName, Hashtable Parameters, SqlConnection Connection, int Timeout)

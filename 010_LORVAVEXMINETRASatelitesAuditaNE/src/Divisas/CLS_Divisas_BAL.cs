@@ -6,15 +6,12 @@ using System.Threading.Tasks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Division;
 
 using System.Xml;
 using System.IO;
 using System.Data;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess.Division;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Complementos.Divisas;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.Divisas;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess.Division;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Importacion;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;

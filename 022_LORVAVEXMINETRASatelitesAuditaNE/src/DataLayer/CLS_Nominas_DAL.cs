@@ -9,7 +9,6 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.MINETRA.CoreFoundation.XMLParser;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 {

@@ -1,4 +1,4 @@
-namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.VerificaSolicitudDescargaService
+namespace ConnectorSATCore.VerificaSolicitudDescargaService
 {
     using System.Xml.Serialization;
 

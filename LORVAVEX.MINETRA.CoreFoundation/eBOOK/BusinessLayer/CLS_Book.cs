@@ -5,9 +5,10 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer
 {
     /// <summary>
-    /// The books of the project's eBook database.
+    /// A book of the project's eBook database: GetBook reads one by name and hands it back with
+    /// its key and tables.
     /// </summary>
-    public class CLS_Book
+    public class CLS_Book : CLS_BookInfo
     {
         public string ConnectionString { get; set; }
 
@@ -19,9 +20,14 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer
         /// <summary>
         /// The active book of that name with its tables; null when there is none.
         /// </summary>
-        public CLS_BookInfo GetBook(string BookName)
+        public CLS_Book GetBook(string BookName)
         {
-            return new CLS_Conf_Bloq { ConnectionString = ConnectionString }.GetBook(BookName);
+            CLS_BookInfo info = new CLS_Conf_Bloq { ConnectionString = ConnectionString }.GetBook(BookName);
+            if (info == null)
+            {
+                return null;
+            }
+            return new CLS_Book { ConnectionString = ConnectionString, Id = info.Id, Name = info.Name, HeaderTableName = info.HeaderTableName, DetailTableName = info.DetailTableName };
         }
     }
 }

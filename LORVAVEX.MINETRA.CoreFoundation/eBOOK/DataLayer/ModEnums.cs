@@ -19,7 +19,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
             Date = 2,
             DATE = Date, Fecha = Date, DateTime = Date, Datetime = Date, TYPE_DATE = Date, cFECHAHORA = Date, ftDate = Date, ftDateTime = Date, vDate = Date,
             Logic = 3,
-            Logico = Logic, Bit = Logic, cBOOLEANO = Logic, ftBoolean = Logic, entFld_cBoolean = Logic
+            Logico = Logic, Bit = Logic, cBOOLEANO = Logic, ftBoolean = Logic, entFld_cBoolean = Logic, NumberB = Logic
         }
     }
 }

@@ -1,6 +1,6 @@
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BackgroundTask2;
+using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA;
 using System;
 using System.Collections.Generic;

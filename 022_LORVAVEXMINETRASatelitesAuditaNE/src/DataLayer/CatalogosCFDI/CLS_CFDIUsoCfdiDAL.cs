@@ -25,7 +25,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.CatalogosCFDI
         public const string BookName = "UsoCFDISAT_ENC";
         public const string BookNameDet = "UsoCFDISAT_DET";
         private const string CatalogoExcelFileName = "UsoCFDI4_0.xlsx";
-        private const string CatalogosSATWebFolder = "http://catalogos.example/catalogosSAT/";
+        private static string CatalogosSATWebFolder => Properties.Settings.Default.CatalogosSATWebFolder;
 
         #region Properties
         public string ConnectionString { get; set; }

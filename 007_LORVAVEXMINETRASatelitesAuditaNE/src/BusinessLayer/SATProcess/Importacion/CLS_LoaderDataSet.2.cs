@@ -4,12 +4,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Xml;
 using CFDlibSerializer;
-using CFDLib.Entities.Complementos.TimbreFiscalDigital;
-using LORVAVEX.MINETRA.Satelites.IncomeTax.Core.BusinessLayer.Process;
-using CFDLib.Entities.Complementos.ComercioExterior;
-using CFDLib.Entities.Catalogos;
 using CFDLib.Entities.Complementos.Nomina12;
-using CFDLib.Entities.Catalogos.Nomina;
 
 namespace  LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Importacion
 {

@@ -8,8 +8,6 @@ using System.Xml;
 using System.Data;
 using System.Xml.Xsl;
 using CFDlibSerializer.Entities.Cfd32;
-using Libreria_CadenaOriginal_de_ClassSat.Clases;
-using CFDlibSerializer.Entities.Complements.registrofiscal;
 using System.Data.SqlClient;
 
 #endregion

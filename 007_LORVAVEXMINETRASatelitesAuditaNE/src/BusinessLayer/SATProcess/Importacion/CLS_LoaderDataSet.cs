@@ -6,7 +6,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Imp
 {    
     using CFDlibSerializer;
     using CFDlibSerializer.Entities.Cfd33;
-    using PROCNASA.GLOBAL;
+    using static PROCNASA.GLOBAL;
 
     public partial class CLS_LoaderDataSet
     {
@@ -299,10 +299,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Imp
                                         
                                         if (nodeComplementosPagosImpuestos.HasChildNodes)
                                         {
-                                            foreach(System.Xml.XmlNode nodeComplementosPagosRetencion in nodeComplementosPagosImpuestos.ChildNodes)
+                                            foreach(System.Xml.XmlNode nodeComplementosPagosRetencion in nodeComplementosPagosImpuestos.SelectNodes("*/*"))
                                             {
                                                 
-                                                if (nodeComplementosPagosImpuestos.Name == prefix + "Retencion")
+                                                if (nodeComplementosPagosRetencion.Name == prefix + "Retencion")
                                                 {
                                                     // The key is the current count plus one, applied on
                                                     // the next lines. For example, 5 existing rows give
@@ -361,10 +361,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Imp
 
                                         if (nodeComplementosPagosImpuestos.HasChildNodes)
                                         {
-                                            foreach(System.Xml.XmlNode nodeComplementosPagosTraslado in nodeComplementosPagosImpuestos.ChildNodes)
+                                            foreach(System.Xml.XmlNode nodeComplementosPagosTraslado in nodeComplementosPagosImpuestos.SelectNodes("*/*"))
                                             {
                                                 
-                                                if (nodeComplementosPagosImpuestos.Name == prefix + "Traslado")
+                                                if (nodeComplementosPagosTraslado.Name == prefix + "Traslado")
                                                 {
                                                     // The same count-plus-one key scheme is used for
                                                     // transfer rows.

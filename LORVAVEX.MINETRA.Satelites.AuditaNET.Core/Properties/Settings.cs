@@ -1,0 +1,28 @@
+using System.Configuration;
+
+namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties
+{
+    /// <summary>
+    /// Settings of the module, read from the program's configuration
+    /// (applicationSettings/LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties.Settings); each
+    /// keeps its default when the configuration has none.
+    /// </summary>
+    internal sealed class Settings
+    {
+        public static Settings Default { get; } = new Settings();
+
+        /// <summary>
+        /// Web folder the SAT catalogue workbooks are downloaded from (CLS_CFDIUsoCfdiDAL).
+        /// </summary>
+        public string CatalogosSATWebFolder => this["CatalogosSATWebFolder", "http://catalogos.example/catalogosSAT/"];
+
+        private string this[string name, string defaultValue]
+        {
+            get
+            {
+                var section = ConfigurationManager.GetSection("applicationSettings/LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties.Settings") as ClientSettingsSection;
+                return section?.Settings.Get(name)?.Value.ValueXml.InnerText ?? defaultValue;
+            }
+        }
+    }
+}
