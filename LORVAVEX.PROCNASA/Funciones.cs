@@ -26,6 +26,17 @@ namespace LORVAVEX.PROCNASA
         }
 
         /// <summary>
+        /// Text cut to MaxLength characters, Suffix included, when longer (null stays null). For
+        /// example 1,200 characters with limit 1,000 and "..." give 997 characters and "...".
+        /// </summary>
+        public static string StringLimit(string Text, int MaxLength, string Suffix = "")
+        {
+            if (Text == null || Text.Length <= MaxLength) return Text;
+            Suffix = Suffix ?? string.Empty;
+            return Text.Substring(0, Math.Max(0, MaxLength - Suffix.Length)) + Suffix;
+        }
+
+        /// <summary>
         /// How SplitDate cuts a range. Days, Hours, Minutes and Seconds (also named
         /// Dividir_en_Fechas/Horas/Minutos/Segundos, GlobalSeparation for days) put the cuts on
         /// whole units; AddTime cuts the span in equal times; SameMonthSeparation does the same and

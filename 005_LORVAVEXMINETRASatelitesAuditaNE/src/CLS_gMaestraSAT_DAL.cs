@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
@@ -14,7 +15,7 @@ using System.Text;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 {
-    public class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
+    public partial class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
     {
         string HeaderTableName;
 
@@ -29,7 +30,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
         {
             get
             {
-                return new CLS_gMaestraInfo.FieldNames
+                return new CLS_gMaestraSATFieldNames
                 {
                     FechaTimbrado = "FechaTimbradoSAT",
                     Folio = "FolioSAT",
@@ -44,14 +45,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     Subtotal = "SubtotalSAT",
                     Total = "TotalSAT",
                     XML = "XMLSAT",
-                    ID = "ID",
+                    ID = "NUM_DOC",
                     TipoComprobante = "TipoComprobanteSAT",
                     AgrupacionId = "AgrupacionIdSAT",
-                    Año = "AnoSAT",
+                    Año = "AnioSAT",
                     Mes = "MesSAT",
                     Cancelado = "CanceladoSAT",
                     Moneda = "MonedaSAT",
-                    TipoDeCambio = "TipoDeCambioSAT",
+                    TipoDeCambio = "TipoCambioSAT",
                     Informacion = "InformacionSAT",
                     IsValid = "IsValidSAT",
                     ClaveNomina = "ClaveNominaSAT",

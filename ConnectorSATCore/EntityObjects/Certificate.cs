@@ -22,5 +22,9 @@ namespace ConnectorSATCore.EntityObjects
         public string Name { get; set; }
         public string FullName => Path.GetFullPath(Name);
         public string Password { get; set; }
+        /// <summary>
+        /// When the certificate stops being valid; DateTime.MaxValue when not known.
+        /// </summary>
+        public System.DateTime NotAfter { get; set; } = System.DateTime.MaxValue;
     }
 }

@@ -24,7 +24,7 @@ namespace ConnectorSATCore.Properties
         {
             get
             {
-                var section = ConfigurationManager.GetSection("applicationSettings/ConnectorSATCore.Properties.Settings") as ClientSettingsSection;
+                var section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("applicationSettings/ConnectorSATCore.Properties.Settings") as ClientSettingsSection;
                 return section?.Settings.Get(name)?.Value.ValueXml.InnerText ?? defaultValue;
             }
         }

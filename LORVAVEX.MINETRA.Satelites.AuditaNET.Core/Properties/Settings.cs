@@ -20,7 +20,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties
         {
             get
             {
-                var section = ConfigurationManager.GetSection("applicationSettings/LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties.Settings") as ClientSettingsSection;
+                // Read from the file: on Mono, once System.Web is used (HttpUtility in CLS_Funciones)
+                // ConfigurationManager.GetSection reads the web configuration instead.
+                var section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("applicationSettings/LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties.Settings") as ClientSettingsSection;
                 return section?.Settings.Get(name)?.Value.ValueXml.InnerText ?? defaultValue;
             }
         }

@@ -17,6 +17,19 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
             }
         }
 
+        public const string m_BookName3 = "ComplementosPagosDoctoRelacionado";
+
+        /// <summary>
+        /// The book of the documents each payment pays.
+        /// </summary>
+        public virtual string BookName3
+        {
+            get
+            {
+                return m_BookName3;
+            }
+        }
+
         public virtual CLS_Pago.FieldNames FieldName2
         {
             get

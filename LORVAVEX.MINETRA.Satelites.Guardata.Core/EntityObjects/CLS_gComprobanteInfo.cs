@@ -9,6 +9,18 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects
     /// </summary>
     public partial class CLS_gComprobanteInfo
     {
+        /// <summary>
+        /// Columns of the invoice book's header: the CFDI in the master book (IdgMaestra), its UUID and
+        /// the CFDI it relates to.
+        /// </summary>
+        public class FieldNames
+        {
+            public string IdgMaestra { get; set; } = "IdgMaestra";
+            public string UUID { get; set; } = "UUID";
+            public string CfdiRelacionadoTipoRelacion { get; set; } = "CfdiRelacionadoTipoRelacion";
+            public string CfdiRelacionadoUUID { get; set; } = "CfdiRelacionadoUUID";
+        }
+
         public int ID { get; set; }
         public int IdgMaestra { get; set; }
         public string UUID { get; set; }

@@ -26,5 +26,13 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
             File.WriteAllBytes(FileName, Data);
             return true;
         }
+
+        /// <summary>
+        /// The file's bytes; null when it does not exist.
+        /// </summary>
+        public static byte[] GetFileAsByteArray(string FileName)
+        {
+            return string.IsNullOrWhiteSpace(FileName) || !File.Exists(FileName) ? null : File.ReadAllBytes(FileName);
+        }
     }
 }

@@ -25,7 +25,9 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
             Started,
             Stopped,
             Closed,
-            Execute
+            Execute,
+            Retro,
+            Checksum
         }
 
         public class Client_Info

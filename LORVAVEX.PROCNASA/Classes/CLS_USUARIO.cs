@@ -16,6 +16,15 @@ namespace LORVAVEX.PROCNASA.Classes
         public string Login { get; set; }
         public string Password { get; set; }
         public string Nombre { get; set; }
+        /// <summary>
+        /// Key of the user (ID), the one its permissions (dbtabpermit.cveuser) name.
+        /// </summary>
+        public int Id { get; set; }
+        /// <summary>
+        /// The user's group (GRUPOPW) and position (PUESTOPW), which decide what the user may manage.
+        /// </summary>
+        public int GroupId { get; set; }
+        public int Puesto { get; set; }
 
         public static bool ExistUsuario_(string Login, string Password)
         {
@@ -39,7 +48,7 @@ namespace LORVAVEX.PROCNASA.Classes
         /// </summary>
         private static CLS_USUARIO GetFirst(string Column, string Value)
         {
-            DataTable table = SqlHelper.ExecuteDatatableWithParameters("SELECT INICPW, LOGINPW, PASSPW, NOMPW FROM " + TableName + " WHERE " + Column + " = @Value",
+            DataTable table = SqlHelper.ExecuteDatatableWithParameters("SELECT ID, INICPW, LOGINPW, PASSPW, NOMPW, GRUPOPW, PUESTOPW FROM " + TableName + " WHERE " + Column + " = @Value",
                 GLOBAL.CONFIG.PassConnectionString, new SqlParameter("@Value", Value ?? ""));
             if (table.Rows.Count == 0)
             {
@@ -51,7 +60,10 @@ namespace LORVAVEX.PROCNASA.Classes
                 Iniciales = row["INICPW"].ToString(),
                 Login = row["LOGINPW"].ToString(),
                 Password = row["PASSPW"].ToString(),
-                Nombre = row["NOMPW"].ToString()
+                Nombre = row["NOMPW"].ToString(),
+                Id = row["ID"] is System.DBNull ? 0 : System.Convert.ToInt32(row["ID"]),
+                GroupId = row["GRUPOPW"] is System.DBNull ? 0 : System.Convert.ToInt32(row["GRUPOPW"]),
+                Puesto = row["PUESTOPW"] is System.DBNull ? 0 : System.Convert.ToInt32(row["PUESTOPW"])
             };
         }
     }

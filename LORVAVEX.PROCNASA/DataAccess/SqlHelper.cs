@@ -36,6 +36,21 @@ namespace LORVAVEX.PROCNASA.DataAccess
         }
 
         /// <summary>
+        /// Same as ExecuteDatatable, on a connection the caller opened and keeps (its #temp tables
+        /// live as long as it does).
+        /// </summary>
+        public static DataTable ExecuteDatatable(string Sql, SqlConnection Connection, int Timeout = DefaultTimeout)
+        {
+            using (SqlCommand command = new SqlCommand(Sql, Connection) { CommandTimeout = Timeout })
+            using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+            {
+                DataTable table = new DataTable();
+                adapter.Fill(table);
+                return table;
+            }
+        }
+
+        /// <summary>
         /// Same as ExecuteDatatable, with the values passed as SQL parameters.
         /// </summary>
         public static DataTable ExecuteDatatableWithParameters(string Sql, string ConnectionString, params SqlParameter[] Parameters)

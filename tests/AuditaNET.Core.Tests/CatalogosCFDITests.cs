@@ -52,10 +52,18 @@ namespace AuditaNET.Core.Tests
                 listener.Start();
                 var serve = new Thread(() =>
                 {
-                    HttpListenerContext context = listener.GetContext();
-                    context.Response.StatusCode = context.Request.Url.AbsolutePath.EndsWith("/UsoCFDI4_0.xlsx") ? 200 : 404;
-                    context.Response.OutputStream.Write(workbook, 0, workbook.Length);
-                    context.Response.Close();
+                    try
+                    {
+                        HttpListenerContext context = listener.GetContext();
+                        context.Response.StatusCode = context.Request.Url.AbsolutePath.EndsWith("/UsoCFDI4_0.xlsx") ? 200 : 404;
+                        context.Response.OutputStream.Write(workbook, 0, workbook.Length);
+                        context.Response.Close();
+                    }
+                    catch (Exception)
+                    {
+                        // No request came before the listener closed: the assertion below reports it
+                        // (an exception left on this thread would end the whole test run).
+                    }
                 }) { IsBackground = true };
                 serve.Start();
 

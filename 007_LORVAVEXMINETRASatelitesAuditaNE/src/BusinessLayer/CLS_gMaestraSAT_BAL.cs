@@ -9,18 +9,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 	using System.Linq;
 	using System.Text;
 	using System.Collections.Generic;
-	using LORVAVEX.EVRERA.SeaSystem;
+	using cfdv3_2 = CFDlibSerializer.Entities.Cfd32;
 	using System.Reflection;
 	using System.ServiceModel;
 
-	using LORVAVEX.EVRERA;
-	using LORVAVEX.EVRERA.GLOBAL;
-	using LORVAVEX.EVRERA.Bussiness;
-	using LORVAVEX.EVRERA.DataAccess;
-	using LORVAVEX.EVRERA.Configuration;
+	using static LORVAVEX.PROCNASA.GLOBAL;
+	using LORVAVEX.PROCNASA.DataAccess;
 
 	using LORVAVEX.MINETRA.CoreFoundation;
-    using LORVAVEX.MINETRA.CoreFoundation.Guardata;
 
     using System.Xml.Serialization;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
@@ -39,7 +35,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 	using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 
 	using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
-	using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.Pagos;
 	using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Complementos.Pagos;
 
 	using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
@@ -47,23 +42,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 	using System.ServiceModel.Configuration;
 	using System.Windows.Forms;
 
-    using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.ERP;
+    using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos;
 
 
     using System.Data.SqlTypes;
 
-    using LORVAVEX.MINETRA.CoreFoundation.Guardata.EntityObjects;
-    using LORVAVEX.MINETRA.CoreFoundation.Guardata.BusinessLayer;
-    using LORVAVEX.MINETRA.CoreFoundation.Guardata.DataLayer.ERP;
-    using LORVAVEX.MINETRA.CoreFoundation.Guardata.EntityObjects.ERP;
-    using LORVAVEX.EVRERA.ExceptionManager;
-    using LORVAVEX.MINETRA.CoreFoundation.Guardata.BusinessLayer.ERP.SAP;
 
     using System.Web.Services;
     using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3;
-    using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Download;
+    using cfdv3_3 = LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3;
     using System.Xml.Linq;
-    using LORVAVEX.MINETRA.CoreFoundation.Guardata.BusinessLayer.ERP.Report;
 
     public class CLS_gMaestraSAT_BAL : CLS_gMaestraBAL
     {
@@ -821,7 +809,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 
                     List<CLS_ImpuestosRetencionesInfo> impuestosRet = IoXML_BAL.GetImpuestosRetenidos();
 
-                    List<CLS_PagoSATInfo> ListInfoPago = IoXML_BAL.GetPagos();
+                    List<CLS_Pago> ListInfoPago = IoXML_BAL.GetPagos();
 
                     CLS_gMaestraSAT_DAL bav = new CLS_gMaestraSAT_DAL();
 
@@ -972,7 +960,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 
                     List<CLS_ImpuestosRetencionesInfo> impuestosRet = IoXML_BAL.GetImpuestosRetenidos();
 
-                    List<CLS_PagoSATInfo> ListInfoPago = IoXML_BAL.GetPagos();
+                    List<CLS_Pago> ListInfoPago = IoXML_BAL.GetPagos();
 
                     CLS_gMaestraSAT_DAL bav = new CLS_gMaestraSAT_DAL();
 
@@ -1244,8 +1232,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             idpago = bav.GetFolio("ComplementosPagosPagoSAT", idpago);
             idpagodoc = bav.GetFolio("ComplementosPagosDoctoRelacionadoSAT", idpagodoc);
             idpagoimp = bav.GetFolio("ComplementosPagosImpuestosSAT", idpagoimp);
-            idpagoimpret = bav.GetFolio("ComplementosPagosTrasladoSAT", idpagoimpret);
-            idpagoimptras = bav.GetFolio("ComplementosPagosRetencionSAT", idpagoimptras);
+            idpagoimpret = bav.GetFolio("ComplementosPagosRetencionSAT", idpagoimpret);
+            idpagoimptras = bav.GetFolio("ComplementosPagosTrasladoSAT", idpagoimptras);
             idbitacora = bav.GetFolio("gBitacoraSAT", idbitacora);
             idrecibo = bav.GetFolio("gRecibosSAT", idrecibo);
 
@@ -3262,7 +3250,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 
                     List<CLS_ReportQuestionInfo> ListReportQuestionInfo = new List<CLS_ReportQuestionInfo>();
                     CLS_ReportQuestionInfo ReportQuestionInfo = new CLS_ReportQuestionInfo();
-                    LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CLS_HELP HelpBAL = new LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CLS_HELP();
+                    LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_HELP HelpBAL = new LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_HELP();
 
                     ReportQuestionInfo.FilterName = "@ANIO";
                     ReportQuestionInfo.FilterPrompt = "Año";
@@ -3331,7 +3319,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 
                     List<CLS_ReportQuestionInfo> ListReportQuestionInfo = new List<CLS_ReportQuestionInfo>();
                     CLS_ReportQuestionInfo ReportQuestionInfo = new CLS_ReportQuestionInfo();
-                    LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CLS_HELP HelpBAL = new LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CLS_HELP();
+                    LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_HELP HelpBAL = new LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_HELP();
 
                     ReportQuestionInfo.FilterName = "@ANIO";
                     ReportQuestionInfo.FilterPrompt = "Año";
@@ -3389,7 +3377,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 
                     List<CLS_ReportQuestionInfo> ListReportQuestionInfo = new List<CLS_ReportQuestionInfo>();
                     CLS_ReportQuestionInfo ReportQuestionInfo = new CLS_ReportQuestionInfo();
-                    LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CLS_HELP HelpBAL = new LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CLS_HELP();
+                    LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_HELP HelpBAL = new LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_HELP();
 
                     ReportQuestionInfo.FilterName = "@ANIO";
                     ReportQuestionInfo.FilterPrompt = "Año";

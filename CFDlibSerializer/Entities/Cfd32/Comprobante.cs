@@ -59,5 +59,13 @@ namespace CFDlibSerializer.Entities.Cfd32
                 return (Comprobante)new XmlSerializer(typeof(Comprobante)).Deserialize(reader);
             }
         }
+
+        /// <summary>
+        /// The comprobante of a CFDI 3.2 file.
+        /// </summary>
+        public static Comprobante LoadFromFile(string FileName)
+        {
+            return Deserialize(File.ReadAllText(FileName));
+        }
     }
 }

@@ -27,7 +27,29 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer
             {
                 return null;
             }
-            return new CLS_Book { ConnectionString = ConnectionString, Id = info.Id, Name = info.Name, HeaderTableName = info.HeaderTableName, DetailTableName = info.DetailTableName };
+            CLS_Book book = new CLS_Book { ConnectionString = ConnectionString, Id = info.Id, Name = info.Name, HeaderTableName = info.HeaderTableName, DetailTableName = info.DetailTableName };
+            if (!String.IsNullOrEmpty(book.HeaderTableName))
+            {
+                book.ActualFolio = Convert.ToInt32(PROCNASA.DataAccess.SqlHelper.ExecuteScalar(String.Format("SELECT ISNULL(MAX(NUM_DOC), 0) + 1 FROM [{0}]", book.HeaderTableName), ConnectionString));
+            }
+            return book;
+        }
+
+        /// <summary>
+        /// Key (dbconf_bloq.cve_bloq) of the active book of that name; 0 when there is none.
+        /// </summary>
+        /// <summary>
+        /// True when the database has an active book of that name.
+        /// </summary>
+        public bool ChkifBookExists(string BookName)
+        {
+            return GetBookId(BookName) > 0;
+        }
+
+        public int GetBookId(string BookName)
+        {
+            CLS_BookInfo info = new CLS_Conf_Bloq { ConnectionString = ConnectionString }.GetBook(BookName);
+            return info == null ? 0 : info.Id;
         }
     }
 }

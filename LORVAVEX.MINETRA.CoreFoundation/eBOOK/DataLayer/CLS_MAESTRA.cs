@@ -1,5 +1,8 @@
 using System;
+using System.Data;
+using System.Data.SqlClient;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
+using LORVAVEX.PROCNASA.DataAccess;
 
 namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
 {
@@ -38,6 +41,15 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
         {
             CLS_BookInfo book = new CLS_Conf_Bloq { ConnectionString = ConnectionString }.GetBook(BookName);
             return book == null ? null : book.DetailTableName;
+        }
+
+        /// <summary>
+        /// Key of the book (dbMaestra.cve_bloq) whose header table is that one; 0 when no book has it.
+        /// </summary>
+        public int GetBookIdbyTableName(string HeaderTableName)
+        {
+            DataTable book = SqlHelper.ExecuteDatatableWithParameters("SELECT TOP 1 cve_bloq FROM dbMaestra WHERE tab_enc = @TableName", ConnectionString, new SqlParameter("@TableName", (object)HeaderTableName ?? DBNull.Value));
+            return book.Rows.Count == 0 ? 0 : Convert.ToInt32(book.Rows[0]["cve_bloq"]);
         }
     }
 }

@@ -31,9 +31,17 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
         /// </summary>
         public static int InsertinBook(string BookName, List<CLS_FieldValues> HeaderFields, List<List<CLS_FieldValues>> DetailFields, string ConnectionString)
         {
+            return InsertinBook(BookName, HeaderFields, DetailFields, ConnectionString, null);
+        }
+
+        /// <summary>
+        /// Same, inside the caller's transaction when one is given (its connection stays open).
+        /// </summary>
+        public static int InsertinBook(string BookName, List<CLS_FieldValues> HeaderFields, List<List<CLS_FieldValues>> DetailFields, string ConnectionString, SqlTransaction Transaction)
+        {
             CLS_BookInfo book = GetBook(BookName, ConnectionString, DetailFields);
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            using (SqlCommand command = new SqlCommand { Connection = connection })
+            using (SqlConnection connection = Transaction == null ? new SqlConnection(ConnectionString) : null)
+            using (SqlCommand command = new SqlCommand { Connection = Transaction == null ? connection : Transaction.Connection, Transaction = Transaction })
             {
                 StringBuilder columns = new StringBuilder("CVE_BLOQ, NUM_DOC, FHA_ALTA, USUARIO");
                 StringBuilder values = new StringBuilder("@CVE_BLOQ, @NUM_DOC, GETDATE(), @USUARIO");
@@ -47,7 +55,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
                     QuoteName(book.HeaderTableName), columns, values);
                 command.Parameters.AddWithValue("@CVE_BLOQ", book.Id);
                 command.Parameters.AddWithValue("@USUARIO", CurrentUser());
-                connection.Open();
+                if (Transaction == null) connection.Open();
                 return Convert.ToInt32(command.ExecuteScalar());
             }
         }
@@ -133,6 +141,8 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
                     return date < SqlDateTime.MinValue.Value ? (object)DBNull.Value : date;
                 case ModEnums.FieldType.Logic:
                     return value.Trim() == "1" || value.Trim().Equals(bool.TrueString, StringComparison.OrdinalIgnoreCase);
+                case ModEnums.FieldType.ENCRYPTION:
+                    return PROCNASA.BusinessLayer.CLS_Encryption.AES256_Encrypt(value);
                 default:
                     return value;
             }

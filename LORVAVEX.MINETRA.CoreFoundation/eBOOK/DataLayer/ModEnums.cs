@@ -12,14 +12,18 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
         public enum FieldType
         {
             Text = 0,
-            Texto = Text, String = Text, Campo = Text, cTEXTO = Text, ftString = Text, vString = Text, entFld_cString = Text,
+            TEXT = Text, Texto = Text, String = Text, Campo = Text, cTEXTO = Text, ftString = Text, vString = Text, entFld_cString = Text,
             Number = 1,
-            Numero = Number, Numeric = Number, NumberType = Number, TYPE_NUMERIC = Number, NumeroEntero = Number, Int = Number, INTEGER = Number,
+            INTxt = Number, Numero = Number, Numeric = Number, NumberType = Number, TYPE_NUMERIC = Number, NumeroEntero = Number, Int = Number, INTEGER = Number,
             Double = Number, Float = Number, cNUMERO = Number, cENTERO = Number, ftNumber = Number, ftNumeric = Number, vInt = Number, entFld_cInt = Number,
             Date = 2,
-            DATE = Date, Fecha = Date, DateTime = Date, Datetime = Date, TYPE_DATE = Date, cFECHAHORA = Date, ftDate = Date, ftDateTime = Date, vDate = Date,
+            DATExt = Date, DATE = Date, Fecha = Date, DateTime = Date, Datetime = Date, TYPE_DATE = Date, cFECHAHORA = Date, ftDate = Date, ftDateTime = Date, vDate = Date,
             Logic = 3,
-            Logico = Logic, Bit = Logic, cBOOLEANO = Logic, ftBoolean = Logic, entFld_cBoolean = Logic, NumberB = Logic
+            Logico = Logic, Bit = Logic, cBOOLEANO = Logic, ftBoolean = Logic, entFld_cBoolean = Logic, NumberB = Logic,
+            /// <summary>
+            /// Text the save routine stores encrypted (AES-256), read back with CLS_Encryption.AES256_Decrypt.
+            /// </summary>
+            ENCRYPTION = 4
         }
     }
 }

@@ -24,6 +24,14 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
         /// <param name="Filter">Condition on the header rows; empty loads them all.</param>
         /// <param name="OrderBy">Order of the header rows; empty keeps the table's.</param>
         /// <param name="IncludeDetails">Also load the detail rows of those headers.</param>
+        /// <summary>
+        /// The header rows of the active book of that name that meet the filter.
+        /// </summary>
+        public CLS_BookDataset(string BookName, string Filter)
+            : this(new LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_Book().GetBookId(BookName), Filter, "", false)
+        {
+        }
+
         public CLS_BookDataset(int IdBook, string Filter, string OrderBy, bool IncludeDetails)
         {
             if (PROCNASA.GLOBAL.CONFIG != null && !String.IsNullOrEmpty(PROCNASA.GLOBAL.CONFIG.SystemConnectionString)) ConnectionString = PROCNASA.GLOBAL.CONFIG.SystemConnectionString;

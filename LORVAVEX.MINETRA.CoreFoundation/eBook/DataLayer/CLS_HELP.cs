@@ -6,17 +6,11 @@ using LORVAVEX.PROCNASA.DataAccess;
 namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer
 {
     /// <summary>
-    /// The helps (lists of values) that report filters offer, kept in dbtab_est.
+    /// The helps (lists of values) that report filters offer, kept in dbtab_est (found and added
+    /// through CLS_TAB_EST).
     /// </summary>
-    public class CLS_HELP
+    public class CLS_HELP : CLS_TAB_EST
     {
-        public string ConnectionString { get; set; }
-
-        public CLS_HELP()
-        {
-            if (PROCNASA.GLOBAL.CONFIG != null && !String.IsNullOrEmpty(PROCNASA.GLOBAL.CONFIG.SystemConnectionString)) ConnectionString = PROCNASA.GLOBAL.CONFIG.SystemConnectionString;
-        }
-
         /// <summary>
         /// Id of the help with that description; 0 when there is none.
         /// </summary>

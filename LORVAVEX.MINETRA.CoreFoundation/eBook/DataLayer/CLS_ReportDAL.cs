@@ -29,7 +29,19 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer
         /// </summary>
         public CLS_ReportInfo GetReport(string Name)
         {
-            DataTable report = SqlHelper.ExecuteDatatableWithParameters("SELECT Id, Name, Description, ReportType, SQLStatement, ActualizarPorChk FROM dbreport WHERE Name = @Name", ConnectionString, new SqlParameter("@Name", Name));
+            return GetReport(SqlHelper.ExecuteDatatableWithParameters("SELECT Id, Name, Description, ReportType, SQLStatement, ActualizarPorChk FROM dbreport WHERE Name = @Name", ConnectionString, new SqlParameter("@Name", Name)));
+        }
+
+        /// <summary>
+        /// The report with that Id; null when there is none.
+        /// </summary>
+        public CLS_ReportInfo GetReport(int Id)
+        {
+            return GetReport(SqlHelper.ExecuteDatatableWithParameters("SELECT Id, Name, Description, ReportType, SQLStatement, ActualizarPorChk FROM dbreport WHERE Id = @Id", ConnectionString, new SqlParameter("@Id", Id)));
+        }
+
+        private static CLS_ReportInfo GetReport(DataTable report)
+        {
             if (report.Rows.Count == 0)
             {
                 return null;
@@ -44,6 +56,29 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer
                 SQLStatement = Convert.ToString(row["SQLStatement"]),
                 ActualizarPorChk = row["ActualizarPorChk"] is DBNull || Convert.ToBoolean(row["ActualizarPorChk"])
             };
+        }
+
+        /// <summary>
+        /// The filters of the report, in their order.
+        /// </summary>
+        public List<CLS_ReportQuestionInfo> GetReportQuestions(int ReportId)
+        {
+            List<CLS_ReportQuestionInfo> questions = new List<CLS_ReportQuestionInfo>();
+            DataTable table = SqlHelper.ExecuteDatatableWithParameters("SELECT FilterName, FilterPrompt, FieldType, CompareOperator, Obligatorio, DefaultValue, HelpId FROM dbreport_question WHERE ReportId = @ReportId ORDER BY Orden", ConnectionString, new SqlParameter("@ReportId", ReportId));
+            foreach (DataRow row in table.Rows)
+            {
+                questions.Add(new CLS_ReportQuestionInfo
+                {
+                    FilterName = Convert.ToString(row["FilterName"]),
+                    FilterPrompt = Convert.ToString(row["FilterPrompt"]),
+                    FieldType = Convert.ToString(row["FieldType"]),
+                    CompareOperator = Convert.ToString(row["CompareOperator"]),
+                    Obligatorio = !(row["Obligatorio"] is DBNull) && Convert.ToBoolean(row["Obligatorio"]),
+                    DefaultValue = Convert.ToString(row["DefaultValue"]),
+                    HelpId = row["HelpId"] is DBNull ? 0 : Convert.ToInt32(row["HelpId"])
+                });
+            }
+            return questions;
         }
 
         /// <summary>

@@ -12,6 +12,10 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects
         public string Name { get; set; }
         public string HeaderTableName { get; set; }
         public string DetailTableName { get; set; }
+        /// <summary>
+        /// The folio (NUM_DOC) the book's next document takes.
+        /// </summary>
+        public int ActualFolio { get; set; }
         public string Description { get; set; }
         /// <summary>
         /// A book that a module installs and owns (not one the user creates).

@@ -19,5 +19,12 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects
         public eReportType ReportType { get; set; }
         public string SQLStatement { get; set; }
         public bool ActualizarPorChk { get; set; } = true;
+        /// <summary>
+        /// The stored procedure a procedure report runs (usp_RPT_Name); null for a query.
+        /// </summary>
+        public string StoredProcedure
+        {
+            get { return ReportType == eReportType.eProcedure ? DataLayer.CLS_ReportDAL.ProcedurePrefix + Name : null; }
+        }
     }
 }

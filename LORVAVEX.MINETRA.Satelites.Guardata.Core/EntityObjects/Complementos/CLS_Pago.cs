@@ -17,6 +17,12 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos
             public string CertPago { get; } = "CertPago";
             public string CadPago { get; } = "CadPago";
             public string SelloPago { get; } = "SelloPago";
+            public string OperacionId { get; set; } = "OperacionId";
+            public string FechaPago { get; set; } = "FechaPago";
+            public string FormaDePagoP { get; set; } = "FormaDePagoP";
+            public string MonedaP { get; set; } = "MonedaP";
+            public string Monto { get; set; } = "Monto";
+            public string NumOperacion { get; set; } = "NumOperacion";
         }
 
         public string RFC { get; set; }

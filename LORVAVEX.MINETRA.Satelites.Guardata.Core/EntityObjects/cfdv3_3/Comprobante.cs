@@ -26,7 +26,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3
             this.Receptor = new ComprobanteReceptor();
             this.Conceptos = new List<ComprobanteConcepto>();
             this.Impuestos = new ComprobanteImpuestos();
-            this.Complemento = new List<ComprobanteComplemento>();
+            this.Complemento = new ComprobanteComplemento();
         }
 
         public ComprobanteCfdiRelacionados CfdiRelacionados { get; set; }
@@ -38,8 +38,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3
 
         public ComprobanteImpuestos Impuestos { get; set; }
 
-        [XmlElement("Complemento")]
-        public List<ComprobanteComplemento> Complemento { get; set; }
+        public ComprobanteComplemento Complemento { get; set; }
 
         [XmlAttribute]
         public string Version { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -12,6 +13,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3
     public class ComprobanteComplemento
     {
         [XmlAnyElement]
-        public XmlElement[] Any { get; set; }
+        public List<XmlElement> Any { get; set; }
     }
 }

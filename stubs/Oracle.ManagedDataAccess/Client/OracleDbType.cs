@@ -5,6 +5,7 @@ namespace Oracle.ManagedDataAccess.Client
     public enum OracleDbType
     {
         Decimal,
-        RefCursor
+        RefCursor,
+        Varchar2
     }
 }

@@ -38,5 +38,16 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.InternalBooks
             }
             return list;
         }
+
+        /// <summary>
+        /// Adds the dashboard and returns its Id.
+        /// </summary>
+        public int Insert(CLS_DashboardInfo Dashboard)
+        {
+            DataTable table = SqlHelper.ExecuteDatatableWithParameters("INSERT INTO dbDashboards (Name, XMLContent) VALUES (@Name, @XMLContent); SELECT CAST(SCOPE_IDENTITY() AS INT) AS Id;",
+                ConnectionString, new SqlParameter("@Name", (object)Dashboard.Name ?? DBNull.Value), new SqlParameter("@XMLContent", (object)Dashboard.XMLContent ?? DBNull.Value));
+            Dashboard.Id = Convert.ToInt32(table.Rows[0]["Id"]);
+            return Dashboard.Id;
+        }
     }
 }

@@ -1,0 +1,68 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects;
+using LORVAVEX.PROCNASA.BusinessLayer;
+
+namespace LORVAVEX.MINETRA.CoreFoundation.Chk_Net.BusinessLayer
+{
+    /// <summary>
+    /// The projects of a multi-company installation: a row of DBPROJECTS of the corporate database,
+    /// or a Project element of Projects.sys beside the program. Credentials may be kept encrypted
+    /// (CLS_Encryption) or in plain text.
+    /// </summary>
+    public class CLS_Project
+    {
+        public const string ProjectsFileName = "Projects.sys";
+
+        /// <summary>
+        /// The project of a DBPROJECTS row, its credentials in plain text.
+        /// </summary>
+        public CLS_ProjectInfo GetEntityObjectDecrypt(DataRow Row)
+        {
+            return Build(Name => Row.Table.Columns.Contains(Name) && Row[Name] != DBNull.Value ? Convert.ToString(Row[Name]) : null);
+        }
+
+        /// <summary>
+        /// The project with that id in Projects.sys; null when the file or the project is missing.
+        /// </summary>
+        public CLS_ProjectInfo GetProjectFromSys(int ProjectId)
+        {
+            string fileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ProjectsFileName);
+            if (!File.Exists(fileName))
+            {
+                return null;
+            }
+            XElement project = XDocument.Load(fileName).Root.Elements("Project").FirstOrDefault(x => (string)x.Element("ProjectId") == ProjectId.ToString());
+            if (project == null)
+            {
+                return null;
+            }
+            return Build(Name => project.Elements().FirstOrDefault(x => string.Equals(x.Name.LocalName, Name, StringComparison.OrdinalIgnoreCase))?.Value.Trim());
+        }
+
+        private static CLS_ProjectInfo Build(Func<string, string> Value)
+        {
+            return new CLS_ProjectInfo
+            {
+                Id = Convert.ToInt32(Value("PROJECTID")),
+                ProjectKey = Value("PROJECTKEY"),
+                ConfigurationName = Value("PROJECTNAME"),
+                EbookServer = Value("EBOOKSERVER"),
+                EbookUser = Value("EBOOKUSER"),
+                EbookPassword = CLS_Encryption.Decrypt(Value("EBOOKPASSWORD")),
+                EbookDatabase = Value("EBOOKDATABASE"),
+                EstuderServer = Value("ESTUDERSERVER"),
+                EstuderUser = Value("ESTUDERUSER"),
+                EstuderPassword = CLS_Encryption.Decrypt(Value("ESTUDERPASSWORD")),
+                EstuderDatabase = Value("ESTUDERDATABASE"),
+                PasswordServer = Value("PASSWORDSERVER"),
+                PasswordUser = Value("PASSWORDUSER"),
+                PasswordPassword = CLS_Encryption.Decrypt(Value("PASSWORDPASSWORD")),
+                PasswordDatabase = Value("PASSWORDDATABASE")
+            };
+        }
+    }
+}

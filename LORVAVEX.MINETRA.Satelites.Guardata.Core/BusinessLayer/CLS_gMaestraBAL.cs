@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Complementos;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.PROCNASA.DataAccess;
+
+namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
+{
+    /// <summary>
+    /// The master book of the CFDI (gMaestra). A satellite with its own master book derives from
+    /// it and sets gMaestraDAL to its data object.
+    /// </summary>
+    public class CLS_gMaestraBAL
+    {
+        private const string TemplateVersion = "1.0.0.0";
+
+        protected CLS_gMaestraDAL gMaestraDAL;
+
+        public string ConnectionString
+        {
+            get { return gMaestraDAL.ConnectionString; }
+            set { gMaestraDAL.ConnectionString = value; }
+        }
+
+        public CLS_gMaestraBAL()
+        {
+            gMaestraDAL = new CLS_gMaestraDAL();
+        }
+
+        public virtual void AltergMaestra()
+        {
+            gMaestraDAL.AltergMaestra();
+        }
+
+        public virtual int Delete(int Id)
+        {
+            return gMaestraDAL.Delete(Id);
+        }
+
+        public virtual bool DesmarcarPoliza(List<string> Ids)
+        {
+            return gMaestraDAL.DesmarcarPoliza(Ids);
+        }
+
+        public virtual bool ExistComprobante(string UUID)
+        {
+            return gMaestraDAL.ExistComprobante(UUID);
+        }
+
+        public virtual List<CLS_gMaestraInfo> GetEntityObjects()
+        {
+            return gMaestraDAL.GetEntityObjects();
+        }
+
+        public virtual CLS_gMaestraInfo GetEntityObjects(int Id)
+        {
+            return gMaestraDAL.GetEntityObjects(Id);
+        }
+
+        public virtual List<CLS_gMaestraInfo> GetEntityObjectsNoContablilizadas()
+        {
+            return gMaestraDAL.GetEntityObjectsNoContablilizadas();
+        }
+
+        /// <summary>
+        /// Adds the CFDI (ID 0, inside the caller's transaction when one is given) or writes its
+        /// values on its document; returns its ID. The PDF of a Guardata document is attached
+        /// apart (ProgramSec GuardataPDF).
+        /// </summary>
+        public virtual int Save(CLS_gMaestraInfo gMaestraInfo, string FullFileName, CLS_SqlCommandWithTransaction Transaction)
+        {
+            if (gMaestraInfo == null)
+                return 0;
+            if (gMaestraInfo.ID > 0)
+            {
+                gMaestraDAL.Update(gMaestraInfo);
+                return gMaestraInfo.ID;
+            }
+            gMaestraInfo.ID = gMaestraDAL.Insert(gMaestraInfo, gMaestraDAL.FieldName, Transaction);
+            return gMaestraInfo.ID;
+        }
+
+        public virtual DataTable GetResumenMensual(int Anio, int Mes, string Origen)
+        {
+            return gMaestraDAL.GetResumenMensual(Anio, Mes, Origen);
+        }
+
+        public virtual DataTable GetRangofechas(string FechaInicial, string FechaFinal, bool MostrarCancelados, string Origen)
+        {
+            return gMaestraDAL.GetRangofechas(FechaInicial, FechaFinal, MostrarCancelados, Origen);
+        }
+
+        public virtual DataTable GetResumenMensualCancelados(int Anio, int Mes, string Origen, string NombreReporte)
+        {
+            return gMaestraDAL.GetResumenMensualCancelados(Anio, Mes, Origen, NombreReporte);
+        }
+
+        public virtual bool CreateAnioMesOrigenIndex()
+        {
+            return gMaestraDAL.CreateAnioMesOrigenIndex();
+        }
+
+        public virtual string BuidQueryAnioMesOrigenIndex()
+        {
+            return gMaestraDAL.BuidQueryAnioMesOrigenIndex();
+        }
+
+        public virtual bool CreateResumenAnualIndex()
+        {
+            return gMaestraDAL.CreateResumenAnualIndex();
+        }
+
+        public virtual string BuildQueryResumenAnualIndex()
+        {
+            return gMaestraDAL.BuildQueryResumenAnualIndex();
+        }
+
+        public virtual bool CreateComprobantesImportadosIndex()
+        {
+            return gMaestraDAL.CreateComprobantesImportadosIndex();
+        }
+
+        public virtual string BuildQueryComprobantesImportadosIndex()
+        {
+            return gMaestraDAL.BuildQueryComprobantesImportadosIndex();
+        }
+
+        public virtual bool CreateComprobantesConPagoIndex()
+        {
+            return gMaestraDAL.CreateComprobantesConPagoIndex();
+        }
+
+        public virtual string BuildQueryComprobantesConPagoIndex()
+        {
+            return gMaestraDAL.BuildQueryComprobantesConPagoIndex();
+        }
+
+        /// <summary>
+        /// Header fields of the book: one per column of FieldName that the CFDI record carries, typed
+        /// after its value (text, number, date; yes/no as a number); the document number is the
+        /// book's own.
+        /// </summary>
+        public virtual CLS_Template_Field_Collection GetTemplateFieldCollection()
+        {
+            CLS_Template_Field_Collection Fields = new CLS_Template_Field_Collection();
+            CLS_gMaestraInfo.FieldNames Names = gMaestraDAL.FieldName;
+            foreach (PropertyInfo Name in typeof(CLS_gMaestraInfo.FieldNames).GetProperties())
+            {
+                PropertyInfo Value = typeof(CLS_gMaestraInfo).GetProperty(Name.Name);
+                if (Value == null || Name.Name == "ID")
+                    continue;
+                string FieldType = Value.PropertyType == typeof(string) ? "TEXTO" : Value.PropertyType == typeof(DateTime) ? "FECHA" : "NUMERO";
+                int Length = Name.Name == "XML" || Name.Name == "Informacion" || Name.Name == "AcuseCancelado" ? 4000 : Value.PropertyType == typeof(string) ? 500 : 100;
+                string Column = (string)Name.GetValue(Names);
+                Fields.Add(CLS_ImpuestosLocalesBAL.TemplateField(Fields.Count, FieldType, Column, Column, Length));
+            }
+            return Fields;
+        }
+
+        public virtual CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            CLS_BookInfo BookInfo = new CLS_BookInfo
+            {
+                Name = gMaestraDAL.BookName,
+                HeaderTableName = gMaestraDAL.BookName,
+                Description = "Tabla maestra de Guardata",
+                IsForModule = true
+            };
+            CLS_Template TemplateInfo = new CLS_Template { Description = gMaestraDAL.BookName, Fields = GetTemplateFieldCollection(), Version = TemplateVersion };
+            return new CLS_BookStructure(AssemblyName, BookInfo, "Tabla maestra de Guardata", TemplateInfo);
+        }
+    }
+}

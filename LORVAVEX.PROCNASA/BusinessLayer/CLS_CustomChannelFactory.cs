@@ -1,0 +1,72 @@
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Configuration;
+
+namespace LORVAVEX.PROCNASA.BusinessLayer
+{
+    /// <summary>
+    /// A channel factory for a service contract whose endpoint comes from the program's
+    /// configuration (system.serviceModel/client, the endpoint whose contract is the contract's
+    /// ConfigurationName): callers read its Endpoint (binding and address) to build their client.
+    /// The binding is built here from its configured security mode, since not every runtime
+    /// applies a binding configuration by itself.
+    /// </summary>
+    public class CLS_CustomChannelFactory<T> : ChannelFactory<T>
+    {
+        public CLS_CustomChannelFactory() : base(CreateBinding(FindEndpoint()), new EndpointAddress(FindEndpoint().Address))
+        {
+        }
+
+        private static ChannelEndpointElement FindEndpoint()
+        {
+            ServiceContractAttribute contract = (ServiceContractAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(ServiceContractAttribute));
+            string contractName = contract?.ConfigurationName ?? typeof(T).FullName;
+            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            if (client != null)
+            {
+                foreach (ChannelEndpointElement endpoint in client.Endpoints)
+                {
+                    if (endpoint.Contract == contractName)
+                    {
+                        return endpoint;
+                    }
+                }
+            }
+            throw new InvalidOperationException(string.Format("No hay un endpoint configurado para el contrato {0}", contractName));
+        }
+
+        private static Binding CreateBinding(ChannelEndpointElement Endpoint)
+        {
+            BindingsSection bindings = (BindingsSection)ConfigurationManager.GetSection("system.serviceModel/bindings");
+            switch (Endpoint.Binding)
+            {
+                case "wsHttpBinding":
+                    WSHttpBindingElement ws = Find(bindings?.WSHttpBinding.Bindings, Endpoint.BindingConfiguration);
+                    return ws == null ? new WSHttpBinding() : new WSHttpBinding(ws.Security.Mode) { MaxReceivedMessageSize = ws.MaxReceivedMessageSize };
+                case "basicHttpBinding":
+                    BasicHttpBindingElement basic = Find(bindings?.BasicHttpBinding.Bindings, Endpoint.BindingConfiguration);
+                    return basic == null ? new BasicHttpBinding() : new BasicHttpBinding(basic.Security.Mode) { MaxReceivedMessageSize = basic.MaxReceivedMessageSize };
+                default:
+                    throw new NotSupportedException(string.Format("Enlace no soportado: {0}", Endpoint.Binding));
+            }
+        }
+
+        private static TElement Find<TElement>(StandardBindingElementCollection<TElement> Bindings, string Name) where TElement : StandardBindingElement, new()
+        {
+            if (Bindings == null || string.IsNullOrEmpty(Name))
+            {
+                return null;
+            }
+            foreach (TElement binding in Bindings)
+            {
+                if (binding.Name == Name)
+                {
+                    return binding;
+                }
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stands in for DevExpress (DevExpress.XtraBars.Ribbon.RibbonPageGroup): a captioned group of items on a ribbon page.
+using System.ComponentModel;
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    public class RibbonPageGroup : Component
+    {
+        public RibbonPageGroup()
+        {
+            ItemLinks = new RibbonPageGroupItemLinkCollection(this);
+        }
+
+        public string Name { get; set; } = "";
+        public string Text { get; set; } = "";
+        public RibbonPageGroupItemLinkCollection ItemLinks { get; private set; }
+
+        /// <summary>
+        /// The page that shows the group.
+        /// </summary>
+        public RibbonPage Page { get; internal set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stands in for DevExpress (DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit): settings
+// of a text editor with buttons beside it.
+using DevExpress.XtraEditors.Controls;
+
+namespace DevExpress.XtraEditors.Repository
+{
+    public class RepositoryItemButtonEdit : RepositoryItemTextEdit
+    {
+        public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
+    }
+}

@@ -1,0 +1,11 @@
+// Stands in for DevExpress (DevExpress.XtraEditors.Repository.RepositoryItemTextEdit): settings of a text editor.
+using DevExpress.XtraEditors.Mask;
+
+namespace DevExpress.XtraEditors.Repository
+{
+    public class RepositoryItemTextEdit : RepositoryItem
+    {
+        public MaskProperties Mask { get; } = new MaskProperties();
+        public string NullText { get; set; } = "";
+    }
+}

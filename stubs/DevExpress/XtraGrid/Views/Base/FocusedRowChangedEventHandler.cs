@@ -1,0 +1,5 @@
+// Stands in for DevExpress (DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventHandler).
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
+}
