@@ -5,9 +5,7 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.Common.Classes;
-using DevExpress.XtraBars.Docking;
 using DevExpress.XtraGrid.Views.Grid;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.Common;
 
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms

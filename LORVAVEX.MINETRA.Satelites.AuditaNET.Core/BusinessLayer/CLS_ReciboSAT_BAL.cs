@@ -9,6 +9,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using Cfd32 = CFDlibSerializer.Entities.Cfd32;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 {
@@ -17,7 +18,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
     /// 1.1 or 1.2) becomes one row per perception, deduction, other payment, disability or overtime,
     /// each carrying the receipt's employer, employee and CFDI data and its payroll key.
     /// </summary>
-    public class CLS_ReciboSAT_BAL
+    public class CLS_ReciboSAT_BAL : CLS_ReciboBAL
     {
         private const string Nomina11 = "http://www.sat.gob.mx/nomina";
         private const string Nomina12 = "http://www.sat.gob.mx/nomina12";

@@ -1,16 +1,56 @@
+using System.Data;
+using System.Data.SqlClient;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 {
     /// <summary>
     /// AuditaNET's book of the CFDI invoices: a header per CFDI (IdgMaestraSAT, its document of
     /// gMaestraSAT) and a detail row per concept.
     /// </summary>
-    public class CLS_gComprobanteSAT_DAL
+    public class CLS_gComprobanteSAT_DAL : CLS_BookDataObject
     {
         public const string m_BookName = "gComprobanteSATENC";
 
-        public string BookName
+        public override string BookName
         {
             get { return m_BookName; }
+        }
+
+        /// <summary>
+        /// The invoice (header) of the CFDI IdgMaestraSAT; null when there is none.
+        /// </summary>
+        public CLS_gComprobanteInfo GetEntityObject(int IdgMaestraSAT)
+        {
+            DataTable table = Select("IdgMaestraSAT = @IdgMaestraSAT", new SqlParameter("@IdgMaestraSAT", IdgMaestraSAT));
+            if (table.Rows.Count == 0)
+                return null;
+            DataRow row = table.Rows[0];
+            return new CLS_gComprobanteInfo
+            {
+                ID = GetInt(row, "NUM_DOC"),
+                IdgMaestra = GetInt(row, "IdgMaestraSAT"),
+                UUID = GetText(row, "UUID"),
+                Serie = GetText(row, "Serie"),
+                Folio = GetText(row, "Folio"),
+                InvoiceDate = GetDate(row, "InvoiceDate"),
+                FechaTimbrado = GetDate(row, "FechaTimbrado"),
+                FormaDePago = GetText(row, "FormaDePago"),
+                CondicionesDePago = GetText(row, "CondicionesDePago"),
+                NoCertificadoSAT = GetText(row, "NoCertificadoSAT"),
+                SelloCFD = GetText(row, "SelloCFD"),
+                SelloSAT = GetText(row, "SelloSAT"),
+                EmisorRFC = GetText(row, "EmisorRFC"),
+                EmisorRazonSocial = GetText(row, "EmisorRazonSocial"),
+                ReceptorRFC = GetText(row, "ReceptorRFC"),
+                ReceptorRazonSocial = GetText(row, "ReceptorRazonSocial"),
+                ReceptorUsoCFDI = GetText(row, "ReceptorUsoCFDI"),
+                Subtotal = GetDouble(row, "Subtotal"),
+                Descuento = GetDouble(row, "Descuento"),
+                Iva = GetDouble(row, "Iva"),
+                Total = GetDouble(row, "Total")
+            };
         }
     }
 }

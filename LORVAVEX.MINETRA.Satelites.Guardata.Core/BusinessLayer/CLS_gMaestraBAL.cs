@@ -87,6 +87,65 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
             return gMaestraInfo.ID;
         }
 
+        /// <summary>
+        /// Same, outside any transaction.
+        /// </summary>
+        public virtual int Save(CLS_gMaestraInfo gMaestraInfo, string FullFileName)
+        {
+            return Save(gMaestraInfo, FullFileName, null);
+        }
+
+        /// <summary>
+        /// Writes the CFDI's status (cancelled or not, its information) and when it changed.
+        /// </summary>
+        public virtual int ActualizarFechaCambioEstatus(CLS_gMaestraInfo gMaestraInfo)
+        {
+            return gMaestraDAL.UpdateEstatus(gMaestraInfo, gMaestraDAL.FieldName);
+        }
+
+        /// <summary>
+        /// Writes the CFDI's status under the columns of FieldNames; true when the CFDI was there.
+        /// </summary>
+        public virtual bool CancelOnSatellite(CLS_gMaestraInfo gMaestraInfo, CLS_gMaestraInfo.FieldNames FieldNames)
+        {
+            return gMaestraDAL.UpdateEstatus(gMaestraInfo, FieldNames ?? gMaestraDAL.FieldName) > 0;
+        }
+
+        /// <summary>
+        /// The XML of the CFDI with that ID; empty when there is none.
+        /// </summary>
+        public virtual string GetXML(int Id)
+        {
+            return gMaestraDAL.GetXML("NUM_DOC", Id);
+        }
+
+        /// <summary>
+        /// The XML of the CFDI with that UUID; empty when there is none.
+        /// </summary>
+        public virtual string GetGenericXML(string UUID)
+        {
+            return gMaestraDAL.GetXML(gMaestraDAL.FieldName.uuid, UUID ?? "");
+        }
+
+        /// <summary>
+        /// The CFDI with that UUID; null when there is none.
+        /// </summary>
+        public virtual CLS_gMaestraInfo GetEntityObjectsByUUID(string UUID)
+        {
+            CLS_gMaestraInfo.FieldNames fields = gMaestraDAL.FieldName;
+            return gMaestraDAL.GetByColumn(fields.uuid, UUID ?? "").Rows.Cast<DataRow>().Select(Row => gMaestraDAL.GetEntityObjects(Row, fields)).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The CFDI of that year and month (its name) in the groupings given (all when none).
+        /// </summary>
+        public virtual List<CLS_gMaestraInfo> GetEntityObjects(int Anio, string Mes, List<int> AgrupacionIds)
+        {
+            CLS_gMaestraInfo.FieldNames fields = gMaestraDAL.FieldName;
+            return gMaestraDAL.GetByPeriodo(Anio, Mes, AgrupacionIds == null ? "" : string.Join(",", AgrupacionIds)).Rows.Cast<DataRow>()
+                .Select(Row => gMaestraDAL.GetEntityObjects(Row, fields)).ToList();
+        }
+
         public virtual DataTable GetResumenMensual(int Anio, int Mes, string Origen)
         {
             return gMaestraDAL.GetResumenMensual(Anio, Mes, Origen);

@@ -53,6 +53,14 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
         }
 
         /// <summary>
+        /// The value encrypted with AES256_Encrypt, as Decrypt reads it back.
+        /// </summary>
+        public static string Encrypt(string Value)
+        {
+            return AES256_Encrypt(Value);
+        }
+
+        /// <summary>
         /// A value of a configuration file that may be kept encrypted (AES256_Encrypt) or in plain text: the
         /// plain text of an encrypted value; any other value (plain text, or no key configured) comes back as it is.
         /// </summary>

@@ -28,6 +28,15 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
         }
 
         /// <summary>
+        /// Writes the text to the file (UTF-8), as WriteFile does; false when there is nothing to
+        /// write.
+        /// </summary>
+        public static bool WriteTextFile(string FileName, string Text)
+        {
+            return Text != null && WriteFile(FileName, System.Text.Encoding.UTF8.GetBytes(Text));
+        }
+
+        /// <summary>
         /// The file's bytes; null when it does not exist.
         /// </summary>
         public static byte[] GetFileAsByteArray(string FileName)

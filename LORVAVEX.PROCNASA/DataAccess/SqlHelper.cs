@@ -51,6 +51,28 @@ namespace LORVAVEX.PROCNASA.DataAccess
         }
 
         /// <summary>
+        /// Same as ExecuteDatatable, with the values of the hashtable (name, value) passed as SQL
+        /// parameters.
+        /// </summary>
+        public static DataTable ExecuteDatatable(string Sql, Hashtable Parameters, string ConnectionString, int Timeout = DefaultTimeout)
+        {
+            return Run(ConnectionString, (connection, transaction) =>
+            {
+                using (SqlCommand command = new SqlCommand(Sql, connection, transaction) { CommandTimeout = Timeout })
+                using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+                {
+                    foreach (DictionaryEntry entry in Parameters)
+                    {
+                        command.Parameters.AddWithValue(entry.Key.ToString(), entry.Value ?? DBNull.Value);
+                    }
+                    DataTable table = new DataTable();
+                    adapter.Fill(table);
+                    return table;
+                }
+            });
+        }
+
+        /// <summary>
         /// Same as ExecuteDatatable, with the values passed as SQL parameters.
         /// </summary>
         public static DataTable ExecuteDatatableWithParameters(string Sql, string ConnectionString, params SqlParameter[] Parameters)

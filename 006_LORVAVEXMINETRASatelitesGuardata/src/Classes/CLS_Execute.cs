@@ -34,6 +34,7 @@ using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms.DIOT;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms.FenreVik;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms.Utilerias;
+using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.ActualizarComprobantes;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.eBook;
 using LORVAVEX.MINETRA.WinForms.eBook.Forms;

@@ -2,22 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml;
-using Minetra.Presentation;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.VisualBasic.FileIO;
-using LORVAVEX.MINETRA.Logic.Application;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos;
 using LORVAVEX.MINETRA.WinForms;
-using LORVAVEXProcesos.XMLs;
-using SpreadsheetGear;
-using ExceptionHandler = Minetra.Core.SystemCore.ExceptionHandler;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 {
-    public partial class CfdiComplementForm : LORVAVEX.MINETRA.WinForms.eBookGeneralRibbonForm
+    public partial class CfdiComplementForm : ComprobanteImportForm2
     {
         /// <summary>
         /// CFDI 3.3 discount: the header Descuento wins when it is non-zero; only a zero header
@@ -47,7 +42,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
         /// CFDI 3.2 discount: only the header 'descuento' is used here; line items are never
         /// summed, so a zero header gives zero.
         /// </summary>
-        private decimal GetDescuento32(LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_2.Comprobante Comprobante)
+        private decimal GetDescuento32(CFDlibSerializer.Entities.Cfd32.Comprobante Comprobante)
         {
             double Descuento = Convert.ToDouble(Comprobante.descuento);
             return new decimal(Descuento);

@@ -1,18 +1,14 @@
 using System.Data;
 using System.Windows.Forms;
 using DevExpress.Utils;
-using DevExpress.XtraTreeList;
-using LORVAVEX.MINETRA.Catalogos.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.ONPEService;
-using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Resources.Forms;
 using LORVAVEX.MINETRA.WinForms;
 using DevExpress.XtraGrid;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 {
-    public partial class CfdiComplementForm : eBookGeneralRibbonForm
+    public partial class CfdiComplementForm : ComprobanteImportForm2
     {
         #region Metodos de validacion Documentos
         public DataRow ImportDocumentXML(CLS_GeneralConfigInfo GeneralConfigInfo, string FilePath, string ErrorPath, ref CLS_BitacoraInfo BitacoraInfo)

@@ -14,11 +14,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 
 	using MINETRA.CoreFoundation.eBook.BusinessLayer;
 	using MINETRA.Satelites.Guardata.Core.BusinessLayer;
-	using Core.Business;
 	using Core.EntityObjects;
 	using Core.ServiceReference1_LANTERO;
 	using DevExpress.XtraEditors;
-	using DevExpress.XtraEditors.DXErrorProvider;
 	using DevExpress.XtraEditors.Repository;
 	using Microsoft.VisualBasic;
 	using Microsoft.VisualBasic.CompilerServices;

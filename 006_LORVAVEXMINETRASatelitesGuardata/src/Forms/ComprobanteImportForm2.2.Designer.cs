@@ -5,10 +5,7 @@ using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid;
 
-using LORVAVEX.PROCNASA.Presentation;
-using LORVAVEX.MINETRA.Presentation;
 using System.Collections.Generic;
-using DevExpress.XtraPivotGrid;
 using System.Runtime.InteropServices;
 using DevExpress.XtraEditors;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
@@ -364,7 +361,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
             }
         }
 
-        private void ValidarDocumento(DataRow Row)
+        protected void ValidarDocumento(DataRow Row)
         {
             var company = new CoreFoundation.eBook.BusinessLayer.DefaultBooks.CLS_CompaniaBAL().GetCompaniaInfo();
             if ((company == null) || (company.Id == 0))
@@ -463,7 +460,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
             return new decimal(discount);
         }
 
-        private decimal GetDescuento32(Core.EntityObjects.cfdv3_2.Comprobante Comprobante)
+        private decimal GetDescuento32(CFDlibSerializer.Entities.Cfd32.Comprobante Comprobante)
         {
             var Descuento = Convert.ToDouble(Comprobante.descuento);
             return new decimal(Descuento);

@@ -9,10 +9,11 @@ using Microsoft.VisualBasic.CompilerServices;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.Helpers;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using Cfdv22 = LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv2_2;
-using Cfdv32 = LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_2;
+using Cfdv32 = CFDlibSerializer.Entities.Cfd32;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 {

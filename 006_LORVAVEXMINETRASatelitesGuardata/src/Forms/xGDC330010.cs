@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.ServiceModel;
 using System.Windows.Forms;
 using System.Xml;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraSplashScreen;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;

@@ -25,8 +25,9 @@ using global::LORVAVEX.PROCNASA.BackgroundTask;
 using global::LORVAVEX.PROCNASA.BusinessLayer;
 using global::LORVAVEX.PROCNASA.Controls;
 using global::LORVAVEX.PROCNASA.DataAccess;
-using global::LORVAVEX.PROCNASA.GLOBAL;
+using static global::LORVAVEX.PROCNASA.GLOBAL;
 using global::ImportCore.Import;
+using CLS_Excel = LORVAVEX.MINETRA.WinForms.Common.Classes.CLS_Excel;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 {
     public partial class xGDC450010 : eBookGeneralRibbonForm

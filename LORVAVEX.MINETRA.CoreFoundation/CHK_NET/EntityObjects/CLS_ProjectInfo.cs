@@ -25,5 +25,12 @@ namespace LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects
         public string PasswordUser { get; set; }
         public string PasswordPassword { get; set; }
         public string PasswordDatabase { get; set; }
+
+        /// <summary>
+        /// The licence of the project: its serial's key, the serial and the licence object.
+        /// </summary>
+        public int IdSerial { get; set; }
+        public string LicenseSerial { get; set; }
+        public string LicenseObjectId { get; set; }
     }
 }

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects;
 using LORVAVEX.PROCNASA.BusinessLayer;
+using LORVAVEX.PROCNASA.DataAccess;
 
 namespace LORVAVEX.MINETRA.CoreFoundation.Chk_Net.BusinessLayer
 {
@@ -41,6 +43,60 @@ namespace LORVAVEX.MINETRA.CoreFoundation.Chk_Net.BusinessLayer
                 return null;
             }
             return Build(Name => project.Elements().FirstOrDefault(x => string.Equals(x.Name.LocalName, Name, StringComparison.OrdinalIgnoreCase))?.Value.Trim());
+        }
+
+        /// <summary>
+        /// Every project of Projects.sys beside the program; none when the file is missing.
+        /// </summary>
+        public List<CLS_ProjectInfo> DeserializeProjects()
+        {
+            string fileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ProjectsFileName);
+            if (!File.Exists(fileName))
+            {
+                return new List<CLS_ProjectInfo>();
+            }
+            return XDocument.Load(fileName).Root.Elements("Project")
+                .Select(project => Build(Name => project.Elements().FirstOrDefault(x => string.Equals(x.Name.LocalName, Name, StringComparison.OrdinalIgnoreCase))?.Value.Trim()))
+                .ToList();
+        }
+
+        /// <summary>
+        /// The configuration (Lorvavex.sys) that points the program at the project: its name and
+        /// code, its databases and their connection strings.
+        /// </summary>
+        public CLS_Config99 GetConnectionStringsObject(CLS_ProjectInfo Project)
+        {
+            CLS_Config99 config = new CLS_Config99
+            {
+                ProjectName = Project.ConfigurationName,
+                ProjectCode = Project.Id.ToString(),
+                LicenseSerial = Project.LicenseSerial,
+                LicenseObjectId = Project.LicenseObjectId,
+                Server = Project.EbookServer,
+                Username = Project.EbookUser,
+                Password = Project.EbookPassword,
+                DbSystem = Project.EbookDatabase,
+                DbEstuder = Project.EstuderDatabase,
+                DbPass = Project.PasswordDatabase,
+                SystemConnectionString = SqlHelper.BuildSQLConnectionString(Project.EbookServer, Project.EbookUser, Project.EbookPassword, Project.EbookDatabase),
+                EstuderConnectionString = SqlHelper.BuildSQLConnectionString(Project.EstuderServer, Project.EstuderUser, Project.EstuderPassword, Project.EstuderDatabase),
+                PassConnectionString = SqlHelper.BuildSQLConnectionString(Project.PasswordServer, Project.PasswordUser, Project.PasswordPassword, Project.PasswordDatabase)
+            };
+            config.CONN_STRING_BOOK = config.SystemConnectionString;
+            config.CONN_STRING_SIST = config.EstuderConnectionString;
+            config.CONN_STRING_PASS = config.PassConnectionString;
+            return config;
+        }
+
+        /// <summary>
+        /// True when the eBook, Estuder and password databases of the project all answer.
+        /// </summary>
+        public bool VerifyConnectionToProjectDatabases(CLS_ProjectInfo Project)
+        {
+            CLS_Config99 config = GetConnectionStringsObject(Project);
+            return SqlHelper.VerifyDatabaseConnection(config.SystemConnectionString)
+                && SqlHelper.VerifyDatabaseConnection(config.EstuderConnectionString)
+                && SqlHelper.VerifyDatabaseConnection(config.PassConnectionString);
         }
 
         private static CLS_ProjectInfo Build(Func<string, string> Value)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess;
@@ -51,6 +52,21 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
             catch (Exception ex)
             {
                 throw new Exception("Save: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Los paquetes guardados que cumplen la condición SQL (por ejemplo "IdSolicitud = 'x'").
+        /// </summary>
+        public List<CLS_DescargaInfo> GetEntityObjectByFilter(string Filter)
+        {
+            try
+            {
+                return DescargaDAL.GetEntityObjectByFilter(Filter);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("GetEntityObjectByFilter: " + ex.Message);
             }
         }
 

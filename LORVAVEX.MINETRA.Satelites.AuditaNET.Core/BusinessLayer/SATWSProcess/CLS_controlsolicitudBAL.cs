@@ -6,7 +6,6 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using SATProcessCore.EntityObjects.Enums;
-using SATProcessCore.Global;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
 {
@@ -58,7 +57,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
         {
             try
             {
-                DateTime now = Funciones.GetDateTimeNow();
+                DateTime now = SATProcessCore.Global.Funciones.GetDateTimeNow();
                 CLS_controlsolicitudInfo control = controlsolicitudDAL.GetLastControlSolicitudwithEstatus(solicitudSAT.IdSolicitudUsuario, solicitudSAT.IdSolicitud, currentStatus);
                 if (control != null && control.Accion == action)
                 {

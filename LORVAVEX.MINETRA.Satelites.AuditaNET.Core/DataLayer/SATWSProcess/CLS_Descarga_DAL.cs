@@ -36,6 +36,48 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
             return table.Rows.Count > 0 ? Convert.ToInt32(table.Rows[0][0]) : 0;
         }
 
+        /// <summary>
+        /// Los paquetes vivos que cumplen la condición (texto SQL sobre las columnas del book, por
+        /// ejemplo "IdSolicitud = 'x'"); todos cuando viene vacía. Lista vacía si no hay ninguno.
+        /// </summary>
+        public List<CLS_DescargaInfo> GetEntityObjectByFilter(string Filter)
+        {
+            string tableName = new CLS_MAESTRA { ConnectionString = ConnectionString }.GetHeaderTableName(BookName);
+            if (string.IsNullOrWhiteSpace(tableName)) throw new Exception(string.Format("No encontré la tabla de encabezado del book [{0}].", BookName));
+            DataTable table = SqlHelper.ExecuteDatatable(string.Format("SELECT * FROM [{0}] WHERE NUM_DOC > 0{1} ORDER BY NUM_DOC",
+                tableName, string.IsNullOrWhiteSpace(Filter) ? string.Empty : " AND (" + Filter + ")"), ConnectionString);
+            List<CLS_DescargaInfo> list = new List<CLS_DescargaInfo>();
+            foreach (DataRow row in table.Rows) list.Add(GetEntityObject(row));
+            return list;
+        }
+
+        private static CLS_DescargaInfo GetEntityObject(DataRow Row)
+        {
+            return new CLS_DescargaInfo
+            {
+                Id = Convert.ToInt32(Row[CLS_DescargaInfo.FieldNames.Id]),
+                IdSolicitud = GetText(Row, CLS_DescargaInfo.FieldNames.IdSolicitud),
+                RFCSolicitante = GetText(Row, CLS_DescargaInfo.FieldNames.RFCSolicitante),
+                IdPaquete = GetText(Row, CLS_DescargaInfo.FieldNames.IdPaquete),
+                CodEstatus = GetText(Row, CLS_DescargaInfo.FieldNames.CodEstatus),
+                Mensaje = GetText(Row, CLS_DescargaInfo.FieldNames.Mensaje),
+                EstatusAuditaNET = GetInt(Row, CLS_DescargaInfo.FieldNames.EstatusAuditaNET),
+                NombreZip = GetText(Row, CLS_DescargaInfo.FieldNames.NombreZip),
+                RutaZip = GetText(Row, CLS_DescargaInfo.FieldNames.RutaZip),
+                Xmls = GetInt(Row, CLS_DescargaInfo.FieldNames.Xmls)
+            };
+        }
+
+        private static string GetText(DataRow Row, string Column)
+        {
+            return Row.Table.Columns.Contains(Column) && Row[Column] != DBNull.Value ? Row[Column].ToString() : string.Empty;
+        }
+
+        private static int GetInt(DataRow Row, string Column)
+        {
+            return Row.Table.Columns.Contains(Column) && Row[Column] != DBNull.Value ? Convert.ToInt32(Convert.ToDouble(Row[Column])) : 0;
+        }
+
         public int Insert(CLS_DescargaInfo DescargaInfo)
         {
             return Functions.InsertinBook(BookName, GetFields(DescargaInfo), null, ConnectionString);

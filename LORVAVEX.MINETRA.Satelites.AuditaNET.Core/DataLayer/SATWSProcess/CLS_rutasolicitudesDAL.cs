@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using LORVAVEX.PROCNASA.DataAccess;
 using SATProcessCore.EntityObjects.Enums;
-using SATProcessCore.Global;
 using SATProcessCore.Properties;
 using static LORVAVEX.PROCNASA.GLOBAL;
 
@@ -48,7 +47,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
             string spQuery = Resources.usp_GetNextStep;
             if (SqlHelper.StoreProcedureExists(ProcedureName, ConnectionString))
             {
-                if (!Funciones.StoredProcedureRequiresUpdate(ProcedureName, spQuery, ConnectionString)) return;
+                if (!SATProcessCore.Global.Funciones.StoredProcedureRequiresUpdate(ProcedureName, spQuery, ConnectionString)) return;
                 spQuery = spQuery.Replace("CREATE PROCEDURE", "ALTER PROCEDURE");
             }
             SqlHelper.ExecuteNonQuery(spQuery, ConnectionString);

@@ -6,6 +6,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos
     public class CLS_DoctoRelacionado
     {
         /// <summary>
+        /// The record this one belongs to, once saved (the CFDI, the payment, the taxes...).
+        /// </summary>
+        public int OperacionId { get; set; }
+
+        /// <summary>
         /// Columns of the book of paid documents (ComplementosPagosDoctoRelacionado); OperacionId is
         /// the payment that pays the document.
         /// </summary>

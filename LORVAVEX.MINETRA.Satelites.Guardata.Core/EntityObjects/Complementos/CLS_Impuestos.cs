@@ -7,6 +7,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos
     /// </summary>
     public class CLS_Impuestos
     {
+        /// <summary>
+        /// The record this one belongs to, once saved (the CFDI, the payment, the taxes...).
+        /// </summary>
+        public int OperacionId { get; set; }
+
         public string TotalImpuestosRetenidos { get; set; }
         public string TotalImpuestosTrasladados { get; set; }
         public List<CLS_Retencion> Retenciones { get; set; }

@@ -9,6 +9,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos
     public class CLS_Pago
     {
         /// <summary>
+        /// The record this one belongs to, once saved (the CFDI, the payment, the taxes...).
+        /// </summary>
+        public int OperacionId { get; set; }
+
+        /// <summary>
         /// Physical columns of the payments book (ComplementosPagosPago); the data layer reads
         /// them through an instance.
         /// </summary>

@@ -8,7 +8,10 @@ namespace DevExpress.Utils
         public Font Font { get; set; }
         public FontStyle FontStyleDelta { get; set; }
         public Color ForeColor { get; set; }
+        public Color BackColor { get; set; }
+        public Color BorderColor { get; set; }
         public AppearanceOptions Options { get; } = new AppearanceOptions();
+        public TextOptions TextOptions { get; } = new TextOptions();
 
         /// <summary>
         /// Puts the settings in use on a control that shows the caption.
@@ -23,6 +26,15 @@ namespace DevExpress.Utils
             if (Options.UseForeColor)
             {
                 Target.ForeColor = ForeColor;
+            }
+            if (Options.UseBackColor)
+            {
+                Target.BackColor = BackColor;
+            }
+            System.Windows.Forms.Label label = Target as System.Windows.Forms.Label;
+            if (label != null && Options.UseTextOptions)
+            {
+                label.TextAlign = TextOptions.HAlignment == HorzAlignment.Far ? ContentAlignment.MiddleRight : TextOptions.HAlignment == HorzAlignment.Center ? ContentAlignment.MiddleCenter : ContentAlignment.MiddleLeft;
             }
         }
     }

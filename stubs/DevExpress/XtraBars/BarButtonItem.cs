@@ -5,6 +5,19 @@ namespace DevExpress.XtraBars
 {
     public class BarButtonItem : BarItem
     {
+        public BarButtonItem()
+        {
+        }
+
+        /// <summary>
+        /// A button with a caption, added to the bar manager's items.
+        /// </summary>
+        public BarButtonItem(BarManager Manager, string Caption)
+        {
+            this.Caption = Caption;
+            Manager?.Items.Add(this);
+        }
+
         protected override ToolStripItem CreateToolStripItem()
         {
             ToolStripButton button = new ToolStripButton();

@@ -15,6 +15,7 @@ namespace DevExpress.XtraBars
         private string _Caption = "";
         private bool _Enabled = true;
         private BarItemVisibility _Visibility;
+        private SuperToolTip _SuperTip;
 
         public event ItemClickEventHandler ItemClick;
 
@@ -23,6 +24,22 @@ namespace DevExpress.XtraBars
         public BarItemLinkAlignment Alignment { get; set; }
         public RibbonItemStyles RibbonStyle { get; set; }
         public BarItemImageOptions ImageOptions { get; } = new BarItemImageOptions();
+        public BarItemAppearances ItemInMenuAppearance { get; } = new BarItemAppearances();
+
+        public int LargeImageIndex
+        {
+            get { return ImageOptions.LargeImageIndex; }
+            set { ImageOptions.LargeImageIndex = value; }
+        }
+
+        /// <summary>
+        /// Shown as the item's tool tip.
+        /// </summary>
+        public SuperToolTip SuperTip
+        {
+            get { return _SuperTip; }
+            set { _SuperTip = value; UpdateLinks(); }
+        }
 
         public string Caption
         {
@@ -85,6 +102,7 @@ namespace DevExpress.XtraBars
         protected virtual void UpdateLink(ToolStripItem Link)
         {
             Link.Text = Caption;
+            Link.ToolTipText = SuperTip?.ToString() ?? "";
             Link.Enabled = Enabled;
             Link.Visible = Visibility == BarItemVisibility.Always || Visibility == BarItemVisibility.OnlyInRuntime;
         }

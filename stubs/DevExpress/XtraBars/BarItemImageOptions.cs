@@ -14,6 +14,11 @@ namespace DevExpress.XtraBars
         public DefaultBoolean AllowGlyphSkinning { get; set; }
 
         /// <summary>
+        /// A vector image; the stand-in draws none, so an item with only this image shows its caption.
+        /// </summary>
+        public DevExpress.Utils.Svg.SvgImage SvgImage { get; set; }
+
+        /// <summary>
         /// The image to show: the large one first, then the small one; null when there is none.
         /// </summary>
         public Image Resolve(ImageCollection Images, ImageCollection LargeImages)

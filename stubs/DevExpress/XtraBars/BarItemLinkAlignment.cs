@@ -5,6 +5,7 @@ namespace DevExpress.XtraBars
     {
         Default,
         Left,
-        Right
+        Right,
+        Far
     }
 }

@@ -2,13 +2,16 @@
 // (EditValue) and shows it in a plain Windows Forms control.
 using System;
 using System.Windows.Forms;
+using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors
 {
     public abstract class BaseEdit : Control
     {
+        private static readonly ToolTip SuperTips = new ToolTip();
         private object _EditValue;
+        private SuperToolTip _SuperTip;
 
         public event EventHandler EditValueChanged;
 
@@ -29,6 +32,19 @@ namespace DevExpress.XtraEditors
         /// The layout control that gives the editor its look.
         /// </summary>
         public object StyleController { get; set; }
+
+        /// <summary>
+        /// Shown as the editor's tool tip.
+        /// </summary>
+        public SuperToolTip SuperTip
+        {
+            get { return _SuperTip; }
+            set
+            {
+                _SuperTip = value;
+                SuperTips.SetToolTip(this, value?.ToString());
+            }
+        }
 
         public bool ReadOnly
         {
@@ -118,6 +134,7 @@ namespace DevExpress.XtraEditors
         protected override void OnCreateControl()
         {
             base.OnCreateControl();
+            PropertiesBase.Appearance.ApplyTo(this);
             ApplyProperties();
         }
 

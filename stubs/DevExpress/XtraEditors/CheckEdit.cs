@@ -56,6 +56,7 @@ namespace DevExpress.XtraEditors
         {
             Box.Text = Properties.Caption;
             Box.AutoCheck = !Properties.ReadOnly;
+            Box.CheckAlign = Properties.GlyphAlignment == DevExpress.Utils.HorzAlignment.Far ? System.Drawing.ContentAlignment.MiddleRight : System.Drawing.ContentAlignment.MiddleLeft;
         }
     }
 }

@@ -31,6 +31,8 @@ namespace DevExpress.XtraEditors
         public override void ApplyProperties()
         {
             Box.ReadOnly = Properties.ReadOnly;
+            Box.CharacterCasing = Properties.CharacterCasing;
+            Box.PasswordChar = Properties.PasswordChar;
         }
     }
 }

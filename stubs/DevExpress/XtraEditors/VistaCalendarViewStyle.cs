@@ -6,6 +6,7 @@ namespace DevExpress.XtraEditors
         Default,
         MonthView,
         YearView,
-        YearsGroupView
+        YearsGroupView,
+        CenturyView
     }
 }

@@ -198,7 +198,11 @@ namespace DevExpress.XtraGrid
             {
                 return;
             }
-            if (Grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn)
+            if (Grid.Columns[e.ColumnIndex] is DataGridViewImageColumn)
+            {
+                e.Value = (column.ColumnEdit as RepositoryItemCheckEdit)?.GetPicture(e.Value);
+            }
+            else if (Grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn)
             {
                 string text = e.Value.ToString();
                 e.Value = text == "1" || string.Equals(text, bool.TrueString, StringComparison.OrdinalIgnoreCase);

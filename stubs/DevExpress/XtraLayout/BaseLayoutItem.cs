@@ -21,6 +21,26 @@ namespace DevExpress.XtraLayout
         public Padding Padding { get; set; } = new Padding(2, 2, 2, 2);
         public bool AllowHotTrack { get; set; } = true;
         public AppearanceObject AppearanceItemCaption { get; } = new AppearanceObject();
+        public Size MinSize { get; set; }
+        public Size MaxSize { get; set; }
+        public SizeConstraintsType SizeConstraintsType { get; set; }
+        public Padding Spacing { get; set; }
+        public TextAlignModeItem TextAlignMode { get; set; }
+        public Locations TextLocation { get; set; }
+        public int TextToControlDistance { get; set; }
+
+        /// <summary>
+        /// Where the item stands in the layout control: its Location within its group, plus the
+        /// group's own place.
+        /// </summary>
+        public Point AbsoluteLocation
+        {
+            get
+            {
+                Point parent = Parent == null || Parent == Owner?.Root ? Point.Empty : Parent.AbsoluteLocation;
+                return new Point(parent.X + Location.X, parent.Y + Location.Y);
+            }
+        }
 
         /// <summary>
         /// The group that holds the item.

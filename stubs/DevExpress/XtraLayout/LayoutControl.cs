@@ -12,7 +12,7 @@ namespace DevExpress.XtraLayout
     public class LayoutControl : Panel, ISupportInitialize
     {
         private const int EdgeTolerance = 30;
-        private readonly Dictionary<LayoutControlItem, Label> Captions = new Dictionary<LayoutControlItem, Label>();
+        private readonly Dictionary<BaseLayoutItem, Label> Captions = new Dictionary<BaseLayoutItem, Label>();
         private LayoutControlGroup _Root;
         private int InitCount;
 
@@ -24,6 +24,7 @@ namespace DevExpress.XtraLayout
         public OptionsCustomizationForm OptionsCustomizationForm { get; } = new OptionsCustomizationForm();
         public OptionsView OptionsView { get; } = new OptionsView();
         public LayoutGroupItemCollection HiddenItems { get; } = new LayoutGroupItemCollection(null);
+        public OptionsFocus OptionsFocus { get; } = new OptionsFocus();
 
         public LayoutControlGroup Root
         {
@@ -101,6 +102,15 @@ namespace DevExpress.XtraLayout
             foreach (BaseLayoutItem item in Group.Items)
             {
                 bool shown = Shown && item.IsShown;
+                TabbedControlGroup tabbed = Group as TabbedControlGroup;
+                if (tabbed?.SelectedTabPage != null && item != tabbed.SelectedTabPage)
+                {
+                    shown = false;
+                }
+                if (shown && item is SimpleLabelItem && !string.IsNullOrEmpty(item.Text))
+                {
+                    AddLabel(item);
+                }
                 LayoutControlGroup inner = item as LayoutControlGroup;
                 if (inner != null)
                 {
@@ -139,12 +149,35 @@ namespace DevExpress.XtraLayout
             return anchor;
         }
 
+        /// <summary>
+        /// Shows the text of a label item where the item stands.
+        /// </summary>
+        private void AddLabel(BaseLayoutItem Item)
+        {
+            Label label = new Label { Text = Item.Text, AutoSize = true, Location = Item.AbsoluteLocation };
+            Item.AppearanceItemCaption.ApplyTo(label);
+            Controls.Add(label);
+            Captions.Add(Item, label);
+        }
+
         private void AddCaption(LayoutControlItem Item)
         {
             Label caption = new Label { Text = Item.Text, AutoSize = true };
             Item.AppearanceItemCaption.ApplyTo(caption);
             int width = Item.TextSize.Width > 0 ? Item.TextSize.Width : caption.PreferredWidth;
-            caption.Location = new Point(Item.Control.Left - width - 5, Item.Control.Top + 3);
+            int distance = Item.TextToControlDistance > 0 ? Item.TextToControlDistance : 5;
+            switch (Item.TextLocation)
+            {
+                case DevExpress.Utils.Locations.Top:
+                    caption.Location = new Point(Item.Control.Left, Item.Control.Top - caption.PreferredHeight - distance);
+                    break;
+                case DevExpress.Utils.Locations.Right:
+                    caption.Location = new Point(Item.Control.Right + distance, Item.Control.Top + 3);
+                    break;
+                default:
+                    caption.Location = new Point(Item.Control.Left - width - distance, Item.Control.Top + 3);
+                    break;
+            }
             Controls.Add(caption);
             Captions.Add(Item, caption);
         }

@@ -25,6 +25,22 @@ namespace DevExpress.XtraSplashScreen
             FormType = SplashFormType != null && typeof(WaitForm).IsAssignableFrom(SplashFormType) ? SplashFormType : typeof(WaitForm);
         }
 
+        public SplashScreenManager(Type SplashFormType, SplashFormStartPosition StartPosition) : this(null, SplashFormType, false, false)
+        {
+        }
+
+        public SplashScreenManager(Type SplashFormType, SplashFormStartPosition StartPosition, System.Drawing.Point Location, SplashFormProperties Properties, ParentFormState ParentState) : this(null, SplashFormType, false, false)
+        {
+        }
+
+        /// <summary>
+        /// Closes the wait form ShowForm opened.
+        /// </summary>
+        public static void CloseForm()
+        {
+            Default?.CloseWaitForm();
+        }
+
         /// <summary>
         /// Milliseconds the wait form stays after it is closed.
         /// </summary>

@@ -3,5 +3,12 @@ namespace DevExpress.XtraBars.Navigation
 {
     public class TabNavigationPage : NavigationPageBase
     {
+        public DevExpress.Utils.AppearanceObject Appearance { get; } = new DevExpress.Utils.AppearanceObject();
+
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            Appearance.ApplyTo(this);
+        }
     }
 }

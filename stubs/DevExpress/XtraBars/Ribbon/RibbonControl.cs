@@ -53,6 +53,20 @@ namespace DevExpress.XtraBars.Ribbon
             }
         }
 
+        /// <summary>
+        /// Opens the popup menu when the control is right-clicked.
+        /// </summary>
+        public void SetPopupContextMenu(Control Target, PopupMenu Menu)
+        {
+            Target.MouseUp += (sender, e) =>
+            {
+                if (e.Button == MouseButtons.Right)
+                {
+                    Menu.ShowPopup(Target.PointToScreen(e.Location));
+                }
+            };
+        }
+
         public void BeginInit()
         {
             InitCount++;
@@ -84,17 +98,27 @@ namespace DevExpress.XtraBars.Ribbon
             Tabs.TabPages.Clear();
             foreach (RibbonPage page in Pages)
             {
+                if (!page.Visible)
+                {
+                    continue;
+                }
                 TabPage tab = new TabPage(page.Text);
                 ToolStrip strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, ImageScalingSize = new Size(32, 32) };
                 foreach (RibbonPageGroup group in page.Groups)
                 {
+                    if (!group.Visible)
+                    {
+                        continue;
+                    }
                     if (strip.Items.Count > 0)
                     {
                         strip.Items.Add(new ToolStripSeparator());
                     }
                     foreach (BarItem item in group.ItemLinks)
                     {
-                        strip.Items.Add(item.CreateLink(Images as ImageCollection, LargeImages as ImageCollection, true));
+                        ToolStripItem link = item.CreateLink(Images as ImageCollection, LargeImages as ImageCollection, true);
+                        link.Enabled = link.Enabled && group.Enabled;
+                        strip.Items.Add(link);
                     }
                     strip.Items.Add(new ToolStripLabel(group.Text) { ForeColor = SystemColors.GrayText });
                 }

@@ -14,6 +14,14 @@ namespace DevExpress.XtraBars.Ribbon
         public string Text { get; set; } = "";
         public RibbonPageGroupCollection Groups { get; private set; }
 
+        private bool _Visible = true;
+
+        public bool Visible
+        {
+            get { return _Visible; }
+            set { _Visible = value; Ribbon?.Rebuild(); }
+        }
+
         /// <summary>
         /// The ribbon that shows the page.
         /// </summary>

@@ -14,6 +14,24 @@ namespace DevExpress.XtraBars.Ribbon
         public string Text { get; set; } = "";
         public RibbonPageGroupItemLinkCollection ItemLinks { get; private set; }
 
+        private bool _Visible = true;
+        private bool _Enabled = true;
+
+        public bool Visible
+        {
+            get { return _Visible; }
+            set { _Visible = value; Page?.Ribbon?.Rebuild(); }
+        }
+
+        /// <summary>
+        /// A disabled group shows its items disabled.
+        /// </summary>
+        public bool Enabled
+        {
+            get { return _Enabled; }
+            set { _Enabled = value; Page?.Ribbon?.Rebuild(); }
+        }
+
         /// <summary>
         /// The page that shows the group.
         /// </summary>

@@ -7,6 +7,8 @@ namespace DevExpress.XtraEditors.Controls
         Radio,
         Style1,
         Style14,
-        SvgCheckBox1
+        SvgCheckBox1,
+        Style15,
+        UserDefined
     }
 }

@@ -14,6 +14,13 @@ namespace DevExpress.XtraEditors.Repository
         public bool AutoHeight { get; set; } = true;
         public bool ReadOnly { get; set; }
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
+        public FormatInfo EditFormat { get; } = new FormatInfo();
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
+        public bool AllowFocused { get; set; } = true;
+        public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
 
         /// <summary>
         /// The editor whose Properties these are; null for a grid's repository item.

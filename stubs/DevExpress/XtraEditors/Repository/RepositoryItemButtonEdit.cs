@@ -7,5 +7,11 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemButtonEdit : RepositoryItemTextEdit
     {
         public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
+
+        /// <summary>
+        /// Whether the text box can be typed in; the stand-ins' pickers (combo, date, look-up) are
+        /// picked from either way.
+        /// </summary>
+        public TextEditStyles TextEditStyle { get; set; }
     }
 }

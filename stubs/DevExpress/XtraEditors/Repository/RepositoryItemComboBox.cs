@@ -1,10 +1,15 @@
 // Stands in for DevExpress (DevExpress.XtraEditors.Repository.RepositoryItemComboBox): the items a combo box offers.
 using System.Collections.Generic;
+using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors.Repository
 {
     public class RepositoryItemComboBox : RepositoryItemButtonEdit
     {
         public List<object> Items { get; } = new List<object>();
+        public DefaultBoolean AllowDropDownWhenReadOnly { get; set; }
+        public DefaultBoolean AllowNullInput { get; set; }
+        public bool AutoComplete { get; set; } = true;
+        public bool CaseSensitiveSearch { get; set; }
     }
 }

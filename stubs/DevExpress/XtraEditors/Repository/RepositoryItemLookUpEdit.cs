@@ -8,6 +8,7 @@ namespace DevExpress.XtraEditors.Repository
 
         public string DisplayMember { get; set; } = "";
         public string ValueMember { get; set; } = "";
+        public DevExpress.XtraEditors.Controls.LookUpColumnInfoCollection Columns { get; } = new DevExpress.XtraEditors.Controls.LookUpColumnInfoCollection();
 
         public object DataSource
         {

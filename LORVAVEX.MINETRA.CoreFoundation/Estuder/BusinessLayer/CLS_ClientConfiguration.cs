@@ -1,0 +1,39 @@
+using System;
+using System.Data;
+using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
+using LORVAVEX.PROCNASA.DataAccess;
+
+namespace LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer
+{
+    /// <summary>
+    /// Reads the client's general configuration (DBCONFIGURATION of the Estuder database, one row).
+    /// </summary>
+    public class CLS_ClientConfiguration
+    {
+        public string ConnectionString { get; set; }
+
+        public CLS_ClientConfiguration()
+        {
+            if (PROCNASA.GLOBAL.CONFIG != null && !String.IsNullOrEmpty(PROCNASA.GLOBAL.CONFIG.EstuderConnectionString)) ConnectionString = PROCNASA.GLOBAL.CONFIG.EstuderConnectionString;
+        }
+
+        /// <summary>
+        /// The configuration; with no row yet, an empty one (no mail account, no monitoring).
+        /// </summary>
+        public CLS_EstuderConfigurationInfo GetConfig()
+        {
+            CLS_EstuderConfigurationInfo Info = new CLS_EstuderConfigurationInfo();
+            DataTable Table = SqlHelper.ExecuteDatatable("SELECT TOP 1 SmtpServer, SmtpPort, SmtpLogin, SmtpPass, SmtpSSL, AdministratorEmail, MonitoreoUSR FROM DBCONFIGURATION", ConnectionString);
+            if (Table.Rows.Count == 0) return Info;
+            DataRow Row = Table.Rows[0];
+            Info.SmtpServer = Convert.ToString(Row["SmtpServer"]);
+            Info.SmtpPort = Row["SmtpPort"] == DBNull.Value ? 0 : Convert.ToInt32(Row["SmtpPort"]);
+            Info.SmtpLogin = Convert.ToString(Row["SmtpLogin"]);
+            Info.SmtpPass = Convert.ToString(Row["SmtpPass"]);
+            Info.SmtpSSL = Row["SmtpSSL"] != DBNull.Value && Convert.ToBoolean(Row["SmtpSSL"]);
+            Info.AdministratorEmail = Convert.ToString(Row["AdministratorEmail"]);
+            Info.MonitoreoUSR = Row["MonitoreoUSR"] != DBNull.Value && Convert.ToBoolean(Row["MonitoreoUSR"]);
+            return Info;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects
+{
+    /// <summary>
+    /// A row of the summary grid of the CFDI screens: the CFDI of one status (Vigentes,
+    /// Cancelados...), how many (null when that status was not consulted) and their amounts in
+    /// Mexican pesos.
+    /// </summary>
+    public class CLS_Summary_Info
+    {
+        public string Estatus { get; set; }
+        public int? Contador { get; set; }
+        public decimal Subtotal_mx { get; set; }
+        public decimal IVA0 { get; set; }
+        public decimal IVA8 { get; set; }
+        public decimal IVA16 { get; set; }
+        public decimal Total_mx { get; set; }
+    }
+}

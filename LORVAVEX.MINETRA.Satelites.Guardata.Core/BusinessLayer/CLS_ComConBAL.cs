@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+
+namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
+{
+    /// <summary>
+    /// The companies of a multi-company import and their databases.
+    /// </summary>
+    public class CLS_ComConBAL
+    {
+        private readonly CLS_ComConDAL ComConDAL = new CLS_ComConDAL();
+
+        public string ConnectionString
+        {
+            get { return ComConDAL.ConnectionString; }
+            set { ComConDAL.ConnectionString = value; }
+        }
+
+        public List<CLS_CompConInfo> GetEntityObjects()
+        {
+            return ComConDAL.GetEntityObjects();
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using DevExpress.XtraGrid;
+
+namespace LORVAVEX.MINETRA.WinForms.Common.Classes
+{
+    /// <summary>
+    /// Excel exports of the screens' grids.
+    /// </summary>
+    public class CLS_Excel
+    {
+        /// <summary>
+        /// Writes what the grid shows to a workbook in the temporary folder, named after the grid
+        /// and the time, and opens it.
+        /// </summary>
+        public static string ExportAndOpenExcelFile(GridControl Grid)
+        {
+            string fileName = Path.Combine(Path.GetTempPath(), string.Format("{0}_{1:yyyyMMddHHmmss}.xlsx", Grid.Name, DateTime.Now));
+            Grid.ExportToXlsx(fileName);
+            OpenExcelFile(fileName);
+            return fileName;
+        }
+
+        /// <summary>
+        /// Opens the workbook with the program the system has for it; where there is none, tells
+        /// the user where the workbook is.
+        /// </summary>
+        public static void OpenExcelFile(string FileName)
+        {
+            try
+            {
+                Process.Start(new ProcessStartInfo(FileName) { UseShellExecute = true });
+            }
+            catch (Win32Exception)
+            {
+                MessageBox.Show(string.Format("El archivo se guardó en {0}", FileName), "Excel", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+        }
+    }
+}

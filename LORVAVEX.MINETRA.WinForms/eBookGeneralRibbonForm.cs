@@ -1,0 +1,67 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
+
+namespace LORVAVEX.MINETRA.WinForms
+{
+    /// <summary>
+    /// Base of the programs' screens: a ribbon on top (the screen's designer adds its pages), the
+    /// client panel the screen puts its controls in, and a status bar with the screen's name and
+    /// the program's message.
+    /// </summary>
+    public class eBookGeneralRibbonForm : XtraForm
+    {
+        /// <summary>
+        /// False while a handler runs, so that a second click is ignored until it ends.
+        /// </summary>
+        protected bool bEnableEvents = true;
+
+        protected RibbonControl RibbonControl;
+        protected PanelControl ClientPanel;
+        protected RibbonStatusBar RibbonStatusBar;
+        protected ImageCollection GeneralSmallImageCollection;
+        protected RepositoryItemProgressBar RepositoryItemProgressBar1;
+        protected BarStaticItem FormNameBarStaticItem;
+        protected BarStaticItem ProgramMessageBarStaticItem;
+
+        public eBookGeneralRibbonForm()
+        {
+            GeneralSmallImageCollection = new ImageCollection();
+            RepositoryItemProgressBar1 = new RepositoryItemProgressBar();
+            RibbonControl = new RibbonControl { Name = "RibbonControl", Images = GeneralSmallImageCollection };
+            ClientPanel = new PanelControl { Name = "ClientPanel", Dock = DockStyle.Fill };
+            FormNameBarStaticItem = new BarStaticItem { Name = "FormNameBarStaticItem" };
+            ProgramMessageBarStaticItem = new BarStaticItem { Name = "ProgramMessageBarStaticItem" };
+            RibbonStatusBar = new RibbonStatusBar { Name = "RibbonStatusBar" };
+            RibbonStatusBar.AddLink(FormNameBarStaticItem);
+            RibbonStatusBar.AddLink(ProgramMessageBarStaticItem);
+            Controls.Add(ClientPanel);
+            Controls.Add(RibbonControl);
+            Controls.Add(RibbonStatusBar);
+            ClientSize = new Size(800, 450);
+        }
+
+        /// <summary>
+        /// What the screen is for.
+        /// </summary>
+        public string DescripcionFormulario { get; set; } = "";
+
+        public DateTime FechaCreacionFormulario { get; set; }
+
+        public string ProgramadorAutor { get; set; } = "";
+
+        /// <summary>
+        /// Shows the message in the status bar; an empty one clears it.
+        /// </summary>
+        public void SetProgramMessage(string Message)
+        {
+            ProgramMessageBarStaticItem.Caption = Message;
+            RibbonStatusBar.Refresh();
+        }
+    }
+}

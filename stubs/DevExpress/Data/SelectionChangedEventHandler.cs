@@ -1,0 +1,5 @@
+// Stands in for DevExpress (DevExpress.Data.SelectionChangedEventHandler).
+namespace DevExpress.Data
+{
+    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+}
