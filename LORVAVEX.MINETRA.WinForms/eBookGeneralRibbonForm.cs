@@ -53,7 +53,11 @@ namespace LORVAVEX.MINETRA.WinForms
 
         public DateTime FechaCreacionFormulario { get; set; }
 
+        public DateTime FechaModificacionFormulario { get; set; }
+
         public string ProgramadorAutor { get; set; } = "";
+
+        public string ProgramadorUltimaModificación { get; set; } = "";
 
         /// <summary>
         /// Shows the message in the status bar; an empty one clears it.

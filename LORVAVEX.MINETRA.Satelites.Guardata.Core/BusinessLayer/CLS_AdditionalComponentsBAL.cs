@@ -10,7 +10,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
     /// (gTrabajadores) and their products and payroll concepts (gProductos, gProductosProveedor,
     /// gProductosTrabajador) from the CFDI imported.
     /// </summary>
-    public class CLS_AdditionalComponentsBAL
+    public partial class CLS_AdditionalComponentsBAL
     {
         private readonly CLS_AdditionalComponentsDAL AdditionalComponentsDAL = new CLS_AdditionalComponentsDAL();
 

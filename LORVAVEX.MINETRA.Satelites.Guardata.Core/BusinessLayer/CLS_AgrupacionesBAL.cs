@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
@@ -28,6 +29,22 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         public virtual CLS_AgrupacionesInfo GetEntityObjects(int Id)
         {
             return AgrupacionesDAL.GetEntityObject(Id);
+        }
+
+        /// <summary>
+        /// The classifications' book (gAgrupaciones, name in DESCRIPCION).
+        /// </summary>
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_AgrupacionesDAL.m_BookName, "Clasificaciones de los comprobantes", "DESCRIPCION:TEXTO:255");
+        }
+
+        /// <summary>
+        /// Adds the classification the CFDI take when none is chosen (General) when it is missing.
+        /// </summary>
+        public void FillDefaulDataBase()
+        {
+            new CLS_AdditionalComponentsDAL { ConnectionString = ConnectionString }.AddIfMissing(CLS_AgrupacionesDAL.m_BookName, new Dictionary<string, string> { { "DESCRIPCION", "General" } });
         }
     }
 }

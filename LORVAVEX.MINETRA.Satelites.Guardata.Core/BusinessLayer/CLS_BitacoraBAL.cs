@@ -3,6 +3,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
@@ -56,6 +57,24 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         {
             string name = IdgMaestra > 0 ? string.Format("Guardata_Bitacora_{0}", IdgMaestra) : "Guardata_Bitacora";
             return new CLS_SubSet { ConnectionString = ConnectionString }.GetOrCreateSubset(name, "Bitácora", BitacoraDAL.GetSelectStatement(IdgMaestra));
+        }
+
+        /// <summary>
+        /// The import log's book (gBitacora), with the fields CLS_BitacoraDAL writes.
+        /// </summary>
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_BitacoraDAL.m_BookName, "Bitacora de importacion de comprobantes",
+                "IdgMaestra:NUMERO:10", "FileName:TEXTO:255", "FullFileName:TEXTO:1000", "XML:TEXTO:4000", "Origen", "Evento", "Message:TEXTO:4000",
+                "FechaImportacion:FECHA", "FechaDeEvento:FECHA", "Usuario");
+        }
+
+        /// <summary>
+        /// Widens the XML and the message of the log to NVARCHAR(MAX).
+        /// </summary>
+        public void AltergBitacora()
+        {
+            BitacoraDAL.AlterColumnsToMax("XML", "Message", "FullFileName");
         }
     }
 }

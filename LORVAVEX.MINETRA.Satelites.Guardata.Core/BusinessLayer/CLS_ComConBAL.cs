@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
@@ -20,6 +21,14 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         public List<CLS_CompConInfo> GetEntityObjects()
         {
             return ComConDAL.GetEntityObjects();
+        }
+
+        /// <summary>
+        /// The companies' connections book (gComCon): the database of each RFC.
+        /// </summary>
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_ComConDAL.m_BookName, "Conexiones de las empresas", "RFC", "Servidor", "BaseDatos", "Usuario", "Password");
         }
     }
 }

@@ -1,3 +1,5 @@
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
@@ -6,5 +8,14 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
     /// </summary>
     public class CLS_GruposNombresBAL
     {
+        public const string BookName = "gGruposNombre";
+
+        /// <summary>
+        /// The named groups of CFDI (gGruposComprobantes), with the month and year they belong to.
+        /// </summary>
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, BookName, "Grupos de comprobantes", "Nombre:TEXTO:255", "MesGrupo:NUMERO", "AnioGrupo:NUMERO");
+        }
     }
 }

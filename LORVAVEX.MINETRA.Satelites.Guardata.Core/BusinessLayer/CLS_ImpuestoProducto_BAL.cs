@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
@@ -40,6 +41,16 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
                 int idComprobante;
                 ImpuestoProductoDAL.Insert(Comprobantes.TryGetValue(impuesto, out idComprobante) ? idComprobante : 0, impuesto);
             }
+        }
+
+        /// <summary>
+        /// The taxes of each invoice line (gImpuestoProducto, IdComprobante the line), with the
+        /// fields CLS_ImpuestoProducto_DAL writes.
+        /// </summary>
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_ImpuestoProducto_DAL.m_BookName, "Impuestos de los conceptos",
+                "IdComprobante:NUMERO:10", "Tipo", "Base:NUMERO", "Impuesto", "TipoFactor", "TasaOCuota:NUMERO", "Importe:NUMERO");
         }
     }
 }

@@ -12,6 +12,9 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using Cfd22 = LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv2_2;
 using Cfd32 = CFDlibSerializer.Entities.Cfd32;
 using Cfd33 = LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
+using LORVAVEX.PROCNASA.DataAccess;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
@@ -211,6 +214,66 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         {
             decimal number;
             return decimal.TryParse(Value, NumberStyles.Any, CultureInfo.InvariantCulture, out number) ? number : 0m;
+        }
+
+        /// <summary>
+        /// The payroll receipts' book (gRecibos), with the fields this object writes.
+        /// </summary>
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            CLS_ReciboInfo.FieldNames F = new CLS_ReciboInfo.FieldNames();
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_ReciboDAL.m_BookName, "Recibos de nómina",
+                F.UUID + ":TEXTO:36", F.ClaveNomina, F.RFCEmisor, F.RFCReceptor, F.NombreReceptor + ":TEXTO:500", F.NumEmpleado, F.FechaPago + ":FECHA",
+                F.FechaInicialPago + ":FECHA", F.FechaFinalPago + ":FECHA", F.TotalPercepciones + ":NUMERO", F.TotalDeducciones + ":NUMERO", F.TotalOtrosPagos + ":NUMERO",
+                F.IdComprobante + ":NUMERO:10");
+        }
+
+        public bool CreateIdComprobanteIndex()
+        {
+            return ReciboDAL.CreateIndex("IX_gRecibos_IdComprobante", new CLS_ReciboInfo.FieldNames().IdComprobante);
+        }
+
+        public bool CreateClaveNominaIndex()
+        {
+            return ReciboDAL.CreateIndex("IX_gRecibos_ClaveNomina", new CLS_ReciboInfo.FieldNames().ClaveNomina);
+        }
+
+        /// <summary>
+        /// The report of the printed format of the receipts (GetRecibos): the CFDI whose ids come
+        /// joined with commas, with their receipts.
+        /// </summary>
+        public int GetOrCreateDefaultFormatPrint()
+        {
+            return new CLS_gMaestraBAL { ConnectionString = ConnectionString }.GetOrCreateFormatPrint("GetRecibos", "Formato de impresión de recibos de nómina", CLS_ReciboDAL.m_BookName, "UUID");
+        }
+
+        /// <summary>
+        /// The SQL function of the payroll key, as GetClaveNomina builds it: receiver RFC, employee
+        /// number and first and last day paid (yyyyMMdd).
+        /// </summary>
+        public void VerifyDefaultFunctions()
+        {
+            SqlHelper.ExecuteNonQuery("IF OBJECT_ID(N'dbo.Guardata_ClaveNomina', N'FN') IS NOT NULL DROP FUNCTION dbo.Guardata_ClaveNomina;", ConnectionString);
+            SqlHelper.ExecuteNonQuery("CREATE FUNCTION dbo.Guardata_ClaveNomina (@RFCReceptor NVARCHAR(20), @NumEmpleado NVARCHAR(50), @FechaInicialPago DATETIME, @FechaFinalPago DATETIME) " +
+                "RETURNS NVARCHAR(100) AS BEGIN RETURN ISNULL(@RFCReceptor, '') + ISNULL(@NumEmpleado, '') + CONVERT(NVARCHAR(8), @FechaInicialPago, 112) + CONVERT(NVARCHAR(8), @FechaFinalPago, 112) END",
+                ConnectionString);
+        }
+
+        /// <summary>
+        /// The stored procedure that ties every receipt to its invoice header (IdComprobante) by
+        /// UUID, as ActualizarComprobanteIdXUUID does for one.
+        /// </summary>
+        public void VerifyDefaultStored()
+        {
+            CLS_MAESTRA Maestra = new CLS_MAESTRA { ConnectionString = ConnectionString };
+            string recibos = Maestra.GetHeaderTableName(CLS_ReciboDAL.m_BookName);
+            string comprobantes = Maestra.GetHeaderTableName(CLS_gComprobanteDAL.m_BookName);
+            if (string.IsNullOrWhiteSpace(recibos) || string.IsNullOrWhiteSpace(comprobantes))
+                throw new Exception(string.Format("No existen los libros {0} y {1}.", CLS_ReciboDAL.m_BookName, CLS_gComprobanteDAL.m_BookName));
+            SqlHelper.ExecuteNonQuery("IF OBJECT_ID(N'dbo.Guardata_ActualizarComprobanteIdRecibos', N'P') IS NOT NULL DROP PROCEDURE dbo.Guardata_ActualizarComprobanteIdRecibos;", ConnectionString);
+            SqlHelper.ExecuteNonQuery(string.Format("CREATE PROCEDURE dbo.Guardata_ActualizarComprobanteIdRecibos AS BEGIN " +
+                "UPDATE R SET IdComprobante = C.NUM_DOC FROM [{0}] R INNER JOIN [{1}] C ON C.UUID = R.UUID AND C.NUM_DOC > 0 " +
+                "WHERE R.NUM_DOC > 0 AND ISNULL(R.IdComprobante, 0) <> C.NUM_DOC; SELECT @@ROWCOUNT AS Recibos; END", recibos, comprobantes), ConnectionString);
         }
     }
 }

@@ -4,6 +4,7 @@ using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
@@ -66,6 +67,44 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         private static CLS_FieldValues Value(string Field, object Value)
         {
             return new CLS_FieldValues(Field, System.Convert.ToString(Value, CultureInfo.CurrentCulture), ModEnums.FieldType.Number);
+        }
+    
+
+        /// <summary>
+        /// The book of the foreign trade complement of each CFDI (OperacionId the CFDI), with the
+        /// fields Save_ComercioExterior writes.
+        /// </summary>
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_gComercioExteriorDAL.GetBookName("ComercioExterior"), "Complemento de comercio exterior",
+                "OperacionId:NUMERO:10", "Version", "TipoOperacion", "ClaveDePedimento", "Incoterm", "TipoCambioUSD:NUMERO", "TotalUSD:NUMERO");
+        }
+
+        /// <summary>
+        /// The goods of each foreign trade complement (OperacionId the complement).
+        /// </summary>
+        public CLS_BookStructure GetBookStructure2(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_gComercioExteriorDAL.GetBookName("Mercancia"), "Mercancias del comercio exterior",
+                "OperacionId:NUMERO:10", "NoIdentificacion", "FraccionArancelaria", "CantidadAduana:NUMERO", "UnidadAduana", "ValorUnitarioAduana:NUMERO", "ValorDolares:NUMERO");
+        }
+
+        /// <summary>
+        /// The specific descriptions of each good (OperacionId the good).
+        /// </summary>
+        public CLS_BookStructure GetBookStructure3(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_gComercioExteriorDAL.GetBookName("DescripcionEspecifica"), "Descripciones especificas de las mercancias",
+                "OperacionId:NUMERO:10", "Marca", "Modelo", "SubModelo", "NumeroSerie");
+        }
+
+        /// <summary>
+        /// Adds to the three books of the complement the fields their tables lack.
+        /// </summary>
+        public void VerifyFieldsComercioExterior()
+        {
+            foreach (CLS_BookStructure Book in new[] { GetBookStructure(""), GetBookStructure2(""), GetBookStructure3("") })
+                CLS_AssemblyStructure.VerifyBook(Book, ConnectionString);
         }
     }
 }

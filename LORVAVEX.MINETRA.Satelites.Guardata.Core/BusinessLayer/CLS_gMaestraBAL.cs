@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using System.IO;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
@@ -17,7 +19,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
     /// The master book of the CFDI (gMaestra). A satellite with its own master book derives from
     /// it and sets gMaestraDAL to its data object.
     /// </summary>
-    public class CLS_gMaestraBAL
+    public partial class CLS_gMaestraBAL
     {
         private const string TemplateVersion = "1.0.0.0";
 
@@ -134,6 +136,53 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         {
             CLS_gMaestraInfo.FieldNames fields = gMaestraDAL.FieldName;
             return gMaestraDAL.GetByColumn(fields.uuid, UUID ?? "").Rows.Cast<DataRow>().Select(Row => gMaestraDAL.GetEntityObjects(Row, fields)).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The CFDI of that origin (Clientes, Proveedores, Recibos de Nómina).
+        /// </summary>
+        public virtual List<CLS_gMaestraInfo> GetEntityObjects(string Origen)
+        {
+            CLS_gMaestraInfo.FieldNames fields = gMaestraDAL.FieldName;
+            return gMaestraDAL.GetByColumn(fields.Origen, Origen ?? "").Rows.Cast<DataRow>().Select(Row => gMaestraDAL.GetEntityObjects(Row, fields)).ToList();
+        }
+
+        /// <summary>
+        /// The UUID of the CFDI with that ID; empty when there is none.
+        /// </summary>
+        public virtual string GetUUIDLByID(string ID)
+        {
+            CLS_gMaestraInfo gMaestraInfo = GetEntityObjects(Convert.ToInt32(ID));
+            return gMaestraInfo == null ? string.Empty : gMaestraInfo.uuid;
+        }
+
+        /// <summary>
+        /// Writes the CFDI's XML to a new file of the temporary folder; returns its path.
+        /// </summary>
+        public virtual string DownloadXml(string XML)
+        {
+            string path = Path.Combine(Path.GetTempPath(), string.Format("{0}.xml", Guid.NewGuid()));
+            File.WriteAllText(path, XML ?? string.Empty, Encoding.UTF8);
+            return path;
+        }
+
+        /// <summary>
+        /// The name of the CFDI's output file: OutputFormat with each [COLUMN] (written in upper
+        /// case) replaced by that column's value on the CFDI, dates as yyyyMMdd; the UUID when there
+        /// is no format or no such CFDI.
+        /// </summary>
+        public virtual string GetMaestraOutputFileName(CLS_gMaestraInfo gMaestraInfo, string OutputFormat)
+        {
+            DataTable table = string.IsNullOrEmpty(OutputFormat) ? null : gMaestraDAL.GetByColumn("NUM_DOC", gMaestraInfo.ID);
+            if (table == null || table.Rows.Count == 0)
+                return gMaestraInfo.uuid;
+            string name = OutputFormat;
+            foreach (DataColumn column in table.Columns)
+            {
+                object value = table.Rows[0][column];
+                name = name.Replace(string.Format("[{0}]", column.ColumnName.Trim().ToUpper()), (value is DateTime ? ((DateTime)value).ToString("yyyyMMdd") : Convert.ToString(value)).Trim());
+            }
+            return name;
         }
 
         /// <summary>

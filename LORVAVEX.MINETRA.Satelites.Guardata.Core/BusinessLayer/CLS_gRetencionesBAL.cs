@@ -1,5 +1,6 @@
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
@@ -23,6 +24,15 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         {
             RetencionesInfo.Id = RetencionesDAL.Insert(RetencionesInfo);
             return RetencionesInfo.Id;
+        }
+
+        /// <summary>
+        /// The withheld taxes' book (gRetenciones), with the fields CLS_gRetencionesDAL writes.
+        /// </summary>
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_gRetencionesDAL.m_BookName, "Impuestos retenidos de los comprobantes",
+                "IdgMaestra:NUMERO:10", "Impuesto", "TasaOCuota:NUMERO", "Importe:NUMERO", "Local:SINO");
         }
     }
 }

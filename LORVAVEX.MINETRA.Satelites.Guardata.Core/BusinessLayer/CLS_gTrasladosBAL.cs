@@ -1,5 +1,6 @@
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
@@ -23,6 +24,15 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         {
             TrasladosInfo.Id = TrasladosDAL.Insert(TrasladosInfo);
             return TrasladosInfo.Id;
+        }
+
+        /// <summary>
+        /// The transferred taxes' book (gTraslados), with the fields CLS_gTrasladosDAL writes.
+        /// </summary>
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_gTrasladosDAL.m_BookName, "Impuestos trasladados de los comprobantes",
+                "IdgMaestra:NUMERO:10", "Impuesto", "TipoFactor", "TasaOCuota:NUMERO", "Importe:NUMERO", "Local:SINO");
         }
     }
 }

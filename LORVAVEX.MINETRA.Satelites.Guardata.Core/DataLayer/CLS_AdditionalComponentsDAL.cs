@@ -28,5 +28,13 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
             Functions.InsertinBook(BookName, values.Select(x => new CLS_FieldValues(x.Key, x.Value ?? "", ModEnums.FieldType.String)).ToList(), null, ConnectionString);
             return true;
         }
+
+        /// <summary>
+        /// The query of the book's live documents.
+        /// </summary>
+        public string GetSelectStatement(string BookName)
+        {
+            return string.Format("SELECT * FROM [{0}] WHERE NUM_DOC > 0 ORDER BY NUM_DOC", new CLS_MAESTRA { ConnectionString = ConnectionString }.GetHeaderTableName(BookName));
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
+using System.Linq;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 {
@@ -104,6 +105,31 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         protected static DateTime GetDate(DataRow Row, string Column)
         {
             return Row.Table.Columns.Contains(Column) && !(Row[Column] is DBNull) ? Convert.ToDateTime(Row[Column]) : DateTime.MinValue;
+        }
+
+        /// <summary>
+        /// Widens the columns given of the book's header table (those it has) to NVARCHAR(MAX).
+        /// </summary>
+        public void AlterColumnsToMax(params string[] Columns)
+        {
+            string table = GetHeaderTable();
+            System.Text.StringBuilder sql = new System.Text.StringBuilder();
+            foreach (string column in Columns)
+                sql.AppendFormat("IF COL_LENGTH(N'{0}', N'{1}') IS NOT NULL ALTER TABLE [{0}] ALTER COLUMN [{1}] NVARCHAR(MAX) NULL;", table, column).AppendLine();
+            LORVAVEX.PROCNASA.DataAccess.SqlHelper.ExecuteNonQuery(sql.ToString(), ConnectionString, 900);
+        }
+
+        /// <summary>
+        /// Creates the index of that name over the columns given of the book's header table, when
+        /// the table has none of that name; returns whether it created it.
+        /// </summary>
+        public bool CreateIndex(string IndexName, params string[] Columns)
+        {
+            string table = GetHeaderTable();
+            DataTable created = ExecuteDatatable(string.Format("IF NOT EXISTS (SELECT 1 FROM sys.indexes WHERE name = @Index AND object_id = OBJECT_ID(@Table)) " +
+                "BEGIN CREATE INDEX [{0}] ON [{1}] ({2}); SELECT 1; END ELSE SELECT 0;", IndexName, table, string.Join(", ", Columns.Select(x => "[" + x + "]"))),
+                new[] { new SqlParameter("@Index", IndexName), new SqlParameter("@Table", table) }, null);
+            return Convert.ToInt32(created.Rows[0][0]) == 1;
         }
     }
 }

@@ -43,5 +43,21 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
         {
             return string.IsNullOrWhiteSpace(FileName) || !File.Exists(FileName) ? null : File.ReadAllBytes(FileName);
         }
+
+        /// <summary>
+        /// Asks the user for files to open; the chosen paths, or null when the dialog is
+        /// cancelled.
+        /// </summary>
+        public static string[] PerformOpenFileDialog(string Title, string Filter, string DefaultExt, bool Multiselect)
+        {
+            using (System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog())
+            {
+                dialog.Title = Title;
+                dialog.Filter = Filter;
+                dialog.DefaultExt = DefaultExt;
+                dialog.Multiselect = Multiselect;
+                return dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK ? dialog.FileNames : null;
+            }
+        }
     }
 }

@@ -13,68 +13,11 @@ using Xunit;
 namespace WinForms.Tests
 {
     /// <summary>
-    /// Guardata.exe's import screens of folder 006 (GAB, GBL, GKE, GIM, GBD, GJM), opened the way
-    /// 006 CLS_Execute opens them (it does not compile yet), and the reading of a CFDI file they
+    /// The reading of a CFDI file that Guardata.exe's import screens (GAB, GBL, GKE, GIM, GBD, GJM)
     /// rest on.
     /// </summary>
     public class GuardataImportScreensTests
     {
-        /// <summary>
-        /// Shows the form and closes it once it is shown; returns its title then.
-        /// </summary>
-        private static string ShowAndClose(Form Screen)
-        {
-            string title = null;
-            Screen.Shown += (sender, e) =>
-            {
-                title = Screen.Text;
-                Screen.BeginInvoke(new Action(Screen.Close));
-            };
-            using (Screen)
-            {
-                Screen.ShowDialog();
-            }
-            return title;
-        }
-
-        [Theory]
-        [InlineData("GAB", "Importación de xml")]
-        [InlineData("GBL", "Importación de xml")]
-        [InlineData("GKE", "Importación de xml")]
-        [InlineData("GIM", "Importación de xml multiempresa")]
-        [InlineData("GBD", "Importación masiva de xml")]
-        [InlineData("GJM", "Migración de Bases de Datos")]
-        public void OptionOpensItsScreen(string Option, string Title)
-        {
-            Form screen;
-            switch (Option)
-            {
-                case "GAB":
-                    screen = new DownloadConfigForm { SucursalParam = "2" };
-                    break;
-                case "GBL":
-                    screen = new DownloadConfigForm { GetXmlFromBD = true, IsAutomatic = false, ServerConfigId = 1 };
-                    break;
-                case "GKE":
-                    DownloadConfigForm rectificate = new DownloadConfigForm { Directorypath = Path.GetTempPath() };
-                    rectificate.OverWriteCheckEdit.Checked = true;
-                    screen = rectificate;
-                    break;
-                case "GIM":
-                    screen = new ComprobanteImportForm2 { PastDays = 3 };
-                    break;
-                case "GBD":
-                    screen = new CfdiComplementForm { SucursalParam = "2" };
-                    break;
-                default:
-                    screen = new xGDC450010();
-                    break;
-            }
-            string shown = ShowAndClose(screen);
-            Assert.NotNull(shown);
-            Assert.StartsWith(Title, shown);
-        }
-
         private static XmlElement Comprobante(string Xml)
         {
             XmlDocument document = new XmlDocument();

@@ -17,7 +17,7 @@ using Xunit;
 namespace WinForms.Tests
 {
     /// <summary>
-    /// Guardata.exe's screens of folders 011, 015 and 020, opened as 006 CLS_Execute opens them.
+    /// Rules of Guardata.exe's screens of folders 015 and 020 (GJR's status update, SINF's documents).
     /// </summary>
     public class GuardataScreensTests
     {
@@ -25,7 +25,7 @@ namespace WinForms.Tests
         /// Runs Open while a timer closes, one a tick, the topmost open form (message boxes
         /// included); returns the title and text of each form it closed.
         /// </summary>
-        private static List<string> WhileClosingForms(Action Open)
+        internal static List<string> WhileClosingForms(Action Open)
         {
             List<string> closed = new List<string>();
             using (System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 200 })
@@ -49,30 +49,6 @@ namespace WinForms.Tests
             const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
             PropertyInfo property = Form.GetType().GetProperty(Name, flags);
             return (T)(property != null ? property.GetValue(Form) : Form.GetType().GetField(Name, flags).GetValue(Form));
-        }
-
-        /// <summary>
-        /// GJR and SINF_GUARDATA open their screens (006 CLS_Execute does not compile yet: they
-        /// are opened the way it opens them).
-        /// </summary>
-        [Theory]
-        [InlineData("GJR", "Actualización de estatus de CFDIs")]
-        [InlineData("SINF_GUARDATA", "Comprobantes de Guardata")]
-        public void OptionOpensItsScreen(string Option, string Title)
-        {
-            List<string> closed = WhileClosingForms(() =>
-            {
-                switch (Option)
-                {
-                    case "GJR":
-                        new xGDP100010().ShowDialog();
-                        break;
-                    case "SINF_GUARDATA":
-                        new EspiritImportForm { SessionId = 7, stringConexionSINF = "Data Source=127.0.0.1" }.ShowDialog();
-                        break;
-                }
-            });
-            Assert.Contains(closed, text => text.StartsWith(Title + "|"));
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.D
     /// Pulls the foreign-currency extension out of stored invoice XML day by day and saves it in
     /// bulk. It also describes the template of the book that holds it.
     /// </summary>
-    public class CLS_Divisas_BAL
+    public class CLS_Divisas_BAL : LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Complementos.CLS_Divisas_BAL
     {
         #region Atributos
 

@@ -10,14 +10,14 @@ using LORVAVEX.MINETRA.CoreFoundation;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Multiempresa;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.PROCNASA.Clases;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
@@ -27,6 +27,7 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Complementos;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Importacion;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.DIOT;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.CatalogoSAT;
+using LORVAVEX.MINETRA.WinForms;
 
 using Microsoft.VisualBasic;
 

@@ -35,5 +35,17 @@ namespace LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer
             Info.MonitoreoUSR = Row["MonitoreoUSR"] != DBNull.Value && Convert.ToBoolean(Row["MonitoreoUSR"]);
             return Info;
         }
+
+        /// <summary>
+        /// Makes the file the background image of the suite's main screen: its path in the client's
+        /// configuration (DBCONFIGURATION.BackgroundImage), whose row is added when there is none.
+        /// Returns the rows written.
+        /// </summary>
+        public int InstallBackgroundImage(string FullFileName)
+        {
+            DataTable Table = SqlHelper.ExecuteDatatableWithParameters("IF EXISTS (SELECT 1 FROM DBCONFIGURATION) UPDATE DBCONFIGURATION SET BackgroundImage = @Path " +
+                "ELSE INSERT INTO DBCONFIGURATION (BackgroundImage) VALUES (@Path); SELECT @@ROWCOUNT;", ConnectionString, new System.Data.SqlClient.SqlParameter("@Path", FullFileName ?? ""));
+            return Convert.ToInt32(Table.Rows[0][0]);
+        }
     }
 }

@@ -35,10 +35,12 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
         }
 
         /// <summary>
-        /// Same, inside the caller's transaction when one is given (its connection stays open).
+        /// Same, inside the caller's transaction when one is given (its connection stays open), or
+        /// else inside a module's structure check's transaction on that database when one is open.
         /// </summary>
         public static int InsertinBook(string BookName, List<CLS_FieldValues> HeaderFields, List<List<CLS_FieldValues>> DetailFields, string ConnectionString, SqlTransaction Transaction)
         {
+            Transaction = Transaction ?? PROCNASA.DataAccess.SqlHelper.CHKConnections?.GetTransaction(ConnectionString);
             CLS_BookInfo book = GetBook(BookName, ConnectionString, DetailFields);
             using (SqlConnection connection = Transaction == null ? new SqlConnection(ConnectionString) : null)
             using (SqlCommand command = new SqlCommand { Connection = Transaction == null ? connection : Transaction.Connection, Transaction = Transaction })
@@ -82,8 +84,10 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
 
         private static int UpdateinBook(CLS_BookInfo book, List<CLS_FieldValues> HeaderFields, long Id, string ConnectionString)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            using (SqlCommand command = new SqlCommand { Connection = connection })
+            // Inside a module's structure check's transaction on that database when one is open.
+            SqlTransaction transaction = PROCNASA.DataAccess.SqlHelper.CHKConnections?.GetTransaction(ConnectionString);
+            using (SqlConnection connection = transaction == null ? new SqlConnection(ConnectionString) : null)
+            using (SqlCommand command = new SqlCommand { Connection = transaction == null ? connection : transaction.Connection, Transaction = transaction })
             {
                 StringBuilder fields = new StringBuilder("FHA_CAMBIO = GETDATE(), ULTIMOUSR = @USUARIO");
                 for (int i = 0; i < HeaderFields.Count; i++)
@@ -94,7 +98,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
                 command.CommandText = string.Format("UPDATE {0} SET {1} WHERE NUM_DOC = @NUM_DOC", QuoteName(book.HeaderTableName), fields);
                 command.Parameters.AddWithValue("@USUARIO", CurrentUser());
                 command.Parameters.AddWithValue("@NUM_DOC", Id);
-                connection.Open();
+                if (transaction == null) connection.Open();
                 return command.ExecuteNonQuery();
             }
         }

@@ -24,6 +24,11 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
         /// </summary>
         public event ProgressPercentEventHandler ProgressPercent;
 
+        /// <summary>
+        /// The books verified so far (Libro, Descripcion), which the progress screen shows.
+        /// </summary>
+        public DataTable ProgressTable { get; } = new DataTable("Progreso") { Columns = { "Libro", "Descripcion" } };
+
         public abstract string GetAssemblyDescription();
         public abstract Image GetAssemblyIcon();
         public abstract string GetAssemblyName();
@@ -42,13 +47,18 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
             foreach (CLS_BookStructure book in books)
             {
                 VerifyBook(book, connectionString);
+                ProgressTable.Rows.Add(book.BookInfo.Name, book.Description);
                 done++;
                 ProgressPercent?.Invoke(done * 100 / books.Count);
             }
             return done;
         }
 
-        private static void VerifyBook(CLS_BookStructure Book, string ConnectionString)
+        /// <summary>
+        /// Creates the book when it is missing and adds the columns of its template fields that its
+        /// tables lack.
+        /// </summary>
+        public static void VerifyBook(CLS_BookStructure Book, string ConnectionString)
         {
             List<CLS_Template_Fields> fields = Book.Template?.Fields ?? new List<CLS_Template_Fields>();
             bool hasDetail = fields.Any(x => char.ToUpper(x.SectionType) == 'D') || !string.IsNullOrWhiteSpace(Book.BookInfo.DetailTableName);

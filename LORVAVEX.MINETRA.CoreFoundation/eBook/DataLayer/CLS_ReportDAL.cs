@@ -87,11 +87,16 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer
         /// </summary>
         public int Save(CLS_ReportInfo Report, List<CLS_ReportQuestionInfo> Questions)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            // Inside a module's structure check's transaction on that database when one is open
+            // (the reports read the books it creates), which commits it with the rest.
+            SqlTransaction check = SqlHelper.CHKConnections?.GetTransaction(ConnectionString);
+            using (SqlConnection own = check == null ? new SqlConnection(ConnectionString) : null)
             {
-                connection.Open();
-                using (SqlTransaction transaction = connection.BeginTransaction())
+                own?.Open();
+                SqlConnection connection = check == null ? own : check.Connection;
+                using (SqlTransaction ownTransaction = check == null ? connection.BeginTransaction() : null)
                 {
+                    SqlTransaction transaction = check ?? ownTransaction;
                     SqlCommand command = new SqlCommand("", connection, transaction);
                     command.Parameters.AddWithValue("@Id", Report.Id);
                     command.Parameters.AddWithValue("@Name", Report.Name);
@@ -132,7 +137,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer
                         command.CommandText = GetCreateProcedure(procedure, Report.SQLStatement, Questions);
                         command.ExecuteNonQuery();
                     }
-                    transaction.Commit();
+                    ownTransaction?.Commit();
                 }
             }
             return Report.Id;

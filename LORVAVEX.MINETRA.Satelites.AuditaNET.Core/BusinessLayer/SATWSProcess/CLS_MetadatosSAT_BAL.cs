@@ -168,6 +168,26 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
             MetadatosDAL.CreateSatMetadataStoredProcedureVsCfids();
         }
 
+        public void CreateGetMissingCfdis()
+        {
+            MetadatosDAL.CreateGetMissingCfdis();
+        }
+
+        public void CreateUpdateRecordsOfAdditionalBooks()
+        {
+            MetadatosDAL.CreateUpdateRecordsOfAdditionalBooks();
+        }
+
+        public void CreateUpdateChangeFieldsSize()
+        {
+            MetadatosDAL.CreateUpdateChangeFieldsSize();
+        }
+
+        public bool CreateIndexgMetadatosSAT()
+        {
+            return MetadatosDAL.CreateIndexgMetadatosSAT();
+        }
+
         public CLS_BookStructure GetBookStructure(string AssemblyName)
         {
             try

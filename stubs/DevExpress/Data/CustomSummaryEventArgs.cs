@@ -22,5 +22,10 @@ namespace DevExpress.Data
         public CustomSummaryProcess SummaryProcess { get; private set; }
         public int RowHandle { get; private set; }
         public object TotalValue { get; set; }
+
+        /// <summary>
+        /// True for a summary under all rows, false for a group's.
+        /// </summary>
+        public bool IsTotalSummary { get; set; }
     }
 }

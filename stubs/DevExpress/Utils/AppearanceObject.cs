@@ -9,6 +9,11 @@ namespace DevExpress.Utils
         public FontStyle FontStyleDelta { get; set; }
         public Color ForeColor { get; set; }
         public Color BackColor { get; set; }
+
+        /// <summary>
+        /// The second colour of a gradient; the stand-in fills with BackColor.
+        /// </summary>
+        public Color BackColor2 { get; set; }
         public Color BorderColor { get; set; }
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public TextOptions TextOptions { get; } = new TextOptions();

@@ -11,7 +11,7 @@ namespace DevExpress.XtraBars
         public Image LargeImage { get; set; }
         public int ImageIndex { get; set; } = -1;
         public int LargeImageIndex { get; set; } = -1;
-        public DefaultBoolean AllowGlyphSkinning { get; set; }
+        public DefaultBoolean AllowGlyphSkinning { get; set; } = DefaultBoolean.Default;
 
         /// <summary>
         /// A vector image; the stand-in draws none, so an item with only this image shows its caption.

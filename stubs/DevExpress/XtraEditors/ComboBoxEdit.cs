@@ -7,6 +7,16 @@ namespace DevExpress.XtraEditors
 {
     public class ComboBoxEdit : BaseEdit
     {
+        public event System.EventHandler SelectedIndexChanged;
+        public event System.EventHandler SelectedValueChanged;
+
+        protected override void OnEditValueChanged()
+        {
+            base.OnEditValueChanged();
+            SelectedIndexChanged?.Invoke(this, System.EventArgs.Empty);
+            SelectedValueChanged?.Invoke(this, System.EventArgs.Empty);
+        }
+
         private readonly ComboBox List = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
 
         public ComboBoxEdit() : base(new RepositoryItemComboBox())

@@ -6,5 +6,6 @@ namespace DevExpress.XtraGrid
     public class ControlNavigator
     {
         public Padding Margin { get; set; }
+        public DevExpress.Utils.AppearanceObject Appearance { get; } = new DevExpress.Utils.AppearanceObject();
     }
 }

@@ -5,6 +5,10 @@ namespace DevExpress.XtraGrid
 {
     public class GridColumnSummaryItem : GridSummaryItem
     {
+        public GridColumnSummaryItem()
+        {
+        }
+
         public GridColumnSummaryItem(SummaryItemType SummaryType, string FieldName, string DisplayFormat) : base(SummaryType, FieldName, DisplayFormat)
         {
         }

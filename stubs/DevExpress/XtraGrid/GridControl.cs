@@ -6,8 +6,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using ClosedXML.Excel;
+using DevExpress.Data;
 using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraPrinting;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
@@ -16,6 +17,13 @@ namespace DevExpress.XtraGrid
 {
     public class GridControl : UserControl, ISupportInitialize
     {
+        /// <summary>
+        /// The handle of the automatic filter row.
+        /// </summary>
+        public const int AutoFilterRowHandle = -999997;
+
+        private readonly Panel FindPanel = new Panel { Dock = DockStyle.Top, Height = 28, Visible = false };
+        private readonly TextBox FindBox = new TextBox { Left = 60, Top = 4, Width = 240 };
         private readonly Label CaptionLabel = new Label { Dock = DockStyle.Top, Visible = false, TextAlign = ContentAlignment.MiddleCenter, Font = new Font(SystemFonts.DefaultFont, FontStyle.Bold) };
         private readonly Label FooterLabel = new Label { Dock = DockStyle.Bottom, Visible = false, TextAlign = ContentAlignment.MiddleLeft };
         private BaseView _MainView;
@@ -43,7 +51,22 @@ namespace DevExpress.XtraGrid
             Grid.RowsAdded += (sender, e) => RefreshFooter();
             Grid.RowsRemoved += (sender, e) => RefreshFooter();
             Grid.CellValueChanged += (sender, e) => RefreshFooter();
+            Grid.SelectionChanged += (sender, e) => (MainView as ColumnView)?.OnSelectionChanged();
+            Grid.DataBindingComplete += (sender, e) => (MainView as GridView)?.OnDataBound();
+            Grid.CellMouseClick += (sender, e) => (MainView as GridView)?.OnRowCellClick(e);
+            Grid.RowHeaderMouseDoubleClick += (sender, e) => (MainView as GridView)?.ExpandMasterRow(e.RowIndex, 0);
+            FindBox.TextChanged += (sender, e) =>
+            {
+                ColumnView view = MainView as ColumnView;
+                if (view != null)
+                {
+                    view.FindFilterText = FindBox.Text;
+                }
+            };
+            FindPanel.Controls.Add(new Label { Text = "Buscar:", Left = 6, Top = 7, AutoSize = true });
+            FindPanel.Controls.Add(FindBox);
             Controls.Add(Grid);
+            Controls.Add(FindPanel);
             Controls.Add(CaptionLabel);
             Controls.Add(FooterLabel);
             ViewCollection = new GridControlViewCollection();
@@ -61,6 +84,28 @@ namespace DevExpress.XtraGrid
         public RepositoryItemCollection RepositoryItems { get; private set; }
         public ControlNavigator EmbeddedNavigator { get; private set; }
         public object MenuManager { get; set; }
+        public GridLevelTree LevelTree { get; } = new GridLevelTree();
+        public bool UseEmbeddedNavigator { get; set; }
+
+        /// <summary>
+        /// Whether the find panel shows over the rows.
+        /// </summary>
+        internal bool FindPanelVisible
+        {
+            get { return FindPanel.Visible; }
+            set
+            {
+                FindPanel.Visible = value;
+                if (value)
+                {
+                    FindBox.Focus();
+                }
+                else
+                {
+                    FindBox.Text = "";
+                }
+            }
+        }
 
         public BaseView MainView
         {
@@ -131,32 +176,61 @@ namespace DevExpress.XtraGrid
 
         /// <summary>
         /// Writes what the grid shows (the shown columns with their captions, the rows in the order
-        /// shown) to an Excel workbook. Numbers, dates and check marks keep their values; the rest
-        /// is written as the cells show it.
+        /// shown, the footer's summaries) to an Excel workbook. Numbers, dates and check marks keep
+        /// their values; the rest is written as the cells show it.
         /// </summary>
         public void ExportToXlsx(string FilePath)
         {
+            ExportToXlsx(FilePath, new XlsxExportOptions(TextExportMode.Value));
+        }
+
+        public void ExportToXlsx(string FilePath, XlsxExportOptions Options)
+        {
+            ShownTable(Options.TextExportMode).SaveWorkbook(FilePath);
+        }
+
+        public void ExportToXls(string FilePath)
+        {
+            ExportToXlsx(FilePath);
+        }
+
+        public void ExportToXls(string FilePath, XlsExportOptionsEx Options)
+        {
+            ShownTable(Options.TextExportMode).SaveWorkbook(FilePath);
+        }
+
+        /// <summary>
+        /// Writes what the grid shows, as its cells show it, to a PDF document.
+        /// </summary>
+        public void ExportToPdf(string FilePath)
+        {
+            ShownTable(TextExportMode.Text).SavePdf(FilePath);
+        }
+
+        /// <summary>
+        /// The shown columns' captions, the shown rows (each cell's value, or its text for Text
+        /// mode, or for a value that is no number, date or bool) and the footer's summaries.
+        /// </summary>
+        internal TableExport ShownTable(TextExportMode Mode)
+        {
             DataGridViewColumn[] columns = Grid.Columns.Cast<DataGridViewColumn>().Where(column => column.Visible).OrderBy(column => column.DisplayIndex).ToArray();
-            using (XLWorkbook book = new XLWorkbook())
+            GridView view = MainView as GridView;
+            TableExport table = new TableExport(string.IsNullOrEmpty(view?.ViewCaption) ? Name : view.ViewCaption, columns.Select(column => column.HeaderText).ToArray());
+            foreach (DataGridViewRow row in Grid.Rows)
             {
-                IXLWorksheet sheet = book.Worksheets.Add(string.IsNullOrEmpty(Name) ? "Datos" : Name.Length > 31 ? Name.Substring(0, 31) : Name);
-                for (int c = 0; c < columns.Length; c++)
+                table.Rows.Add(columns.Select(column =>
                 {
-                    sheet.Cell(1, c + 1).Value = columns[c].HeaderText;
-                    sheet.Cell(1, c + 1).Style.Font.Bold = true;
-                }
-                for (int r = 0; r < Grid.Rows.Count; r++)
-                {
-                    for (int c = 0; c < columns.Length; c++)
-                    {
-                        DataGridViewCell cell = Grid.Rows[r].Cells[columns[c].Index];
-                        object value = cell.Value;
-                        sheet.Cell(r + 2, c + 1).Value = value is IConvertible && !(value is string) && !(value is DBNull) ? value : cell.FormattedValue;
-                    }
-                }
-                sheet.Columns().AdjustToContents();
-                book.SaveAs(FilePath);
+                    DataGridViewCell cell = row.Cells[column.Index];
+                    object value = cell.Value;
+                    bool typed = Mode == TextExportMode.Value && value is IConvertible && !(value is string) && !(value is DBNull);
+                    return typed ? value : cell.FormattedValue is System.Drawing.Image ? Convert.ToString(value) : cell.FormattedValue;
+                }).ToArray());
             }
+            if (view != null && view.OptionsView.ShowFooter && view.OptionsPrint.PrintFooter)
+            {
+                table.Footer = view.FooterText();
+            }
+            return table;
         }
 
         internal void SetCaption(string Caption)
@@ -194,7 +268,17 @@ namespace DevExpress.XtraGrid
         private void Grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
             GridColumn column = Grid.Columns[e.ColumnIndex].Tag as GridColumn;
-            if (column == null || e.Value == null || e.Value == DBNull.Value)
+            if (column == null)
+            {
+                return;
+            }
+            ColumnView view = MainView as ColumnView;
+            if (column.UnboundType != UnboundColumnType.Bound && view != null)
+            {
+                e.Value = view.GetUnboundValue(column, e.RowIndex);
+            }
+            (MainView as GridView)?.StyleCell(e.RowIndex, column, e.Value, e.CellStyle);
+            if (e.Value == null || e.Value == DBNull.Value)
             {
                 return;
             }
@@ -209,13 +293,20 @@ namespace DevExpress.XtraGrid
             }
             else
             {
-                e.Value = column.GetDisplayText(e.Value);
+                e.Value = view != null ? view.GetDisplayText(column, e.RowIndex, e.Value) : column.GetDisplayText(e.Value);
             }
             e.FormattingApplied = true;
         }
 
         private void Grid_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {
+            string group = (MainView as GridView)?.GetGroupText(e.RowIndex);
+            if (!string.IsNullOrEmpty(group))
+            {
+                Rectangle band = new Rectangle(e.RowBounds.Left, e.RowBounds.Top, e.RowBounds.Width, GridView.GroupHeaderHeight);
+                e.Graphics.FillRectangle(SystemBrushes.Control, band);
+                TextRenderer.DrawText(e.Graphics, group, new Font(Grid.Font, FontStyle.Bold), band, SystemColors.ControlText, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+            }
             string preview = (MainView as GridView)?.GetPreviewText(e.RowIndex);
             if (string.IsNullOrEmpty(preview))
             {

@@ -9,6 +9,24 @@ namespace DevExpress.XtraGrid
         public string FieldName { get; set; }
         public string DisplayFormat { get; set; }
 
+        public GridSummaryItem()
+        {
+        }
+
+        /// <summary>
+        /// The column whose summary this is.
+        /// </summary>
+        internal DevExpress.XtraGrid.Columns.GridColumn Column { get; set; }
+
+        /// <summary>
+        /// The summary's value over the rows the column's view shows; null when the view does not
+        /// show them yet or the item sums nothing.
+        /// </summary>
+        public object SummaryValue
+        {
+            get { return (Column?.View as DevExpress.XtraGrid.Views.Grid.GridView)?.SummaryValue(this); }
+        }
+
         public GridSummaryItem(SummaryItemType SummaryType, string FieldName, string DisplayFormat)
         {
             this.SummaryType = SummaryType;

@@ -17,7 +17,7 @@ namespace DevExpress.XtraLayout
 
         public LayoutGroupItemCollection Items { get; private set; }
         public bool GroupBordersVisible { get; set; } = true;
-        public DefaultBoolean EnableIndentsWithoutBorders { get; set; }
+        public DefaultBoolean EnableIndentsWithoutBorders { get; set; } = DefaultBoolean.Default;
 
         /// <summary>
         /// The box a group made in code shows its controls in.

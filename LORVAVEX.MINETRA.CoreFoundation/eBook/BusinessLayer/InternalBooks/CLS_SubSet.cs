@@ -51,5 +51,14 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks
         {
             return SubsetDAL.GetData(Subset, Parameters);
         }
+
+        /// <summary>
+        /// The subset's process (button) with that caption, added with what it starts when the
+        /// subset lacks it; returns its Id.
+        /// </summary>
+        public int GetOrCreateProcess(int SubsetId, string Caption, string ProcessType, string Program, string Parameters)
+        {
+            return SubsetDAL.GetOrCreateProcess(new CLS_SubsetProcessInfo { SubsetId = SubsetId, Caption = Caption, ProcessType = ProcessType, Program = Program, Parameters = Parameters });
+        }
     }
 }

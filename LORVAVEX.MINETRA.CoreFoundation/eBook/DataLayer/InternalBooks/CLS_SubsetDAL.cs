@@ -107,5 +107,25 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.InternalBooks
                 SQLStatement = Convert.ToString(row["SQLStatement"])
             };
         }
+
+        /// <summary>
+        /// Adds the process (a button of the subset) unless the subset has one with that caption;
+        /// returns its Id.
+        /// </summary>
+        public int GetOrCreateProcess(CLS_SubsetProcessInfo Process)
+        {
+            object id = SqlHelper.ExecuteDatatableWithParameters(
+                "DECLARE @Id INT = (SELECT TOP 1 Id FROM dbsubset_process WHERE SubsetId = @SubsetId AND Caption = @Caption ORDER BY Id); " +
+                "IF @Id IS NULL BEGIN INSERT INTO dbsubset_process (SubsetId, Caption, ProcessType, Program, Parameters) VALUES (@SubsetId, @Caption, @ProcessType, @Program, @Parameters); " +
+                "SET @Id = CAST(SCOPE_IDENTITY() AS INT); END SELECT @Id AS Id;",
+                ConnectionString,
+                new SqlParameter("@SubsetId", Process.SubsetId),
+                new SqlParameter("@Caption", Process.Caption ?? ""),
+                new SqlParameter("@ProcessType", (object)Process.ProcessType ?? DBNull.Value),
+                new SqlParameter("@Program", (object)Process.Program ?? DBNull.Value),
+                new SqlParameter("@Parameters", (object)Process.Parameters ?? DBNull.Value)).Rows[0]["Id"];
+            Process.Id = Convert.ToInt32(id);
+            return Process.Id;
+        }
     }
 }

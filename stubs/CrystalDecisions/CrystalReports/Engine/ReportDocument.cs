@@ -1,12 +1,15 @@
 // Stands in for Crystal Reports (CrystalDecisions.CrystalReports.Engine.ReportDocument). The report
 // engine (its .rpt layouts and their renderer) is not here, so this plain stand-in keeps the report
-// file, its database logon and the parameter values it is given, and an export writes those as
-// text: which report, with which parameters, it would have printed.
+// file, its database logon and the parameter values it is given, and an export writes those: which
+// report, with which parameters, it would have printed, saying it is a stand-in. A PDF export is a
+// PDF document of those lines (PdfSharpCore); the other formats are plain text.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using CrystalDecisions.Shared;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
 
 namespace CrystalDecisions.CrystalReports.Engine
 {
@@ -20,6 +23,8 @@ namespace CrystalDecisions.CrystalReports.Engine
         /// The report file loaded; empty until Load.
         /// </summary>
         public string FileName { get; private set; } = "";
+
+        public ExportOptions ExportOptions { get; } = new ExportOptions();
 
         public bool IsLoaded
         {
@@ -62,6 +67,7 @@ namespace CrystalDecisions.CrystalReports.Engine
                 throw new InvalidOperationException("No se ha cargado el reporte.");
             }
             StringBuilder text = new StringBuilder();
+            text.AppendLine("Sustituto de Crystal Reports: el diseño del reporte no se dibuja.");
             text.AppendLine(string.Format("Reporte: {0}", Path.GetFileName(this.FileName)));
             text.AppendLine(string.Format("Formato: {0}", FormatType));
             if (!string.IsNullOrEmpty(LogonServer) || !string.IsNullOrEmpty(LogonDatabase))
@@ -72,7 +78,46 @@ namespace CrystalDecisions.CrystalReports.Engine
             {
                 text.AppendLine(string.Format("{0} = {1}", parameter.Key, parameter.Value));
             }
-            File.WriteAllText(FileName, text.ToString());
+            if (FormatType == ExportFormatType.PortableDocFormat)
+            {
+                WritePdf(FileName, text.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+            }
+            else
+            {
+                File.WriteAllText(FileName, text.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Exports as ExportOptions say, to the DiskFileDestinationOptions' file.
+        /// </summary>
+        public void Export()
+        {
+            DiskFileDestinationOptions destination = ExportOptions.DestinationOptions as DiskFileDestinationOptions;
+            if (ExportOptions.ExportDestinationType != ExportDestinationType.DiskFile || string.IsNullOrEmpty(destination?.DiskFileName))
+            {
+                throw new InvalidOperationException("Falta el archivo al que se exporta el reporte.");
+            }
+            ExportToDisk(ExportOptions.ExportFormatType, destination.DiskFileName);
+        }
+
+        private static void WritePdf(string FileName, string[] Lines)
+        {
+            using (PdfDocument document = new PdfDocument())
+            {
+                PdfPage page = document.AddPage();
+                using (XGraphics graphics = XGraphics.FromPdfPage(page))
+                {
+                    XFont font = new XFont("DejaVu Sans", 10);
+                    double y = 48;
+                    foreach (string line in Lines)
+                    {
+                        graphics.DrawString(line, font, XBrushes.Black, new XPoint(48, y));
+                        y += 16;
+                    }
+                }
+                document.Save(FileName);
+            }
         }
 
         public void Close()

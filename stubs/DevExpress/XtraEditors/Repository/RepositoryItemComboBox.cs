@@ -7,8 +7,8 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemComboBox : RepositoryItemButtonEdit
     {
         public List<object> Items { get; } = new List<object>();
-        public DefaultBoolean AllowDropDownWhenReadOnly { get; set; }
-        public DefaultBoolean AllowNullInput { get; set; }
+        public DefaultBoolean AllowDropDownWhenReadOnly { get; set; } = DefaultBoolean.Default;
+        public DefaultBoolean AllowNullInput { get; set; } = DefaultBoolean.Default;
         public bool AutoComplete { get; set; } = true;
         public bool CaseSensitiveSearch { get; set; }
     }

@@ -1,6 +1,7 @@
 // Stands in for DevExpress (DevExpress.XtraGrid.Columns.GridColumn): a column of a grid view, showing
 // the field FieldName of each row; hidden until Visible (VisibleIndex -1).
 using System.Data;
+using System.Linq;
 using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
@@ -13,6 +14,12 @@ namespace DevExpress.XtraGrid.Columns
         private string _Caption = "";
         private int _VisibleIndex = -1;
         private int _Width = 75;
+        private int _GroupIndex = -1;
+
+        public GridColumn()
+        {
+            Summary = new GridColumnSummaryItemCollection(this);
+        }
 
         public string Name { get; set; } = "";
         public string FieldName { get; set; } = "";
@@ -21,7 +28,46 @@ namespace DevExpress.XtraGrid.Columns
         public RepositoryItem ColumnEdit { get; set; }
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
-        public GridColumnSummaryItemCollection Summary { get; } = new GridColumnSummaryItemCollection();
+        public GridColumnSummaryItemCollection Summary { get; private set; }
+        public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
+        public FormatInfo GroupFormat { get; } = new FormatInfo();
+        public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
+        public OptionsColumnEditForm OptionsEditForm { get; } = new OptionsColumnEditForm();
+
+        /// <summary>
+        /// The column's first summary (one that sums nothing until its SummaryType is set).
+        /// </summary>
+        public GridColumnSummaryItem SummaryItem
+        {
+            get
+            {
+                GridColumnSummaryItem item = Summary.OfType<GridColumnSummaryItem>().FirstOrDefault();
+                if (item == null)
+                {
+                    item = new GridColumnSummaryItem(SummaryItemType.None, FieldName, "");
+                    Summary.Add(item);
+                }
+                return item;
+            }
+        }
+
+        /// <summary>
+        /// The column's place among all the view's columns, shown or not.
+        /// </summary>
+        public int AbsoluteIndex
+        {
+            get { return View == null ? -1 : View.Columns.IndexOf(this); }
+        }
+
+        /// <summary>
+        /// The column's place among the grouped columns; -1 for a column the rows are not grouped by.
+        /// </summary>
+        public int GroupIndex
+        {
+            get { return _GroupIndex; }
+            set { _GroupIndex = value; Changed(); }
+        }
         public UnboundColumnType UnboundType { get; set; }
 
         /// <summary>

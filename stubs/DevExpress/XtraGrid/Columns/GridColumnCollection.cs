@@ -37,6 +37,16 @@ namespace DevExpress.XtraGrid.Columns
         }
 
         /// <summary>
+        /// Adds a hidden column for the field and returns it.
+        /// </summary>
+        public GridColumn AddField(string FieldName)
+        {
+            GridColumn column = new GridColumn { FieldName = FieldName, Caption = FieldName };
+            Add(column);
+            return column;
+        }
+
+        /// <summary>
         /// Adds a shown column for the field.
         /// </summary>
         internal GridColumn AddVisible(string FieldName)

@@ -5,5 +5,7 @@ namespace DevExpress.XtraGrid.Columns
     {
         public bool AllowEdit { get; set; } = true;
         public bool ReadOnly { get; set; }
+        public bool AllowFocus { get; set; } = true;
+        public bool ShowInExpressionEditor { get; set; } = true;
     }
 }

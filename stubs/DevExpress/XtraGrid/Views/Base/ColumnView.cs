@@ -4,9 +4,12 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using DevExpress.Data;
+using DevExpress.Utils;
 using DevExpress.XtraGrid.Columns;
 
 namespace DevExpress.XtraGrid.Views.Base
@@ -19,15 +22,86 @@ namespace DevExpress.XtraGrid.Views.Base
         private const int InvalidRowHandle = int.MinValue;
 
         private int LastFocusedRowHandle = InvalidRowHandle;
+        private string _ActiveFilterString = "";
+        private bool _ActiveFilterEnabled = true;
+        private string _FindFilterText = "";
 
         public event FocusedRowChangedEventHandler FocusedRowChanged;
+        public event SelectionChangedEventHandler SelectionChanged;
+        public event EventHandler ColumnFilterChanged;
+        public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
+        public event CustomColumnDataEventHandler CustomUnboundColumnData;
 
         protected ColumnView()
         {
             Columns = new GridColumnCollection(this);
+            SortInfo = new GridColumnSortInfoCollection(SortChanged);
         }
 
         public GridColumnCollection Columns { get; private set; }
+
+        /// <summary>
+        /// The columns the rows are sorted by, first to last.
+        /// </summary>
+        public GridColumnSortInfoCollection SortInfo { get; private set; }
+
+        /// <summary>
+        /// The data source the view shows.
+        /// </summary>
+        public object DataSource
+        {
+            get { return GridControl?.DataSource; }
+        }
+
+        /// <summary>
+        /// The condition rows must meet to show, e.g. "[Tasa 16] = 'Sí' OR [Total] > 100"; empty
+        /// shows every row. Applied to a table's rows as a DataView row filter.
+        /// </summary>
+        public string ActiveFilterString
+        {
+            get { return _ActiveFilterString; }
+            set
+            {
+                if (_ActiveFilterString == (value ?? ""))
+                {
+                    return;
+                }
+                _ActiveFilterString = value ?? "";
+                Refill();
+                ColumnFilterChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public bool ActiveFilterEnabled
+        {
+            get { return _ActiveFilterEnabled; }
+            set { _ActiveFilterEnabled = value; Refill(); }
+        }
+
+        /// <summary>
+        /// The text of the find panel: only rows with a shown cell containing it show.
+        /// </summary>
+        internal string FindFilterText
+        {
+            get { return _FindFilterText; }
+            set { _FindFilterText = value ?? ""; Refill(); }
+        }
+
+        /// <summary>
+        /// The column of the focused cell.
+        /// </summary>
+        public GridColumn FocusedColumn
+        {
+            get { return Grid?.CurrentCell == null ? null : Grid.Columns[Grid.CurrentCell.ColumnIndex].Tag as GridColumn; }
+            set
+            {
+                DataGridViewColumn gridColumn = Grid?.Columns.Cast<DataGridViewColumn>().FirstOrDefault(column => column.Tag == value);
+                if (gridColumn != null && IsValidRowHandle(FocusedRowHandle))
+                {
+                    Grid.CurrentCell = Grid.Rows[FocusedRowHandle].Cells[gridColumn.Index];
+                }
+            }
+        }
 
         protected DataGridView Grid
         {
@@ -90,7 +164,68 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             object row = GetRow(RowHandle);
             PropertyDescriptor field = FindField(row, FieldName);
+            if (field == null && row != null)
+            {
+                GridColumn unbound = Columns.ColumnByFieldName(FieldName);
+                return unbound != null && unbound.UnboundType != UnboundColumnType.Bound ? GetUnboundValue(unbound, RowHandle) : null;
+            }
             return field?.GetValue(row);
+        }
+
+        public object GetFocusedRowCellValue(string FieldName)
+        {
+            return GetRowCellValue(FocusedRowHandle, FieldName);
+        }
+
+        public object GetFocusedRowCellValue(GridColumn Column)
+        {
+            return GetRowCellValue(FocusedRowHandle, Column.FieldName);
+        }
+
+        /// <summary>
+        /// The value of an unbound column in a row, as the CustomUnboundColumnData handler gives it.
+        /// </summary>
+        internal object GetUnboundValue(GridColumn Column, int RowHandle)
+        {
+            object row = GetRow(RowHandle);
+            if (row == null)
+            {
+                return null;
+            }
+            CustomColumnDataEventArgs args = new CustomColumnDataEventArgs(Column, RowHandle, row, null, true);
+            CustomUnboundColumnData?.Invoke(this, args);
+            return args.Value;
+        }
+
+        /// <summary>
+        /// The text a cell shows: the column's format, then the CustomColumnDisplayText handler's say.
+        /// </summary>
+        internal string GetDisplayText(GridColumn Column, int RowHandle, object Value)
+        {
+            string text = Column.GetDisplayText(Value);
+            if (CustomColumnDisplayText == null)
+            {
+                return text;
+            }
+            CustomColumnDisplayTextEventArgs args = new CustomColumnDisplayTextEventArgs(Column, RowHandle, Value, text);
+            CustomColumnDisplayText(this, args);
+            return args.DisplayText;
+        }
+
+        /// <summary>
+        /// Ends the edit of the focused cell, keeping the value typed.
+        /// </summary>
+        public void PostEditor()
+        {
+            Grid?.EndEdit();
+        }
+
+        /// <summary>
+        /// The handle of the automatic filter row, which the stand-in does not show.
+        /// </summary>
+        public bool IsFilterRow(int RowHandle)
+        {
+            return RowHandle == GridControl.AutoFilterRowHandle;
         }
 
         public void SetRowCellValue(int RowHandle, GridColumn Column, object Value)
@@ -136,6 +271,27 @@ namespace DevExpress.XtraGrid.Views.Base
             Grid?.ClearSelection();
         }
 
+        public void SelectAll()
+        {
+            Grid?.SelectAll();
+        }
+
+        public void SelectRow(int RowHandle)
+        {
+            if (IsValidRowHandle(RowHandle))
+            {
+                Grid.Rows[RowHandle].Selected = true;
+            }
+        }
+
+        /// <summary>
+        /// Called by the grid control when the selected rows change.
+        /// </summary>
+        internal void OnSelectionChanged()
+        {
+            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Refresh, InvalidRowHandle));
+        }
+
         /// <summary>
         /// Adds a shown column for each field of the data source, replacing the columns there were.
         /// </summary>
@@ -158,10 +314,25 @@ namespace DevExpress.XtraGrid.Views.Base
         /// </summary>
         public void SaveLayoutToXml(string FileName)
         {
-            new XDocument(new XElement("Layout", Columns.Select(column => new XElement("Column",
+            LayoutDocument().Save(FileName);
+        }
+
+        public void SaveLayoutToXml(string FileName, OptionsLayoutGrid Options)
+        {
+            SaveLayoutToXml(FileName);
+        }
+
+        public void SaveLayoutToStream(Stream Stream)
+        {
+            LayoutDocument().Save(Stream);
+        }
+
+        private XDocument LayoutDocument()
+        {
+            return new XDocument(new XElement("Layout", Columns.Select(column => new XElement("Column",
                 new XAttribute("FieldName", column.FieldName),
                 new XAttribute("VisibleIndex", column.VisibleIndex),
-                new XAttribute("Width", column.Width))))).Save(FileName);
+                new XAttribute("Width", column.Width)))));
         }
 
         /// <summary>
@@ -170,8 +341,26 @@ namespace DevExpress.XtraGrid.Views.Base
         /// </summary>
         public void RestoreLayoutFromXml(string FileName)
         {
+            RestoreLayout(XDocument.Load(FileName));
+        }
+
+        public void RestoreLayoutFromXml(string FileName, OptionsLayoutGrid Options)
+        {
+            RestoreLayoutFromXml(FileName);
+        }
+
+        /// <summary>
+        /// Restores a layout SaveLayoutToStream wrote, read from the stream's current position.
+        /// </summary>
+        public void RestoreLayoutFromStream(Stream Stream)
+        {
+            RestoreLayout(XDocument.Load(Stream));
+        }
+
+        private void RestoreLayout(XDocument Layout)
+        {
             BeginInit();
-            foreach (XElement saved in XDocument.Load(FileName).Root.Elements("Column"))
+            foreach (XElement saved in Layout.Root.Elements("Column"))
             {
                 GridColumn column = Columns.ColumnByFieldName((string)saved.Attribute("FieldName"));
                 if (column != null)
@@ -226,7 +415,7 @@ namespace DevExpress.XtraGrid.Views.Base
         protected override void Fill(GridControl Control)
         {
             DataGridView grid = Control.Grid;
-            if (Columns.Count == 0 && Control.DataSource != null)
+            if (Columns.Count == 0 && Control.DataSource != null && AutoPopulateColumns)
             {
                 BeginInit();
                 PopulateColumns();
@@ -247,10 +436,85 @@ namespace DevExpress.XtraGrid.Views.Base
                 gridColumn.Tag = column;
                 grid.Columns.Add(gridColumn);
             }
-            grid.DataSource = Control.DataSource;
-            grid.DataMember = Control.DataMember ?? "";
+            DataView rows = FilteredRows(Control);
+            if (rows != null)
+            {
+                grid.DataSource = rows;
+            }
+            else
+            {
+                grid.DataSource = Control.DataSource;
+                grid.DataMember = Control.DataMember ?? "";
+            }
             LastFocusedRowHandle = FocusedRowHandle;
             ApplyOptions(Control);
+        }
+
+        /// <summary>
+        /// Whether a view with no columns gets one for each field of its data source.
+        /// </summary>
+        protected virtual bool AutoPopulateColumns
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// The columns the rows are ordered by before SortInfo (a grid view's grouped columns).
+        /// </summary>
+        protected virtual IEnumerable<GridColumn> LeadingSortColumns
+        {
+            get { return Enumerable.Empty<GridColumn>(); }
+        }
+
+        /// <summary>
+        /// A table's rows as the view shows them: filtered by ActiveFilterString and the find panel,
+        /// ordered by the grouped and sorted columns. Null for a source that is not a table, which
+        /// shows as it is.
+        /// </summary>
+        private DataView FilteredRows(GridControl Control)
+        {
+            DataSet set = Control.DataSource as DataSet;
+            DataTable table = set != null && set.Tables.Contains(Control.DataMember ?? "") ? set.Tables[Control.DataMember]
+                : Control.DataSource as DataTable ?? (Control.DataSource as DataView)?.Table;
+            if (table == null)
+            {
+                return null;
+            }
+            List<string> conditions = new List<string>();
+            if (ActiveFilterEnabled && !string.IsNullOrWhiteSpace(ActiveFilterString))
+            {
+                conditions.Add("(" + ActiveFilterString + ")");
+            }
+            if (!string.IsNullOrWhiteSpace(FindFilterText))
+            {
+                string text = FindFilterText.Trim().Replace("'", "''").Replace("[", "[[]").Replace("%", "[%]").Replace("*", "[*]");
+                IEnumerable<string> fields = Columns.Where(column => column.Visible && table.Columns.Contains(column.FieldName))
+                    .Select(column => string.Format("CONVERT([{0}], 'System.String') LIKE '%{1}%'", column.FieldName.Replace("]", "\\]"), text));
+                conditions.Add("(" + string.Join(" OR ", fields.DefaultIfEmpty("FALSE")) + ")");
+            }
+            DataView rows = new DataView(table);
+            try
+            {
+                rows.RowFilter = string.Join(" AND ", conditions);
+            }
+            catch (Exception ex) when (ex is EvaluateException || ex is SyntaxErrorException)
+            {
+                throw new ArgumentException(string.Format("El filtro «{0}» no es válido: {1}", ActiveFilterString, ex.Message), ex);
+            }
+            IEnumerable<string> order = LeadingSortColumns.Select(column => new GridColumnSortInfo(column, ColumnSortOrder.Ascending))
+                .Concat(SortInfo.Where(sort => !LeadingSortColumns.Contains(sort.Column)))
+                .Where(sort => sort.Column != null && table.Columns.Contains(sort.Column.FieldName))
+                .Select(sort => string.Format("[{0}]{1}", sort.Column.FieldName, sort.SortOrder == ColumnSortOrder.Descending ? " DESC" : ""));
+            rows.Sort = string.Join(", ", order);
+            return rows;
+        }
+
+        /// <summary>
+        /// Called when SortInfo changes: shows the rows in the new order.
+        /// </summary>
+        protected virtual void SortChanged()
+        {
+            Refill();
         }
 
         /// <summary>

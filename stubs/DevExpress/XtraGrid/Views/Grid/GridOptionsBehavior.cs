@@ -14,6 +14,38 @@ namespace DevExpress.XtraGrid.Views.Grid
             this.Changed = Changed;
         }
 
+        private bool _AutoPopulateColumns = true;
+        private DevExpress.Utils.DefaultBoolean _AllowAddRows = DevExpress.Utils.DefaultBoolean.Default;
+        private DevExpress.Utils.DefaultBoolean _AllowDeleteRows = DevExpress.Utils.DefaultBoolean.Default;
+
+        public DevExpress.Utils.DefaultBoolean AlignGroupSummaryInGroupRow { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public DevExpress.Utils.DefaultBoolean AllowSortAnimation { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public bool KeepFocusedRowOnUpdate { get; set; } = true;
+
+        /// <summary>
+        /// A view with no columns gets one for each field of its data source.
+        /// </summary>
+        public bool AutoPopulateColumns
+        {
+            get { return _AutoPopulateColumns; }
+            set { _AutoPopulateColumns = value; Changed(); }
+        }
+
+        /// <summary>
+        /// The user may add rows (True), or not.
+        /// </summary>
+        public DevExpress.Utils.DefaultBoolean AllowAddRows
+        {
+            get { return _AllowAddRows; }
+            set { _AllowAddRows = value; Changed(); }
+        }
+
+        public DevExpress.Utils.DefaultBoolean AllowDeleteRows
+        {
+            get { return _AllowDeleteRows; }
+            set { _AllowDeleteRows = value; Changed(); }
+        }
+
         public bool Editable
         {
             get { return _Editable; }

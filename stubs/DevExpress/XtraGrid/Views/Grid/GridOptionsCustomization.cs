@@ -15,6 +15,22 @@ namespace DevExpress.XtraGrid.Views.Grid
             this.Changed = Changed;
         }
 
+        private bool _AllowSort = true;
+
+        public bool AllowFilter { get; set; } = true;
+        public bool AllowGroup { get; set; } = true;
+        public DevExpress.Utils.DefaultBoolean AllowMergedGrouping { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public bool AllowQuickHideColumns { get; set; } = true;
+
+        /// <summary>
+        /// The user may sort the rows by clicking a column's header.
+        /// </summary>
+        public bool AllowSort
+        {
+            get { return _AllowSort; }
+            set { _AllowSort = value; Changed(); }
+        }
+
         public bool AllowColumnMoving
         {
             get { return _AllowColumnMoving; }

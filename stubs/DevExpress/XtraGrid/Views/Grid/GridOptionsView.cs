@@ -17,6 +17,36 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         public bool UseDefaultDragAndDropRendering { get; set; }
+        public bool ShowAutoFilterRow { get; set; }
+        public bool ShowGroupPanel { get; set; } = true;
+        public bool AutoCalcPreviewLineCount { get; set; }
+        public DevExpress.Utils.DefaultBoolean ShowPreviewRowLines { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public GroupFooterShowMode GroupFooterShowMode { get; set; }
+
+        private bool _ShowIndicator = true;
+        private DevExpress.Utils.DefaultBoolean _ShowHorizontalLines = DevExpress.Utils.DefaultBoolean.Default;
+        private DevExpress.Utils.DefaultBoolean _ShowVerticalLines = DevExpress.Utils.DefaultBoolean.Default;
+
+        /// <summary>
+        /// The row headers show.
+        /// </summary>
+        public bool ShowIndicator
+        {
+            get { return _ShowIndicator; }
+            set { _ShowIndicator = value; Changed(); }
+        }
+
+        public DevExpress.Utils.DefaultBoolean ShowHorizontalLines
+        {
+            get { return _ShowHorizontalLines; }
+            set { _ShowHorizontalLines = value; Changed(); }
+        }
+
+        public DevExpress.Utils.DefaultBoolean ShowVerticalLines
+        {
+            get { return _ShowVerticalLines; }
+            set { _ShowVerticalLines = value; Changed(); }
+        }
 
         /// <summary>
         /// Columns share the grid's width instead of keeping their own.

@@ -1,0 +1,91 @@
+using System;
+using System.Data;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
+
+namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
+{
+    /// <summary>
+    /// The ERP payments of the project: lines read from the layouts are saved, replaced by their
+    /// payment document, and the ones never issued are reported.
+    /// </summary>
+    public class CLS_PagosERP_BAL
+    {
+        private readonly CLS_PagosERP_DAL PagosERPDAL = new CLS_PagosERP_DAL();
+
+        /// <summary>
+        /// The payment of a row of the layout table (the columns CargarEstructuraTabla builds);
+        /// empty numbers count as 0.
+        /// </summary>
+        public CLS_PagosERPInfo GetEntityObject(DataRow Row)
+        {
+            return new CLS_PagosERPInfo
+            {
+                Version = Text(Row, "Version"),
+                RFCEmisor = Text(Row, "RFCEmisor"),
+                OrigenComprobante = Text(Row, "OrigenComprobante"),
+                TipoComprobante = Text(Row, "TipoComprobante"),
+                NoDocumentoPago = Text(Row, "NoDocumentoPago"),
+                SeriePago = Text(Row, "SeriePago"),
+                FolioPago = Text(Row, "FolioPago"),
+                UUIDPago = Text(Row, "UUIDPago"),
+                ClaveProveedor = Text(Row, "ClaveProveedor"),
+                RFCProveedor = Text(Row, "RFCProveedor"),
+                RazonSocialProveedor = Text(Row, "RazonSocialProveedor"),
+                FechaPago = Text(Row, "FechaPago"),
+                FormaPago = Text(Row, "FormaPago"),
+                Moneda = Text(Row, "Moneda"),
+                TipoCambio = Number(Row, "TipoCambio"),
+                MontoPago = Number(Row, "MontoPago"),
+                FechaRegistro = Text(Row, "FechaRegistro"),
+                SerieFactura = Text(Row, "SerieFactura"),
+                FolioFactura = Text(Row, "FolioFactura"),
+                UUIDFactura = Text(Row, "UUIDFactura"),
+                FechaFacturacion = Text(Row, "FechaFacturacion"),
+                MonedaDR = Text(Row, "MonedaDR"),
+                TipoCambioDR = Number(Row, "TipoCambioDR"),
+                Parcialidad = Text(Row, "Parcialidad"),
+                ImporteFactura = Number(Row, "ImporteFactura"),
+                ImportePagado = Number(Row, "ImportePagado"),
+                SaldoFactura = Number(Row, "SaldoFactura"),
+                Departamento = Text(Row, "Departamento"),
+                ReferenciaERP = Text(Row, "ReferenciaERP"),
+                NombreArchivoOrigen = Text(Row, "NombreArchivoOrigen"),
+                HasError = Row.Table.Columns.Contains("HasError") && Row["HasError"] != DBNull.Value && Convert.ToBoolean(Row["HasError"]),
+                Observaciones = Text(Row, "Observaciones"),
+                MetodoPago = Text(Row, "MetodoPago"),
+                Comentarios = Text(Row, "Comentarios"),
+                ObjetoImpDR = Text(Row, "ObjetoImpDR")
+            };
+        }
+
+        private static string Text(DataRow Row, string Column)
+        {
+            return Row.Table.Columns.Contains(Column) && Row[Column] != DBNull.Value ? Row[Column].ToString() : string.Empty;
+        }
+
+        private static double Number(DataRow Row, string Column)
+        {
+            return Row.Table.Columns.Contains(Column) && Row[Column] != DBNull.Value && double.TryParse(Row[Column].ToString(), out double value) ? value : 0;
+        }
+
+        public void Save(CLS_PagosERPInfo Info)
+        {
+            PagosERPDAL.Insert(Info);
+        }
+
+        public void DeletePagoByDoctoPago(string NoDocumentoPago)
+        {
+            PagosERPDAL.DeleteByNoDocumentoPago(NoDocumentoPago);
+        }
+
+        /// <summary>
+        /// The payments of the origin (C clientes, P proveedores) with no UUID, between the dates
+        /// given (yyyy-MM-dd; empty for no bound).
+        /// </summary>
+        public DataTable CargarReportePagosNoTimbrados(string FechaInicial, string FechaFinal, string Origen)
+        {
+            return PagosERPDAL.GetPagosNoTimbrados(FechaInicial, FechaFinal, Origen);
+        }
+    }
+}

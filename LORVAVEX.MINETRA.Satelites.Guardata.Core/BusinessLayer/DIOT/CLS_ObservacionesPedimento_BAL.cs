@@ -1,0 +1,19 @@
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+
+namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.DIOT
+{
+    /// <summary>
+    /// The book of the remarks of each pedimento. Nothing in the code reads or writes it yet: its
+    /// fields are the plainest its name implies, keyed by the pedimento number.
+    /// </summary>
+    public class CLS_ObservacionesPedimento_BAL
+    {
+        public const string BookName = "ObservacionesPedimento";
+
+        public CLS_BookStructure GetBookStructure(string AssemblyName)
+        {
+            return CLS_BookStructureBuilder.Build(AssemblyName, BookName, "Observaciones de los pedimentos",
+                "NumeroPedimento", "Observaciones:TEXTO:4000");
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stands in for DevExpress (DevExpress.XtraEditors.Repository.RepositoryItemCheckedComboBoxEdit): a
+// combo box whose items are checked several at a time; its value lists them separated by
+// SeparatorChar.
+namespace DevExpress.XtraEditors.Repository
+{
+    public class RepositoryItemCheckedComboBoxEdit : RepositoryItemComboBox
+    {
+        public char SeparatorChar { get; set; } = ',';
+    }
+}

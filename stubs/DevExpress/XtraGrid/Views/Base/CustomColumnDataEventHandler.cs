@@ -1,0 +1,5 @@
+// Stands in for DevExpress (DevExpress.XtraGrid.Views.Base.CustomColumnDataEventHandler).
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public delegate void CustomColumnDataEventHandler(object sender, CustomColumnDataEventArgs e);
+}

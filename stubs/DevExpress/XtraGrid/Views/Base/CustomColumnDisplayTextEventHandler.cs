@@ -1,0 +1,5 @@
+// Stands in for DevExpress (DevExpress.XtraGrid.Views.Base.CustomColumnDisplayTextEventHandler).
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
+}

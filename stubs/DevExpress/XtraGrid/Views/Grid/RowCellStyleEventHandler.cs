@@ -1,0 +1,5 @@
+// Stands in for DevExpress (DevExpress.XtraGrid.Views.Grid.RowCellStyleEventHandler).
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public delegate void RowCellStyleEventHandler(object sender, RowCellStyleEventArgs e);
+}
