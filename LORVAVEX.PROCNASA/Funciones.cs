@@ -26,6 +26,16 @@ namespace LORVAVEX.PROCNASA
         }
 
         /// <summary>
+        /// The text of the value's [Description] attribute, or its name when it has none.
+        /// </summary>
+        public static string GetEnumDescription(Enum Value)
+        {
+            System.Reflection.FieldInfo Field = Value.GetType().GetField(Value.ToString());
+            var Attribute = Field == null ? null : (System.ComponentModel.DescriptionAttribute)System.Attribute.GetCustomAttribute(Field, typeof(System.ComponentModel.DescriptionAttribute));
+            return Attribute == null ? Value.ToString() : Attribute.Description;
+        }
+
+        /// <summary>
         /// Text cut to MaxLength characters, Suffix included, when longer (null stays null). For
         /// example 1,200 characters with limit 1,000 and "..." give 997 characters and "...".
         /// </summary>

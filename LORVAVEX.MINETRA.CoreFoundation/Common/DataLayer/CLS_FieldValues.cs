@@ -14,11 +14,15 @@ namespace LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer
 
         public CLS_FieldValues(string FieldName, string Value) : this(FieldName, Value, ModEnums.FieldType.Text) { }
 
-        public CLS_FieldValues(string FieldName, string Value, ModEnums.FieldType FieldType)
+        /// <summary>
+        /// The parameters keep the names of the columns of the books' field list (C_NOM_COL,
+        /// C_VAL, C_TIP_DAT), by which some callers pass them.
+        /// </summary>
+        public CLS_FieldValues(string C_NOM_COL, string C_VAL, ModEnums.FieldType C_TIP_DAT)
         {
-            this.FieldName = FieldName;
-            this.Value = Value;
-            this.FieldType = FieldType;
+            this.FieldName = C_NOM_COL;
+            this.Value = C_VAL;
+            this.FieldType = C_TIP_DAT;
         }
     }
 }

@@ -37,6 +37,26 @@ namespace LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer
         }
 
         /// <summary>
+        /// Writes the configuration that GetConfig reads (the row is added when there is none).
+        /// Returns the rows written.
+        /// </summary>
+        public int Save(CLS_EstuderConfigurationInfo Info)
+        {
+            DataTable Table = SqlHelper.ExecuteDatatableWithParameters("IF EXISTS (SELECT 1 FROM DBCONFIGURATION) " +
+                "UPDATE DBCONFIGURATION SET SmtpServer = @SmtpServer, SmtpPort = @SmtpPort, SmtpLogin = @SmtpLogin, SmtpPass = @SmtpPass, SmtpSSL = @SmtpSSL, AdministratorEmail = @AdministratorEmail, MonitoreoUSR = @MonitoreoUSR " +
+                "ELSE INSERT INTO DBCONFIGURATION (SmtpServer, SmtpPort, SmtpLogin, SmtpPass, SmtpSSL, AdministratorEmail, MonitoreoUSR) VALUES (@SmtpServer, @SmtpPort, @SmtpLogin, @SmtpPass, @SmtpSSL, @AdministratorEmail, @MonitoreoUSR); SELECT @@ROWCOUNT;",
+                ConnectionString,
+                new System.Data.SqlClient.SqlParameter("@SmtpServer", (object)Info.SmtpServer ?? DBNull.Value),
+                new System.Data.SqlClient.SqlParameter("@SmtpPort", Info.SmtpPort),
+                new System.Data.SqlClient.SqlParameter("@SmtpLogin", (object)Info.SmtpLogin ?? DBNull.Value),
+                new System.Data.SqlClient.SqlParameter("@SmtpPass", (object)Info.SmtpPass ?? DBNull.Value),
+                new System.Data.SqlClient.SqlParameter("@SmtpSSL", Info.SmtpSSL),
+                new System.Data.SqlClient.SqlParameter("@AdministratorEmail", (object)Info.AdministratorEmail ?? DBNull.Value),
+                new System.Data.SqlClient.SqlParameter("@MonitoreoUSR", Info.MonitoreoUSR));
+            return Convert.ToInt32(Table.Rows[0][0]);
+        }
+
+        /// <summary>
         /// Makes the file the background image of the suite's main screen: its path in the client's
         /// configuration (DBCONFIGURATION.BackgroundImage), whose row is added when there is none.
         /// Returns the rows written.

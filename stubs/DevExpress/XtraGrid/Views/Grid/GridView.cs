@@ -175,12 +175,24 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>
-        /// Opens the print preview of what the view shows.
+        /// Opens the print preview of what the view shows. With no printer installed (the print
+        /// preview needs one) it offers to save what the view shows as a PDF document instead.
         /// </summary>
         public void ShowPrintPreview()
         {
             if (GridControl == null)
             {
+                return;
+            }
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                using (SaveFileDialog dialog = new SaveFileDialog { Title = "No hay impresoras: guardar como PDF", Filter = "PDF (*.pdf)|*.pdf", FileName = string.IsNullOrEmpty(ViewCaption) ? "Vista" : string.Concat(ViewCaption.Split(System.IO.Path.GetInvalidFileNameChars())) })
+                {
+                    if (dialog.ShowDialog(GridControl.FindForm()) == DialogResult.OK)
+                    {
+                        GridControl.ExportToPdf(dialog.FileName);
+                    }
+                }
                 return;
             }
             using (TablePrintDocument document = new TablePrintDocument(GridControl.ShownTable(TextExportMode.Text)))

@@ -1,0 +1,5 @@
+// Stands in for DevExpress (DevExpress.DashboardCommon.DataLoadingEventHandler).
+namespace DevExpress.DashboardCommon
+{
+    public delegate void DataLoadingEventHandler(object sender, DataLoadingEventArgs e);
+}

@@ -1,0 +1,36 @@
+// Stands for the maker's statistics service: StatisticalService.exe PORT DATAFOLDER serves
+// http://127.0.0.1:PORT/Service.svc (wsHttpBinding without security) until stopped.
+using System;
+using System.ServiceModel;
+using System.Threading;
+
+namespace StatisticalService
+{
+    public static class Program
+    {
+        public const string ServicePath = "/Service.svc";
+
+        public static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("Uso: StatisticalService.exe PUERTO CARPETA_DE_DATOS");
+                return 1;
+            }
+            using (ServiceHost host = Start(int.Parse(args[0]), args[1]))
+            {
+                Console.WriteLine("StatisticalService en {0}", host.BaseAddresses[0]);
+                Thread.Sleep(Timeout.Infinite);
+            }
+            return 0;
+        }
+
+        public static ServiceHost Start(int Port, string DataFolder)
+        {
+            ServiceHost host = new ServiceHost(new CLS_StatisticalServer(DataFolder), new Uri(string.Format("http://127.0.0.1:{0}{1}", Port, ServicePath)));
+            host.AddServiceEndpoint(typeof(IStatisticalServer), new WSHttpBinding(SecurityMode.None) { MaxReceivedMessageSize = 5242880 }, "");
+            host.Open();
+            return host;
+        }
+    }
+}
