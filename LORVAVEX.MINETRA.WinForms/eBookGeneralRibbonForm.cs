@@ -21,6 +21,11 @@ namespace LORVAVEX.MINETRA.WinForms
         /// </summary>
         protected bool bEnableEvents = true;
 
+        /// <summary>
+        /// True until the screen's first load has run (Load and Activated run it once).
+        /// </summary>
+        protected bool bStart = true;
+
         protected RibbonControl RibbonControl;
         protected PanelControl ClientPanel;
         protected RibbonStatusBar RibbonStatusBar;
@@ -44,6 +49,14 @@ namespace LORVAVEX.MINETRA.WinForms
             Controls.Add(RibbonControl);
             Controls.Add(RibbonStatusBar);
             ClientSize = new Size(800, 450);
+        }
+
+        /// <summary>
+        /// The screen's ribbon.
+        /// </summary>
+        public RibbonControl Ribbon
+        {
+            get { return RibbonControl; }
         }
 
         /// <summary>

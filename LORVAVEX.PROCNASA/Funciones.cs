@@ -26,6 +26,26 @@ namespace LORVAVEX.PROCNASA
         }
 
         /// <summary>
+        /// The text as a SQL string literal's content: each single quote doubled (null gives
+        /// empty).
+        /// </summary>
+        public static string sqlEscape(string Text)
+        {
+            return (Text ?? string.Empty).Replace("'", "''");
+        }
+
+        /// <summary>
+        /// The text with only its letters, digits and spaces (for example "-2" gives "2").
+        /// </summary>
+        public static string RemoveSpecialCharacters(string Text)
+        {
+            System.Text.StringBuilder Clean = new System.Text.StringBuilder();
+            foreach (char c in Text ?? string.Empty)
+                if (char.IsLetterOrDigit(c) || c == ' ') Clean.Append(c);
+            return Clean.ToString();
+        }
+
+        /// <summary>
         /// The text of the value's [Description] attribute, or its name when it has none.
         /// </summary>
         public static string GetEnumDescription(Enum Value)

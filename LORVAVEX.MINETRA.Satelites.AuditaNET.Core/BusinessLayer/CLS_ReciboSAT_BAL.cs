@@ -42,6 +42,15 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         }
 
         /// <summary>
+        /// Whether the employee of each payroll key is unionised, for the CFDI stamped between the
+        /// two dates.
+        /// </summary>
+        public DataTable GetSindicalizado(DateTime FechaInicial, DateTime FechaFinal)
+        {
+            return ReciboDAL.GetSindicalizado(FechaInicial, FechaFinal);
+        }
+
+        /// <summary>
         /// The receipt rows of a CFDI with nómina 1.2, in a dataset of the book (not saved).
         /// </summary>
         public CLS_BookDataset GetNomina12BookDataSet(string FullFileName, Cfd32.Comprobante Comprobante, string UUID)

@@ -16,5 +16,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         {
             return new CLS_gComprobanteSAT_DAL { ConnectionString = ConnectionString }.GetEntityObject(IdgMaestraSAT);
         }
+
+        /// <summary>
+        /// Saves the invoice of a CFDI read from the SAT's metadata (replacing the one it had);
+        /// returns its NUM_DOC.
+        /// </summary>
+        public int SaveMetadata(CLS_gComprobanteInfo gComprobanteInfo)
+        {
+            return new CLS_gComprobanteSAT_DAL { ConnectionString = ConnectionString }.SaveMetadata(gComprobanteInfo);
+        }
     }
 }

@@ -58,12 +58,34 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             Info.AutoImportTrabajadorProduct = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.AutoImportTrabajadorProduct);
             Info.AutoImportSupplierProduct = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.AutoImportSupplierProduct);
             Info.FormatOutputName = GetText(Row, CLS_GeneralConfig_Info.FieldNames.FormatOutputName);
+            Info.IDProyEspirit = GetText(Row, CLS_GeneralConfig_Info.FieldNames.IDProyEspirit);
+            Info.ImportarEspirit = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.ImportarEspirit);
+            Info.MostrarImpuestos = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.MostrarImpuestos);
+            Info.MostrarImpuestosDet = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.MostrarImpuestosDet);
+            Info.MostrarImpuestosSum = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.MostrarImpuestosSum);
+            int TipoMigracion;
+            Info.TipoMigracion = int.TryParse(GetText(Row, CLS_GeneralConfig_Info.FieldNames.TipoMigracion), out TipoMigracion) ? TipoMigracion : 0;
+            Info.EstadoDeCuentaCombustible = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.EstadoDeCuentaCombustible);
+            Info.IntervalDays = GetNumber(Row, CLS_GeneralConfig_Info.FieldNames.IntervalDays);
+            Info.TryMonth = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.TryMonth);
+            Info.PartDay1 = GetNumber(Row, CLS_GeneralConfig_Info.FieldNames.PartDay1);
+            Info.PartDay2 = GetNumber(Row, CLS_GeneralConfig_Info.FieldNames.PartDay2);
+            Info.VisualizarResumen = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.VisualizarResumen);
+            Info.ImportErrorPath = GetText(Row, CLS_GeneralConfig_Info.FieldNames.ImportErrorPath);
+            Info.LimpiarBitacora = GetBool(Row, CLS_GeneralConfig_Info.FieldNames.LimpiarBitacora);
+            Info.DiasAntiguedad = GetNumber(Row, CLS_GeneralConfig_Info.FieldNames.DiasAntiguedad);
             return Info;
         }
 
         private static string GetText(DataRow Row, string Column)
         {
             return Row.Table.Columns.Contains(Column) && Row[Column] != DBNull.Value ? Row[Column].ToString().Trim() : string.Empty;
+        }
+
+        private static int GetNumber(DataRow Row, string Column)
+        {
+            decimal Value;
+            return decimal.TryParse(GetText(Row, Column), out Value) ? (int)Value : 0;
         }
 
         private static bool GetBool(DataRow Row, string Column)

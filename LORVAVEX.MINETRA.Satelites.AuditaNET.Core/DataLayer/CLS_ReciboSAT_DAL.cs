@@ -55,5 +55,22 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                 "WHERE NUM_DOC > 0 AND ClaveNominaSAT = @ClaveNomina", Recibos, Comprobantes), ConnectionString,
                 new SqlParameter("@UUID", UUID ?? string.Empty), new SqlParameter("@ClaveNomina", ClaveNomina ?? string.Empty));
         }
+
+        /// <summary>
+        /// Whether the employee of each payroll key is unionised (SindicalizadoSAT), for the
+        /// receipts of the CFDI stamped between the two dates (both days included).
+        /// </summary>
+        public DataTable GetSindicalizado(DateTime FechaInicial, DateTime FechaFinal)
+        {
+            CLS_MAESTRA Maestra = new CLS_MAESTRA { ConnectionString = ConnectionString };
+            string Recibos = Maestra.GetHeaderTableName(BookName);
+            string Comprobantes = Maestra.GetHeaderTableName("gMaestraSAT");
+            if (string.IsNullOrWhiteSpace(Recibos) || string.IsNullOrWhiteSpace(Comprobantes))
+                throw new Exception(string.Format("No existen los libros {0} y gMaestraSAT.", BookName));
+            return SqlHelper.ExecuteDatatableWithParameters(string.Format("SELECT DISTINCT r.ClaveNominaSAT AS CLAVENOMINASAT, r.SindicalizadoSAT AS SINDICALIZADOSAT FROM [{0}] r " +
+                "INNER JOIN [{1}] m ON m.ClaveNominaSAT = r.ClaveNominaSAT AND m.NUM_DOC > 0 " +
+                "WHERE r.NUM_DOC > 0 AND CAST(m.FechaTimbradoSAT AS DATE) BETWEEN @FechaInicial AND @FechaFinal", Recibos, Comprobantes), ConnectionString,
+                new SqlParameter("@FechaInicial", FechaInicial.Date), new SqlParameter("@FechaFinal", FechaFinal.Date));
+        }
     }
 }

@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
+using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
+using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
@@ -51,6 +55,52 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                 Iva = GetDouble(row, "Iva"),
                 Total = GetDouble(row, "Total")
             };
+        }
+
+        /// <summary>
+        /// Saves the invoice (header) of a CFDI read from the SAT's metadata: the one its CFDI
+        /// (IdgMaestraSAT) already has is replaced, else it is added. Returns its NUM_DOC.
+        /// </summary>
+        public int SaveMetadata(CLS_gComprobanteInfo Info)
+        {
+            List<CLS_FieldValues> Fields = new List<CLS_FieldValues>
+            {
+                Number("IdgMaestraSAT", Info.IdgMaestra),
+                Text("UUID", Info.UUID),
+                Text("Serie", Info.Serie),
+                Text("Folio", Info.Folio),
+                Date("InvoiceDate", Info.InvoiceDate),
+                Date("FechaTimbrado", Info.FechaTimbrado),
+                Text("EmisorRFC", Info.EmisorRFC),
+                Text("EmisorRazonSocial", Info.EmisorRazonSocial),
+                Text("ReceptorRFC", Info.ReceptorRFC),
+                Text("ReceptorRazonSocial", Info.ReceptorRazonSocial),
+                Number("Subtotal", Info.Subtotal),
+                Number("Descuento", Info.Descuento),
+                Number("Iva", Info.Iva),
+                Number("Total", Info.Total)
+            };
+            CLS_gComprobanteInfo Current = GetEntityObject(Info.IdgMaestra);
+            if (Current == null)
+            {
+                Info.ID = Insert(Fields);
+            }
+            else
+            {
+                Update(Fields, Current.ID);
+                Info.ID = Current.ID;
+            }
+            return Info.ID;
+        }
+
+        /// <summary>
+        /// Logs in the system log (Estuder) that the user ran the search and download of CFDI in
+        /// the SAT portal.
+        /// </summary>
+        public void insertaBitacora()
+        {
+            new CLS_Bitacora().PushBitacora(PROCNASA.GLOBAL.gUsuario, CoreFoundation.Estuder.EntityObjects.CLS_BitacoraInfo.eType.EXECUTION,
+                "Búsqueda y descarga de CFDI en el portal del SAT", "xANC210015");
         }
     }
 }

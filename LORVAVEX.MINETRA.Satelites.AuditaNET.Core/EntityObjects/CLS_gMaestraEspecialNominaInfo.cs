@@ -35,6 +35,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects
         public string RFCEmisor { get; set; }
         public string RFCReceptor { get; set; }
         public double Subtotal { get; set; }
+        public double Iva { get; set; }
         public double Descuento { get; set; }
         public double Total { get; set; }
         public string TipoComprobante { get; set; }
@@ -59,5 +60,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects
         public string Observaciones3 { get; set; }
         public string Observaciones4 { get; set; }
         public string Observaciones5 { get; set; }
+        /// <summary>
+        /// True once the screen converted the amounts to Mexican pesos, so they are not converted
+        /// again.
+        /// </summary>
+        public bool SeConvirtioMXN { get; set; }
     }
 }

@@ -34,7 +34,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         /// <summary>
         /// Adds an entry of the event now; returns its NUM_DOC.
         /// </summary>
-        public static int PushBitacora(string Evento, string FileName, string XML, int IdgMaestra, string Message, string Origen, string FullFileName)
+        public static int PushBitacora(string Evento, string FileName, string XML, int IdgMaestra, string Message, string Origen, string FullFileName = "")
         {
             return new CLS_BitacoraBAL().Save(new CLS_BitacoraInfo
             {

@@ -35,6 +35,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
             QRCodeDAL.Delete(IdSec, IdgMaestraIds);
         }
 
+        public void DeleteQRCode(int IdSec, int IdgMaestra)
+        {
+            DeleteQRCode(IdSec, IdgMaestra.ToString(CultureInfo.InvariantCulture));
+        }
+
         /// <summary>
         /// The text of the QR code: for CFDI 3.3 and later SAT's verification address with the
         /// UUID, RFCs, total (no needless zeros) and the last eight characters of the seal; for

@@ -103,8 +103,35 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         /// </summary>
         public List<NominaEntity> CreateNomina12Object3_3_List(DataSet ActualDataSet, Cfd33.Comprobante Comprobante)
         {
+            return Nominas12(Comprobante.Complemento == null ? null : Comprobante.Complemento.Any);
+        }
+
+        /// <summary>
+        /// The same, for a CFDI read with CFDlibSerializer (3.3 or 3.2).
+        /// </summary>
+        public List<NominaEntity> CreateNomina12Object3_3_List(DataSet ActualDataSet, CFDlibSerializer.Entities.Cfd33.Comprobante Comprobante)
+        {
+            return Nominas12(Comprobante.Complemento == null ? null : Comprobante.Complemento.Any);
+        }
+
+        public List<NominaEntity> CreateNomina12Object3_3_List(DataSet ActualDataSet, Cfd32.Comprobante Comprobante)
+        {
+            return Nominas12(Comprobante.Complemento == null ? null : Comprobante.Complemento.Any);
+        }
+
+        /// <summary>
+        /// The first nómina 1.2 complement among the complements of a CFDI (its receiver is the
+        /// employee); null when it has none.
+        /// </summary>
+        public NominaEntity CreateReceptorNominaObject(IEnumerable<XmlElement> Complementos)
+        {
+            return Nominas12(Complementos).FirstOrDefault();
+        }
+
+        private static List<NominaEntity> Nominas12(IEnumerable<XmlElement> Complementos)
+        {
             XmlSerializer serializer = new XmlSerializer(typeof(NominaEntity));
-            return (Comprobante.Complemento == null || Comprobante.Complemento.Any == null ? Enumerable.Empty<XmlElement>() : Comprobante.Complemento.Any)
+            return (Complementos ?? Enumerable.Empty<XmlElement>())
                 .Where(x => x.LocalName == "Nomina" && x.NamespaceURI == NominaEntity.NamespaceNomina12)
                 .Select(x => (NominaEntity)serializer.Deserialize(new XmlNodeReader(x)))
                 .ToList();

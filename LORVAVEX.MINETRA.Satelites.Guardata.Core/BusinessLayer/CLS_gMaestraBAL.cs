@@ -90,9 +90,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         }
 
         /// <summary>
-        /// Same, outside any transaction.
+        /// Same, outside any transaction (a CFDI already in the book needs no file name).
         /// </summary>
-        public virtual int Save(CLS_gMaestraInfo gMaestraInfo, string FullFileName)
+        public virtual int Save(CLS_gMaestraInfo gMaestraInfo, string FullFileName = "")
         {
             return Save(gMaestraInfo, FullFileName, null);
         }
@@ -136,6 +136,15 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         {
             CLS_gMaestraInfo.FieldNames fields = gMaestraDAL.FieldName;
             return gMaestraDAL.GetByColumn(fields.uuid, UUID ?? "").Rows.Cast<DataRow>().Select(Row => gMaestraDAL.GetEntityObjects(Row, fields)).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The CFDI with that UUID read with the columns the caller names (a satellite's layout of
+        /// the book); null when there is none.
+        /// </summary>
+        public virtual CLS_gMaestraInfo GetEntityObjectsByUUID(string UUID, CLS_gMaestraInfo.FieldNames Fields)
+        {
+            return gMaestraDAL.GetByColumn(Fields.uuid, UUID ?? "").Rows.Cast<DataRow>().Select(Row => gMaestraDAL.GetEntityObjects(Row, Fields)).FirstOrDefault();
         }
 
         /// <summary>

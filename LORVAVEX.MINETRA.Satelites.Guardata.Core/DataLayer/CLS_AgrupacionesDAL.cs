@@ -7,7 +7,8 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 {
     /// <summary>
-    /// The classifications of the CFDI (book gAgrupaciones, name in DESCRIPCION).
+    /// The classifications of the CFDI (book gAgrupaciones, name in DESCRIPCION, and the origin
+    /// and type of CFDI they group).
     /// </summary>
     public class CLS_AgrupacionesDAL : CLS_BookDataObject
     {
@@ -33,7 +34,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 
         private static CLS_AgrupacionesInfo GetEntityObject(DataRow Row)
         {
-            return new CLS_AgrupacionesInfo { Id = GetInt(Row, "NUM_DOC"), Nombre = GetText(Row, "DESCRIPCION") };
+            return new CLS_AgrupacionesInfo { Id = GetInt(Row, "NUM_DOC"), Nombre = GetText(Row, "DESCRIPCION"), Origen = GetText(Row, "Origen"), TipoComprobante = GetText(Row, "TipoComprobante") };
         }
     }
 }

@@ -29,7 +29,13 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
                 Id = GetInt(row, CLS_GeneralConfigInfo.FieldNames.Id),
                 TipoFecha = GetText(row, CLS_GeneralConfigInfo.FieldNames.TipoFecha),
                 LayoutToUse = GetInt(row, CLS_GeneralConfigInfo.FieldNames.LayoutToUse),
-                ExportNameFormat = GetText(row, CLS_GeneralConfigInfo.FieldNames.ExportNameFormat)
+                ExportNameFormat = GetText(row, CLS_GeneralConfigInfo.FieldNames.ExportNameFormat),
+                IDProyEspirit = GetText(row, CLS_GeneralConfigInfo.FieldNames.IDProyEspirit),
+                ImportarEspirit = GetBool(row, CLS_GeneralConfigInfo.FieldNames.ImportarEspirit),
+                MostrarImpuestos = GetBool(row, CLS_GeneralConfigInfo.FieldNames.MostrarImpuestos),
+                MostrarImpuestosDet = GetBool(row, CLS_GeneralConfigInfo.FieldNames.MostrarImpuestosDet),
+                MostrarImpuestosSum = GetBool(row, CLS_GeneralConfigInfo.FieldNames.MostrarImpuestosSum),
+                TipoMigracion = GetInt(row, CLS_GeneralConfigInfo.FieldNames.TipoMigracion)
             };
         }
     }

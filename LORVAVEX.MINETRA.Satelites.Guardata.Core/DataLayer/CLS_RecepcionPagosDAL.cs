@@ -17,7 +17,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         /// </summary>
         public string GetSelectStatement(int Satellite, string Origen)
         {
-            return GetSelect(Satellite, string.Format("m.Origen = '{0}'", (Origen ?? "").Replace("'", "''")));
+            return GetSelect(Satellite, string.Format("m.Origen{0} = '{1}'", Satellite == 1 ? "SAT" : "", (Origen ?? "").Replace("'", "''")));
         }
 
         /// <summary>
@@ -29,12 +29,24 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
                 new[] { new SqlParameter("@RFCEmisor", RFCEmisor ?? ""), new SqlParameter("@FechaAlta", FechaAlta) }, null);
         }
 
+        /// <summary>
+        /// The payments of AuditaNET's CFDI (gMaestraSAT) registered on that day, of that series
+        /// (all when empty).
+        /// </summary>
+        public DataTable GetPagosLinealSAT(DateTime FechaAlta, string Serie)
+        {
+            return ExecuteDatatable(GetSelect(1, "CAST(m.FHA_ALTA AS DATE) = CAST(@FechaAlta AS DATE) AND (@Serie = '' OR m.SerieSAT = @Serie)"),
+                new[] { new SqlParameter("@FechaAlta", FechaAlta), new SqlParameter("@Serie", Serie ?? "") }, null);
+        }
+
         private string GetSelect(int Satellite, string Where)
         {
             CLS_MAESTRA maestra = new CLS_MAESTRA { ConnectionString = ConnectionString };
             bool auditaNet = Satellite == 1;
             string operacion = auditaNet ? "OperacionIdSAT" : "OperacionId";
-            return string.Format("SELECT m.NUM_DOC AS IdgMaestra, m.UUID, m.Serie, m.Folio, m.FechaFacturacion, m.RFCEmisor, m.RazonSocialEmisor, m.RFCReceptor, m.RazonSocialReceptor, "
+            // AuditaNET's master book names its columns with the suffix SAT (UUIDSAT, SerieSAT...).
+            return string.Format("SELECT m.NUM_DOC AS IdgMaestra, m.UUID{5} AS UUID, m.Serie{5} AS Serie, m.Folio{5} AS Folio, m.FechaFacturacion{5} AS FechaFacturacion, m.RFCEmisor{5} AS RFCEmisor, "
+                + "m.RazonSocialEmisor{5} AS RazonSocialEmisor, m.RFCReceptor{5} AS RFCReceptor, m.RazonSocialReceptor{5} AS RazonSocialReceptor, "
                 + "p.FechaPago, p.FormaDePagoP, p.MonedaP, p.Monto, p.NumOperacion, d.IdDocumento, d.Serie AS SerieDR, d.Folio AS FolioDR, d.MonedaDR, d.MetodoDePagoDR, "
                 + "d.NumParcialidad, d.ImpSaldoAnt, d.ImpPagado, d.ImpSaldoInsoluto "
                 + "FROM [{0}] m INNER JOIN [{1}] p ON p.NUM_DOC > 0 AND p.{3} = m.NUM_DOC LEFT JOIN [{2}] d ON d.NUM_DOC > 0 AND d.{3} = p.NUM_DOC "
@@ -42,7 +54,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
                 maestra.GetHeaderTableName(auditaNet ? "gMaestraSAT" : CLS_gMaestraDAL.m_BookName),
                 maestra.GetHeaderTableName(auditaNet ? "ComplementosPagosPagoSAT" : CLS_ComplementosPagosDAL.m_BookName2),
                 maestra.GetHeaderTableName(auditaNet ? "ComplementosPagosDoctoRelacionadoSAT" : CLS_ComplementosPagosDAL.m_BookName3),
-                operacion, Where);
+                operacion, Where, auditaNet ? "SAT" : "");
         }
 
         /// <summary>

@@ -7,5 +7,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects
     {
         public int Id { get; set; }
         public string Nombre { get; set; }
+        /// <summary>
+        /// The origin (Clientes, Proveedores, Recibos de Nómina) and the type of CFDI (ingreso,
+        /// egreso, traslado, pago) of the CFDI it groups.
+        /// </summary>
+        public string Origen { get; set; }
+        public string TipoComprobante { get; set; }
     }
 }

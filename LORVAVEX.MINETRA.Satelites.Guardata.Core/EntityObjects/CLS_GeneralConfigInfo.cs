@@ -12,6 +12,12 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects
             public const string TipoFecha = "TipoFecha";
             public const string LayoutToUse = "LayoutToUse";
             public const string ExportNameFormat = "ExportNameFormat";
+            public const string IDProyEspirit = "IDProyEspirit";
+            public const string ImportarEspirit = "ImportarEspirit";
+            public const string MostrarImpuestos = "MostrarImpuestos";
+            public const string MostrarImpuestosDet = "MostrarImpuestosDet";
+            public const string MostrarImpuestosSum = "MostrarImpuestosSum";
+            public const string TipoMigracion = "TipoMigracion";
         }
 
         public int Id { get; set; }
@@ -28,5 +34,20 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects
         /// takes the UUID.
         /// </summary>
         public string ExportNameFormat { get; set; }
+        /// <summary>
+        /// The Espirit project the CFDI are exported to, and whether the screens export them.
+        /// </summary>
+        public string IDProyEspirit { get; set; }
+        public bool ImportarEspirit { get; set; }
+        /// <summary>
+        /// Whether the CFDI screens show the taxes, their detail and their sums.
+        /// </summary>
+        public bool MostrarImpuestos { get; set; }
+        public bool MostrarImpuestosDet { get; set; }
+        public bool MostrarImpuestosSum { get; set; }
+        /// <summary>
+        /// How the CFDI are migrated to the accounting (Espirit) export.
+        /// </summary>
+        public int TipoMigracion { get; set; }
     }
 }

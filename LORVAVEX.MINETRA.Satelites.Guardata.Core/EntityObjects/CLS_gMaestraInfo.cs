@@ -122,5 +122,10 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects
         public string FechaIniSAT { get; set; }
         public string FechaUltSAT { get; set; }
         public string LugarExpedicion { get; set; }
+        /// <summary>
+        /// True once the screen converted the amounts to Mexican pesos, so they are not converted
+        /// again.
+        /// </summary>
+        public bool SeConvirtioMXN { get; set; }
     }
 }

@@ -26,9 +26,22 @@ namespace LORVAVEX.MINETRA.WinForms.eBook
         /// </summary>
         public string connectionString;
 
+        /// <summary>
+        /// The modes PerformReport runs a report in: SERVER shows its rows on screen.
+        /// </summary>
+        public static class VIEWING
+        {
+            public const int SERVER = 0;
+        }
+
         public CLS_Report()
         {
             connectionString = PROCNASA.GLOBAL.CONFIG != null ? PROCNASA.GLOBAL.CONFIG.SystemConnectionString : "";
+        }
+
+        public void PerformReport(int ReportId, ArrayList Parameters)
+        {
+            PerformReport(ReportId, Parameters, VIEWING.SERVER, 0);
         }
 
         public void PerformReport(int ReportId, ArrayList Parameters, int Mode)
@@ -134,7 +147,7 @@ namespace LORVAVEX.MINETRA.WinForms.eBook
         /// The layout at Path loaded with the parameters given (name, with or without @, and
         /// value) and logged on to the database of the connection string.
         /// </summary>
-        public static ReportDocument LoadRPT(string Path, Hashtable Parameters, string ConnectionString)
+        public static ReportDocument LoadRPT(string Path, Hashtable Parameters = null, string ConnectionString = null)
         {
             ReportDocument document = new ReportDocument();
             document.Load(Path);

@@ -1,3 +1,4 @@
+using System.Xml.Linq;
 using LORVAVEX.PROCNASA.DataAccess;
 
 namespace LORVAVEX.PROCNASA.BusinessLayer
@@ -33,6 +34,8 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
         public string CONN_STRING_BOOK { get; set; }
         public string CLAVE_SISTEMA { get; set; }
 
+        private XDocument Document;
+
         public CLS_Config99() : this(DefaultFileSysName) { }
 
         public CLS_Config99(string FileSysName) : this(FileSysName, null) { }
@@ -57,6 +60,42 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
                 case "LicenseSerial": LicenseSerial = Value; break;
                 case "LicenseObjectId": LicenseObjectId = Value; break;
             }
+        }
+
+        /// <summary>
+        /// Builds the document of the file from the values held now: the root named after the
+        /// file, one element per setting, as Read takes them back.
+        /// </summary>
+        public void LoadXMLSchema()
+        {
+            Document = new XDocument(new XDeclaration("1.0", "utf-8", null),
+                new XElement(System.IO.Path.GetFileNameWithoutExtension(FullFileName),
+                    new XElement("Server", Server ?? ""),
+                    new XElement("Username", Username ?? ""),
+                    new XElement("Password", Password ?? ""),
+                    string.IsNullOrEmpty(UsernameEstuder) ? null : new XElement("UsernameEstuder", UsernameEstuder),
+                    string.IsNullOrEmpty(UsernameEstuder) ? null : new XElement("PasswordEstuder", PasswordEstuder ?? ""),
+                    new XElement("DbSystem", DbSystem ?? ""),
+                    new XElement("DbPass", DbPass ?? ""),
+                    new XElement("DbEstuder", DbEstuder ?? ""),
+                    new XElement("ProjectCode", ProjectCode ?? ""),
+                    new XElement("ProjectName", ProjectName ?? ""),
+                    new XElement("LicenseCode", LicenseCode ?? ""),
+                    new XElement("LicenseSerial", LicenseSerial ?? ""),
+                    new XElement("LicenseObjectId", LicenseObjectId ?? "")));
+        }
+
+        /// <summary>
+        /// Writes the file (FullFileName) from the document LoadXMLSchema built, building it first
+        /// when it was not.
+        /// </summary>
+        public void Save()
+        {
+            if (Document == null)
+            {
+                LoadXMLSchema();
+            }
+            Document.Save(FullFileName);
         }
 
         /// <summary>

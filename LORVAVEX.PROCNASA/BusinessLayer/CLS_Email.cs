@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Net;
 using System.Net.Mail;
 
 namespace LORVAVEX.PROCNASA.BusinessLayer
@@ -24,6 +26,32 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
             catch (FormatException)
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// Sends a message through the SMTP server: from FromAddress (shown as FromDisplayName) to
+        /// each address of To, with the files of Attachments (null for none); with UseCredentials the
+        /// server is signed in to with SmtpLogin and SmtpPass.
+        /// </summary>
+        public static void SendEmailMessage(string SmtpServer, int SmtpPort, string SmtpLogin, string SmtpPass, string FromAddress, string FromDisplayName,
+            List<string> To, string Subject, string Body, bool IsBodyHtml, bool UseCredentials, List<string> Attachments, bool EnableSsl)
+        {
+            using (MailMessage Message = new MailMessage { From = new MailAddress(FromAddress, FromDisplayName), Subject = Subject, Body = Body, IsBodyHtml = IsBodyHtml })
+            using (SmtpClient Client = new SmtpClient(SmtpServer, SmtpPort) { EnableSsl = EnableSsl })
+            {
+                foreach (string Address in To ?? new List<string>())
+                {
+                    if (!string.IsNullOrWhiteSpace(Address))
+                        Message.To.Add(Address.Trim());
+                }
+                foreach (string File in Attachments ?? new List<string>())
+                {
+                    Message.Attachments.Add(new Attachment(File));
+                }
+                if (UseCredentials)
+                    Client.Credentials = new NetworkCredential(SmtpLogin, SmtpPass);
+                Client.Send(Message);
             }
         }
     }

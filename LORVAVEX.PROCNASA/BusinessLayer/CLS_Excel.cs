@@ -49,5 +49,62 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
             }
             return data;
         }
+
+        /// <summary>
+        /// Saves the table as an Excel workbook: one sheet named after the table, the columns'
+        /// captions as headers, a row per data row. The workbook is written as xlsx, so Path comes
+        /// back with that extension when it had another.
+        /// </summary>
+        public static void saveExcelFile(DataTable Table, ref string Path)
+        {
+            Path = System.IO.Path.ChangeExtension(Path, ".xlsx");
+            using (XLWorkbook workbook = new XLWorkbook())
+            {
+                IXLWorksheet sheet = workbook.Worksheets.Add(string.IsNullOrWhiteSpace(Table.TableName) ? "Hoja1" : Table.TableName);
+                for (int i = 0; i < Table.Columns.Count; i++)
+                {
+                    sheet.Cell(1, i + 1).Value = Table.Columns[i].Caption;
+                }
+                if (Table.Rows.Count > 0)
+                {
+                    sheet.Cell(2, 1).InsertData(Table);
+                }
+                workbook.SaveAs(Path);
+            }
+        }
+
+        /// <summary>
+        /// Saves the table as a workbook at that very path (its name is kept as given).
+        /// </summary>
+        public static void Save2ExcelFile(DataTable Table, string FileName)
+        {
+            DataSet data = new DataSet();
+            data.Tables.Add(Table.Copy());
+            Save(data, FileName);
+        }
+
+        /// <summary>
+        /// Saves the tables, one sheet each, as the workbook Name.xls in that folder.
+        /// </summary>
+        public static void Save2ExcelFile(DataSet Data, string Directory, string Name)
+        {
+            Save(Data, System.IO.Path.Combine(Directory, Name + ".xls"));
+        }
+
+        private static void Save(DataSet Data, string FileName)
+        {
+            using (XLWorkbook workbook = new XLWorkbook())
+            {
+                foreach (DataTable table in Data.Tables)
+                {
+                    string name = string.IsNullOrWhiteSpace(table.TableName) || table.TableName.StartsWith("Table") ? string.Format("Hoja{0}", workbook.Worksheets.Count + 1) : table.TableName;
+                    workbook.Worksheets.Add(table, name.Length > 31 ? name.Substring(0, 31) : name);
+                }
+                using (System.IO.FileStream stream = System.IO.File.Create(FileName))
+                {
+                    workbook.SaveAs(stream);
+                }
+            }
+        }
     }
 }

@@ -101,6 +101,18 @@ namespace LORVAVEX.PROCNASA.DataAccess
             });
         }
 
+        /// <summary>
+        /// Runs the statement on a connection the caller keeps open (its session's temporary
+        /// tables live as long as it does); returns the rows affected.
+        /// </summary>
+        public static int ExecuteNonQuery(string Sql, SqlConnection Connection, int Timeout = DefaultTimeout)
+        {
+            using (SqlCommand command = new SqlCommand(Sql, Connection) { CommandTimeout = Timeout })
+            {
+                return command.ExecuteNonQuery();
+            }
+        }
+
         public static object ExecuteScalar(string Sql, string ConnectionString, int Timeout = DefaultTimeout)
         {
             return Run(ConnectionString, (connection, transaction) =>

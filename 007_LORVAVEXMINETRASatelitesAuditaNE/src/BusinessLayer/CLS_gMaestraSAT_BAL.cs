@@ -53,7 +53,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
     using cfdv3_3 = LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3;
     using System.Xml.Linq;
 
-    public class CLS_gMaestraSAT_BAL : CLS_gMaestraBAL
+    public partial class CLS_gMaestraSAT_BAL : CLS_gMaestraBAL
     {
         public bool IsMISATIX { get; set; }
 		private string TemplateVersion = "4.5.1.1";

@@ -563,6 +563,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     EntityObject.Subtotal = System.Convert.ToDouble(Row[fieldName.Subtotal]);
                 if (!(Row[fieldName.Total] is DBNull))
                     EntityObject.Total = System.Convert.ToDouble(Row[fieldName.Total]);
+                if (Row.Table.Columns.Contains(fieldName.Iva) && !(Row[fieldName.Iva] is DBNull))
+                    EntityObject.Iva = System.Convert.ToDouble(Row[fieldName.Iva]);
                 if (!(Row[fieldName.uuid] is DBNull))
                     EntityObject.uuid = System.Convert.ToString(Row[fieldName.uuid]);
                 if (Row.Table.Columns.Contains(fieldName.XML))

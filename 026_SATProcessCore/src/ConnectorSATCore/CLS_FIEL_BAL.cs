@@ -1,4 +1,4 @@
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
 using System;
 using System.Diagnostics.CodeAnalysis;
@@ -95,14 +95,14 @@ namespace ConnectorSATCore
         private byte[] GetStorageFileData(int bookId, string fieldName, int documentId)
         {
             string connection = this.ConnectionString;
-            var connectionFilter = new MinetraStorage.Entities.FilterConnection()
+            var connectionFilter = new ConsoftStorage.Entities.FilterConnection()
             {
                 BookId = bookId,
                 FieldName = fieldName
             };
-            MinetraStorage.StorageManager storageManager = new(connection, connectionFilter);
+            ConsoftStorage.StorageManager storageManager = new(connection, connectionFilter);
             var document = storageManager
-                ?.GetDocument(new MinetraStorage.Entities.Filter()
+                ?.GetDocument(new ConsoftStorage.Entities.Filter()
                 {
                     ProjectId = this._idProyecto,
                     BookId = bookId,

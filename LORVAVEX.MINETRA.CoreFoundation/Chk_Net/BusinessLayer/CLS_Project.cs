@@ -99,6 +99,36 @@ namespace LORVAVEX.MINETRA.CoreFoundation.Chk_Net.BusinessLayer
                 && SqlHelper.VerifyDatabaseConnection(config.PassConnectionString);
         }
 
+        /// <summary>
+        /// Backs up the project's eBook, Estuder and password databases to the backup directory of
+        /// the client's configuration, on the database server (DATABASE_yyyyMMddHHmmss.bak); true
+        /// when every backup was written, false when no directory is configured.
+        /// </summary>
+        public bool BackupProject(CLS_Config99 Config)
+        {
+            string directory = new Estuder.BusinessLayer.CLS_ClientConfiguration { ConnectionString = Config.EstuderConnectionString }.GetConfig().BackupDirectory;
+            if (string.IsNullOrWhiteSpace(directory))
+            {
+                return false;
+            }
+            string stamp = DateTime.Now.ToString("yyyyMMddHHmmss");
+            foreach (var database in new[] { new { Name = Config.DbSystem, ConnectionString = Config.SystemConnectionString },
+                                              new { Name = Config.DbEstuder, ConnectionString = Config.EstuderConnectionString },
+                                              new { Name = Config.DbPass, ConnectionString = Config.PassConnectionString } })
+            {
+                if (string.IsNullOrWhiteSpace(database.Name))
+                {
+                    continue;
+                }
+                SqlHelper.ExecuteDatatableWithParameters(
+                    "DECLARE @Sql NVARCHAR(MAX) = N'BACKUP DATABASE ' + QUOTENAME(@Database) + N' TO DISK = @File WITH INIT'; EXEC sp_executesql @Sql, N'@File NVARCHAR(4000)', @File;",
+                    database.ConnectionString,
+                    new System.Data.SqlClient.SqlParameter("@Database", database.Name),
+                    new System.Data.SqlClient.SqlParameter("@File", string.Format("{0}\\{1}_{2}.bak", directory.TrimEnd('\\', '/'), database.Name, stamp)));
+            }
+            return true;
+        }
+
         private static CLS_ProjectInfo Build(Func<string, string> Value)
         {
             return new CLS_ProjectInfo

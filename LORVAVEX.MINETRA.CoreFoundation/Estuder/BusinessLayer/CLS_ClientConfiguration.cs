@@ -23,9 +23,11 @@ namespace LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer
         public CLS_EstuderConfigurationInfo GetConfig()
         {
             CLS_EstuderConfigurationInfo Info = new CLS_EstuderConfigurationInfo();
-            DataTable Table = SqlHelper.ExecuteDatatable("SELECT TOP 1 SmtpServer, SmtpPort, SmtpLogin, SmtpPass, SmtpSSL, AdministratorEmail, MonitoreoUSR FROM DBCONFIGURATION", ConnectionString);
+            DataTable Table = SqlHelper.ExecuteDatatable("SELECT TOP 1 Id, BackupDirectory, SmtpServer, SmtpPort, SmtpLogin, SmtpPass, SmtpSSL, AdministratorEmail, MonitoreoUSR FROM DBCONFIGURATION", ConnectionString);
             if (Table.Rows.Count == 0) return Info;
             DataRow Row = Table.Rows[0];
+            Info.Id = Row["Id"] == DBNull.Value ? 0 : Convert.ToInt32(Row["Id"]);
+            Info.BackupDirectory = Convert.ToString(Row["BackupDirectory"]);
             Info.SmtpServer = Convert.ToString(Row["SmtpServer"]);
             Info.SmtpPort = Row["SmtpPort"] == DBNull.Value ? 0 : Convert.ToInt32(Row["SmtpPort"]);
             Info.SmtpLogin = Convert.ToString(Row["SmtpLogin"]);

@@ -27,7 +27,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer
             {
                 return null;
             }
-            CLS_Book book = new CLS_Book { ConnectionString = ConnectionString, Id = info.Id, Name = info.Name, HeaderTableName = info.HeaderTableName, DetailTableName = info.DetailTableName };
+            CLS_Book book = new CLS_Book { ConnectionString = ConnectionString, Id = info.Id, Name = info.Name, HeaderTableName = info.HeaderTableName, DetailTableName = info.DetailTableName, TemplateId = info.TemplateId };
             if (!String.IsNullOrEmpty(book.HeaderTableName))
             {
                 book.ActualFolio = Convert.ToInt32(PROCNASA.DataAccess.SqlHelper.ExecuteScalar(String.Format("SELECT ISNULL(MAX(NUM_DOC), 0) + 1 FROM [{0}]", book.HeaderTableName), ConnectionString));

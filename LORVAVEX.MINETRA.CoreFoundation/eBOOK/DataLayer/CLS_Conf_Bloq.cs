@@ -11,7 +11,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
     /// </summary>
     public class CLS_Conf_Bloq
     {
-        private const string SelectBook = "select Book.cve_bloq, Book.des_bloq, Maestra.tab_enc, Maestra.tab_det from dbconf_bloq Book left outer join dbMaestra Maestra on (Book.cve_bloq = Maestra.cve_bloq) ";
+        private const string SelectBook = "select Book.cve_bloq, Book.des_bloq, Book.CVE_DOC, Maestra.tab_enc, Maestra.tab_det from dbconf_bloq Book left outer join dbMaestra Maestra on (Book.cve_bloq = Maestra.cve_bloq) ";
 
         private string _ConnectionString;
         public string ConnectionString
@@ -50,8 +50,28 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
                 Id = Convert.ToInt32(row["cve_bloq"]),
                 Name = Convert.ToString(row["des_bloq"]).Trim(),
                 HeaderTableName = Convert.ToString(row["tab_enc"]).Trim(),
-                DetailTableName = Convert.ToString(row["tab_det"]).Trim()
+                DetailTableName = Convert.ToString(row["tab_det"]).Trim(),
+                TemplateId = row["CVE_DOC"] == DBNull.Value ? 0 : Convert.ToInt32(row["CVE_DOC"])
             };
+        }
+
+        /// <summary>
+        /// The book whose template is that one (dbconf_bloq.CVE_DOC); null when there is none.
+        /// </summary>
+        public CLS_BookInfo GetBookByTemplate(int TemplateId)
+        {
+            return GetBookInfo(SqlHelper.ExecuteDatatableWithParameters(SelectBook + "where Book.CVE_DOC = @TemplateId and Book.Estatus = 'A';", ConnectionString, new SqlParameter("@TemplateId", TemplateId)));
+        }
+
+        /// <summary>
+        /// The columns of a book's table that hold its fields (not the ones every book table has):
+        /// COLUMN_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, in their order.
+        /// </summary>
+        public DataTable GetFieldColumns(string TableName)
+        {
+            return SqlHelper.ExecuteDatatableWithParameters("SELECT COLUMN_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @Table " +
+                "AND COLUMN_NAME NOT IN ('CVE_ENC', 'CVE_BLOQ', 'NUM_DOC', 'FHA_ALTA', 'FHA_CAMBIO', 'ACTUALIZADO', 'USUARIO', 'ULTIMOUSR', 'idDet', 'CONT_DET', 'CONT_ENC', 'NUMDOCPADRE', 'BLQPADRE') ORDER BY ORDINAL_POSITION",
+                ConnectionString, new SqlParameter("@Table", TableName ?? ""));
         }
     }
 }

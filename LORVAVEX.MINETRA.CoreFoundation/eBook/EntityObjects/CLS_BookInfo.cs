@@ -13,6 +13,10 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects
         public string HeaderTableName { get; set; }
         public string DetailTableName { get; set; }
         /// <summary>
+        /// The key of the book's template (dbconf_bloq.CVE_DOC).
+        /// </summary>
+        public int TemplateId { get; set; }
+        /// <summary>
         /// The folio (NUM_DOC) the book's next document takes.
         /// </summary>
         public int ActualFolio { get; set; }

@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.Linq;
+using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
 
@@ -12,6 +14,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
     public class CLS_PagosERP_BAL
     {
         private readonly CLS_PagosERP_DAL PagosERPDAL = new CLS_PagosERP_DAL();
+
+        /// <summary>
+        /// Where the imports report their progress (SHOWSPLASH), when the screen gives one.
+        /// </summary>
+        public CLS_BackgroundCallBack CallBack { get; set; }
 
         /// <summary>
         /// The payment of a row of the layout table (the columns CargarEstructuraTabla builds);
@@ -83,6 +90,43 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
         /// The payments of the origin (C clientes, P proveedores) with no UUID, between the dates
         /// given (yyyy-MM-dd; empty for no bound).
         /// </summary>
+        /// <summary>
+        /// Imports the lines of a layout read from the ERP's files: each payment document given
+        /// replaces the lines it had, and its lines take the origin (tipo) when they name none.
+        /// Returns the lines imported.
+        /// </summary>
+        public int ImportBulkERP(DataTable Layout, string Tipo)
+        {
+            var Pagos = Layout.Rows.Cast<DataRow>().Select(GetEntityObject).ToList();
+            int Imported = 0;
+            foreach (var Documento in Pagos.GroupBy(x => x.NoDocumentoPago))
+            {
+                DeletePagoByDoctoPago(Documento.Key);
+                foreach (CLS_PagosERPInfo Pago in Documento)
+                {
+                    if (string.IsNullOrWhiteSpace(Pago.OrigenComprobante))
+                        Pago.OrigenComprobante = Tipo;
+                    Save(Pago);
+                    Imported++;
+                    CallBack?.FireEvent(new CLS_BackgroundResponseInfo
+                    {
+                        StepCustom = "SHOWSPLASH",
+                        MssgGral = "Importando pagos",
+                        MssgDet = string.Format("{0} de {1} [{2}]", Imported, Pagos.Count, Pago.NoDocumentoPago)
+                    });
+                }
+            }
+            return Imported;
+        }
+
+        /// <summary>
+        /// The same import for the lines read from the ERP's database.
+        /// </summary>
+        public int ImportBulkERPOfSQL(DataTable Rows, string Tipo)
+        {
+            return ImportBulkERP(Rows, Tipo);
+        }
+
         public DataTable CargarReportePagosNoTimbrados(string FechaInicial, string FechaFinal, string Origen)
         {
             return PagosERPDAL.GetPagosNoTimbrados(FechaInicial, FechaFinal, Origen);

@@ -24,6 +24,14 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Complementos
         }
 
         /// <summary>
+        /// The payments of AuditaNET's CFDI registered on that day, of that series (all when empty).
+        /// </summary>
+        public DataTable GetPagosLinealSAT(System.DateTime FechaAlta, string Serie)
+        {
+            return RecepcionPagosDAL.GetPagosLinealSAT(FechaAlta, Serie);
+        }
+
+        /// <summary>
         /// The payments of Guardata's CFDI of that issuer registered that day, flat.
         /// </summary>
         public DataTable GetPagosLineal(System.DateTime FechaAlta, string RFCEmisor)

@@ -25,6 +25,25 @@ namespace LORVAVEX.MINETRA.WinForms.Common.Classes
         }
 
         /// <summary>
+        /// Writes what the grid shows to that workbook.
+        /// </summary>
+        public static void ExportDx2ExcelFile(GridControl Grid, string FileName)
+        {
+            Grid.ExportToXlsx(FileName);
+        }
+
+        /// <summary>
+        /// Asks where to save a workbook (xlsx); the chosen path, or empty when the user cancels.
+        /// </summary>
+        public static string AskForExcelFileNameToSave2()
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog { Filter = "Excel (*.xlsx)|*.xlsx", DefaultExt = "xlsx", AddExtension = true })
+            {
+                return dialog.ShowDialog() == DialogResult.OK ? dialog.FileName : string.Empty;
+            }
+        }
+
+        /// <summary>
         /// Opens the workbook with the program the system has for it; where there is none, tells
         /// the user where the workbook is.
         /// </summary>

@@ -2,12 +2,13 @@
 // source. Each distinct combination of the row fields' values makes a row, each of the column
 // fields' values a column; the cells sum the data fields over the source rows that share them, with
 // grand totals on the right and at the bottom. The table shows in a DataGridView and exports to
-// Excel and PDF as shown.
+// Excel and PDF as shown. The focused cell drills down to the source rows it sums.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraPrinting;
@@ -24,7 +25,51 @@ namespace DevExpress.XtraPivotGrid
         public PivotGridControl()
         {
             Fields = new PivotGridFieldCollection(RefreshData);
+            Cells = new PivotGridCells(this);
+            Grid.CurrentCellChanged += (sender, e) => FocusedCellChanged?.Invoke(this, EventArgs.Empty);
             Controls.Add(Grid);
+        }
+
+        /// <summary>
+        /// Raised when another cell is focused.
+        /// </summary>
+        public event EventHandler FocusedCellChanged;
+
+        public PivotGridCells Cells { get; private set; }
+
+        // For each row of the table, the row fields' values it sums (null for the total row); for
+        // each of its cell columns, the column fields' values (total columns are not in it).
+        private readonly List<object[]> RowKeys = new List<object[]>();
+        private readonly Dictionary<int, object[]> ColumnKeys = new Dictionary<int, object[]>();
+
+        /// <summary>
+        /// The source rows summed in a cell of the table (all of them for the totals).
+        /// </summary>
+        internal PivotDrillDownDataSource DrillDown(int RowIndex, int ColumnIndex)
+        {
+            PivotGridField[] rowFields = FieldsIn(PivotArea.RowArea);
+            PivotGridField[] columnFields = FieldsIn(PivotArea.ColumnArea);
+            object[] rowKey = RowIndex >= 0 && RowIndex < RowKeys.Count ? RowKeys[RowIndex] : null;
+            object[] columnKey;
+            ColumnKeys.TryGetValue(ColumnIndex, out columnKey);
+            IEnumerable<Func<string, object>> rows = SourceRows();
+            if (rowKey != null)
+            {
+                rows = rows.Where(row => KeyText(rowFields.Select(field => row(field.FieldName)).ToArray()) == KeyText(rowKey));
+            }
+            if (columnKey != null)
+            {
+                rows = rows.Where(row => KeyText(columnFields.Select(field => row(field.FieldName)).ToArray()) == KeyText(columnKey));
+            }
+            return new PivotDrillDownDataSource(rows.Select(row => new PivotDrillDownDataRow(row)).ToList());
+        }
+
+        /// <summary>
+        /// The table row and column of the focused cell (-1 when none is).
+        /// </summary>
+        internal Point FocusedCell
+        {
+            get { return Grid.CurrentCell == null ? new Point(-1, -1) : new Point(Grid.CurrentCell.ColumnIndex, Grid.CurrentCell.RowIndex); }
         }
 
         public PivotGridFieldCollection Fields { get; private set; }
@@ -116,6 +161,8 @@ namespace DevExpress.XtraPivotGrid
             PivotGridField[] dataFields = FieldsIn(PivotArea.DataArea);
             List<Func<string, object>> source = SourceRows().ToList();
             DataTable table = new DataTable();
+            RowKeys.Clear();
+            ColumnKeys.Clear();
             foreach (PivotGridField field in rowFields)
             {
                 table.Columns.Add(UniqueName(table, field.GetCaption()), typeof(string));
@@ -134,6 +181,7 @@ namespace DevExpress.XtraPivotGrid
                     string caption = string.Join(" | ", columnKey.Select(value => Convert.ToString(value))) + (dataFields.Length > 1 ? " - " + data.GetCaption() : "");
                     DataColumn column = table.Columns.Add(UniqueName(table, caption), typeof(decimal));
                     cellColumns[KeyText(columnKey) + "\u001e" + data.FieldName] = column.Ordinal;
+                    ColumnKeys[column.Ordinal] = columnKey;
                 }
             }
             Dictionary<string, int> totalColumns = new Dictionary<string, int>();
@@ -152,6 +200,7 @@ namespace DevExpress.XtraPivotGrid
                 }
                 FillCells(tableRow, group, columnFields, dataFields, cellColumns, totalColumns);
                 table.Rows.Add(tableRow);
+                RowKeys.Add(rowFields.Select(field => group.First()(field.FieldName)).ToArray());
             }
             if (rowFields.Length > 0 && source.Count > 0)
             {
@@ -159,6 +208,7 @@ namespace DevExpress.XtraPivotGrid
                 totalRow[0] = TotalCaption;
                 FillCells(totalRow, source, columnFields, dataFields, cellColumns, totalColumns);
                 table.Rows.Add(totalRow);
+                RowKeys.Add(null);
             }
             return table;
         }

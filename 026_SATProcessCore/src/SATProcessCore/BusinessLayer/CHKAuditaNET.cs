@@ -6,7 +6,7 @@ using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
 using LORVAVEX.PROCNASA.Clases;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.BusinessLayer.DownloadCenter;
 using SATProcessCore.BusinessLayer.DownloadCenter.DocumentsTypes;
 using SATProcessCore.BusinessLayer.Historics;
@@ -599,7 +599,7 @@ namespace SATProcessCore.BusinessLayer
 
                 // The wait form is opened on a new hidden Form that is never disposed. The flags
                 // make it a wait form rather than a splash image.
-                SplashScreenManager.ShowForm(new Form(), typeof(WaitForm1), true, true, false);
+                SplashScreenManager.ShowForm(new Form(), typeof(LORVAVEX.MINETRA.WinForms.WaitForm1), true, true, false);
 
                 if (SplashScreenManager.Default != null)
                 {

@@ -1,5 +1,5 @@
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Global.Authorization;
-using LORVAVEX.EVRERA.BusinessLayer;
+using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Global.Authorization;
+using LORVAVEX.PROCNASA.BusinessLayer;
 using SATProcessCore.ProductsService;
 using System;
 
@@ -32,8 +32,8 @@ namespace SATProcessCore.BusinessLayer
                 {
                     AuthSoapHdValue = new AuthSoapHd
                     {
-                        UserName = CLS_Encryption.Encrypt(credential.Username),
-                        Password = CLS_Encryption.Encrypt(credential.Password)
+                        UserName = CLS_Encryption.AES256_Encrypt(credential.Username),
+                        Password = CLS_Encryption.AES256_Encrypt(credential.Password)
                     }
                 })
                     return service.GetProductos(license, projectId);

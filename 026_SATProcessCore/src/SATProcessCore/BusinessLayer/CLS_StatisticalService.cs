@@ -1,4 +1,4 @@
-using LORVAVEX.EVRERA.BusinessLayer;
+using LORVAVEX.PROCNASA.BusinessLayer;
 using SATProcessCore.StatisticalService;
 using System;
 using System.Collections.Generic;
@@ -67,7 +67,7 @@ namespace SATProcessCore.BusinessLayer
         {
             try
             {
-                LORVAVEX.EVRERA.BusinessLayer.CLS_CustomChannelFactory<IService> customChannelFactory = new CLS_CustomChannelFactory<IService>();
+                LORVAVEX.PROCNASA.BusinessLayer.CLS_CustomChannelFactory<IService> customChannelFactory = new CLS_CustomChannelFactory<IService>();
                 WSHttpBinding binding = (WSHttpBinding) customChannelFactory.Endpoint.Binding;
                 binding.SendTimeout = TimeSpan.Parse("00:30:00");
                 binding.CloseTimeout = TimeSpan.Parse("00:10:00");

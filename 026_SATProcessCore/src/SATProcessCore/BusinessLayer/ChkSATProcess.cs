@@ -13,7 +13,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.Clases;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.BusinessLayer;
 using SATProcessCore.BusinessLayer.Books;
 using SATProcessCore.BusinessLayer.Configuration.AutomaticDownloadParams;

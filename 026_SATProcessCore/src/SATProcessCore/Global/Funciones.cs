@@ -405,9 +405,16 @@ namespace SATProcessCore.Global
         /// <returns></returns>
         public static DateTime GetDateTimeNow()
         {
-            // Uses the Windows time-zone id, so this throws on machines where that zone is not
-            // defined.
-            var timeZone = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time (Mexico)");
+            TimeZoneInfo timeZone;
+            try
+            {
+                timeZone = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time (Mexico)");
+            }
+            catch (TimeZoneNotFoundException)
+            {
+                // Outside Windows (Mono on Linux) the zone goes by its IANA name.
+                timeZone = TimeZoneInfo.FindSystemTimeZoneById("America/Mexico_City");
+            }
             return TimeZoneInfo.ConvertTime(DateTime.Now.ToUniversalTime(), TimeZoneInfo.Utc, timeZone);
         }
 
@@ -539,7 +546,7 @@ namespace SATProcessCore.Global
                 Version versionDisponible = null;
                 ProductoInfo productoNuevo = null;
                 // se obtiene el ultimo producto y su version
-                SATProcessCore.BusinessLayer.Service.CLS_ProductsProcessService wsClient = new BusinessLayer.Service.CLS_ProductsProcessService();
+                SATProcessCore.BusinessLayer.CLS_ProductsProcessService wsClient = new BusinessLayer.CLS_ProductsProcessService();
                 string versionMessage = string.Empty;
                 // Only central projects get the instructions for updating from the products page.
                 if (ProjectPermission.ProjectConfig.IsCentral)
@@ -665,7 +672,7 @@ namespace SATProcessCore.Global
         /// </summary>
         /// <param name="startDate"></param>
         /// <returns></returns>
-        public static DateTime GetFlatStartDate(DateTime startDate)
+        public static DateTime GetFlatStartDate(this DateTime startDate)
         {
             return IsStartDateFlat(startDate) ? startDate : startDate.Date;
         }
@@ -675,7 +682,7 @@ namespace SATProcessCore.Global
         /// </summary>
         /// <param name="endDate"></param>
         /// <returns></returns>
-        public static DateTime GetFlatEndDate(DateTime endDate)
+        public static DateTime GetFlatEndDate(this DateTime endDate)
         {
             return IsEndDateFlat(endDate) ? endDate : endDate.Date.AddDays(1).AddSeconds(-1);
         }

@@ -167,7 +167,7 @@ namespace SATProcessCore.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ConfigSatFiles.xml.
+        ///   Looks up a localized string similar to DownloadServiceSettings.xml.
         /// </summary>
         public static string ConfigMonitorSatFileName {
             get {
@@ -773,6 +773,15 @@ namespace SATProcessCore.Properties {
         public static string usp_GetMissingCfdis {
             get {
                 return ResourceManager.GetString("usp_GetMissingCfdis", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to CREATE PROCEDURE dbo.usp_GetDBMissingInvoicesByDates.
+        /// </summary>
+        public static string usp_GetDBMissingInvoicesByDates {
+            get {
+                return ResourceManager.GetString("usp_GetDBMissingInvoicesByDates", resourceCulture);
             }
         }
         

@@ -116,6 +116,10 @@ namespace DevExpress.XtraBars.Ribbon
                     }
                     foreach (BarItem item in group.ItemLinks)
                     {
+                        if (group.ItemLinks.BeginGroups.Contains(item) && strip.Items.Count > 0)
+                        {
+                            strip.Items.Add(new ToolStripSeparator());
+                        }
                         ToolStripItem link = item.CreateLink(Images as ImageCollection, LargeImages as ImageCollection, true);
                         link.Enabled = link.Enabled && group.Enabled;
                         strip.Items.Add(link);

@@ -1,4 +1,5 @@
 // Stands in for DevExpress (DevExpress.XtraBars.Ribbon.RibbonPageGroupItemLinkCollection): the items a ribbon group shows.
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace DevExpress.XtraBars.Ribbon
@@ -10,6 +11,20 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonPageGroupItemLinkCollection(RibbonPageGroup Group)
         {
             this.Group = Group;
+        }
+
+        /// <summary>
+        /// The items that begin a group of their own (a separator shows before them).
+        /// </summary>
+        internal HashSet<BarItem> BeginGroups { get; } = new HashSet<BarItem>();
+
+        public void Add(BarItem Item, bool BeginGroup)
+        {
+            if (BeginGroup)
+            {
+                BeginGroups.Add(Item);
+            }
+            Add(Item);
         }
 
         protected override void InsertItem(int index, BarItem item)

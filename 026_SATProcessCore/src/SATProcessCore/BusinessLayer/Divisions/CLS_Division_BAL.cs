@@ -18,11 +18,13 @@ using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.BusinessLayer.Configuration.AutomaticDownloadParams;
 using SATProcessCore.EntityObjects.AutomaticDownloadParams;
 using SATProcessCore.EntityObjects.Miscellaneous;
-using DownloadCenter = SATProcessCore.EntityObjects.Enums.DownloadCenter;
 using SATProcessCore.BusinessLayer.WebScraping;
 
 namespace SATProcessCore.BusinessLayer.Divisions
 {
+    using DownloadCenter = SATProcessCore.EntityObjects.Enums.DownloadCenter;
+    using DateRange = SATProcessCore.EntityObjects.Miscellaneous.DateRange;
+
     public class CLS_Division_BAL
     {
         private readonly CLS_EnvioSolicitudUsuario SendUserRequest;
@@ -46,7 +48,7 @@ namespace SATProcessCore.BusinessLayer.Divisions
         {
             ProjectId = projectId;
             ConnectionString = connectionString;
-            CentralConnectionString = string.IsNullOrWhiteSpace(centralConnectionString) ? global::LORVAVEX.EVRERA.GLOBAL.CONFIG.SystemConnectionString : centralConnectionString;
+            CentralConnectionString = string.IsNullOrWhiteSpace(centralConnectionString) ? global::LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString : centralConnectionString;
             SATRequestBAL = new CLS_Solicitud_BAL(ConnectionString);
             UserRequestBAL = new CLS_SolicitudUsuario_BAL(CentralConnectionString);
             SendUserRequest = new CLS_EnvioSolicitudUsuario(ConnectionString, CentralConnectionString) { ExecutionPath = AppDomain.CurrentDomain.BaseDirectory };
@@ -110,16 +112,16 @@ namespace SATProcessCore.BusinessLayer.Divisions
                     throw new Exception("Se ha alcanzado el rango de tiempo minimo para la division actual (Menor o igual a un minuto)");
                 }
 
-                var splitMode = LORVAVEX.EVRERA.Funciones.eSplitDateMode.Minutes;
+                var splitMode = LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Minutes;
                 var sameDate = subtraction.Days > 0;
                 var divisions = 2;
                 if (subtraction.TotalDays > 1)
                 {
-                    splitMode = LORVAVEX.EVRERA.Funciones.eSplitDateMode.Days;
+                    splitMode = LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Days;
                 }
                 else if (subtraction.TotalHours > 1)
                 {
-                    splitMode = LORVAVEX.EVRERA.Funciones.eSplitDateMode.Hours;
+                    splitMode = LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Hours;
                 }
 
                 var dateRanges = RecalculateDates(startDate, endDate, divisions, splitMode);
@@ -491,8 +493,8 @@ namespace SATProcessCore.BusinessLayer.Divisions
                 var companiaBal = new CLS_CompaniaBAL() { ConnectionString = ConnectionString };
                 var companiaInfo = companiaBal.GetCompaniaInfo();
                 // Ranges of one day or less are split by hours; longer ranges are split by days.
-                var splitMode = (userRequest.FechaFinal - userRequest.FechaInicial).Days <=1 ? LORVAVEX.EVRERA.Funciones.eSplitDateMode.Hours : LORVAVEX.EVRERA.Funciones.eSplitDateMode.Days;
-                var dates = LORVAVEX.EVRERA.Funciones.SplitDate(userRequest.FechaInicial, userRequest.FechaFinal, divisions, splitMode);
+                var splitMode = (userRequest.FechaFinal - userRequest.FechaInicial).Days <=1 ? LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Hours : LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Days;
+                var dates = LORVAVEX.PROCNASA.Funciones.SplitDate(userRequest.FechaInicial, userRequest.FechaFinal, divisions, splitMode);
                 // An empty split would leave the user request with no SAT requests, so it is
                 // treated as an error.
                 if (dates.Rows.Count == 0) { throw new Exception("La lista de fechas esta vacia"); }
@@ -728,12 +730,12 @@ namespace SATProcessCore.BusinessLayer.Divisions
         /// <param name="divisions"></param>
         /// <param name="splitDateMode"></param>
         /// <returns></returns>
-        private List<DateRange> RecalculateDates(DateTime startDate, DateTime endDate, int divisions, LORVAVEX.EVRERA.Funciones.eSplitDateMode splitDateMode)
+        private List<DateRange> RecalculateDates(DateTime startDate, DateTime endDate, int divisions, LORVAVEX.PROCNASA.Funciones.eSplitDateMode splitDateMode)
         {
             try
             {
                 var result = new List<DateRange>();
-                var dates = LORVAVEX.EVRERA.Funciones.SplitDate(startDate, endDate, divisions, splitDateMode);
+                var dates = LORVAVEX.PROCNASA.Funciones.SplitDate(startDate, endDate, divisions, splitDateMode);
 
                 foreach (DataRow item in dates.Rows)
                 {

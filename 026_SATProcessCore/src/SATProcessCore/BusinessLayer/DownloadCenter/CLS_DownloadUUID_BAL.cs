@@ -1,4 +1,4 @@
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.BusinessLayer.WebScraping;
 using SATProcessCore.EntityObjects.DownloadCenter;
 using SATProcessCore.EntityObjects.Enums;
@@ -208,7 +208,7 @@ namespace SATProcessCore.BusinessLayer.DownloadCenter
                     // TipoComprobante must match an InvoiceType name exactly (this parse is
                     // case-sensitive). The download result is not used; success is decided
                     // afterwards by checking storage.
-                    WebScarping.DownloadAndImportXmlByUUIDs(UUIDs, invoiceType: (EntityObjects.Enums.SolicitudSAT.InvoiceType)Enum.Parse(typeof(EntityObjects.Enums.SolicitudSAT.InvoiceType), DownloadFields.TipoComprobante));
+                    WebScarping.DownloadAndImportXmlByUUIDs(UUIDs, DateTime.MinValue, DateTime.MinValue, invoiceType: (EntityObjects.Enums.SolicitudSAT.InvoiceType)Enum.Parse(typeof(EntityObjects.Enums.SolicitudSAT.InvoiceType), DownloadFields.TipoComprobante), onlyCanceled: false);
                     HasDownloadedUUIDs += ProcessDownloadResults(UUIDToDownloads, Results, MetadatosSAT, UUIDToDownloadBAL, SchedulingDocumentId, Logs, false);
                 }
                 else if (documentType == eDocumentType.CD_METADATOS)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SATProcessCore.BusinessLayer.DownloadCenter.Interfaces;
-using SATProcessCore.DataLayer.DownloadCenter.Factory;
 using SATProcessCore.EntityObjects.DownloadCenter;
 
 namespace SATProcessCore.BusinessLayer.DownloadCenter

@@ -1,10 +1,8 @@
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using SATProcessCore.BusinessLayer.DownloadCenter.Interfaces;
-using SATProcessCore.DataLayer.DownloadCenter.Interfaces;
 using System;
 using System.Linq;
 using System.Data;
-using SATProcessCore.DataLayer.DownloadCenter.Factory;
 
 
 namespace SATProcessCore.BusinessLayer.DownloadCenter

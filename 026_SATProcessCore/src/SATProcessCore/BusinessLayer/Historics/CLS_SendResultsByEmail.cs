@@ -8,7 +8,7 @@ using SATProcessCore.BusinessLayer.Permissions;
 using SATProcessCore.BusinessLayer.Configuration.Historics;
 using SATProcessCore.DataLayer.Permissions;
 using SATProcessCore.EntityObjects.Configuration.Historics;
-using LORVAVEX.EVRERA.BusinessLayer;
+using LORVAVEX.PROCNASA.BusinessLayer;
 using HtmlAgilityPack;
 
 namespace SATProcessCore.BusinessLayer.Historics
@@ -188,7 +188,7 @@ namespace SATProcessCore.BusinessLayer.Historics
                 }
 
                 var executionLogBAL = new CLS_HistoricalExecutionLog_BAL();
-                var execution = executionLogBAL.GetEntityObject();
+                var execution = executionLogBAL.GetEntityObject(executionId);
 
                 // A row count is never negative, so this branch always runs and a mail is sent
                 // even with zero incidents.
@@ -197,7 +197,7 @@ namespace SATProcessCore.BusinessLayer.Historics
                     #region Send Email
                     string email = Properties.Resources.BASIC_MAIL_TEMPLATE;
                     email = email.Replace("[CAPTION]", "Resumen de Históricos");
-                    email = email.Replace("[DESCRIPTION]", "Licencia: " + LORVAVEX.EVRERA.GLOBAL.CONFIG.LicenseSerial);
+                    email = email.Replace("[DESCRIPTION]", "Licencia: " + LORVAVEX.PROCNASA.GLOBAL.CONFIG.LicenseSerial);
 
                     var mailDocument = new HtmlDocument();
                     mailDocument.LoadHtml(email);

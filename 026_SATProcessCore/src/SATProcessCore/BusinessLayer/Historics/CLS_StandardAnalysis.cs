@@ -1,19 +1,7 @@
 using Ionic.Zip;
-using LORVAVEX.EVRERA.BusinessLayer;
+using LORVAVEX.PROCNASA.BusinessLayer;
 
 using ReaderCFDI;
-using ReaderCFDI.Complementos.BancaElectronica;
-using ReaderCFDI.Complementos.Estado;
-using ReaderCFDI.Complementos.Historico;
-using ReaderCFDI.Complementos.INE;
-using ReaderCFDI.Complementos.INEv1_1;
-using ReaderCFDI.Complementos.LeyendasFiscales;
-using ReaderCFDI.Complementos.Nomina;
-using ReaderCFDI.Complementos.Pagos;
-using ReaderCFDI.Complementos.Timbrado;
-using ReaderCFDI.Complementos.TuristaPasajeroExtranjero;
-using ReaderCFDI.Complementos.Donatarias;
-using ReaderCFDI.Complementos.EstadoDeCuentaCombustible;
 using LORVAVEX.MINETRA.CoreFoundation.Common.BusinessLayer;
 
 using SATProcessCore.DataLayer.Permissions;
@@ -25,9 +13,6 @@ using SATProcessCore.Global;
 using SATProcessCore.BusinessLayer.Configuration.Historics;
 using System.Data.SqlClient;
 using SATProcessCore.Properties;
-using SATProcessCore.DataLayer.Administration;
-using SATProcessCore.BusinessLayer.Administration;
-using SATProcessCore.EntityObjects.Administration;
 using HtmlAgilityPack;
 using SATDownloaderCore;
 

@@ -7,27 +7,19 @@ using SATProcessCore.EntityObjects.SATProcess;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects;
 
 using System.Collections.Generic;
 
 using System.Text;
 
-using LORVAVEX.MINETRA.CoreFoundation.eDocFactory.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eDocFactory.EntityObjects;
 using System.Reflection;
-using LORVAVEX.MINETRA.CoreFoundation.CORBase.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.CORBase.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using System.Windows.Forms;
-using LORVAVEX.MINETRA.CoreFoundation.CORBase.DataLayer;
 using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.PROCNASA.GLOBAL;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Global.Authorization;
+using static LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Global.Authorization;
 
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.eBook.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.eBook.DataLayer;
 
 namespace SATProcessCore.BusinessLayer.SATProcess
 {
@@ -202,7 +194,6 @@ namespace SATProcessCore.BusinessLayer.SATProcess
             try
             {
 
-                CLS_ClientConfiguration clientConfiguration = new CLS_ClientConfiguration();
                 SATProcessWSCredentials credentials = new SATProcessWSCredentials();
                 CLS_SATProcessWS wsObj = new CLS_SATProcessWS(credentials.Username, credentials.Password);
                 try

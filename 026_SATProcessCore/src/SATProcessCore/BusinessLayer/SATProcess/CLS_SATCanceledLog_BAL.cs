@@ -1,6 +1,6 @@
 using System.Data;
 
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
 using SATProcessCore.DataLayer.SATProcess;
 

@@ -1,20 +1,17 @@
-using ConnectorSATCore.EntityObjects.SATService;
-using LORVAVEX.MINETRA.CoreFoundation.Welravia.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.Welravia.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATFilesDB;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
-using LORVAVEX.EVRERA.BackgroundTask;
-using static LORVAVEX.EVRERA.GLOBAL;
-using SATDownloaderCore.Global;
+using LORVAVEX.PROCNASA.BackgroundTask;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.EntityObjects.DownloadCenter;
 using SATProcessCore.EntityObjects.Enums.DownloadCenter;
-using SATProcessCore.EntityObjects.Enums.SolicitudSAT;
+using static SATProcessCore.EntityObjects.Enums.SolicitudSAT;
 using SATProcessCore.EntityObjects.Permissions;
 using SATProcessCore.EntityObjects.SATWSProcess;
 using ServerZeroCore.BusinessLayer;
 using ServerZeroCore.EntityObjects;
-using ServerZeroCore.Global.Enumeradores;
+using static ServerZeroCore.Global.Enumeradores;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -24,7 +21,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using SATProcessCore.EntityObjects.SATWSProcess;
-using SATProcessCore.EntityObjects.Enums.SolicitudSAT;
+using static SATProcessCore.EntityObjects.Enums.SolicitudSAT;
 using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess.CLS_MetadatosSAT_BAL;
 using SATProcessCore.BusinessLayer.WebScraping;
 using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info;
@@ -100,7 +97,7 @@ namespace SATProcessCore.BusinessLayer.SATProcess
                     sb.AppendLine(string.Format("WHERE UUIDSAT = '{0}'", row[cUUID].ToString().Replace("'", "''")));
                     // Only rows with NUM_DOC greater than zero are updated.
                     sb.AppendLine("AND NUM_DOC > 0");
-                    LORVAVEX.EVRERA.DataAccess.SqlHelper.ExecuteNonQuery(sb.ToString(), ConnectionString);
+                    LORVAVEX.PROCNASA.DataAccess.SqlHelper.ExecuteNonQuery(sb.ToString(), ConnectionString);
                 }
             }
             catch (Exception)
@@ -273,7 +270,7 @@ namespace SATProcessCore.BusinessLayer.SATProcess
             DateTime start_date = DateTime.MinValue, end_date = DateTime.MinValue;
             try
             {
-                var rango = LORVAVEX.EVRERA.Funciones.eSplitDateMode.MesesCompletos_SinFechasFuturas;
+                var rango = LORVAVEX.PROCNASA.Funciones.eSplitDateMode.MesesCompletos_SinFechasFuturas;
 
                 //Creando la fecha de inicio...
                 DateTime todayDate = DateTime.Now;
@@ -286,7 +283,7 @@ namespace SATProcessCore.BusinessLayer.SATProcess
 
                 end_date = todayDate;
 
-                var rangofechas = LORVAVEX.EVRERA.Funciones.SplitDate(start_date, end_date, 100, rango);
+                var rangofechas = LORVAVEX.PROCNASA.Funciones.SplitDate(start_date, end_date, 100, rango);
                 // Ranges are walked from the last row back, so the most recent months are checked
                 // first. Each month checks issued invoices and then received ones, and a failure
                 // in one is only logged and does not stop the other.
@@ -418,9 +415,9 @@ namespace SATProcessCore.BusinessLayer.SATProcess
                 callBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "CONTROLS", BoolValue = false });
                 callBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "SHOWLOADING", MssgGral = "Verificando Cancelados", MssgDet = "Iniciando proceso" });
 
-                var rango = LORVAVEX.EVRERA.Funciones.eSplitDateMode.MesesCompletos_SinFechasFuturas;
+                var rango = LORVAVEX.PROCNASA.Funciones.eSplitDateMode.MesesCompletos_SinFechasFuturas;
 
-                var rangofechas = LORVAVEX.EVRERA.Funciones.SplitDate(start_date, end_date, 100, rango);
+                var rangofechas = LORVAVEX.PROCNASA.Funciones.SplitDate(start_date, end_date, 100, rango);
                 // The same month ranges are reused for every project.
                 foreach (var ip in projects)
                 {

@@ -1,7 +1,7 @@
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Constants.SATWSProcess;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using LORVAVEX.PROCNASA;
@@ -22,6 +22,7 @@ using SATProcessCore.EntityObjects.MissingInvoices;
 using SATProcessCore.EntityObjects.Miscellaneous;
 using SATProcessCore.EntityObjects.Permissions;
 using SATProcessCore.EntityObjects.SATWSProcess;
+using static SATProcessCore.DataLayer.SATWSProcess.CLS_SatCfdiDiario_DAL;
 using System;
 using System.Collections.Generic;
 using System.Data;

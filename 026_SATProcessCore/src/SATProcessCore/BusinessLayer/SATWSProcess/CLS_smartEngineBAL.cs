@@ -3,10 +3,10 @@ using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
-using LORVAVEX.EVRERA.BackgroundTask;
-using LORVAVEX.EVRERA.BusinessLayer;
-using LORVAVEX.EVRERA.DataAccess;
-using LORVAVEX.EVRERA.GLOBAL;
+using LORVAVEX.PROCNASA.BackgroundTask;
+using LORVAVEX.PROCNASA.BusinessLayer;
+using LORVAVEX.PROCNASA.DataAccess;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.BusinessLayer.Divisions;
 using SATProcessCore.BusinessLayer.DownloadCenter;
 using SATProcessCore.BusinessLayer.Historics;
@@ -431,7 +431,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
 
                 TipoDescargaMasivaTerceros Peticion = new TipoDescargaMasivaTerceros();
                 Estado_Comprobante EstadoComprobante = new Estado_Comprobante();
-                Peticion = TipoDescargaMasivaTerceros.cfdi;
+                Peticion = TipoDescargaMasivaTerceros.CFDI;
                 EstadoComprobante = Estado_Comprobante.Vigente;
 
                 // Requests CFDI invoices that are Vigente, with no complement.
@@ -537,7 +537,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
 
                 PeticionesSAT = new CLS_SATWS_Peticiones(_certificate);
                 oVerificacionInfoSAT = PeticionesSAT.VerifyRequestWSSATNew(solicitudSAT,
-                                                                  ConnectorSATCore.Requester.TipoDescargaMasivaTerceros.cfdi,
+                                                                  ConnectorSATCore.Requester.TipoDescargaMasivaTerceros.CFDI,
                                                                   Estado_Comprobante.Todos,
                                                                   Complemento.NoAplica);
                 if (oVerificacionInfoSAT != null)
@@ -558,7 +558,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                     // Esperar 60 segundos para realizar la verificación nuevamente.
                     Thread.Sleep(60000);
                     oVerificacionInfoSAT = PeticionesSAT.VerifyRequestWSSATNew(solicitudSAT,
-                                                                      ConnectorSATCore.Requester.TipoDescargaMasivaTerceros.cfdi,
+                                                                      ConnectorSATCore.Requester.TipoDescargaMasivaTerceros.CFDI,
                                                                       Estado_Comprobante.Todos,
                                                                       Complemento.NoAplica);
                     if (oVerificacionInfoSAT != null)
@@ -2405,7 +2405,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
             {
                 Fecha = solicitudInfo.FechaSolicitud,
                 IdInterno = solicitudInfo.IdSolicitudUsuario,
-                TipoComprobante = string.IsNullOrWhiteSpace(solicitudInfo.RFCEmisor) ? CLS_SolicitudUsuario_Info.Tipo_Comprobante.Recibido : CLS_SolicitudUsuario_Info.Tipo_Comprobante.Emitido,
+                TipoComprobante = string.IsNullOrWhiteSpace(solicitudInfo.RFCEmisor) ? CLS_SolicitudUsuario_Info.Tipo_Comprobante.Recibidos : CLS_SolicitudUsuario_Info.Tipo_Comprobante.Emitidos,
                 ModoEnvio = CLS_SolicitudUsuario_Info.Modo_Envio.Usuario,
                 FechaInicial = lstSolicitudesSAT[0].FechaInicial,
                 FechaFinal = lstSolicitudesSAT[lstSolicitudesSAT.Count - 1].FechaInicial,

@@ -1,5 +1,5 @@
 using System;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
 namespace SATProcessCore.BusinessLayer.SATWSProcess
 {

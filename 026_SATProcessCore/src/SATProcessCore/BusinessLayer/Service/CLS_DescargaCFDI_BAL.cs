@@ -12,16 +12,15 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using System.Security.Cryptography.X509Certificates;
-using ConnectorSATCore.EntityObjects;
-using ConnectorSATCore.JobStatus;
 using SATProcessCore.BusinessLayer.Permissions;
 using SATProcessCore.EntityObjects;
-using SATProcessCore.EntityObjects.Admin;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.Global;
 using SATProcessCore.BusinessLayer;
 using SATProcessCore.BusinessLayer.SATWSProcess;
 using SATProcessCore.EntityObjects.SATWSProcess;
+using CLS_GeneralConfig_BAL = SATProcessCore.BusinessLayer.CLS_GeneralConfig_BAL;
+using CLS_GeneralConfig_Info = SATProcessCore.EntityObjects.CLS_GeneralConfig_Info;
 using ConnectorSATCore.BusinessLayer;
 using ConnectorSATCore.Requester;
 using ConnectorSATCore.EntityObjects.Interfaces;
@@ -504,7 +503,7 @@ namespace SATProcessCore.BusinessLayer.Service
                 ResultDonwload res = new ResultDonwload("5000", eTypeResult.Successful);
                 // Only packages not yet flagged as downloaded are attempted. Flags saved on an
                 // earlier run make a rerun continue where it stopped.
-                foreach (CLS_PaqueteInfo iPaquete in verificationInfo.Paquetes.FindAll(x => x.Downloaded == false))
+                foreach (CLS_PaqueteInfo iPaquete in verificationInfo.Paquetes.OfType<CLS_PaqueteInfo>().Where(x => x.Downloaded == false).ToList())
                 {
                     string error = string.Empty;
 
@@ -577,7 +576,7 @@ namespace SATProcessCore.BusinessLayer.Service
 
                 // Every package must be flagged, including those found earlier. For example, with
                 // 5 packages and 4 downloaded, the result is 1018 and no backup is made.
-                if (verificationInfo.Paquetes.Count != verificationInfo.Paquetes.Count(x => x.Downloaded == true))
+                if (verificationInfo.Paquetes.Count != verificationInfo.Paquetes.Count(x => x is CLS_PaqueteInfo p && p.Downloaded))
                 {
                     return new ResultDonwload("1018", eTypeResult.Failed, "Uno o varios paquetes no se descargaron correctamente.");
                 }

@@ -542,7 +542,7 @@ using SATProcessCore.BusinessLayer.Monitoring.WebServices;
 
         protected virtual void VerifyWebServicesSat()
         {
-            string url_to_check = "https://cfdidescargamasivasolicitud.clouda.sat.gob.mx/SolicitaDescargaService.svc";
+            string url_to_check = Properties.Settings.Default.SolicitaDescargaServiceUrl;
 
             WebResponse myResp = null;
 
@@ -566,7 +566,7 @@ using SATProcessCore.BusinessLayer.Monitoring.WebServices;
 
         protected virtual void VerifyPortalSAT()
         {
-            string url_to_check = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
+            string url_to_check = Properties.Settings.Default.PortalSATUrl;
             WebResponse myResp = null;
 
             try

@@ -6,7 +6,6 @@ using System.Data;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml;
-using LORVAVEX.PROCNASA.SE50.tools.ClassStatusAction;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
@@ -24,7 +23,6 @@ using SATProcessCore.EntityObjects.WebScraping;
 using ImportCFDI.BusinessLayer;
 using SATDownloaderCore.Classes;
 using SATDownloaderCore.Entities;
-using SATDownloaderCore.Exceptions;
 using SATProcessCore.BusinessLayer.SATWSProcess;
 using SATProcessCore.EntityObjects.Historics;
 using SATProcessCore.EntityObjects.MissingInvoices;
@@ -34,6 +32,7 @@ using SATProcessCore.BusinessLayer.Historics;
 using SATDownloaderCore.Entities.Enums;
 using Enums = SATProcessCore.EntityObjects.Enums;
 using InvoiceType = SATProcessCore.EntityObjects.Enums.SolicitudSAT.InvoiceType;
+using FileDetail = SATProcessCore.EntityObjects.Historics.FileDetail;
 
 
 namespace SATProcessCore.BusinessLayer.WebScraping

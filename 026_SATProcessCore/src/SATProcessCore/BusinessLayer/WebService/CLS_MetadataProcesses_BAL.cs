@@ -48,7 +48,7 @@ namespace SATProcessCore.BusinessLayer.WebService
         public CLS_MetadataProcesses_BAL(string connectionString, string centralConnectionString = "")
         {
             ConnectionString        = connectionString;
-            CentralConnectionString = !String.IsNullOrWhiteSpace(centralConnectionString) ? centralConnectionString : LORVAVEX.EVRERA.GLOBAL.CONFIG.SystemConnectionString;
+            CentralConnectionString = !String.IsNullOrWhiteSpace(centralConnectionString) ? centralConnectionString : LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString;
 
             SendUserRequest = new CLS_EnvioSolicitudUsuario(ConnectionString, CentralConnectionString) { ExecutionPath = ExecutionPath };
             MetadataAnalysisBAL = new CLS_AnalisisMetadatos(ConnectionString) { ExecutionPath = ExecutionPath };
@@ -377,8 +377,8 @@ namespace SATProcessCore.BusinessLayer.WebService
                     FechaInicial = userRequest.FechaInicial,
                     FechaFinal = userRequest.FechaFinal,
                     RFCSolicitante = companyRfc,
-                    RFCEmisor = userRequest.TipoComprobante == TipoComprobanteBusqueda.Emitido ? companyRfc : String.Empty,
-                    RFCReceptor = userRequest.TipoComprobante == TipoComprobanteBusqueda.Emitido ? String.Empty : companyRfc,
+                    RFCEmisor = userRequest.TipoComprobante == CLS_SolicitudUsuario_Info.Tipo_Comprobante.Emitidos ? companyRfc : String.Empty,
+                    RFCReceptor = userRequest.TipoComprobante == CLS_SolicitudUsuario_Info.Tipo_Comprobante.Emitidos ? String.Empty : companyRfc,
                     TipoSolicitud = "Metadatos",
                     ProjectId = userRequest.IdProject,
                     ByWebScraping = userRequest.ByWebScraping
@@ -403,7 +403,7 @@ namespace SATProcessCore.BusinessLayer.WebService
                 // it before SplitDate uses it.
                 Int32 numberOfIntervals = MetadataLifeHours;
                 TimeSpan diference = satRequest.FechaFinal - satRequest.FechaInicial;
-                LORVAVEX.EVRERA.Funciones.eSplitDateMode modoDivision = LORVAVEX.EVRERA.Funciones.eSplitDateMode.Dividir_en_Fechas;
+                LORVAVEX.PROCNASA.Funciones.eSplitDateMode modoDivision = LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Dividir_en_Fechas;
 
                 // A span of one minute or less cannot be split any further. The throw ends the
                 // current division branch, and the caller records it as a Detenido request.
@@ -413,11 +413,11 @@ namespace SATProcessCore.BusinessLayer.WebService
                 // The split unit is picked from the span length: more than a day uses minutes,
                 // more than an hour uses hours, and anything shorter uses seconds.
                 if (diference.TotalDays > 1)
-                    modoDivision = LORVAVEX.EVRERA.Funciones.eSplitDateMode.Dividir_en_Minutos;
+                    modoDivision = LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Dividir_en_Minutos;
                 else if (diference.TotalHours > 1)
-                    modoDivision = LORVAVEX.EVRERA.Funciones.eSplitDateMode.Dividir_en_Horas;
+                    modoDivision = LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Dividir_en_Horas;
                 else
-                    modoDivision = LORVAVEX.EVRERA.Funciones.eSplitDateMode.Dividir_en_Segundos;
+                    modoDivision = LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Dividir_en_Segundos;
 
 
                 if (verification.NumeroCFDIs > 0 && verification.CodEstatus == "5003")
@@ -455,7 +455,7 @@ namespace SATProcessCore.BusinessLayer.WebService
 
                     // In minute mode one extra second is added to the span before converting it to
                     // days. In every other mode nothing is added.
-                    int usuarioDeDivision = modoDivision == LORVAVEX.EVRERA.Funciones.eSplitDateMode.Dividir_en_Minutos ? 1 : 0;
+                    int usuarioDeDivision = modoDivision == LORVAVEX.PROCNASA.Funciones.eSplitDateMode.Dividir_en_Minutos ? 1 : 0;
 
                     // The estimate is the daily average multiplied by the span in days. For
                     // example, 300,000 per day over 10 days is 3,000,000, which is 3 packages with
@@ -472,7 +472,7 @@ namespace SATProcessCore.BusinessLayer.WebService
 
                 // SplitDate returns rows whose first two columns are the start and end of each
                 // sub-range. They are converted back from their string form.
-                foreach (DataRow dr in LORVAVEX.EVRERA.Funciones.SplitDate(satRequest.FechaInicial, satRequest.FechaFinal, numberOfIntervals, modoDivision).Rows)
+                foreach (DataRow dr in LORVAVEX.PROCNASA.Funciones.SplitDate(satRequest.FechaInicial, satRequest.FechaFinal, numberOfIntervals, modoDivision).Rows)
                 {
                     newDates.Add(new DateRange(Convert.ToDateTime(dr[0].ToString()), Convert.ToDateTime(dr[1].ToString())));
                 }

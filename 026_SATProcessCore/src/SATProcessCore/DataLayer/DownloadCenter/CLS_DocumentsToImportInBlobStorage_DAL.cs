@@ -1,10 +1,11 @@
 using AZCopyStorage.ConfigBlob.Common;
 using AZCopyStorage.ConfigBlob.Entities;
-using MinetraStorage.Entities;
+using ConsoftStorage.Entities;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.DataAccess;
 using SATProcessCore.EntityObjects.SATProcess;
 using SATProcessCore.Global;
+using Funciones = SATProcessCore.Global.Funciones;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,5 +1,5 @@
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
-using LORVAVEX.EVRERA.DataAccess;
+using LORVAVEX.PROCNASA.DataAccess;
 using SATProcessCore.EntityObjects.Enums.DownloadCenter;
 using System;
 using System.Collections.Generic;
@@ -47,7 +47,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
         public CLS_SchedulingDocument_DAL(string connectionString = "")
         {
             //Setting values
-            ConnectionString = string.IsNullOrWhiteSpace(connectionString) ? LORVAVEX.EVRERA.GLOBAL.CONFIG.SystemConnectionString : connectionString;
+            ConnectionString = string.IsNullOrWhiteSpace(connectionString) ? LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString : connectionString;
             // Every query in the class builds its table name from this field. The emptiness checks
             // in each method test this value, which is always the book name constant once
             // construction is done.

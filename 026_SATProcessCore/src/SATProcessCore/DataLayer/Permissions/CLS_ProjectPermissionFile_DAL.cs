@@ -2,7 +2,7 @@ using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.Classes;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.EntityObjects.Permissions;
 using System;
 using System.Collections.Generic;

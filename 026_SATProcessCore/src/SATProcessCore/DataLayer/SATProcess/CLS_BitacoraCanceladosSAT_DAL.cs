@@ -1,9 +1,9 @@
-using metadatos.CfdiMetadataReader;
+using static metadatos.CfdiMetadataReader;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess;
-using LORVAVEX.EVRERA.DataAccess;
-using LORVAVEX.EVRERA.GLOBAL;
+using LORVAVEX.PROCNASA.DataAccess;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using System;
 using System.Collections.Generic;
 using System.Data;

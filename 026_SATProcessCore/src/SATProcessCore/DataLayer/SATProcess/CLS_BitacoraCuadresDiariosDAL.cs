@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
-using LORVAVEX.MINETRA.FASTTRACK.DataLayer;
 
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;

@@ -5,9 +5,8 @@ using System.Data.SqlClient;
 using System.Linq;
 
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
-using LORVAVEX.MINETRA.FASTTRACK.DataLayer;
 
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 
@@ -174,7 +173,7 @@ namespace SATProcessCore.DataLayer.SATProcess
         /// Unlike ImportarCFDIsFaltantes, this uses the instance connection and returns an empty
         /// string when no rows come back.
         /// </summary>
-        public string ImportarCFDIsFaltantesPorTipoComprobante(DateTime FechaInicio, DateTime FechaFinal, string CompaniaRFC, EntityObjects.SATProcess.eInvoiceType TipoComprobante, int ProjectId = 0)
+        public string ImportarCFDIsFaltantesPorTipoComprobante(DateTime FechaInicio, DateTime FechaFinal, string CompaniaRFC, EntityObjects.Enums.Historics.eInvoiceType TipoComprobante, int ProjectId = 0)
         {
             try
             {
@@ -293,12 +292,12 @@ namespace SATProcessCore.DataLayer.SATProcess
 
                 if (row["TipoComprobante"] != DBNull.Value)
                 {
-                    CFDIsFaltantesInfo.TipoComprobante = (EntityObjects.SATProcess.eInvoiceType)Convert.ToInt32(row["TipoComprobante"]);
+                    CFDIsFaltantesInfo.TipoComprobante = (EntityObjects.Enums.Historics.eInvoiceType)Convert.ToInt32(row["TipoComprobante"]);
                 }
 
                 if (row["Estatus"] != DBNull.Value)
                 {
-                    CFDIsFaltantesInfo.Estatus = (EntityObjects.SATProcess.eVoucherStatus)Convert.ToInt32(row["Estatus"]);
+                    CFDIsFaltantesInfo.Estatus = (EntityObjects.Enums.Historics.eVoucherStatus)Convert.ToInt32(row["Estatus"]);
                 }
                 return CFDIsFaltantesInfo;
             }

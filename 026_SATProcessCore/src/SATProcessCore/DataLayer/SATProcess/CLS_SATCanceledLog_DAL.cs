@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
 namespace SATProcessCore.DataLayer.SATProcess
 {

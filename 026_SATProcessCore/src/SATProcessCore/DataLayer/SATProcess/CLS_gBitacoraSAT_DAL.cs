@@ -1,9 +1,8 @@
 using System;
 
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
-using LORVAVEX.MINETRA.FASTTRACK.DataLayer;
 
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;

@@ -1,14 +1,14 @@
 namespace SATProcessCore.DataLayer.SATWSProcess
 {
-    using LORVAVEX.EVRERA.BackgroundTask;
-    using LORVAVEX.EVRERA.DataAccess;
+    using LORVAVEX.PROCNASA.BackgroundTask;
+    using LORVAVEX.PROCNASA.DataAccess;
     using SATProcessCore.BusinessLayer.SATWSProcess;
     using SATProcessCore.EntityObjects.SATWSProcess;
     using System;
     using System.Collections.Generic;
     using System.Data;
     using System.Text;
-    using LORVAVEX.EVRERA.GLOBAL;
+    using static LORVAVEX.PROCNASA.GLOBAL;
     using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
     using LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects;
@@ -39,7 +39,7 @@ namespace SATProcessCore.DataLayer.SATWSProcess
         {
             if (string.IsNullOrWhiteSpace(ConnectionString))
             {
-                this.ConnectionString = LORVAVEX.EVRERA.GLOBAL.CONFIG.SystemConnectionString;
+                this.ConnectionString = LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString;
             }
             else
             {
@@ -1680,6 +1680,11 @@ namespace SATProcessCore.DataLayer.SATWSProcess
             public Int32 CantidadEmitidosBD { get; set; }
             /// <summary>Total de recibidos en la BD</summary>
             public Int32 CantidadRecibidosBD { get; set; }
+            /// <summary>RFC emisor y receptor de la compañía cuyos conteos guarda el día</summary>
+            public string RfcEmisor { get; set; }
+            public string RfcReceptor { get; set; }
+            /// <summary>Metadatos menos comprobantes en la BD del tipo que se revisa</summary>
+            public Int32 Diferencia { get; set; }
             /// <summary>Validacion de emitidos o recibidos ya analizado</summary>
             public TiposComprobante AnalisisExecutado { get; set; }
             /// <summary>Validacion de emitidos o recibidos ya actualizado en cfdi diario</summary>

@@ -12,7 +12,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.EntityObjects.Permissions;
 using System.Data.SqlClient;
@@ -128,7 +128,7 @@ namespace SATProcessCore.DataLayer.SATWSProcess
                     fieldsToUpdate.Add(new CLS_FieldValues("FechaInicial", SolicitudInfo.FechaInicial.ToString(), ModEnums.FieldType.Date));
                     fieldsToUpdate.Add(new CLS_FieldValues("FechaFinal", SolicitudInfo.FechaFinal.ToString(), ModEnums.FieldType.Date));
                     fieldsToUpdate.Add(new CLS_FieldValues("RFCSolicitante", SolicitudInfo.RFCSolicitante));
-                    fieldsToUpdate.Add(new CLS_FieldValues("RFCEmisor", SolicitudInfo.RFCEmisor, ModEnums.FieldType.Number));
+                    fieldsToUpdate.Add(new CLS_FieldValues("RFCEmisor", SolicitudInfo.RFCEmisor));
                     fieldsToUpdate.Add(new CLS_FieldValues("RFCReceptor", SolicitudInfo.RFCReceptor));
                     fieldsToUpdate.Add(new CLS_FieldValues("TipoSolicitud", SolicitudInfo.TipoSolicitud));
                     fieldsToUpdate.Add(new CLS_FieldValues("IdSolicitud", SolicitudInfo.IdSolicitud));
@@ -784,7 +784,7 @@ namespace SATProcessCore.DataLayer.SATWSProcess
                         + string.Format(@"BEGIN TRY {0}", "\n")
                         + string.Format(@"  BEGIN TRANSACTION {0}", "\n")
                         + string.Format(@"      UPDATE {0} SET {1}=0 WHERE NUM_DOC={2} {3}", HeaderTableName, "PrioridadEnCola", Num_Doc, "\n")
-                        + string.Format(@"      UPDATE {0} SET {1}={1}-1 WHERE {2} = {3} OR {2} = {4} {5}", HeaderTableName, "PrioridadEnCola", "EstatusAuditaNET", (int)SolicitudSAT.Status.EsperaDescarga, (int)SolicitudSAT.Status.Procesando, "\n")
+                        + string.Format(@"      UPDATE {0} SET {1}={1}-1 WHERE {2} = {3} OR {2} = {4} {5}", HeaderTableName, "PrioridadEnCola", "EstatusAuditaNET", (int)SolicitudSAT.Status.EsperaDescarga, (int)SolicitudSAT.Status.EsperaRecuperacion, "\n")
                         + string.Format(@"  COMMIT TRANSACTION {0}", "\n")
                         + string.Format(@"END TRY {0}", "\n")
                         + string.Format(@"BEGIN CATCH {0}", "\n")

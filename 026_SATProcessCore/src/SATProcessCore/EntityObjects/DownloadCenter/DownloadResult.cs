@@ -16,7 +16,7 @@ namespace SATProcessCore.EntityObjects.DownloadCenter
 
         public DownloadResult() { }
 
-        public DownloadResult(int scheduledDocumentId, int projectId, bool result, string message, string data)
+        public DownloadResult(int scheduledDocumentId, int projectId, bool result, string message = null, string data = null)
         {
             ScheduledDocumentId = scheduledDocumentId;
             ProjectId = projectId;

@@ -26,7 +26,8 @@ namespace SATProcessCore.EntityObjects.Enums
             [Description("Web Scraping")]
             WebScraping,
             [Description("Mixto")]
-            WebServiceAndWebScraping
+            WebServiceAndWebScraping,
+            Metadatos = WebService
         }
         /// <summary>
         /// Mixed combines more than one of the other types.
@@ -42,7 +43,9 @@ namespace SATProcessCore.EntityObjects.Enums
             [Description("Estatus")]
             InvoiceStatus,
             [Description("Mixto")]
-            Mixed
+            Mixed,
+            Completa = DateRange,
+            WebScrapingUUIDEmpatados = ByUUIDs
         }
         /// <summary>
         /// Proviene de

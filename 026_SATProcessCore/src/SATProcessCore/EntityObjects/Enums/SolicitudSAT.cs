@@ -8,7 +8,11 @@ namespace SATProcessCore.EntityObjects.Enums
         public enum InvoiceType
         {
             Emited,
-            Received
+            Received,
+            Issued = Emited,
+            Emitidas = Emited,
+            SentInvoices = Emited,
+            ReceivedInvoices = Received
         }
         /// <summary>
         /// Values are stored as numbers, so reordering or inserting members changes the meaning of
@@ -65,7 +69,16 @@ namespace SATProcessCore.EntityObjects.Enums
             Expirada,
             DivisionMaximaAlcanzada,
             Descartada,
-            TerminadaSinVerificar
+            TerminadaSinVerificar,
+            EnProcesoSinConexion,
+            Solicitada = Nueva,
+            SolicitudAceptada = Aceptada,
+            TerminadaEnviada = Terminada,
+            ExceptionSolicitud = Error,
+            EsperaExtraccion = PorExtraer,
+            EsperaImportacion = PorImportar,
+            Recuperado = Recuperada,
+            RecuperacionCompleta = Recuperada
         }
     }
 }

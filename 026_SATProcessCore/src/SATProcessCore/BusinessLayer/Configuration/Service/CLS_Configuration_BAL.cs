@@ -2,7 +2,6 @@ using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using SATProcessCore.DataLayer.Configuration.Service;
 using SATProcessCore.EntityObjects.Configuration.Service;
-using SATProcessCore.EntityObjects.ProcessConfiguration;
 using System;
 
 namespace SATProcessCore.BusinessLayer.Configuration.Service

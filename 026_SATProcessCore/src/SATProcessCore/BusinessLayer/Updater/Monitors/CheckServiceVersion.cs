@@ -1,4 +1,4 @@
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.BusinessLayer.Updater.Persistence;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.EntityObjects.Updater;

@@ -18,7 +18,7 @@ namespace SATProcessCore.DataLayer.Configuration.Blobs
         /// </summary>
         public readonly CLS_BlobConfiguration_Info DEFAULT_CONFIGURATION = new CLS_BlobConfiguration_Info
         {
-            MinetraUserInitials = LORVAVEX.PROCNASA.GLOBAL.gUsuario != null ? LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales : string.Empty,
+            ConsoftUserInitials = LORVAVEX.PROCNASA.GLOBAL.gUsuario != null ? LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales : string.Empty,
             StartTimeOfExport = new DateTime(2000, 1, 1, 17, 0, 0),
             EndTimeOfExport = new DateTime(2000, 1, 1, 23, 30, 0),
             MaxRetries = 5,
@@ -28,7 +28,7 @@ namespace SATProcessCore.DataLayer.Configuration.Blobs
             BookName = "gMaestraSAT",
             FieldName = "XmlSAT",
 
-            UploadMethod = UploadMethods.MinetraStorageClient,
+            UploadMethod = UploadMethods.ConsoftStorageClient,
             AzCopyPath = "",
             FilesToUploadPath = ""
         };

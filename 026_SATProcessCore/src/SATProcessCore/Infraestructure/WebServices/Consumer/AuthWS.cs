@@ -1,4 +1,4 @@
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Global.Authorization;
+using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Global.Authorization;
 using SATProcessCore.Exceptions.Errors;
 using System;
 

@@ -8,7 +8,6 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using SATProcessCore;
 using SATProcessCore.BusinessLayer;
-using SATProcessCore.BusinessLayer.CFDI;
 using SATProcessCore.BusinessLayer.DownloadCenter;
 using SATProcessCore.BusinessLayer.DownloadCenter.DocumentsTypes;
 using SATProcessCore.BusinessLayer.SATWSProcess;
@@ -17,11 +16,8 @@ using SATProcessCore.EntityObjects;
 using SATProcessCore.EntityObjects.AutomaticDownloadParams;
 using SATProcessCore.EntityObjects.DownloadCenter;
 using SATProcessCore.EntityObjects.Enums;
-using SATProcessCore.EntityObjects.Estructuras;
 using SATProcessCore.EntityObjects.Permissions;
 using SATProcessCore.EntityObjects.SATWSProcess;
-using SATProcessCore.EntityObjects.SATWSProcess.Plugins;
-using SATProcessCore.EntityObjects.SATWSProcess.StatusLog;
 using SATProcessCore.Global;
 using SATProcessCore.Properties;
 using System;
@@ -33,6 +29,9 @@ using System.Text.RegularExpressions;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
 {
+    // The service's Funciones, which AuditaNET.Core's namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Funciones would hide here.
+    using Funciones = SATProcessCore.Global.Funciones;
+
     public class CLS_AnalisisMetadatos
     {
         #region ServerZero
@@ -91,6 +90,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
             {
                 _ConnectionString = PROCNASA.GLOBAL.CONFIG.SystemConnectionString;
             }
+            this.ConnectionString = _ConnectionString;
 
             LogBAL = new LogVerificationCancelledBAL("");
         }
@@ -505,13 +505,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                 }
 
                 CryptoBAL = new CLS_Certificate_BAL();
-                iCertificate = CryptoBAL.GetByConnection(_ConnectionString, solicitudSAT.ProjectId);
+                iCertificate = CryptoBAL.GetByConnection(ConnectionString, solicitudSAT.ProjectId);
 
                 CLS_SATWS_Peticiones iPeticiones = new CLS_SATWS_Peticiones(iCertificate);
-                string errorSolicitud = iPeticiones.SendRequestWSSAT(solicitudSAT, ConnectorSATCore.SolicitaDescargaService.TipoDescargaMasivaTerceros.CFDI, estadoComprobante);
+                string errorSolicitud = iPeticiones.SendRequestWSSAT(solicitudSAT, ConnectorSATCore.SolicitaDescargaService.TipoDescargaMasivaTerceros.Metadata, estadoComprobante);
 
                 if (!string.IsNullOrWhiteSpace(errorSolicitud))
-                    errorSolicitud = iPeticiones.SendRequestWSSAT(solicitudSAT, ConnectorSATCore.SolicitaDescargaService.TipoDescargaMasivaTerceros.CFDI, estadoComprobante);
+                    errorSolicitud = iPeticiones.SendRequestWSSAT(solicitudSAT, ConnectorSATCore.SolicitaDescargaService.TipoDescargaMasivaTerceros.Metadata, estadoComprobante);
 
                 if (!string.IsNullOrWhiteSpace(errorSolicitud))
                     throw new Exception(errorSolicitud);
@@ -561,7 +561,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                 do
                 {                                       
                     CryptoBAL = new CLS_Certificate_BAL();
-                    iCertificate = CryptoBAL.GetByConnection(_ConnectionString, solicitudSAT.ProjectId);
+                    iCertificate = CryptoBAL.GetByConnection(ConnectionString, solicitudSAT.ProjectId);
 
                     iPeticiones = new CLS_SATWS_Peticiones(iCertificate);
                     Log($"VerifyRequestWSSAT...");
@@ -704,7 +704,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
 
                     string MessageError = string.Empty;
                     CryptoBAL = new CLS_Certificate_BAL();
-                    iCertificate = CryptoBAL.GetByConnection(_ConnectionString, solicitudSAT.ProjectId);
+                    iCertificate = CryptoBAL.GetByConnection(ConnectionString, solicitudSAT.ProjectId);
 
                     CLS_DescargaInfo DescargaInfo = new CLS_DescargaInfo(new CLS_SATWS_Peticiones(iCertificate).DownloadFromSWSATOneByOne(solicitudSAT, ExecutionPathZip, ref MessageError, iVerificacion.Paquetes[0]));
                     if (!string.IsNullOrWhiteSpace(MessageError))

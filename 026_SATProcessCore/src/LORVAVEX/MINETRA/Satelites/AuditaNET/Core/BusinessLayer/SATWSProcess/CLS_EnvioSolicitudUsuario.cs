@@ -19,22 +19,27 @@ using System.Text.RegularExpressions;
 
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Global.Authorization;
+using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Global.Authorization;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using SATProcessCore.BusinessLayer.Permissions;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.EntityObjects.Permissions;
 using LORVAVEX.PROCNASA;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using static LORVAVEX.PROCNASA.BusinessLayer.CLS_ServerZeroClient;
 using SATProcessCore.Properties;
 using LORVAVEX.PROCNASA.BusinessLayer;
-using SATProcessCore.BusinessLayer.Log;
 using SATProcessCore.EntityObjects;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
 {
+    // The service's Funciones, which AuditaNET.Core's namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Funciones would hide here.
+    using Funciones = SATProcessCore.Global.Funciones;
+
+    // CLS_GeneralConfig_BAL is AuditaNET.Core's (LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer, an enclosing namespace): its entity.
+    using CLS_GeneralConfig_Info = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.CLS_GeneralConfig_Info;
+
     /// <summary>
     /// Clase base para envío de solicitudes de usuario
     /// </summary>

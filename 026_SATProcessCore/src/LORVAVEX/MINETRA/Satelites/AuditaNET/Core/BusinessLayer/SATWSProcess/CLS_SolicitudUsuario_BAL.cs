@@ -19,6 +19,9 @@ using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
 {
+    // The service's Funciones, which AuditaNET.Core's namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Funciones would hide here.
+    using Funciones = SATProcessCore.Global.Funciones;
+
 
     /// <summary>
     /// Provides access to the business logic for solicitudusuario.

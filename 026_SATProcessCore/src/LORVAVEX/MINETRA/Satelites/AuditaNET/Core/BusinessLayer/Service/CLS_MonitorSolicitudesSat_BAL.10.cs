@@ -12,6 +12,7 @@ using SATProcessCore.Global;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
         /// <summary>
@@ -243,7 +244,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                                             foreach (var record in userRequests
                                                                    .FindAll(x => x.EstatusSolicitud == CLS_SolicitudUsuario_Info.Estatus_Solicitud.Reagendada))
                                                 project.RescheduleBAL
-                                                       .RescheduleUserRequest(record);
+                                                       .RescheduleUserRequest(record, true);
                                     }
                                 }
 

@@ -1,24 +1,16 @@
 using Ionic.Zip;
-using LORVAVEX.MINETRA.ConnectorSAT;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DowloadCenter;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Settings;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataAccessLayerSQLServer.Settings;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.DownloadCenter;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using SATProcessCore.BusinessLayer.Configuration.Service;
 using SATProcessCore.BusinessLayer.DownloadCenter;
-using SATProcessCore.BusinessLayer.Sat;
 using SATProcessCore.BusinessLayer.SATWSProcess;
 using SATProcessCore.BusinessLayer.Service;
-using SATProcessCore.BusinessLayer.Settings;
 using SATProcessCore.BusinessLayer.WebScraping;
 using SATProcessCore.BusinessLayer.WebService;
 using SATProcessCore.EntityObjects.Configuration;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.EntityObjects.Enums.DownloadCenter;
 using SATProcessCore.EntityObjects.SATWSProcess;
-using SATProcessCore.EntityObjects.Settings;
 using SATProcessCore.Global;
 using System;
 using System.Collections.Generic;
@@ -29,6 +21,7 @@ using System.Threading.Tasks;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
         #region Centinelas

@@ -3,20 +3,14 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using LORVAVEX.MINETRA.CoreFoundation.Common.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.CommonExceptions;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects.InternalBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Configuration.Service;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Configuration.Service;
 using SATProcessCore.BusinessLayer.DownloadCenter;
 using SATProcessCore.Global;
 using SATProcessCore.BusinessLayer.Service;
-using SATProcessCore.BusinessLayer.Configuration.EbookUser;
-using SATProcessCore.EntityObjects.Configuration.EbookUser;
 using SATProcessCore.BusinessLayer.Configuration.Service;
 using SATProcessCore.EntityObjects.Configuration.Service;
-using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Parametrizacion_Info;
 using System.Net.Http;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
@@ -32,6 +26,7 @@ using SATProcessCore.EntityObjects.Historics;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
         #region Metodos
@@ -42,7 +37,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
             {
                 // Builds the scheduling-document access from one connection string; the same
                 // string is passed to both inner business objects and to the wrapper itself.
-                var standardSchedulingDocument = new CLS_StandardSchedulingDocument(new CLS_SchedulingDocument_BAL(Funciones.TbConnectionString), new CLS_SchedulingCompanies_BAL(Funciones.TbConnectionString), Funciones.TbConnectionString);
+                var standardSchedulingDocument = new CLS_StandardSchedulingDocument(new CLS_SchedulingDocument_BAL(CLS_ServiceSettings.CentralConnectionString), new CLS_SchedulingCompanies_BAL(CLS_ServiceSettings.CentralConnectionString), CLS_ServiceSettings.CentralConnectionString);
                 // Window of days looked back from now when checking for scheduled documents; with
                 // 15 and a current date of the 20th, the window starts on the 5th.
                 int defaultRequestDaysRange = 15;
@@ -479,7 +474,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 int rowCount = 0;
                 // Issued invoices are checked against missing issued UUIDs; every other invoice
                 // type uses the received list.
-                if (req.InvoiceType == CLS_SolicitudInfo.eSolicitudTipoFactura.Emitido)
+                if (req.InvoiceType == SolicitudSAT.InvoiceType.Emited)
                 {
                     rowCount = tmp.GetMissingEmitedUUIDs(req.FechaInicial, req.FechaFinal, req.RFCSolicitante).Rows.Count;
                 }

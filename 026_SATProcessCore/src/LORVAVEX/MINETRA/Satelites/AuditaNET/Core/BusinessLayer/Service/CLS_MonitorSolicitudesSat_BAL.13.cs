@@ -7,6 +7,7 @@ using SATProcessCore.BusinessLayer.Service;
 using SATProcessCore.EntityObjects.DownloadCenter;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.EntityObjects.Enums.DownloadCenter;
+using SATProcessCore.EntityObjects.Enums.Historics;
 using SATProcessCore.EntityObjects.SATProcess;
 using SATProcessCore.Global;
 
@@ -160,9 +161,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
         /// Writes a log entry visible to both the user and support, through the log service of the
         /// user's project.
         /// </summary>
-        private CLS_ScheduledDocumentLog_Info SaveLog(CLS_SolicitudUsuario_Info userRequest, eLogType logType, string step, string message, bool findLast)
+        private CLS_ScheduledDocumentLog_Info SaveLog(CLS_SolicitudUsuario_Info userRequest, eLogType logType, string step, string message, bool saveDb = true)
         {
-            return CLS_ServiceSettings.ProjectsMonitored[userRequest.IdProject].ScheduledDocumentLogBAL.SaveLog(userRequest, logType, step, message, findLast, eLogLevel.UserAndSupport);
+            return CLS_ServiceSettings.ProjectsMonitored[userRequest.IdProject].ScheduledDocumentLogBAL.SaveLog(userRequest, logType, step, message, saveDb, eLogLevel.UserAndSupport);
         }
         #endregion
         #endregion

@@ -1,4 +1,3 @@
-using Microsoft.Win32.TaskScheduler;
 using System;
 using System.Collections.Generic;
 using System.ServiceProcess;
@@ -8,47 +7,30 @@ using System.Security.Cryptography.X509Certificates;
 
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
-using LORVAVEX.PROCNASA.DATA;
 using SATProcessCore.Global;
 using SATProcessCore.EntityObjects.Enums;
+using SATProcessCore.EntityObjects.Enums.Historics;
 using SATProcessCore.EntityObjects.Historics;
-using SATProcessCore.EntityObjects.NominaSat;
 using SATProcessCore.EntityObjects.Enums.DownloadCenter;
-using SATProcessCore.EntityObjects.Enums.PhpWebScraping;
-using SATProcessCore.EntityObjects.CertificationSat;
-using SATProcessCore.EntityObjects.Certification.Enums;
 using SATProcessCore.EntityObjects.SATWSProcess;
 
 using Ionic.Zip;
 
 using SATProcessCore.EntityObjects.DownloadCenter;
 
+using SATProcessCore.BusinessLayer;
 using SATProcessCore.BusinessLayer.Service;
 using SATProcessCore.BusinessLayer.SATProcess;
 
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
-using LORVAVEX.PROCNASA.GLOBAL;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.Accounts;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.CorpusAccounts;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.AuxiliaryAccounts;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.CenterCost.Concept;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.CenterCost;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.ExpenditureCentres;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.Reports;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.AccountTypes;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.ConfigurationAccounts;
 using ServerZeroCore.BusinessLayer;
 using SATProcessCore.EntityObjects.SATProcess;
 using System.Xml.Linq;
 using System.Net.Http;
 using System.Management;
-using LORVAVEX.Connectors.Sat.Core;
-using LORVAVEX.Connectors.Sat.Core.BusinessLayer;
-using LORVAVEX.Connectors.Sat.Core.BusinessLayer.Services.PhpWebscraping;
-using LORVAVEX.Connectors.Sat.Core.EntityObjects.Inputs.BatchDownloadCfdiRequest;
-using LORVAVEX.Connectors.Sat.Core.BusinessLayer.Abstractions;
 using System.Runtime.InteropServices;
 
 using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info;
@@ -57,6 +39,7 @@ using HtmlAgilityPack;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
 
@@ -212,7 +195,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                                 "");
 
                         SATProcessCore.EntityObjects.Enums.SolicitudSAT.InvoiceType invoiceType = (IsIssued) ?
-                            SATProcessCore.EntityObjects.Enums.SolicitudSAT.InvoiceType.Issued : SATProcessCore.EntityObjects.Enums.SolicitudSAT.InvoiceType.Received;
+                            SATProcessCore.EntityObjects.Enums.SolicitudSAT.InvoiceType.Emited : SATProcessCore.EntityObjects.Enums.SolicitudSAT.InvoiceType.Received;
 
                         phpWebScraping_BAL.DownloadAndImportXmlByUUIDs(
                             missingInvoices,

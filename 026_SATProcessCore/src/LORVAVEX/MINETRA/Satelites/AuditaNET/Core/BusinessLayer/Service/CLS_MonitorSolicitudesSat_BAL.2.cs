@@ -10,11 +10,11 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Global = SATProcessCore.Global;
 using SolicitudSAT = SATProcessCore.EntityObjects.Enums.SolicitudSAT;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Global = SATProcessCore.Global;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
         #region ///* METADATA METHODS *///

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.BusinessLayer;
@@ -17,7 +16,6 @@ using ServerZeroCore.Global;
 using SATProcessCore.BusinessLayer;
 using SATProcessCore.BusinessLayer.Configuration.Service;
 using SATProcessCore.BusinessLayer.Service;
-using SATProcessCore.BusinessLayer.SATFiel;
 using SATProcessCore.BusinessLayer.SATProcess;
 using SATProcessCore.BusinessLayer.SATWSProcess;
 using SATProcessCore.BusinessLayer.WebScraping;
@@ -27,6 +25,7 @@ using Status = SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
         #region Metodos Privados
@@ -99,14 +98,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 
                         }, TaskContinuationOptions.OnlyOnFaulted);
                     }
-                    else if (iDescarga.ByWebScraping && !iDescarga.Procesando && iDescarga.EstatusAuditaNET == Status.None)
+                    else if (iDescarga.ByWebScraping && !iDescarga.Procesando && iDescarga.EstatusAuditaNET == Status.Nueva)
                     {
                         Task.Factory.StartNew(() =>
                         {
                             try
                             {
                                 iDescarga.Procesando = true;
-                                CLS_WebScrapingProcesses_BAL.DownloadSATRequestByWebScraping(projectSetting, iDescarga);
+                                projectSetting.SmartEngine.DownloadSATRequestByWebScraping(iDescarga);
 
                                 var solicitud = projectSetting.CentralSolicitudUsuario_BAL.GetEntityObjectByIdInterno(iDescarga.IdSolicitudUsuario);
                                 // The daily reconciliation runs only after a web-scraping download

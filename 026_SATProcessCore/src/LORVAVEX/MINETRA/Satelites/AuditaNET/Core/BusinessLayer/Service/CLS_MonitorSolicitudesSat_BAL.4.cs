@@ -19,6 +19,7 @@ using System.Threading.Tasks;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     /// <summary>
     /// Corresponde del lado del negocio del monitoreo de solicitudes SAT.
     /// </summary>
@@ -441,7 +442,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                     // recuperamos la información del documento
                     var isAutomatic = false;
                     var scheduleDoc = projectSettings.StandardSchedulingDocumentBAL.GetScheduledDocument(centralUserRequest.ScheduledDocumentID);
-                    var isProcessAs = false;
+                    var isProcessAs = eProcessAs.NINGUNO;
                     if (scheduleDoc != null)
                     {
                         isAutomatic = scheduleDoc.Automatic;

@@ -1,7 +1,5 @@
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service.Wrapper;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.Global;
-using SATProcessCore.Process;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -12,6 +10,7 @@ using System.Windows.Forms;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 { 
+    using Funciones = SATProcessCore.Global.Funciones;
 
     #region MonitorSolicitudesSat
 

@@ -9,23 +9,15 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using SATProcessCore.BusinessLayer.Configuration.Service;
 using SATProcessCore.BusinessLayer.SATWSProcess;
 using SATProcessCore.BusinessLayer.Service;
-using SATProcessCore.Configuration;
-using SATProcessCore.DataAccess.DAO.SATProcess;
-using SATProcessCore.DataAccess.DAOFactory;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.EntityObjects.SATWSProcess;
 using SATProcessCore.Global;
-using MinetraLogic;
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
+    using DownloadCenter = SATProcessCore.EntityObjects.Enums.DownloadCenter;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
-        private bool _bCheckingTask;
-        private SATProcessCore.BusinessLayer.Configuration.Service.CLS_TaskConfiguration_BAL TaskConfigurationBAL;
-        private CLS_SolicitudesPendientes_BAL _SolicitudesPendientes;
-        private CLS_DescargasPendientes_BAL _DescargasPendientes;
-        private CLS_ExtraccionesPendientes_BAL _ExtraccionesPendientes;
-        private CLS_ImportacionesPendientes_BAL _ImportacionesPendientes;
         /// <summary>
         /// Computes progress and the final outcome for every user request returned for percentage
         /// calculation in this project. Each request is handled in its own try block, so an
@@ -167,7 +159,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                         // it is stopped.
                         if (SU.IsScheduled && dSAT > 0 && sCFDISCountSAT == rCSAT + dSAT)
                         {
-                            if (projectSettings.RescheduleBAL.RescheduleUserRequest(SU) == DownloadCenter.eReschedulingStatus.Done) continue;
+                            if (projectSettings.RescheduleBAL.RescheduleUserRequest(SU, true) == DownloadCenter.eReschedulingStatus.Done) continue;
                             SU.EstatusSolicitud = CLS_SolicitudUsuario_Info.Estatus_Solicitud.Detenido;
                             SU.Status = CLS_SolicitudUsuario_Info.InternalStatus.InternalError;
                             csub.Save(SU);
@@ -244,10 +236,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                                 bool allSATRequestUsesWebScraping = lSATRequest.All(x => x.DownloadMethod == GlobalEnums.DownloadMethod.WebScraping);
                                 // Both method and type collapse to Both when the SAT requests do
                                 // not all agree on a single value.
-                                GlobalEnums.DownloadMethod downloadMethod = allSATRequestUsesWebService ? GlobalEnums.DownloadMethod.WebService : allSATRequestUsesWebScraping ? GlobalEnums.DownloadMethod.WebScraping : GlobalEnums.DownloadMethod.Both;
+                                GlobalEnums.DownloadMethod downloadMethod = allSATRequestUsesWebService ? GlobalEnums.DownloadMethod.WebService : allSATRequestUsesWebScraping ? GlobalEnums.DownloadMethod.WebScraping : GlobalEnums.DownloadMethod.WebServiceAndWebScraping;
                                 bool allSATRequestsDangeRange = lSATRequest.All(x => x.DownloadType == GlobalEnums.DownloadType.DateRange);
                                 bool allSATRequestsByUUIDs = lSATRequest.All(x => x.DownloadType == GlobalEnums.DownloadType.ByUUIDs);
-                                GlobalEnums.DownloadType downloadyType = allSATRequestsDangeRange ? GlobalEnums.DownloadType.DateRange : allSATRequestsByUUIDs ? GlobalEnums.DownloadType.ByUUIDs : GlobalEnums.DownloadType.Both;
+                                GlobalEnums.DownloadType downloadyType = allSATRequestsDangeRange ? GlobalEnums.DownloadType.DateRange : allSATRequestsByUUIDs ? GlobalEnums.DownloadType.ByUUIDs : GlobalEnums.DownloadType.Mixed;
 
                                 SU.DownloadMethod = downloadMethod;
                                 SU.DownloadType = downloadyType;
@@ -275,7 +267,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                                                 DateTime FFecha = sol.FechaFinal;
                                                 
                                                 DataTable dtAux = null;
-                                                if (sol.InvoiceType == SolicitudSAT.TipoComprobante.Emitidos)
+                                                if (sol.InvoiceType == SolicitudSAT.InvoiceType.Emited)
                                                 {
                                                     dtAux = metadataBAL.GetTableEmitidos(IFecha, FFecha, RfcS, true);
                                                 }

@@ -2,7 +2,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
     using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
-    using LORVAVEX.PROCNASA.GLOBAL;
+    using static LORVAVEX.PROCNASA.GLOBAL;
     using SATProcessCore.BusinessLayer;
     using SATProcessCore.BusinessLayer.Historics;
     using SATProcessCore.BusinessLayer.Permissions;
@@ -12,6 +12,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
     using SATProcessCore.EntityObjects.Configuration.Service;
     using SATProcessCore.EntityObjects.DownloadCenter;
     using SATProcessCore.EntityObjects.Enums;
+    using SATProcessCore.EntityObjects.Enums.Historics;
     using SATProcessCore.EntityObjects.Historics;
     using SATProcessCore.EntityObjects.Permissions;
     using SATProcessCore.Global;
@@ -43,8 +44,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                     // These two built-in daily tasks run whatever the configured task list holds,
                     // but only after ExecuteDefaultTasks has returned early when that list is
                     // empty.
-                    LstAdditionalScheduledTasks.Add(new CLS_ScheduledTask_Info() { Periodicity = ePeriodicidad.Diario, Time = new DateTime(2000, 1, 1, 23, 30, 0), Retries = 3, RetryTime = 10, Key = "VERIFY_RECURRENT_SCHEDULED_DOCUMENTS", Enabled = true, TaskKey = "Verify Recurrent Scheduled Documents" });
-                    LstAdditionalScheduledTasks.Add(new CLS_ScheduledTask_Info() { Periodicity = ePeriodicidad.Diario, Time = new DateTime(2000, 1, 1, 22, 00, 0), Retries = 3, RetryTime = 10, Key = "PURGE_HISTORICAL_REGISTERS", Enabled = true, TaskKey = "Purge Historical Registers" });
+                    LstAdditionalScheduledTasks.Add(new CLS_ScheduledTask_Info() { Periodicity = ePeriodicidad.Diaria, Time = new DateTime(2000, 1, 1, 23, 30, 0), Retries = 3, RetryTime = 10, Key = "VERIFY_RECURRENT_SCHEDULED_DOCUMENTS", Enabled = true, TaskKey = "Verify Recurrent Scheduled Documents" });
+                    LstAdditionalScheduledTasks.Add(new CLS_ScheduledTask_Info() { Periodicity = ePeriodicidad.Diaria, Time = new DateTime(2000, 1, 1, 22, 00, 0), Retries = 3, RetryTime = 10, Key = "PURGE_HISTORICAL_REGISTERS", Enabled = true, TaskKey = "Purge Historical Registers" });
                     CLS_PerformTask_BAL OPerforTask_BAL = new CLS_PerformTask_BAL();
                     foreach (CLS_ScheduledTask_Info AddTask in LstAdditionalScheduledTasks)
                     {
@@ -92,7 +93,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                             TaskKey = $"{iTask.ProcessType}_{CONFIG.ProjectCode}",
                             Retries = iTask.Retries,
                             RetryTime = iTask.RetryTime,
-                            Time = iTask.ExecutionTime,
+                            Time = iTask.Time,
                             Periodicity = iTask.Periodicity,
                             DaysOfWeek = iTask.DaysOfWeek,
                             DaysOfMonth = iTask.DaysOfMonth,
@@ -462,7 +463,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 {
                     Key = "NOTIFICACION_DOWNLOAD_CENTER_ERROR",
                     Time = new DateTime(2000, 1, 1, 23, 00, 0),
-                    Periodicity = ePeriodicidad.Diario,
+                    Periodicity = ePeriodicidad.Diaria,
                 };
                 LstScheduledTaskNotifications.Add(ScheduledTaskInfo);
 

@@ -1,8 +1,4 @@
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Config;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SftpAsistec.Service;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Verificacion.Servcice;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.VerificacionCartera.Service;
 using SATProcessCore.BusinessLayer.Configuration.Service;
 using SATProcessCore.BusinessLayer.Permissions;
 using SATProcessCore.DataLayer.Permissions;
@@ -17,26 +13,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
     using System.Threading;
     using System.Threading.Tasks;
 
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Config;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.EbookProcess;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Cfdi;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.VerificacionCartera.Service;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ReadersFiles;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Global.Utils;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinesLayer.Cfdi.SF;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Utils;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Anticipadas;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Code.Aclaraciones.StructureObjects;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SftpAsistec.Service;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Others;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Verificacion.Servcice;
-    using SATProcessCore.BusinessLayer.Importation;
     using SATProcessCore.BusinessLayer.DownloadCenter;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DownloadCenter;
     using SATProcessCore.EntityObjects.Miscellaneous;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.RecoveryTool;
     using SATProcessCore.BusinessLayer.Configuration.Service;
     using SATProcessCore.BusinessLayer.SATProcess;
     using SATProcessCore.BusinessLayer.Service;
@@ -45,7 +25,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
     using SATProcessCore.Global;
     using SATProcessCore.EntityObjects.Enums;
     using SATProcessCore.BusinessLayer.Permissions;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.RecoveryTool;
     using SATProcessCore.EntityObjects.Enums.DownloadCenter;
 
     using SATProcessCore.BusinessLayer.Configuration.Service;
@@ -54,12 +33,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
     using SATProcessCore.DataLayer;
     using SATProcessCore.DataLayer.Permissions;
     using SATProcessCore.Global;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Utils;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.EbookProcess;
 
     using HtmlAgilityPack;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Verificacion.Servcice;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.VerificacionCartera;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
 
     /// <summary>
@@ -135,7 +110,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                                     Date = Now,
                                     Retries = 3,
                                     RetryTime = 10,
-                                    Periodicity = ServerZeroCore.Global.Enumeradores.ePeriodicidad.EVENTUAL,
+                                    Periodicity = ServerZeroCore.Global.Enumeradores.ePeriodicidad.Once,
                                 };
                             }
                             else

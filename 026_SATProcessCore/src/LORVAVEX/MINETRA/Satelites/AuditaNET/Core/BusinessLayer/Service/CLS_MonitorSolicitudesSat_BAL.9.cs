@@ -10,27 +10,11 @@ using System.Linq;
 using System.Data;
 using System.IO;
 using System.Threading;
-using LORVAVEX.MINETRA.Security.Cryptography;
-using LORVAVEX.MINETRA.Xml.XmlManager;
-using LORVAVEX.MINETRA.Xml.XmlManager.CFDI32;
 using System.Xml.Serialization;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.DataLayer.AdministracionCFDI;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.AbstractLayer.ReadersCFDI;
 
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Context;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.AdministracionSaldos;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.AbstractLayer.AuditaNET;
 using System.Net.Mail;
-using LORVAVEX.MINETRA.Common.Presentation.Forms;
-using LORVAVEX.MINETRA.Common.Logic.Generics;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Administration;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.DataLayer.AdministracionCFDI.Procedures;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Licenses;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Folios;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Folios;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.DataLayer.AuditaNET.SAT;
 
 #endregion
 
@@ -42,11 +26,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.ServiceProcess;
 using System.IO.Compression;
 using System.Dynamic;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.BusinessLayer.AdministracionCFDI;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.DataLayer.AdministracionCFDI.Solicitud;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SolicitudesUsuario;
-using LORVAVEX.MINETRA.Common.Logic.Tools;
 using LORVAVEX.MINETRA.CoreFoundation.Common.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects.InternalBooks;
 using SATProcessCore.Global;
@@ -54,16 +33,13 @@ using SATProcessCore.Global;
 
 using SATProcessCore;
 using System.Management;
-using SATProcessCore.Application;
-using SATProcessCore.Directory;
-using SATProcessCore.Integrations.eSignaturit;
-using SATProcessCore.Integrations.IECS;
 using SATProcessCore.BusinessLayer.Configuration.Service;
 using SATProcessCore.DataLayer.Permissions;
 using AZCopyStorage;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
         private void DownloadDocuments(SATProcessCore.EntityObjects.DownloadCenter.CLS_SchedulingDocument_Info SchedulingDocument, SATProcessCore.BusinessLayer.DownloadCenter.CLS_StandardSchedulingDocument StandardSchedulingDocumentBal)
@@ -433,7 +409,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 // A request that is already downloading is removed from the pending list, so it is
                 // not picked up a second time.
                 List<CLS_SolicitudInfo> toRemove = _DescargasPendientes.GetAll(false)
-                                                                       .FindAll(x => x.Status == status);
+                                                                       .FindAll(x => x.EstatusAuditaNET == status);
 
                 foreach (var solicitudSAT in toRemove)
                 {
@@ -448,7 +424,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 status = SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Descargada;
 
                 List<CLS_SolicitudInfo> doneSolicitudesSAT = _DescargasPendientes.GetAll(false)
-                                                                                 .FindAll(x => x.Status == status);
+                                                                                 .FindAll(x => x.EstatusAuditaNET == status);
 
                 if (doneSolicitudesSAT.Any())
                 {
@@ -462,7 +438,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 List<CLS_SolicitudInfo> errorsSAT = _DescargasPendientes.GetAll(false)
                                                                         .FindAll(predicate =>
                                                                                  {
-                                                                                     var status1 = predicate.Status;
+                                                                                     var status1 = predicate.EstatusAuditaNET;
 
                                                                                      var targets = new List<SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status> {
 																										   SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.DescargaFallida,
@@ -523,7 +499,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 status = SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Extrayendo;
 
                 List<CLS_SolicitudInfo> actualesSAT = _ExtraccionesPendientes.GetAll(false)
-                                                                             .FindAll(x => x.Status == status);
+                                                                             .FindAll(x => x.EstatusAuditaNET == status);
 
                 foreach (var solicitudSAT in actualesSAT)
                 {
@@ -538,7 +514,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 status = SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Extraido;
 
                 List<CLS_SolicitudInfo> extractedSolicitudesSAT = _ExtraccionesPendientes.GetAll(false)
-                                                                                         .FindAll(x => x.Status == status);
+                                                                                         .FindAll(x => x.EstatusAuditaNET == status);
 
                 if (extractedSolicitudesSAT.Any())
                 {
@@ -550,7 +526,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 List<CLS_SolicitudInfo> failedExractionsSAT = _ExtraccionesPendientes.GetAll(false)
                                                                                       .FindAll(predicate =>
                                                                                                {
-                                                                                                   var status1 = predicate.Status;
+                                                                                                   var status1 = predicate.EstatusAuditaNET;
 
                                                                                                    var targets = new List<SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status> {
 																										   SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.ExtraccionFallida,
@@ -603,7 +579,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 status = SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Importando;
 
                 List<CLS_SolicitudInfo> doingSolicitudesSAT = _ImportacionesPendientes.GetAll(false)
-                                                                                      .FindAll(x => x.Status == status);
+                                                                                      .FindAll(x => x.EstatusAuditaNET == status);
 
                 foreach (var solicitudSAT in doingSolicitudesSAT)
                 {
@@ -618,7 +594,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 status = SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Importada;
 
                 List<CLS_SolicitudInfo> doneSolicitudesSAT2 = _ImportacionesPendientes.GetAll(false)
-                                                                                      .FindAll(x => x.Status == status);
+                                                                                      .FindAll(x => x.EstatusAuditaNET == status);
 
                 if (doneSolicitudesSAT2.Any())
                 {
@@ -630,7 +606,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 List<CLS_SolicitudInfo> failedImportationsSAT = _ImportacionesPendientes.GetAll(false)
                                                                                         .FindAll(predicate =>
                                                                                                  {
-                                                                                                     var status1 = predicate.Status;
+                                                                                                     var status1 = predicate.EstatusAuditaNET;
 
                                                                                                      var targets = new List<SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status> {
 																										     SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.ImportacionFallida,

@@ -1,4 +1,3 @@
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Ebooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using SATProcessCore.BusinessLayer;
 using SATProcessCore.BusinessLayer.Configuration.Service;
@@ -7,17 +6,14 @@ using SATProcessCore.BusinessLayer.DownloadCenter.DocumentsTypes;
 using SATProcessCore.BusinessLayer.DownloadCenter.Interfaces;
 using SATProcessCore.BusinessLayer.Permissions;
 using SATProcessCore.BusinessLayer.SATProcess;
-using SATProcessCore.BusinessLayer.Serialization;
 using SATProcessCore.DataLayer.Permissions;
 using SATProcessCore.EntityObjects;
 using SATProcessCore.EntityObjects.DownloadCenter;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.EntityObjects.Enums.DownloadCenter;
-using SATProcessCore.EntityObjects.Logic;
 using SATProcessCore.EntityObjects.Miscellaneous;
 using SATProcessCore.EntityObjects.Permissions;
 using SATProcessCore.Global;
-using SATProcessCore.Global.Security;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +23,7 @@ using Task = System.Threading.Tasks.Task;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
         #region CANCELADOS

@@ -1,40 +1,10 @@
 #region Directivas
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.VisorOut._DownloadCenter;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.VisorOut._ProcesoCuadresGlobal;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.VisorOut._Projects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.VisorOut._Queues;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.VisorOut._Requests;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.VisorOut._SCCPS;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.VisorOut._SitesUrls;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.VisorOut._Statistics;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.VisorOut._Time_Synchronization;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.Visor_in;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.DataBase.Visor_in._Business;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using ProcesosCoreLORVAVEX;
-using SATProcessCore.BusinessLayer.Base;
+using SATProcessCore.BusinessLayer;
 using SATProcessCore.BusinessLayer.Configuration.Blobs;
 using SATProcessCore.BusinessLayer.Configuration.Historics;
 using SATProcessCore.BusinessLayer.Configuration.Service;
-using SATProcessCore.BusinessLayer.DataAccessLayer.Base;
-using SATProcessCore.BusinessLayer.DataAccessLayer.Interface;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._CFDIs;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._CFDIs.Comprobantes;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._ConexionesExternas;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._CuadresGlobales;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._EventLogEventCodes;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._EventLogs;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._Requests.CFDIs;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._SCCPS;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._StatisticsAudita;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._Tasks;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._Tasks._Notifications;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._UMAs;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._UserRequest._UserCanceledRequest;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._UserRequests;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut._WebCrawlerManager;
-using SATProcessCore.BusinessLayer.DataBase.VisorOut.Process;
 using SATProcessCore.BusinessLayer.DownloadCenter;
 using SATProcessCore.BusinessLayer.Historics;
 using SATProcessCore.BusinessLayer.Permissions;
@@ -45,14 +15,8 @@ using SATProcessCore.EntityObjects.Configuration.Blobs;
 using SATProcessCore.EntityObjects.Configuration.Historics;
 using SATProcessCore.EntityObjects.Configuration.Service;
 using SATProcessCore.EntityObjects.Enums;
-using SATProcessCore.EntityObjects.EventLogs;
 using SATProcessCore.EntityObjects.Permissions;
 using SATProcessCore.Global;
-using SATProcessCore.Models.SCCPS;
-using SATProcessCore.Tray;
-using SATProcessCore.Windows.Services.Comisionista;
-using SATProcessCore.Windows.Services.Comisionista.Models;
-using SATProcessCore.Windows.Services.CuentaXpress;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -67,7 +31,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SOAPServices.CLS_CappedSOAPServices_BAL;
 using static LORVAVEX.PROCNASA.GLOBAL;
 using static SATProcessCore.BusinessLayer.SystemResources.CLS_VerifyResources;
 using static SATProcessCore.Global.Funciones;
@@ -76,6 +39,7 @@ using Directory = System.IO.Directory;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     public partial class CLS_MonitorSolicitudesSat_BAL
     {
         private bool _bCheckAllTasks;

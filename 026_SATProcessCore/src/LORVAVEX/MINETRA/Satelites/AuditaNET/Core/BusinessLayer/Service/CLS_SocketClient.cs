@@ -1,5 +1,4 @@
 using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.PROCNASA.DATA;
 using SATProcessCore.Properties;
 using System;
 using System.Diagnostics;
@@ -10,6 +9,7 @@ using SATProcessCore.EntityObjects.Enums;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 {
+    using Funciones = SATProcessCore.Global.Funciones;
     public class CLS_SocketClient
     {
         private CLS_ServerZeroClient client;

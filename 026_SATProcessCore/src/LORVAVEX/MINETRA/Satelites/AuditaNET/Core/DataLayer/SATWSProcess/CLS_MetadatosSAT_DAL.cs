@@ -10,7 +10,7 @@ using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.Global;
 using SATProcessCore.Properties;
 using System.Collections.Generic;
@@ -19,6 +19,9 @@ using SATProcessCore.EntityObjects.SATWSProcess;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
 {
+    // The service's Funciones, which AuditaNET.Core's namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Funciones would hide here.
+    using Funciones = SATProcessCore.Global.Funciones;
+
     /// <summary>
     /// Data access for the gMetadatosSAT book and its comparison with gMaestraSAT. Most reads treat
     /// rows with NUM_DOC &lt;= 0 as deleted. Queries that take an RFC treat received as receiver
@@ -295,11 +298,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
         /// Creates #TEMP_METADATA on the given open connection and bulk copies the table into it.
         /// The temp table lives only as long as that connection's session.
         /// </summary>
-        private bool BulkInserts(DataTable data, SqlConnection SqlConnection)
+        private bool BulkInserts(DataTable data, SqlConnection SqlConnection, int ProjectID)
         {
             try
             {
-                string tableName = "#TEMP_METADATA";
+                string tableName = $"#TEMP_{BookName}_{ProjectID}";
 
                 StringBuilder sbSql = new StringBuilder();
                 sbSql.Append("CREATE TABLE[dbo].[" + tableName + "](");
@@ -309,11 +312,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                 sbSql.Append("RfcReceptor NVARCHAR(50), ");
                 sbSql.Append("NombreReceptor NVARCHAR(200),");
                 sbSql.Append("RfcPac NVARCHAR(50),");
-                sbSql.Append("RFCEmisor NVARCHAR(50),");
                 sbSql.Append("FechaCertificacionSat DATETIME,");
                 sbSql.Append("FechaEmision DATETIME,");
-                sbSql.Append("MontoFLOAT,");
-                sbSql.Append("EfectoComprobanteNVARCHAR(50),");
+                sbSql.Append("Monto FLOAT,");
+                sbSql.Append("EfectoComprobante NVARCHAR(50),");
                 sbSql.Append("Estatus NVARCHAR(50), ");
                 sbSql.Append("FechaCancelacion DATETIME)");
                 SqlHelper.ExecuteDatatable(sbSql.ToString(), SqlConnection);
@@ -343,6 +345,34 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
             catch (Exception ex)
             {
                 throw new Exception("BulkInserts: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Copies the metadata rows to the session's #TEMP_gMetadatosSAT_{ProjectID} table and runs
+        /// SP_BulkInsertMetadata (created by CreateSPToBulkMetadata for that project) on the same
+        /// connection. Dates before SQL Server's first one (an empty date) go as NULL.
+        /// </summary>
+        public void ImportMetadata(DataTable data, int ProjectID)
+        {
+            foreach (DataRow row in data.Rows)
+            {
+                foreach (string column in new[] { "FechaEmision", "FechaCertificacionSat", "FechaCancelacion" })
+                {
+                    if (data.Columns.Contains(column) && row[column] is DateTime date && date < System.Data.SqlTypes.SqlDateTime.MinValue.Value)
+                    {
+                        row[column] = DBNull.Value;
+                    }
+                }
+            }
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            {
+                connection.Open();
+                BulkInserts(data, connection, ProjectID);
+                using (SqlCommand command = new SqlCommand("SP_BulkInsertMetadata", connection) { CommandType = CommandType.StoredProcedure, CommandTimeout = CommandTimeOut })
+                {
+                    command.ExecuteNonQuery();
+                }
             }
         }
 

@@ -4,10 +4,8 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using SATProcessCore.DataLayer;
-using SATProcessCore.EntityObjects.Common;
-using SATProcessCore.EntityObjects.Constants;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.EntityObjects.Permissions;
 using SATProcessCore.Global;
@@ -21,6 +19,9 @@ using static LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProces
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
 {
+	// The service's Funciones, which AuditaNET.Core's namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Funciones would hide here.
+	using Funciones = SATProcessCore.Global.Funciones;
+
 	public class CLS_SolicitudUsuario_DAL
 	{
 		#region [Constructor]

@@ -4,6 +4,9 @@ using System;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess
 {
+    // The service's Funciones, which AuditaNET.Core's namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Funciones would hide here.
+    using Funciones = SATProcessCore.Global.Funciones;
+
     /// <summary>
     /// A user's download request: the period, which invoices to fetch, how it was sent, its
     /// scheduling and priority, and its overall progress. It may cover several authority requests.
@@ -179,6 +182,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess
             EnEsperaDeRecursosDisponibles = 4,
             Reagendada = 5,
             EsperandoMetadatos = 6,
+            // Names the data layer uses: the same states as Procesando and Reagendada, and three more.
+            Pendiente = Procesando,
+            Rescheduled = Reagendada,
+            Cancelado = 7,
+            Error = 8,
+            Aborted = 9,
         }
 
         public enum Tipo_Repaso
@@ -211,7 +220,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess
             ReadyForDownloadMetadata = 2,
             ReadyForProcess = 3,
             InternalError = 4,
-            Done = 5
+            Done = 5,
+            // Metadata downloaded, waiting for the monitor to check it (VerifyUserRequests); and the
+            // names other callers give to the states above.
+            WaitingForReview = 6,
+            RequestDownloaded = WaitingForReview,
+            ReadyForProcessing = ReadyForProcess,
+            ReadyForReview = ReadyForProcess,
+            ReadyForMetadata = ReadyForDownloadMetadata
         }
         #endregion
     }

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.Divisas;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.ImpLocal;
+using LORVAVEX.PROCNASA.Clases;
+using LORVAVEX.PROCNASA.DataAccess;
+
+namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
+{
+    /// <summary>
+    /// Install and update of the AuditaNET module: creates or completes its books (the master book
+    /// of the CFDI read from the SAT, gMaestraSAT, and its currency and local taxes complements) in
+    /// the project's eBook database, all in one transaction.
+    /// </summary>
+    public class ChkAuditaNET : CLS_AssemblyStructure
+    {
+        public const string AssemblyName = "AuditaNET";
+
+        public override string GetAssemblyDescription()
+        {
+            return "AuditaNET: auditoría de los CFDI del SAT";
+        }
+
+        public override Image GetAssemblyIcon()
+        {
+            return null;
+        }
+
+        public override string GetAssemblyName()
+        {
+            return AssemblyName;
+        }
+
+        public override string GetAssemblyUrl()
+        {
+            return string.Empty;
+        }
+
+        public override List<CLS_BookStructure> GetDefaultBookStruct()
+        {
+            return new List<CLS_BookStructure>
+            {
+                new CLS_gMaestraSAT_BAL().GetBookStructure(AssemblyName),
+                new CLS_Divisas_BAL().GetBookStructure(AssemblyName),
+                new CLS_ImpuestosLocalesBAL().GetBookStructure(AssemblyName),
+                new CLS_TrasladosLocalesBAL().GetBookStructure(AssemblyName),
+                new CLS_RetencionesLocalesBAL().GetBookStructure(AssemblyName)
+            };
+        }
+
+        /// <summary>
+        /// Verifies the books inside one transaction, committed when all of them are done and
+        /// rolled back on the first failure; returns how many were verified.
+        /// </summary>
+        public override int ExecuteAssemblyBookStructure()
+        {
+            CLS_CHKConnections Connections = new CLS_CHKConnections();
+            try
+            {
+                Connections.StartConnectionsAndTransactions();
+                SqlHelper.CHKConnections = Connections;
+                int Result = base.ExecuteAssemblyBookStructure();
+                Connections.CloseWithCommit();
+                return Result;
+            }
+            catch (Exception ex)
+            {
+                if (SqlHelper.CHKConnections != null)
+                {
+                    Connections.CloseWithRollBack();
+                }
+                throw new Exception(string.Format("ExecuteAssemblyBookStructure: {0}", ex.Message));
+            }
+        }
+    }
+}

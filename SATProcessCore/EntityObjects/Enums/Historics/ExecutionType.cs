@@ -1,0 +1,12 @@
+namespace SATProcessCore.EntityObjects.Enums.Historics
+{
+    /// <summary>
+    /// Cada cuándo se ejecuta el repaso histórico.
+    /// </summary>
+    public enum ExecutionType
+    {
+        Daily,
+        Weekly,
+        Monthly
+    }
+}

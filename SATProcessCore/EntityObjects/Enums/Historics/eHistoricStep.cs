@@ -1,0 +1,13 @@
+namespace SATProcessCore.EntityObjects.Enums.Historics
+{
+    /// <summary>
+    /// Paso en que va el análisis histórico de un mes.
+    /// </summary>
+    public enum eHistoricStep
+    {
+        Pending,
+        Processed,
+        Done,
+        Stopped
+    }
+}

@@ -1,0 +1,10 @@
+namespace SATProcessCore.EntityObjects.Enums
+{
+    /// <summary>
+    /// Kind of installation the service settings describe.
+    /// </summary>
+    public enum eServiceType
+    {
+        Productive
+    }
+}
