@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Builds the whole suite and runs its xunit tests under Mono (under Xvfb, for the tests that open
-# forms). The last line it prints is "N passed, N failed"; it fails when a test fails.
+# forms), one test assembly per process. The last line it prints is "N passed, N failed"; it fails
+# when a test fails.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
@@ -8,15 +9,26 @@ dotnet build Suite.slnx -c Release -nologo -v q
 PACKAGES=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 RUNNER="$PACKAGES/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 RESULTS=$(mktemp -d)
-xvfb-run -a mono "$RUNNER" tests/*/bin/Release/*.Tests.dll -noshadow -xml "$RESULTS/results.xml" || true
-python3 - "$RESULTS/results.xml" <<'PY'
-import sys, xml.etree.ElementTree as ET
-try:
-    tests = ET.parse(sys.argv[1]).getroot().iter("test")
-    results = [t.get("result") for t in tests]
-except Exception as e:
-    print("no test results: %s" % e); print("0 passed, 1 failed"); sys.exit(1)
-passed, failed = results.count("Pass"), results.count("Fail")
+for ASSEMBLY in tests/*/bin/Release/*.Tests.dll; do
+    NAME=$(basename "$ASSEMBLY" .dll)
+    # Mono now and then hangs while it unloads a test domain whose timers are still alive, after
+    # the tests have run: such a run is stopped and made once more.
+    for ATTEMPT in 1 2; do
+        timeout 600 xvfb-run -a mono "$RUNNER" "$ASSEMBLY" -noshadow -xml "$RESULTS/$NAME.xml" && break
+        [ $? -eq 124 ] || break
+        echo "$NAME: no answer after 10 minutes, run again"
+    done
+done
+python3 - "$RESULTS" tests/*/bin/Release/*.Tests.dll <<'PY'
+import os, sys, xml.etree.ElementTree as ET
+passed = failed = 0
+for assembly in sys.argv[2:]:
+    f = os.path.join(sys.argv[1], os.path.basename(assembly)[:-4] + ".xml")
+    try:
+        results = [t.get("result") for t in ET.parse(f).getroot().iter("test")]
+    except Exception as e:
+        print("no test results in %s: %s" % (f, e)); failed += 1; continue
+    passed += results.count("Pass"); failed += results.count("Fail")
 print("%d passed, %d failed" % (passed, failed))
-sys.exit(1 if failed or not results else 0)
+sys.exit(1 if failed or not passed else 0)
 PY

@@ -16,6 +16,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties
         /// </summary>
         public string CatalogosSATWebFolder => this["CatalogosSATWebFolder", "http://catalogos.example/catalogosSAT/"];
 
+        /// <summary>
+        /// Address of the maker's Facturak service (the lists of article 69 and 69-B by RFC) and of
+        /// its Dalvatix service (the whole lists and their history); none by default.
+        /// </summary>
+        public string FacturakService => this["FacturakService", ""];
+        public string DalvatixService => this["DalvatixService", ""];
+
         private string this[string name, string defaultValue]
         {
             get

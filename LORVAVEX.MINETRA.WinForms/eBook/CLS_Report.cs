@@ -39,6 +39,11 @@ namespace LORVAVEX.MINETRA.WinForms.eBook
             connectionString = PROCNASA.GLOBAL.CONFIG != null ? PROCNASA.GLOBAL.CONFIG.SystemConnectionString : "";
         }
 
+        public void PerformReport(int ReportId, int Mode)
+        {
+            PerformReport(ReportId, null, Mode, 0);
+        }
+
         public void PerformReport(int ReportId, ArrayList Parameters)
         {
             PerformReport(ReportId, Parameters, VIEWING.SERVER, 0);

@@ -5,7 +5,7 @@ using System;
 namespace ConnectorSATCore.Example
 {
     /// <summary>
-    /// The download request the example sends.
+    /// The download request the example sends (and the tests of ConnectorSATCore).
     /// </summary>
     public class CLS_Solicitud : ISolicitud
     {

@@ -1,5 +1,6 @@
 using ConnectorSATCore.BusinessLayer;
 using ConnectorSATCore.EntityObjects;
+using ConnectorSATCore.Example;
 using ConnectorSATCore.EntityObjects.Enumeradores;
 using ConnectorSATCore.EntityObjects.Interfaces;
 using ConnectorSATCore.SolicitaDescargaService;

@@ -1,5 +1,6 @@
 using ConnectorSATCore.BusinessLayer;
 using ConnectorSATCore.EntityObjects;
+using ConnectorSATCore.Example;
 
 using Org.BouncyCastle.Asn1;
 using Org.BouncyCastle.Asn1.Pkcs;

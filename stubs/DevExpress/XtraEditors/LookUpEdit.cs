@@ -1,5 +1,6 @@
 // Stands in for DevExpress (DevExpress.XtraEditors.LookUpEdit): picks a row of Properties.DataSource
-// in a drop-down list; its value is the row's ValueMember, its text the DisplayMember.
+// in a drop-down list; its value is the row's ValueMember, its text the DisplayMember. Without a
+// data source it takes the text typed in it.
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
@@ -13,6 +14,11 @@ namespace DevExpress.XtraEditors
         public LookUpEdit() : base(new RepositoryItemLookUpEdit())
         {
             List.SelectionChangeCommitted += (sender, e) => UserChangedValue(List.SelectedIndex < 0 ? null : SelectedValue());
+            List.TextChanged += (sender, e) =>
+            {
+                if (Typed)
+                    UserChangedValue(List.Text);
+            };
             Host(List);
         }
 
@@ -21,9 +27,17 @@ namespace DevExpress.XtraEditors
             get { return (RepositoryItemLookUpEdit)PropertiesBase; }
         }
 
+        /// <summary>
+        /// True while there is no data source, so the text is typed rather than picked.
+        /// </summary>
+        private bool Typed
+        {
+            get { return Properties.DataSource == null; }
+        }
+
         public override string Text
         {
-            get { return List.SelectedIndex < 0 ? "" : List.Text; }
+            get { return Typed ? List.Text : List.SelectedIndex < 0 ? "" : List.Text; }
             set { base.Text = value; }
         }
 
@@ -34,7 +48,11 @@ namespace DevExpress.XtraEditors
 
         protected override void ShowValue(object Value)
         {
-            if (Value == null || List.Items.Count == 0)
+            if (Typed)
+            {
+                List.Text = Convert.ToString(Value);
+            }
+            else if (Value == null || List.Items.Count == 0)
             {
                 List.SelectedIndex = -1;
             }
@@ -51,6 +69,7 @@ namespace DevExpress.XtraEditors
         public override void ApplyProperties()
         {
             List.Enabled = !Properties.ReadOnly;
+            List.DropDownStyle = Typed ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
             if (!ReferenceEquals(List.DataSource, Properties.DataSource))
             {
                 List.DataSource = null;

@@ -462,8 +462,8 @@ namespace SATProcessCore.Global
                 }
 
                 //verifica que exista la Contraseña SAT en la configuración
-                var client2 = new SATProcessCore.BusinessLayer.CLS_GeneralConfig_BAL(project.EbookConnectionString);
-                SATProcessCore.EntityObjects.CLS_GeneralConfig_Info configSAT = client2.GetGeneralConfigInfo();
+                var client2 = new CLS_GeneralConfig_BAL(project.EbookConnectionString);
+                CLS_GeneralConfig_Info configSAT = client2.GetGeneralConfigInfo();
                 // Throws when configSAT is null; the empty catch then leaves ciec and path at
                 // their previous values.
                 project.ciec = !String.IsNullOrWhiteSpace(configSAT.ContrasenaSAT);

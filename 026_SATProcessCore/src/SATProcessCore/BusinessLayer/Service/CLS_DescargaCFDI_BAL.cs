@@ -19,8 +19,6 @@ using SATProcessCore.Global;
 using SATProcessCore.BusinessLayer;
 using SATProcessCore.BusinessLayer.SATWSProcess;
 using SATProcessCore.EntityObjects.SATWSProcess;
-using CLS_GeneralConfig_BAL = SATProcessCore.BusinessLayer.CLS_GeneralConfig_BAL;
-using CLS_GeneralConfig_Info = SATProcessCore.EntityObjects.CLS_GeneralConfig_Info;
 using ConnectorSATCore.BusinessLayer;
 using ConnectorSATCore.Requester;
 using ConnectorSATCore.EntityObjects.Interfaces;

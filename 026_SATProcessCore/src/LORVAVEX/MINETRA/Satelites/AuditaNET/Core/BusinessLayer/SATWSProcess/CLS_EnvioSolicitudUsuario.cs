@@ -37,9 +37,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
     // The service's Funciones, which AuditaNET.Core's namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Funciones would hide here.
     using Funciones = SATProcessCore.Global.Funciones;
 
-    // CLS_GeneralConfig_BAL is AuditaNET.Core's (LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer, an enclosing namespace): its entity.
-    using CLS_GeneralConfig_Info = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.CLS_GeneralConfig_Info;
-
     /// <summary>
     /// Clase base para envío de solicitudes de usuario
     /// </summary>

@@ -7,18 +7,19 @@ using System.Data.SqlClient;
 namespace SATProcessCore.DataLayer.DownloadCenter.DocumentsTypes
 {
     /// <summary>
-    /// Book SPBitacoraSituacionFiscal (base de la empresa): una fila por descarga de las constancias de situación fiscal de un documento
-    /// programado y sus pasos en el detalle.
+    /// Book de bitácora de un documento del centro de descargas (base de la empresa; SPBitacoraOpinionCumplimiento,
+    /// SPBitacoraSituacionFiscal): una fila por descarga de un documento programado y sus pasos en el detalle.
     /// </summary>
-    public class BitacoraSituacionFiscalDAL
+    public class BitacoraDocumentoDAL
     {
-        public const string BookName = "SPBitacoraSituacionFiscal";
+        public string BookName { get; private set; }
 
         public string ConnectionString { get; set; }
 
-        public BitacoraSituacionFiscalDAL(string connectionString)
+        public BitacoraDocumentoDAL(string connectionString, string bookName)
         {
             ConnectionString = string.IsNullOrWhiteSpace(connectionString) ? LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString : connectionString;
+            BookName = bookName;
         }
 
         /// <summary>
