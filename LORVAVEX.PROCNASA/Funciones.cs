@@ -67,6 +67,16 @@ namespace LORVAVEX.PROCNASA
         }
 
         /// <summary>
+        /// The folder with a separator at its end, ready to have a file name appended (empty stays
+        /// empty).
+        /// </summary>
+        public static string mod_path_(string Path)
+        {
+            if (string.IsNullOrEmpty(Path) || Path.EndsWith("\\") || Path.EndsWith("/")) return Path ?? string.Empty;
+            return Path + System.IO.Path.DirectorySeparatorChar;
+        }
+
+        /// <summary>
         /// How SplitDate cuts a range. Days, Hours, Minutes and Seconds (also named
         /// Dividir_en_Fechas/Horas/Minutos/Segundos, GlobalSeparation for days) put the cuts on
         /// whole units; AddTime cuts the span in equal times; SameMonthSeparation does the same and

@@ -88,6 +88,22 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         }
 
         /// <summary>
+        /// The master record of a CFDI file (3.2 or 3.3, of the company when FacturakInfo is
+        /// given): its XML and what GetXMLInfo3_3 or GetXMLInfo read; null when the file is no
+        /// CFDI the import reads.
+        /// </summary>
+        public CLS_gMaestraInfo GetXMLInfo(string FullFileName, ref CLS_BitacoraInfo BitacoraInfo)
+        {
+            if (BitacoraInfo == null)
+                BitacoraInfo = new CLS_BitacoraInfo();
+            if (!IsValid(FullFileName))
+                return null;
+            CLS_gMaestraInfo gMaestraInfo = new CLS_gMaestraInfo { XML = ReadTextFile(FullFileName, null) };
+            return Version == "3.3" ? GetXMLInfo3_3(gMaestraInfo, cfdv3_3.Comprobante.LoadFromFile(FullFileName), BitacoraInfo)
+                : GetXMLInfo(gMaestraInfo, Cfd32.Comprobante.LoadFromFile(FullFileName), BitacoraInfo);
+        }
+
+        /// <summary>
         /// Fills the master record from a CFDI 3.3 and keeps its transferred and withheld taxes.
         /// </summary>
         public CLS_gMaestraInfo GetXMLInfo3_3(CLS_gMaestraInfo gMaestraInfo, cfdv3_3.Comprobante Comprobante, CLS_BitacoraInfo BitacoraInfo)

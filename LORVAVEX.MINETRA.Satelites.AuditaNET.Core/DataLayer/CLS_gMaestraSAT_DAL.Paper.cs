@@ -20,7 +20,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
     /// </summary>
     public partial class CLS_gMaestraSAT_DAL
     {
-        public const string BookComprobantesGuardata = "gComprobante";
+        public const string BookComprobantesGuardata = m_BookNameComprobante;
+
+        public override string BookNameComprobante
+        {
+            get { return CLS_gComprobanteSAT_DAL.m_BookName; }
+        }
 
         private string Header(string Book)
         {
@@ -113,16 +118,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 
         private static CLS_Pago.FieldNames SATPago()
         {
-            return new CLS_Pago.FieldNames { OperacionId = "OperacionIdSAT", FechaPago = "FechaPagoSAT", FormaDePagoP = "FormaDePagoPSAT", MonedaP = "MonedaPSAT", Monto = "MontoSAT", NumOperacion = "NumOperacionSAT" };
+            return new CLS_PagoSATFieldsName();
         }
 
         private static CLS_DoctoRelacionado.FieldNames SATDocto()
         {
-            return new CLS_DoctoRelacionado.FieldNames
-            {
-                OperacionId = "OperacionIdSAT", IdDocumento = "IdDocumentoSAT", Serie = "SerieSAT", Folio = "FolioSAT", MonedaDR = "MonedaDRSAT", MetodoDePagoDR = "MetodoDePagoDRSAT",
-                NumParcialidad = "NumParcialidadSAT", ImpSaldoAnt = "ImpSaldoAntSAT", ImpPagado = "ImpPagadoSAT", ImpSaldoInsoluto = "ImpSaldoInsolutoSAT"
-            };
+            return new CLS_DoctoRelacionadoSATFieldsName();
         }
 
         /// <summary>
@@ -154,7 +155,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 
         private static CLS_gComprobanteInfo.FieldNames SATComprobante()
         {
-            return new CLS_gComprobanteInfo.FieldNames { IdgMaestra = "IdgMaestraSAT", UUID = "UUIDSAT", CfdiRelacionadoTipoRelacion = "CfdiRelacionadoTipoRelacionSAT", CfdiRelacionadoUUID = "CfdiRelacionadoUUIDSAT" };
+            return new CLS_gComprobanteSATFieldNames();
         }
 
         /// <summary>

@@ -23,6 +23,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties
         public string FacturakService => this["FacturakService", ""];
         public string DalvatixService => this["DalvatixService", ""];
 
+        /// <summary>
+        /// Address of the maker's zip of the PHP and the scripts the conciliation tool runs
+        /// (CLS_PHPScraper_BAL); none by default.
+        /// </summary>
+        public string PHPScraperResources => this["PHPScraperResources", ""];
+
         private string this[string name, string defaultValue]
         {
             get

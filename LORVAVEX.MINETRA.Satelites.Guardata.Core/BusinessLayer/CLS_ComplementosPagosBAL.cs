@@ -7,7 +7,32 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
     /// </summary>
     public partial class CLS_ComplementosPagosBAL
     {
-        private readonly CLS_ComplementosPagosDAL m_ComplementosPagosDAL = new CLS_ComplementosPagosDAL();
+        protected readonly CLS_ComplementosPagosDAL m_ComplementosPagosDAL;
+
+        public CLS_ComplementosPagosBAL() : this(new CLS_ComplementosPagosDAL())
+        {
+        }
+
+        /// <summary>
+        /// Over the books another DAL names (AuditaNET's SAT books).
+        /// </summary>
+        protected CLS_ComplementosPagosBAL(CLS_ComplementosPagosDAL ComplementosPagosDAL)
+        {
+            m_ComplementosPagosDAL = ComplementosPagosDAL;
+        }
+
+        /// <summary>
+        /// The books of the payments and of the documents they pay.
+        /// </summary>
+        public string BookName2
+        {
+            get { return m_ComplementosPagosDAL.BookName2; }
+        }
+
+        public string BookName3
+        {
+            get { return m_ComplementosPagosDAL.BookName3; }
+        }
 
         public string ConnectionString
         {

@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.Data.SqlClient;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
@@ -62,6 +64,17 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
                 "M.{8}, M.{9}, M.{10}, M.{11}, CASE WHEN ISNULL(M.{12}, 0) = 1 THEN 'Cancelado' ELSE 'Vigente' END, GETDATE() " +
                 "FROM [{1}] M WHERE M.NUM_DOC > 0 AND YEAR(M.{7}) = @Anio AND MONTH(M.{7}) = @Mes; SELECT @@ROWCOUNT AS Comprobantes; END",
                 datos, gMaestra, F.Origen, F.RFCEmisor, F.RFCReceptor, F.TipoComprobante, F.uuid, F.FechaFacturacion, F.Subtotal, F.Descuento, F.Iva, F.Total, F.Cancelado));
+        }
+
+        /// <summary>
+        /// Runs the procedure that generates SAT's viewers' data of that year and month; returns
+        /// the CFDI it wrote.
+        /// </summary>
+        public int GenerarVisoresSAT(int Anio, int Mes, string Usuario)
+        {
+            DataTable result = SqlHelper.ExecuteDatatableWithParameters("EXEC " + GenerarVisoresSATProcedure + " @Anio, @Mes, @Usuario", ConnectionString,
+                new SqlParameter("@Anio", Anio), new SqlParameter("@Mes", Mes), new SqlParameter("@Usuario", Usuario ?? string.Empty));
+            return result.Rows.Count > 0 ? Convert.ToInt32(result.Rows[0][0]) : 0;
         }
 
         private void Replace(string Procedure, string CreateStatement)

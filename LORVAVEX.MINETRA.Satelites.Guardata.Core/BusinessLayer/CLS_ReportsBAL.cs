@@ -5,6 +5,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos;
 
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
@@ -19,6 +20,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         public const string ReportVisorIngreso = "VisorIngresoSAT_Guardata";
         public const string ReportVisorEgreso = "VisorEgresoSAT_Guardata";
         public const string ReportVisoresSAT = "VisoresSAT_Guardata";
+        public const string ReportComprobantesConPagoLineal = "Guardata_ComprobantesConPagoLineal";
 
         public string ConnectionString { get; set; }
 
@@ -76,6 +78,31 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
                     "WHERE M.NUM_DOC > 0 AND M.{6} NOT LIKE '%RegimenFiscal=%' AND CONVERT(DATE, M.{4}) BETWEEN @FECHA_I AND @FECHA_F ORDER BY M.{4}",
                     Table(CLS_gMaestraDAL.m_BookName), F.uuid, F.RFCEmisor, F.RazonSocialEmisor, F.FechaFacturacion, F.Origen, F.XML),
                 CLS_gMaestraBAL.Question("@FECHA_I", "Fecha Inicio", "FECHA"), CLS_gMaestraBAL.Question("@FECHA_F", "Fecha Fin", "FECHA"));
+        }
+
+        /// <summary>
+        /// The documents paid in the payments of a year and month (by payment date), one row each,
+        /// with the payment CFDI and the invoice paid of the master book.
+        /// </summary>
+        public int GetOrCreateReportComprobantesConPagoLineal()
+        {
+            CLS_gMaestraInfo.FieldNames F = new CLS_gMaestraInfo.FieldNames();
+            CLS_Pago.FieldNames P = new CLS_Pago.FieldNames();
+            CLS_DoctoRelacionado.FieldNames D = new CLS_DoctoRelacionado.FieldNames();
+            return Report(ReportComprobantesConPagoLineal, "Reporte que obtiene los comprobantes de pago por año y mes determinado",
+                string.Format("SELECT cfdiPago.{3} AS Origen, cfdiPago.{4} AS UUIDPago, cfdiPago.{5} AS SeriePago, cfdiPago.{6} AS FolioPago, cfdiPago.{7} AS RFCEmisor, " +
+                    "cfdiPago.{8} AS RazonSocialEmisor, cfdiPago.{9} AS RFCReceptor, cfdiPago.{10} AS RazonSocialReceptor, pago.{11} AS FechaPago, pago.{12} AS FormaDePago, " +
+                    "pago.{13} AS MonedaPago, pago.{14} AS MontoPago, pago.{15} AS NumOperacion, doc.{16} AS UUIDFactura, doc.{17} AS SerieFactura, doc.{18} AS FolioFactura, " +
+                    "factura.{19} AS FechaFactura, factura.{20} AS TotalFactura, doc.{21} AS MonedaFactura, doc.{22} AS MetodoDePago, doc.{23} AS NumParcialidad, " +
+                    "doc.{24} AS ImpSaldoAnt, doc.{25} AS ImpPagado, doc.{26} AS ImpSaldoInsoluto, CASE WHEN ISNULL(cfdiPago.{27}, 0) = 0 THEN 'Vigente' ELSE 'Cancelado' END AS Estatus " +
+                    "FROM [{1}] pago INNER JOIN [{0}] cfdiPago ON cfdiPago.NUM_DOC = pago.{28} AND cfdiPago.NUM_DOC > 0 " +
+                    "INNER JOIN [{2}] doc ON doc.{29} = pago.NUM_DOC AND doc.NUM_DOC > 0 LEFT OUTER JOIN [{0}] factura ON factura.{4} = doc.{16} AND factura.NUM_DOC > 0 " +
+                    "WHERE pago.NUM_DOC > 0 AND YEAR(pago.{11}) = @ANIO AND MONTH(pago.{11}) = @MES ORDER BY pago.{11}, cfdiPago.NUM_DOC, doc.{23}",
+                    Table(CLS_gMaestraDAL.m_BookName), Table(CLS_ComplementosPagosDAL.m_BookName2), Table(CLS_ComplementosPagosDAL.m_BookName3),
+                    F.Origen, F.uuid, F.Serie, F.Folio, F.RFCEmisor, F.RazonSocialEmisor, F.RFCReceptor, F.RazonSocialReceptor, P.FechaPago, P.FormaDePagoP, P.MonedaP, P.Monto, P.NumOperacion,
+                    D.IdDocumento, D.Serie, D.Folio, F.FechaFacturacion, F.Total, D.MonedaDR, D.MetodoDePagoDR, D.NumParcialidad, D.ImpSaldoAnt, D.ImpPagado, D.ImpSaldoInsoluto, F.Cancelado,
+                    P.OperacionId, D.OperacionId),
+                CLS_gMaestraBAL.Question("@ANIO", "ANIO", "NUMERO"), CLS_gMaestraBAL.Question("@MES", "MES", "NUMERO"));
         }
 
         private int CreateHelp(string Description, string BookName, string Header1, string Header2)

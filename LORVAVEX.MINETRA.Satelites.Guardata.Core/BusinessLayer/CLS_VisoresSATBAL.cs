@@ -72,6 +72,20 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 
         public void CreateVarEnvLastUpdate() { CreateVarEnv(SectionName, VarLastUpdate, 0); }
 
+        public int SetVarEnvLastUpdate(DateTime Date)
+        {
+            return SetVarEnv(SectionName, VarLastUpdate, decimal.Parse(Date.ToString("yyyyMMdd", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// The first year generations take; the current one when the variable is missing.
+        /// </summary>
+        public int GetVarEnvYearInitGeneration()
+        {
+            int year = Convert.ToInt32(GetVarEnv(SectionName, VarYearInitGeneration));
+            return year > 0 ? year : DateTime.Today.Year;
+        }
+
         /// <summary>
         /// Decimals the viewers' amounts are limited to (2).
         /// </summary>

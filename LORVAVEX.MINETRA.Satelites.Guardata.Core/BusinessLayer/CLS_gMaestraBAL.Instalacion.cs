@@ -10,6 +10,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
+using Functions = LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Complementos;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;

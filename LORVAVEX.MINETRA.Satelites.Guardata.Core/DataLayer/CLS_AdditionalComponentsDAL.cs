@@ -30,6 +30,17 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         }
 
         /// <summary>
+        /// True when a live document of the header table has those values.
+        /// </summary>
+        public bool ExistsInTable(string TableName, Dictionary<string, string> Values, string ConnectionString)
+        {
+            List<KeyValuePair<string, string>> values = Values.ToList();
+            string where = string.Join(" AND ", values.Select((x, i) => string.Format("[{0}] = @V{1}", x.Key, i)));
+            SqlParameter[] parameters = values.Select((x, i) => new SqlParameter("@V" + i, x.Value ?? "")).ToArray();
+            return ExecuteDatatable(string.Format("SELECT TOP 1 NUM_DOC FROM [{0}] WHERE NUM_DOC > 0 AND {1}", TableName, where), parameters, ConnectionString).Rows.Count > 0;
+        }
+
+        /// <summary>
         /// The query of the book's live documents.
         /// </summary>
         public string GetSelectStatement(string BookName)

@@ -35,7 +35,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
                 MostrarImpuestos = GetBool(row, CLS_GeneralConfigInfo.FieldNames.MostrarImpuestos),
                 MostrarImpuestosDet = GetBool(row, CLS_GeneralConfigInfo.FieldNames.MostrarImpuestosDet),
                 MostrarImpuestosSum = GetBool(row, CLS_GeneralConfigInfo.FieldNames.MostrarImpuestosSum),
-                TipoMigracion = GetInt(row, CLS_GeneralConfigInfo.FieldNames.TipoMigracion)
+                TipoMigracion = GetInt(row, CLS_GeneralConfigInfo.FieldNames.TipoMigracion),
+                ImportSource = (ImportSource)GetInt(row, CLS_GeneralConfigInfo.FieldNames.ImportSource)
             };
         }
     }

@@ -18,6 +18,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects
             public const string MostrarImpuestosDet = "MostrarImpuestosDet";
             public const string MostrarImpuestosSum = "MostrarImpuestosSum";
             public const string TipoMigracion = "TipoMigracion";
+            public const string ImportSource = "ImportSource";
         }
 
         public int Id { get; set; }
@@ -49,5 +50,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects
         /// How the CFDI are migrated to the accounting (Espirit) export.
         /// </summary>
         public int TipoMigracion { get; set; }
+        /// <summary>
+        /// Where the CFDI files are kept; only local ones can be viewed and downloaded.
+        /// </summary>
+        public ImportSource ImportSource { get; set; }
     }
 }

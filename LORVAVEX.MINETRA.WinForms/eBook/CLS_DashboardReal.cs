@@ -14,9 +14,14 @@ namespace LORVAVEX.MINETRA.WinForms.eBook
     /// </summary>
     public class CLS_DashboardReal
     {
+        /// <summary>
+        /// The database of the project's dashboards (by default the system's).
+        /// </summary>
+        public string connectionString = PROCNASA.GLOBAL.CONFIG != null ? PROCNASA.GLOBAL.CONFIG.SystemConnectionString : "";
+
         public void PerformDashboard(int DashboardId, ArrayList Parameters)
         {
-            CLS_DashboardInfo dashboard = new CLS_DashboardBAL().GetDashboard(DashboardId);
+            CLS_DashboardInfo dashboard = new CLS_DashboardBAL { ConnectionString = connectionString }.GetDashboard(DashboardId);
             if (dashboard == null)
             {
                 throw new Exception(string.Format("No existe el tablero {0}.", DashboardId));

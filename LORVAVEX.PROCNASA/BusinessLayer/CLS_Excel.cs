@@ -91,6 +91,22 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
             Save(Data, System.IO.Path.Combine(Directory, Name + ".xls"));
         }
 
+        /// <summary>
+        /// Opens the workbook with the program the system has for it; where there is none, tells
+        /// the user where the workbook is.
+        /// </summary>
+        public static void OpenExcelFile(string FileName)
+        {
+            try
+            {
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(FileName) { UseShellExecute = true });
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                System.Windows.Forms.MessageBox.Show(string.Format("El archivo se guardó en {0}", FileName), "Excel", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+            }
+        }
+
         private static void Save(DataSet Data, string FileName)
         {
             using (XLWorkbook workbook = new XLWorkbook())

@@ -2,7 +2,6 @@
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.Classes;
 using LORVAVEX.PROCNASA.BackgroundTask;
-using LORVAVEX.PROCNASA.INVOKER;
 using LORVAVEX.PROCNASA.Controls;
 using System;
 using System.Data.SqlClient;
@@ -16,10 +15,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraSplashScreen;
 
-using LORVAVEX.MINETRA.CFD.Models;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms;
-using LORVAVEX.PROCNASA.Satelites.AuditaNET.CLASSES;
-using LORVAVEX.PROCNASA.Satelites.AuditaNET.MODELS;
 #endregion
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 {
@@ -28,17 +24,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         #region Propiedades
         public bool ExistParam = false;
         CLS_BackgroundCallBack CallBack;
-        CTRL_LoadingSplash LoadingSplash;
-        SplashScreenManager splash;
-        public Form ParentForm { get; set; }
-        #endregion
-
-        #region Variables
         /// <summary>
-        /// Static, so every CLS_Execute instance shares one pipe client.
+        /// True when the program's start (Main) runs the option, with no message loop running yet.
         /// </summary>
-        static NamedPipeClientStream ClientStream;
-        public const string Server = "ConnectionServer";
+        public bool LoadedFromApplicationEvents { get; set; }
         #endregion
 
         /// <summary>

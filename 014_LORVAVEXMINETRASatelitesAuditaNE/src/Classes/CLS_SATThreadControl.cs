@@ -2,7 +2,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using DevExpress.XtraSplashScreen;
-using LORVAVEX.MINETRA.Satelites.SATDownloaderCore;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 {

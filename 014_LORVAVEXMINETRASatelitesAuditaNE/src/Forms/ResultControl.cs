@@ -28,5 +28,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             this.Height = 210;
             this.Dock = DockStyle.Top;   
         }
+
+        /// <summary>
+        /// The totals of the ERP payments report: payments, found in SAT, of the company.
+        /// </summary>
+        public ResultControl(int TotalComplementos, int ExisteSAT, int ExisteEmpresa) : this()
+        {
+            texto.ReadOnly = true;
+            texto.Text = string.Format("Total de complementos: {0}\r\nExisten en el SAT: {1}\r\nExisten en la empresa: {2}", TotalComplementos, ExisteSAT, ExisteEmpresa);
+        }
     }
 }

@@ -14,6 +14,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
+            this.VersionBarStaticItem = new DevExpress.XtraBars.BarStaticItem();
+            this.RibbonStatusBar.AddLink(this.VersionBarStaticItem);
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(xANC260011));
             DevExpress.XtraGrid.GridLevelNode gridLevelNode1 = new DevExpress.XtraGrid.GridLevelNode();
             DevExpress.XtraGrid.GridLevelNode gridLevelNode2 = new DevExpress.XtraGrid.GridLevelNode();

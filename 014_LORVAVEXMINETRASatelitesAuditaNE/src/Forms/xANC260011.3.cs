@@ -1,10 +1,3 @@
-using LORVAVEX.MINETRA.BLogic;
-using LORVAVEX.MINETRA.CRegistro;
-using LORVAVEX.MINETRA.Dao;
-using LORVAVEX.MINETRA.EType;
-using LORVAVEX.MINETRA.Extra;
-using LORVAVEX.MINETRA.IBLogic;
-using LORVAVEX.MINETRA.ICCenter;
 using LORVAVEX.MINETRA.WinForms;
 using System.Windows.Forms;
 

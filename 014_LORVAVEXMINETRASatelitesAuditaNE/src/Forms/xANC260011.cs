@@ -7,14 +7,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
     using System;
     using System.Windows.Forms;
     using EntityObjects = LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-    using LORVAVEX.MINETRA.CoreFoundation.eBook.DataAccess;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
     using LORVAVEX.MINETRA.WinForms.eBook;
     using System.Data;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
     using LORVAVEX.MINETRA.WinForms.Common.Classes;
+    using CLS_Excel = LORVAVEX.MINETRA.WinForms.Common.Classes.CLS_Excel;
     using LORVAVEX.MINETRA.WinForms.Common;
-    using SatChilkat;
     using LORVAVEX.PROCNASA.BusinessLayer;
     using LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects;
     using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
@@ -26,7 +25,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
     using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
     using CrystalDecisions.Shared;
-    using LORVAVEX.MINETRA.WinForms.Common.Extensions;
 
     public partial class xANC260011 : LORVAVEX.MINETRA.WinForms.eBookGeneralRibbonForm
     {

@@ -30,28 +30,21 @@ using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.Classes;
 using LORVAVEX.PROCNASA.Controls;
-using LORVAVEX.MINETRA.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos.Pagos;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos.Comercio;
 using LORVAVEX.MINETRA.WinForms.Common.Classes;
+using CLS_Excel = LORVAVEX.MINETRA.WinForms.Common.Classes.CLS_Excel;
 using LORVAVEX.MINETRA.WinForms.Common;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Nomina;
 using System.Xml.Xsl;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using DevExpress.XtraEditors.Controls;
 using LORVAVEX.MINETRA.CoreFoundation.Chk_Net.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.QueryBuilders;
 using LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects;
 using LORVAVEX.MINETRA.WinForms.eBook;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Nomina;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.Pagos;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Nomina;
 using System.Text.RegularExpressions;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Nomina.Enums;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {

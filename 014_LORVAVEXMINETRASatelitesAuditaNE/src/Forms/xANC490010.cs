@@ -9,7 +9,7 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,7 +17,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.Web;
-using Comprobante = LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_2.Comprobante;
+using Comprobante = CFDlibSerializer.Entities.Cfd32.Comprobante;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
@@ -31,7 +31,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         /// after the form is gone.
         /// </summary>
         public static WebBrowser WebSAT { get; set; }
-        public const string portalSAT = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
+        public static readonly string portalSAT = CLS_SATProcess.PortalAddress;
 
         #region Private Variables
         
@@ -410,7 +410,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                             gMaestraInfo.uuid = dr["UUID"].ToString();
                             gMaestraInfo.RFCEmisor = dr["RFC Emisor"].ToString();
                             gMaestraInfo.RFCReceptor = dr["RFC Receptor"].ToString();
-                            gMaestraInfo.RazonSocialEmisor = dr["UUIRazón Social EmisorD"].ToString();
+                            gMaestraInfo.RazonSocialEmisor = dr["Razón Social Emisor"].ToString();
                             gMaestraInfo.RazonSocialReceptor = dr["Razón Social Receptor"].ToString();
                             gMaestraInfo.FechaFacturacion = Convert.ToDateTime(dr["Fecha de Emisión"]);
                             gMaestraInfo.FechaTimbrado = Convert.ToDateTime(dr["Fecha de Timbrado"]);
@@ -1113,7 +1113,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                                         gMaestraInfo.uuid = data.Rows[index]["UUID"].ToString();
                                         gMaestraInfo.RFCEmisor = data.Rows[index]["RFC Emisor"].ToString();
                                         gMaestraInfo.RFCReceptor = data.Rows[index]["RFC Receptor"].ToString();
-                                        gMaestraInfo.RazonSocialEmisor = data.Rows[index]["UUIRazón Social EmisorD"].ToString();
+                                        gMaestraInfo.RazonSocialEmisor = data.Rows[index]["Razón Social Emisor"].ToString();
                                         gMaestraInfo.RazonSocialReceptor = data.Rows[index]["Razón Social Receptor"].ToString();
                                         gMaestraInfo.FechaFacturacion = Convert.ToDateTime(data.Rows[index]["Fecha de Emisión"]);
                                         gMaestraInfo.FechaTimbrado = Convert.ToDateTime(data.Rows[index]["Fecha de Timbrado"]);

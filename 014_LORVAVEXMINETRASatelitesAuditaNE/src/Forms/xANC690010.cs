@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {

@@ -1,32 +1,28 @@
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
     using System;
     using System.Collections.Generic;
     using System.Data;
     using System.Windows.Forms;
-    using DBConnector;
     using DevExpress.XtraPrinting;
     using DevExpress.XtraLayout;
     using DevExpress.XtraBars;
     using LORVAVEX.PROCNASA.BackgroundTask;
     using LORVAVEX.PROCNASA.Controls;
-    using LORVAVEX.PROCNASA.UTILITY;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP;
     using LORVAVEX.PROCNASA.DataAccess;
-    using LORVAVEX.PROCNASA.GLOBAL;
+    using static LORVAVEX.PROCNASA.GLOBAL;
     using DevExpress.XtraBars.Ribbon;
     using DevExpress.Utils;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-    using LORVAVEX.MINETRA.Minetra.Catalogs.WinForms.Forms;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Utilities;
-    using LORVAVEX.PROCNASA.CrystalReportAccess;
     using CrystalDecisions.CrystalReports.Engine;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP;
+    using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 
     public partial class xANC700010 : LORVAVEX.MINETRA.WinForms.eBookGeneralRibbonForm
     {

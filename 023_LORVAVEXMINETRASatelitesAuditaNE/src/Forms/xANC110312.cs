@@ -13,30 +13,21 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.DataAccess;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.Settings;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Global;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.Common;
 using LORVAVEX.MINETRA.WinForms.eBook;
-using LORVAVEX.MINETRA.WinForms.Global;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
-using LORVAVEX.PROCNASA.Security;
-using SATDownloaderCore.CFDI33;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
 #endregion
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
-    using static LORVAVEX.MINETRA.CoreFoundation.eBook.Global.FunctionEvents;
-
     /// <summary>
     /// Ver comprobantes
     /// </summary>

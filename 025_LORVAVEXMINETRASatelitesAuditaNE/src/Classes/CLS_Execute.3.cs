@@ -12,7 +12,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.WinForms.eBook;
 using LORVAVEX.PROCNASA.Classes;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -373,7 +373,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_Book librosDAL = new LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_Book();
             LibBean = librosDAL.GetBook("eFact_CompanyInfo");
 
-            using (LORVAVEX.MINETRA.WinForms.eBook.xEBC110014 libro = new LORVAVEX.MINETRA.WinForms.eBook.xEBC110014())
+            using (LORVAVEX.MINETRA.WinForms.eBook.Forms.xEBC110014 libro = new LORVAVEX.MINETRA.WinForms.eBook.Forms.xEBC110014())
             {
                 libro.OnlyOneDocument = true;
                 libro.BookId = LibBean.Id;

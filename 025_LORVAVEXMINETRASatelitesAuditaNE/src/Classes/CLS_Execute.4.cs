@@ -47,8 +47,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
     public partial class CLS_Execute : CLS_BaseWinFormsExecute
     {
         #region ContextMenu variables
-        public Form ParentForm { get; set; }
-        CTRL_LoadingSplash LoadingSplash;
         #endregion // ContextMenu variables
 
         #region ContextMenu Functions

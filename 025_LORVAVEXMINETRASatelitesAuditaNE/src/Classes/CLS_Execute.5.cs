@@ -1,8 +1,5 @@
-using DevExpress.XtraEditors.Services;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.BusinessLayer.DTO;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.DataAccessLayer.DataModel;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.ValueTypes.Enums;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
@@ -10,7 +7,7 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Controls;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,11 +15,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.PDF;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Paper;
-using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms.ReportesGenericos;
-using LORVAVEX.MINETRA.Satelites.Guardata.ValueTypes.Enums;
-using LORVAVEX.PROCNASA.ValueTypes.Enums;
 using LORVAVEX.PROCNASA.Classes;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes

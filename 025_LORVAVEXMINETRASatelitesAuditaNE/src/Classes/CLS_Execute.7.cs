@@ -20,6 +20,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
+using CLS_Solicitud_BAL = SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.PROCNASA.Classes;

@@ -14,7 +14,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP;
 
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using DevExpress.XtraSplashScreen;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
 using DevExpress.XtraEditors;
@@ -25,8 +25,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
     {
         #region Propiedades
 
-        public Form ParentForm { get; set; }
-        private LORVAVEX.PROCNASA.Controls.CTRL_LoadingSplash LoadingSplash;        
 
         #endregion
 

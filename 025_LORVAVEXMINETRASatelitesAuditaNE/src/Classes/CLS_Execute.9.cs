@@ -1,11 +1,7 @@
-using DevExpress.Spreadsheet.Commands;
-using DevExpress.Utils.Menu;
-using DevExpress.Utils.Win;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraSplashScreen;
 using DevExpress.XtraVerticalGrid.Rows;
-using MSXML2;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
@@ -13,77 +9,28 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.CLS_BUSINESSAREA;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Interfaces;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Mail;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.PHPScraper;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.SATData;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.SATDownloader;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.CFDI4;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.CFDI4.Model;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.CortesInformativos.InformeTrimestral1;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.FACJ000801;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.FACJ000802;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.FACJ000803;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.FACJ000901;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.FIACJ010801;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.FIACJ010802;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.FIACJ010803;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAT.XmlConvert.NominaV12;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Consola;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataAccess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ProfileObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Funciones;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Attachments;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Catalogos;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Catalogos.IdentificacionTrimestral.ExotList;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Catalogos.IdentificacionTrimestral.To;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Catalogos.ListaNegra;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Catalogos.ListaNegra.Entity48;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Catalogos.ListaNegra.InformeTercerosCFDI;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Catalogos.ListaNegra.ProveedoresComplementoPago;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Comun;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Comun.CuentasXXX;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Conciliacion;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.EDICOMM;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.File;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA.CFDIsPUE.Entity75;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA.Entity69;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias.Entity13;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias.Entity15;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT.ConceptosComerciales;
+using xANC140010 = LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT.xANC140010;
+using CLS_VisoresSATDataInfo = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.CLS_VisoresSATDataInfo;
+using CLS_Excel = LORVAVEX.MINETRA.WinForms.Common.Classes.CLS_Excel;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.CatalogoSAT;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.InicioSesion;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Interfaces;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.UploadFiles;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Base;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.CatalogoSAT;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.SAT;
-using LORVAVEX.MINETRA.Satelites.Guardata.Funciones;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms;
-using LORVAVEX.MINETRA.WinForms.CLS_General;
 using LORVAVEX.MINETRA.WinForms.Common.Classes;
 using LORVAVEX.MINETRA.WinForms.eBook;
 using LORVAVEX.MINETRA.WinForms.eBook.Forms;
-using LORVAVEX.MINETRA.WinForms.Forms;
-using LORVAVEX.MINETRA.WinForms.Interface;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.EntityObjects;
-using LORVAVEX.PROCNASA.GLOBAL;
-using LORVAVEX.PROCNASA.PresentationLayer;
-using LORVAVEX.PROCNASA.PresentationLayer.Interfaces;
-using LORVAVEX.PROCNASA.PresentationLayer.LoginNet;
 using SATDownloaderCore;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,7 +48,6 @@ using System.Web;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using xsc;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 {
@@ -111,7 +57,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         #region INSTANCE
         ///////////////////////////////////
 
-        public Form ParentForm { get; set; }
 
         #endregion
 

@@ -1,42 +1,28 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Security;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Revisiones;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.ExternalServices.SATWebService;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.AnalisisCFDI;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias;
+using xANP100010 = LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias.xANP100010;
+using xANR150010 = LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA.xANR150010;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Class;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.EvveTra;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SAP;
 using DevExpress.XtraPivotGrid;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Graficas;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Cleaning;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SAP;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using static LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.xANR190010;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.SATWSProcesses;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Emails;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.GuardataServices;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.FenreVik;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Paper;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.CatalogosSAT;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Paper;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.CatalogosCFDI;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ComprobantesImportados;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ComprobantesRecibidos;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
@@ -422,7 +408,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                         break;
 
                     case "ANBRSIBSA":
-                        performComprobantesImportadosConEstatusZENSANIA(ParameterList);
+                        performComprobantesImportadosConEstatusSIBSA(ParameterList);
                         break;
 
                     case "CANBT":

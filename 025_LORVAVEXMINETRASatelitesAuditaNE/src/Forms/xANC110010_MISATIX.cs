@@ -4,21 +4,13 @@ using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 
-using LORVAVEX.MINETRA.Presentation.WinForms.Classes;
 using LORVAVEX.MINETRA.WinForms;
-using LORVAVEX.MINETRA.Presentation;
-using LORVAVEX.MINETRA.Application;
 
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataAccessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms;
 
-using LORVAVEX.MINETRA.Data;
 
-using LORVAVEX.MINETRA.Satelites.Core.Functions;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Functions;
-using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.BpmConfig;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 
 #endregion

@@ -15,7 +15,7 @@ using LORVAVEX.MINETRA.WinForms.Common;
 using LORVAVEX.MINETRA.WinForms.Common.Classes;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.Controls;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using CrystalDecisions;
 using CrystalDecisions.Shared;
 using System;
@@ -38,6 +38,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
+using CLS_Excel = LORVAVEX.MINETRA.WinForms.Common.Classes.CLS_Excel;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
@@ -45,7 +46,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
     {
         private List<CLS_gMaestraInfo> m_gMaestraList;
         private CLS_gMaestraSAT_BAL m_gMaestraBAL;
-        private GridCheckMarksSelection TempGridCheckMarkSelection;
+        private GridCheckBoxRowSelector TempGridCheckMarkSelection;
         private DateTime? LastDateInit;
         private DateTime? LastDateEnd;
         private List<CLS_gMaestraInfo> m_gMaestraListAux;
@@ -408,7 +409,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     // Check-mark selection is bound to ImportGrid1View. Every action that reads
                     // selected rows expects this to exist, so it is created before anything else
                     // can run.
-                    this.TempGridCheckMarkSelection = new GridCheckMarksSelection(this.ImportGrid1View);
+                    this.TempGridCheckMarkSelection = new GridCheckBoxRowSelector(this.ImportGrid1View);
 
                     FormNameBarStaticItem.Caption = this.Name;
 
@@ -508,7 +509,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     CLS_GeneralConfig_Info Config = cLS_GeneralConfig.GetGeneralConfigInfo();
                     String MoedasImpuestosLocales = "";
                     if (Config != null && Config.MostrarImpuestos == true) {
-                        MoedasImpuestosLocales = Config.MostrarImpuestosSum;
+                        MoedasImpuestosLocales = Config.MostrarImpuestosSum.ToString();
                     }
                     if (m_gMaestraList != null && m_gMaestraList.Count > 0)
                     {

@@ -11,14 +11,15 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms.Common;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Utilities;
 using System.IO;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
+using CLS_BitacoraInfo = LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects.CLS_BitacoraInfo;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.PROCNASA.Controls;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraBars;
 using System.Text;
+using LORVAVEX.MINETRA.WinForms.Common.Classes;
 
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms

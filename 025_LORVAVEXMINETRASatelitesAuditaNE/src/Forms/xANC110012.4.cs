@@ -10,34 +10,18 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Blending;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Tab;
-using DevExpress.XtraGrid.Tab.ViewInfo;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Grid.Handler;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraLayout;
 using DevExpress.XtraPivotGrid;
-using DevExpress.XtraPivotGrid.ViewInfo;
 
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
+using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.PROCNASA.CustomExceptions;
-using LORVAVEX.PROCNASA.EntityObjects;
-using LORVAVEX.MINETRA.Data;
-using LORVAVEX.MINETRA.Logic;
-using LORVAVEX.MINETRA.BusinessLayer;
-using LORVAVEX.MINETRA.DataAccess;
-using LORVAVEX.MINETRA.Logic.Security;
 using LORVAVEX.MINETRA.WinForms.Common;
-using LORVAVEX.MINETRA.WinForms.Base;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.eBook;
-using LORVAVEX.MINETRA.CoreFoundation.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
@@ -46,25 +30,18 @@ using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
-using LORVAVEX.MINETRA.Satelites.Guardata.Logic;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.Base;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataAccess;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+using CLS_BitacoraInfo = LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects.CLS_BitacoraInfo;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Grupos;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Clasificaciones;
-using LORVAVEX.MINETRA.Satelites.Guardata.Forms;
 using DevExpress.XtraSplashScreen;
 using System.Diagnostics;
 using System.Threading;
 using DevExpress.XtraBars;
 using Microsoft.Win32;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms;
-using LORVAVEX.MINETRA.DataWarehouse.EntityObjects;
-using LORVAVEX.MINETRA.DataWarehouse.BusinessLayer;
-using LORVAVEX.MINETRA.UI.Configuration;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {

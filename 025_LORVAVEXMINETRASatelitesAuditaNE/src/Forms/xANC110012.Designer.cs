@@ -1,4 +1,5 @@
 using DevExpress.Data;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
     partial class xANC110012
@@ -21,7 +22,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             this.LabelControl1 = new DevExpress.XtraEditors.LabelControl( );
             this.AnioSpinEdit = new DevExpress.XtraEditors.SpinEdit( );
             this.splitContainerControl1 = new DevExpress.XtraEditors.SplitContainerControl( );
-            this.ctrL_GeneralAgrupacion1 = new LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls.CTRL_GeneralAgrupacion( );
+            this.ctrL_GeneralAgrupacion1 = new LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls.CTRL_GeneralAgrupaciones( );
             this.ImportGrid2Control1 = new DevExpress.XtraGrid.GridControl( );
             this.ImportGrid1View = new DevExpress.XtraGrid.Views.Grid.GridView( );
             this.IdGridColumn = new DevExpress.XtraGrid.Columns.GridColumn( );
@@ -104,7 +105,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             this.PrintPreviewbarButtonItem = new DevExpress.XtraBars.BarButtonItem( );
             this.SeleccionarSINFbarButtonItem = new DevExpress.XtraBars.BarButtonItem( );
             this.Largeimage = new DevExpress.Utils.ImageCollection( this.components );
-            this.splashScreenManager1 = new DevExpress.XtraSplashScreen.SplashScreenManager( this, typeof( LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.WaitForm1 ), true, true );
+            this.splashScreenManager1 = new DevExpress.XtraSplashScreen.SplashScreenManager( this, typeof( LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.WaitForm1 ), true, true );
             this.OrigenlabelControl = new DevExpress.XtraEditors.LabelControl( );
             this.SearchSimpleButton = new DevExpress.XtraEditors.SimpleButton( );
             ( ( System.ComponentModel.ISupportInitialize ) ( this.RibbonControl ) ).BeginInit( );

@@ -24,12 +24,9 @@ using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-using LORVAVEX.MINETRA.DataAccess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Common;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.eBook;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms;
@@ -38,11 +35,6 @@ using LORVAVEX.MINETRA.WinForms.Common.Classes;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.Classes;
 using LORVAVEX.PROCNASA.Controls;
-using LORVAVEX.PROCNASA.DataManagment;
-using LORVAVEX.PROCNASA.Security;
-using Ionic.Zip;
-using ConnectorSATCore.CFDReceivedSAT.BAL;
-using ConnectorSATCore.CFDReceivedSAT.EO;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
@@ -156,7 +148,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         {
             switch (this.CurrentSatellite)
             {
-                case SatelliteType.GUARDATA:
+                case SatelliteType.Guardata:
                     {
                         this.CancelarbarButtonItem.Visibility = BarItemVisibility.Always;
                         this.ValidarVsSATBarButtonItem.Visibility = BarItemVisibility.Always;
@@ -264,7 +256,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                         }
                     }
                 }
-                if (this.CurrentSatellite == SatelliteType.GUARDATA)
+                if (this.CurrentSatellite == SatelliteType.Guardata)
                 {
                     CLS_PERMISOS perms = pbal.GetUserPermissionsOverGuardata();
                     if (perms != null)
@@ -478,7 +470,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         private BarButtonItem SeleccionarSINFbarButtonItem;
         private BarButtonItem VerXMLbarButtonItem;
         private DevExpress.Utils.ImageCollection Largeimage;
-        private CTRL_GeneralAgrupacion ctrL_GeneralAgrupacion1;
+        private CTRL_GeneralAgrupaciones ctrL_GeneralAgrupacion1;
         private BarButtonItem VerPrintFormatBarButtonItem;
         private BarButtonItem DownloadXMLbarButtonItem;
         private BarButtonItem AgrupacionBarButtonItem;

@@ -2,11 +2,9 @@ using DevExpress.Data;
 using DevExpress.XtraBars;
 using DevExpress.XtraLayout;
 using DevExpress.XtraPivotGrid;
-using DevExpress.XtraScheduler.Internal;
 using DevExpress.XtraVerticalGrid;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
-using LORVAVEX.MINETRA.CoreFoundation.Português.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
@@ -14,10 +12,8 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.Common;
 using LORVAVEX.MINETRA.WinForms.Common.Classes;
-using LORVAVEX.MINETRA.WinForms.Controls;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.BackgroundTask;
-using LORVAVEX.PROCNASA.Common;
 using LORVAVEX.PROCNASA.Controls;
 using System;
 using System.Collections.Generic;
@@ -25,6 +21,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using CLS_BitacoraInfo = LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects.CLS_BitacoraInfo;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {

@@ -3,24 +3,15 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.BarCode;
-using DevExpress.XtraScheduler.Localization;
 using DevExpress.XtraSplashScreen;
-using Ionic.Zip;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Grupos;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Reportes;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinFormsVB.Reportes;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms.Common;
 using LORVAVEX.PROCNASA.BackgroundTask;
-using LORVAVEX.PROCNASA.Common;
 using LORVAVEX.PROCNASA.Controls;
-using SpreadsheetGear;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -31,6 +22,7 @@ using System.Security;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
+using CLS_BitacoraInfo = LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects.CLS_BitacoraInfo;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {

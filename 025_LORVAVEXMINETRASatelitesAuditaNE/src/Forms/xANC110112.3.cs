@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Xml;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
-using DevExpress.Utils.Menu;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
@@ -19,27 +18,17 @@ using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-using LORVAVEX.MINETRA.Presentation.eBook;
-using LORVAVEX.MINETRA.Presentation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.CrystalReports;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Reportes_Auditanet;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.Seguridad.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.Seguridad.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.SeguridadEspecifica.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.SeguridadEspecifica.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.Serializers;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.Common.Classes;
-using LORVAVEX.MINETRA.WinForms.Enums;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.PROCNASA.Entities;
-using LORVAVEX.PROCNASA.Estuder.Core.BusinessLayer;
-using LORVAVEX.PROCNASA.WinForms;
+using CLS_Excel = LORVAVEX.MINETRA.WinForms.Common.Classes.CLS_Excel;
+using CLS_BitacoraInfo = LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects.CLS_BitacoraInfo;
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
 	public partial class xANC110112 : LORVAVEX.MINETRA.WinForms.eBookGeneralRibbonForm
@@ -111,7 +100,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 								if (cLS_gMaestraInfo.IdPDF > 0)
 								{
 									CLS_FileAttachInfo cLS_FileAttachInfo = new CLS_FileAttachInfo();
-									cLS_FileAttachInfo = new CLS_FileAttach().GetFileAttach(cLS_gMaestraInfo.IdPDF, _DecompressData: true);
+									cLS_FileAttachInfo = new CLS_FileAttach().GetFileAttach(cLS_gMaestraInfo.IdPDF, true);
 									if (cLS_FileAttachInfo != null && cLS_FileAttachInfo.Id > 0)
 									{
 										CLS_FileAccess.WriteFile(text3, cLS_FileAttachInfo.FileData);
@@ -432,7 +421,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 					// The CLS_Config99 instance is created and discarded. Any effect it has comes
 					// from its constructor.
 					_ = new CLS_Config99();
-					CLS_ConnectionStrings connectionStringsObject = cLS_Project.GetConnectionStringsObject(project);
+					CLS_Config99 connectionStringsObject = cLS_Project.GetConnectionStringsObject(project);
 					return connectionStringsObject.SystemConnectionString;
 				}
 				// An empty string means the project id was not found. Lookup errors are rethrown
@@ -455,7 +444,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 				if (project != null)
 				{
 					_ = new CLS_Config99();
-					CLS_ConnectionStrings connectionStringsObject = cLS_Project.GetConnectionStringsObject(project);
+					CLS_Config99 connectionStringsObject = cLS_Project.GetConnectionStringsObject(project);
 					return connectionStringsObject.DbSystem;
 				}
 				return "";

@@ -4,7 +4,6 @@ using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms;
@@ -19,6 +18,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
@@ -133,7 +133,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         private DevExpress.XtraBars.BarButtonItem SeleccionarSINFbarButtonItem;
         private DevExpress.XtraBars.BarButtonItem VerXMLbarButtonItem;
         private DevExpress.Utils.ImageCollection Largeimage;
-        private CTRL_GeneralAgrupacion ctrL_GeneralAgrupacion1;
+        private CTRL_GeneralAgrupaciones ctrL_GeneralAgrupacion1;
         private DevExpress.XtraBars.BarButtonItem VerPrintFormatBarButtonItem;
         private DevExpress.XtraBars.BarButtonItem DownloadXMLbarButtonItem;
         private DevExpress.XtraBars.BarButtonItem AgrupacionBarButtonItem;

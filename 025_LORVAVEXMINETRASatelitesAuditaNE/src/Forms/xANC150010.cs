@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using DevExpress.XtraBars;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.ObjectEntities;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {

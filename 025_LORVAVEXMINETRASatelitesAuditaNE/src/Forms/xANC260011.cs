@@ -11,11 +11,8 @@ using System.Xml;
 
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
-using DevExpress.LookAndFeel;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.Data.Filtering;
 using DevExpress.XtraLayout;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
@@ -28,25 +25,20 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.ModelObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using System.Text;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.Controls;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.ServiceLayer;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.Common;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.ServiceLayer.APIModel;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer.Interfaces;
-using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.ServiceTasks;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Properties;
 using DevExpress.XtraGrid;
 using LORVAVEX.PROCNASA;
 using DevExpress.XtraEditors.Repository;
-using LORVAVEXDesignWinformsCS.Forms;
-using LORVAVEXDesignWinformsCS.Interfaces;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos;
+using LORVAVEX.MINETRA.WinForms.Common.Classes;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Properties;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
@@ -404,7 +396,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                 // AuditaNET and Guardata each have their own permission set; only the one matching
                 // CurrentSatellite is read.
-                if (CurrentSatellite == SatelliteType.GD)
+                if (CurrentSatellite == SatelliteType.Guardata)
                 {
                     PROCNASA.Classes.CLS_PERMISOS myPermisos = objPermsBAL.GetUserPermissionsOverGuardata();
 

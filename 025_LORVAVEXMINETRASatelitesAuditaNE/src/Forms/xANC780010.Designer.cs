@@ -1,3 +1,4 @@
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
     partial class xANC780010

@@ -14,10 +14,10 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.InternalTools;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.Controls;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Funciones;
+using LORVAVEX.MINETRA.WinForms.Common.Classes;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
@@ -87,7 +87,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         private CLS_Funciones ElementosPorPagina = new CLS_Funciones();
         private string[] ListaValores;
         private DataTable dtComprobantesImp = new DataTable();
-        private LORVAVEX.MINETRA.WinForms.Common.GridCheckBoxRowSelector TempGridCheckMarkSelection = null;
+        private LORVAVEX.MINETRA.WinForms.Common.Classes.GridCheckBoxRowSelector TempGridCheckMarkSelection = null;
         private DataTable permanenteFilasSeleccionadas;
 
         private int Pagina;
@@ -872,7 +872,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                         if (FilasSeleccionadas != null)
                         {
-                            string version2 = maestra2.Version.ToString();
+                            string version2 = maestra2.VersionCFDI.ToString();
                             if (version2!= null && version2.ToString() != string.Empty)
                             {
                                 _ = version2.ToString();
@@ -2955,9 +2955,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                             if (maestra2 != null)
                             {
-                                if (maestra2.Version != null)
+                                if (maestra2.VersionCFDI != null)
                                 {
-                                    versionCFDI_ = maestra2.Version.ToString();
+                                    versionCFDI_ = maestra2.VersionCFDI.ToString();
                                 }
                                 else
                                 {

@@ -358,7 +358,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                             // Obtiene los datos XML de la factura usando el UUID
                             // Si no se encuentra el XML, lanza una excepción
-                            string xmlData = gMaestraSAT_BAL.ObtenerDatosXml(this.UUID);
+                            string xmlData = gMaestraSAT_BAL.GetGenericXML(this.UUID);
                             // An empty or whitespace XML payload is treated as missing. The user
                             // gets this message, and no log entry is pushed.
                             if (string.IsNullOrWhiteSpace(xmlData))

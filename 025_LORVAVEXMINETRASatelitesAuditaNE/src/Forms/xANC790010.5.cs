@@ -5,30 +5,14 @@ using System.Drawing;
 using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.Skins;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Classes;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Entities;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Files;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Interfaces;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Logic;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.NotaEntity;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.RetencionEntity;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Logic;
 using LORVAVEX.MINETRA.WinForms;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Entities;
-using LORVAVEX.MINETRA.UPAC.Helper.FTPManager;
 using CrystalDecisions.CrystalReports.Engine;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Entities.FacturaDetalleEx;
-using DevExpress.XtraLayout.Customization;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Properties;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Entities.DatosTablaExel;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Logic.AuditaApiLogic;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {

@@ -4,16 +4,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
-using LORVAVEX.MINETRA.Address.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-using Minetra.PassPort;
-using ClosedXML.Excel;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid;
 using DevExpress.Utils;
-using LORVAVEX.MINETRA.WinForms.Objects;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using System.Net.Mail;
@@ -21,15 +17,9 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms.Common;
 using LORVAVEX.PROCNASA.BackgroundTask;
-using LORVAVEX.PROCNASA.Class;
 using LORVAVEX.PROCNASA.Controls;
-using DevExpress.XtraRichEdit.Model;
-using LORVAVEX.MINETRA.FunctionalWindow.EntityObjects;
-using AuditaNETWinformsVB;
 using System.Drawing.Imaging;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Reports;
-using LORVAVEX.MINETRA.Satelites.CFDLib;
-using LORVAVEX.PROCNASA.AppUpdateNotifier.EntityObjects;
+using LORVAVEX.MINETRA.WinForms.Common.Classes;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {

@@ -2,7 +2,6 @@ using DevExpress.Data;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using Ionic.Zip;
 using Microsoft.Win32;
 using LORVAVEX.MINETRA.CoreFoundation.eBook;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
@@ -13,7 +12,6 @@ using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Properties;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms;
@@ -23,7 +21,6 @@ using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.Controls;
-using LORVAVEX.PROCNASA.CustomException;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,6 +29,9 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
+using LORVAVEX.MINETRA.WinForms.Common.Classes;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Properties;
+using CLS_BitacoraInfo = LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects.CLS_BitacoraInfo;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
@@ -792,7 +792,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                             this.CurrentSettings.m_gMaestraBAL.GetEntityObjectByUUID(uuid, PROCNASA.GLOBAL.CONFIG.CONN_STRING_BOOK);
 
                             // Obteniendo el XML con el uuid del registro
-                            var xml = gMaestraSAT_BAL.ObtenerDatosXml(uuid);
+                            var xml = gMaestraSAT_BAL.GetGenericXML(uuid);
                             // A blank result is reported to the user rather than opening an empty
                             // viewer.
                             if (string.IsNullOrWhiteSpace(xml))

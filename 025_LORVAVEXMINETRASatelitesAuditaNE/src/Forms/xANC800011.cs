@@ -16,9 +16,6 @@ using LORVAVEX.MINETRA.WinForms.Common.Classes;
 using LORVAVEX.MINETRA.WinForms.eBook;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.Guardata.EntityObjects;
-using LORVAVEX.MINETRA.CoreFoundation.Guardata.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.BusinessLayer.Common;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
@@ -34,38 +31,20 @@ using static LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.Controls;
 using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.PROCNASA.Exceptions;
-using LORVAVEX.PROCNASA.EntityObjects;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.Controls.Extension;
-using SpreadsheetGear;
 
 using DevExpress.XtraPivotGrid;
-using DevExpress.Utils.Frames;
-using DevExpress.XtraEditors.Frames;
 using DevExpress.Utils;
-using DevExpress.Utils.Drawing;
 using DevExpress.Data;
-using DevExpress.XtraBars.Frames;
-using DevExpress.XtraBars.Helpers;
 using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraBars.Ribbon.Handler;
-using DevExpress.XtraBars.Ribbon.ViewInfo;
-using DevExpress.XtraBars.Ribbon.Drawing;
-using DevExpress.XtraBars.Ribbon.Internal;
-using DevExpress.XtraBars.Internal;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Mask;
-using DevExpress.XtraEditors.Filtering;
 using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using DevExpress.XtraGrid.Dragging;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.LookAndFeel;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraBars;
 using DevExpress.XtraSplashScreen;
+using CLS_BitacoraInfo = LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects.CLS_BitacoraInfo;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
@@ -665,7 +644,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                             CurrentSettings.m_gMaestraBAL.GetEntityObjectByUUID(uuid, PROCNASA.GLOBAL.CONFIG.CONN_STRING_BOOK);
 
-                            string cadXML = gMaestraSAT_BAL.ObtenerDatosXml(uuid);// Pasamos a string el XML.
+                            string cadXML = gMaestraSAT_BAL.GetGenericXML(uuid);// Pasamos a string el XML.
 
                             // An empty or whitespace-only XML is reported as an error instead of
                             // opening an empty viewer.

@@ -21,8 +21,8 @@ namespace LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects
             MONITORING = 9,
             USUARIO_INFORMATION = 10,
             APlicacionUsuario = 11,
-            ENTR = Entry,
-            BUSC = Search,
+            ENTRÓ_A = Entry,
+            BUSCÓ = Search,
             Exportacion = Export
         }
 

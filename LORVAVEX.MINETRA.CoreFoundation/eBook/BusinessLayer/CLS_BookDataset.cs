@@ -32,9 +32,24 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
         {
         }
 
-        public CLS_BookDataset(int IdBook, string Filter, string OrderBy, bool IncludeDetails)
+        /// <summary>
+        /// The header rows of the active book of that name, in the database of that connection,
+        /// that meet the filter.
+        /// </summary>
+        public CLS_BookDataset(string BookName, string Filter, string OrderBy, string ConnectionString)
+            : this(new LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_Book { ConnectionString = ConnectionString }.GetBookId(BookName), Filter, OrderBy, false, ConnectionString)
         {
-            if (PROCNASA.GLOBAL.CONFIG != null && !String.IsNullOrEmpty(PROCNASA.GLOBAL.CONFIG.SystemConnectionString)) ConnectionString = PROCNASA.GLOBAL.CONFIG.SystemConnectionString;
+        }
+
+        public CLS_BookDataset(int IdBook, string Filter, string OrderBy, bool IncludeDetails)
+            : this(IdBook, Filter, OrderBy, IncludeDetails, null)
+        {
+        }
+
+        private CLS_BookDataset(int IdBook, string Filter, string OrderBy, bool IncludeDetails, string Connection)
+        {
+            ConnectionString = Connection;
+            if (String.IsNullOrEmpty(ConnectionString) && PROCNASA.GLOBAL.CONFIG != null && !String.IsNullOrEmpty(PROCNASA.GLOBAL.CONFIG.SystemConnectionString)) ConnectionString = PROCNASA.GLOBAL.CONFIG.SystemConnectionString;
             CLS_BookInfo book = new CLS_Conf_Bloq { ConnectionString = ConnectionString }.GetBook(IdBook);
             if (book == null || String.IsNullOrEmpty(book.HeaderTableName))
             {

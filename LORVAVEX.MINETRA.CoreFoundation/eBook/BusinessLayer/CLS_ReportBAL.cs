@@ -48,6 +48,14 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
         }
 
         /// <summary>
+        /// The rows of the report run with the answers to its filters (parameter name, value).
+        /// </summary>
+        public System.Data.DataTable GetReportTableFromStoredProcedure(CLS_ReportInfo Report, System.Collections.Hashtable Answers)
+        {
+            return ReportDAL.GetReportTable(Report, Answers);
+        }
+
+        /// <summary>
         /// The filters (variables) the report asks for, in their order.
         /// </summary>
         public List<CLS_ReportQuestionInfo> GetReportVariables(int ReportId)

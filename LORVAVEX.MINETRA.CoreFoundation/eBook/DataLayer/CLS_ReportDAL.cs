@@ -40,6 +40,32 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer
             return GetReport(SqlHelper.ExecuteDatatableWithParameters("SELECT Id, Name, Description, ReportType, SQLStatement, ActualizarPorChk FROM dbreport WHERE Id = @Id", ConnectionString, new SqlParameter("@Id", Id)));
         }
 
+        /// <summary>
+        /// Runs the report (its stored procedure, or its query) with the answers to its filters,
+        /// keyed by parameter name (@Name).
+        /// </summary>
+        public DataTable GetReportTable(CLS_ReportInfo Report, System.Collections.Hashtable Answers)
+        {
+            bool procedure = Report.ReportType == CLS_ReportInfo.eReportType.eProcedure;
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            if (Answers != null)
+            {
+                foreach (System.Collections.DictionaryEntry answer in Answers)
+                {
+                    string name = answer.Key.ToString();
+                    parameters.Add(new SqlParameter(name.StartsWith("@") ? name : "@" + name, answer.Value ?? DBNull.Value));
+                }
+            }
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            using (SqlCommand command = new SqlCommand(procedure ? Report.StoredProcedure : Report.SQLStatement, connection) { CommandType = procedure ? CommandType.StoredProcedure : CommandType.Text, CommandTimeout = 0 })
+            {
+                command.Parameters.AddRange(parameters.ToArray());
+                DataTable table = new DataTable(Report.Name);
+                new SqlDataAdapter(command).Fill(table);
+                return table;
+            }
+        }
+
         private static CLS_ReportInfo GetReport(DataTable report)
         {
             if (report.Rows.Count == 0)

@@ -224,7 +224,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
         {
             return new DataTable("Facturas")
             {
-                Columns = { "UUID", "Serie", "Folio", { "FechaFacturacion", typeof(DateTime) }, "RFC", "RazonSocial", "Origen", { "Total", typeof(double) }, { "Cancelado", typeof(bool) } }
+                Columns = { { "Marcar", typeof(bool) }, "UUIDSAT", "Serie", "Folio", { "FechaFacturacion", typeof(DateTime) }, "RFC", "RazonSocial", "Origen", { "TotalSAT", typeof(double) }, { "Cancelado", typeof(bool) } }
             };
         }
 
@@ -256,6 +256,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             Result.Columns.Add("Marcar", typeof(bool));
             foreach (string Column in ListaDAL.Columns)
                 Result.Columns.Add(Column, Column == "IsArticulo69" ? typeof(bool) : typeof(string));
+            // The verifications of both articles mark each row found in the list.
+            if (!Result.Columns.Contains("IsArticulo69"))
+                Result.Columns.Add("IsArticulo69", typeof(bool));
             return Result;
         }
 

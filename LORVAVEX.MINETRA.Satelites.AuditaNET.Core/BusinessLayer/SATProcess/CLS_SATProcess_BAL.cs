@@ -1,5 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using DevExpress.XtraSplashScreen;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.PROCNASA.DataAccess;
 using static LORVAVEX.PROCNASA.GLOBAL;
 
@@ -16,6 +22,51 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess
         public CLS_SATProcess_BAL()
         {
             if (CONFIG != null) ConnectionString = CONFIG.SystemConnectionString;
+        }
+
+        /// <summary>
+        /// The wait form ValidarXMLSAT shows its progress in (none: no progress is shown).
+        /// </summary>
+        public SplashScreenManager LoadingSplash { get; set; }
+
+        private static readonly string[] Meses = { "Enero", "Febrero", "Marzo", "Abril", "Mayo", "Junio", "Julio", "Agosto", "Septiembre", "Octubre", "Noviembre", "Diciembre" };
+
+        /// <summary>
+        /// Checks against SAT's status service the CFDI of gMaestraSAT of the month (0: each month
+        /// of the year): a CFDI whose status SAT knows (VIGENTE or CANCELADO) and that the book holds
+        /// otherwise gets SAT's status. The UUID goes without the "-n" suffix of a repeated one.
+        /// </summary>
+        public void ValidarXMLSAT(int Anio, int Mes)
+        {
+            CLS_gMaestraSAT_BAL MaestraBAL = new CLS_gMaestraSAT_BAL();
+            CLS_gMaestraSATFieldNames Fields = new CLS_gMaestraSATFieldNames();
+            CLS_ComprobanteBAL ComprobanteBAL = new CLS_ComprobanteBAL();
+            List<CLS_gMaestraInfo> Comprobantes = new List<CLS_gMaestraInfo>();
+            for (int m = Mes == 0 ? 1 : Mes; m <= (Mes == 0 ? 12 : Mes); m++)
+            {
+                Comprobantes.AddRange(MaestraBAL.GetEntityObjectsbyMesAño(Meses[m - 1], Anio, false, Fields) ?? new List<CLS_gMaestraInfo>());
+            }
+            try
+            {
+                if (LoadingSplash != null && !LoadingSplash.IsSplashFormVisible) LoadingSplash.ShowWaitForm();
+                for (int i = 0; i < Comprobantes.Count; i++)
+                {
+                    CLS_gMaestraInfo Info = Comprobantes[i];
+                    if (LoadingSplash != null) LoadingSplash.SetWaitFormDescription(string.Format("Validando {0} de {1}", i + 1, Comprobantes.Count));
+                    string UUID = Info.uuid.Length > 36 ? Regex.Replace(Info.uuid, "-[0-9]{1,5}$", "") : Info.uuid;
+                    string Estatus = ComprobanteBAL.EstatusAnteSAT(Info.RFCEmisor, Info.RFCReceptor, Math.Abs(Info.Total), UUID);
+                    if ((Estatus == "VIGENTE" || Estatus == "CANCELADO") && Info.Cancelado != (Estatus == "CANCELADO"))
+                    {
+                        Info.Cancelado = Estatus == "CANCELADO";
+                        Info.Informacion = Info.Cancelado ? "Cancelado" : "Documento Válido";
+                        MaestraBAL.CancelOnSatellite(Info, Fields);
+                    }
+                }
+            }
+            finally
+            {
+                if (LoadingSplash != null && LoadingSplash.IsSplashFormVisible) LoadingSplash.CloseWaitForm();
+            }
         }
 
         /// <summary>

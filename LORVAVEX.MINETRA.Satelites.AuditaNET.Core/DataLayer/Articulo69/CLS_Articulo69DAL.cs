@@ -208,20 +208,22 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
 
         /// <summary>
         /// The company's CFDI with the RFCs of the book (of that origin when given), cancelled ones
-        /// too when asked: their UUID, series and folio, date, the RFC of the other party and its
-        /// name, origin, total and whether they are cancelled.
+        /// too when asked: the mark of the screens, their UUID, series and folio, date, the RFC of
+        /// the other party and its name, origin, total and whether they are cancelled.
         /// </summary>
         public DataTable GetFacturas(string Origen, bool IncluirCancelados)
         {
             CLS_gMaestraSATFieldNames F = new CLS_gMaestraSATFieldNames();
-            string Sql = string.Format("SELECT m.[{2}] AS UUID, m.[{3}] AS Serie, m.[{4}] AS Folio, m.[{5}] AS FechaFacturacion, " +
+            string Sql = string.Format("SELECT CAST(0 AS BIT) AS Marcar, m.[{2}] AS UUIDSAT, m.[{3}] AS Serie, m.[{4}] AS Folio, m.[{5}] AS FechaFacturacion, " +
                 "CASE WHEN m.[{6}] = 'Clientes' THEN m.[{9}] ELSE m.[{7}] END AS RFC, CASE WHEN m.[{6}] = 'Clientes' THEN m.[{10}] ELSE m.[{8}] END AS RazonSocial, " +
-                "m.[{6}] AS Origen, m.[{11}] AS Total, ISNULL(m.[{12}], 0) AS Cancelado " +
+                "m.[{6}] AS Origen, m.[{11}] AS TotalSAT, ISNULL(m.[{12}], 0) AS Cancelado " +
                 "FROM {0} m INNER JOIN (SELECT DISTINCT RFC FROM {1} WHERE NUM_DOC > 0) l ON l.RFC = CASE WHEN m.[{6}] = 'Clientes' THEN m.[{9}] ELSE m.[{7}] END " +
                 "WHERE m.NUM_DOC > 0 AND m.[{6}] IN ('Clientes', 'Proveedores') AND (@Origen = '' OR m.[{6}] = @Origen) AND (@Cancelados = 1 OR ISNULL(m.[{12}], 0) = 0) ORDER BY m.[{5}]",
                 Table(new CLS_gMaestraSAT_DAL { ConnectionString = ConnectionString }.BookName), Table(BookName), F.uuid, F.Serie, F.Folio, F.FechaFacturacion, F.Origen,
                 F.RFCEmisor, F.RazonSocialEmisor, F.RFCReceptor, F.RazonSocialReceptor, F.Total, F.Cancelado);
-            return SqlHelper.ExecuteDatatableWithParameters(Sql, ConnectionString, new SqlParameter("@Origen", Origen ?? ""), new SqlParameter("@Cancelados", IncluirCancelados));
+            DataTable Result = SqlHelper.ExecuteDatatableWithParameters(Sql, ConnectionString, new SqlParameter("@Origen", Origen ?? ""), new SqlParameter("@Cancelados", IncluirCancelados));
+            Result.Columns["Marcar"].ReadOnly = false;
+            return Result;
         }
     }
 }

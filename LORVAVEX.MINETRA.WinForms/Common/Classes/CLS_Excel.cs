@@ -49,14 +49,7 @@ namespace LORVAVEX.MINETRA.WinForms.Common.Classes
         /// </summary>
         public static void OpenExcelFile(string FileName)
         {
-            try
-            {
-                Process.Start(new ProcessStartInfo(FileName) { UseShellExecute = true });
-            }
-            catch (Win32Exception)
-            {
-                MessageBox.Show(string.Format("El archivo se guardó en {0}", FileName), "Excel", MessageBoxButtons.OK, MessageBoxIcon.Information);
-            }
+            LORVAVEX.PROCNASA.BusinessLayer.CLS_Excel.OpenExcelFile(FileName);
         }
     }
 }

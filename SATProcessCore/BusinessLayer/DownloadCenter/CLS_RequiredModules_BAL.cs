@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
+using Functions = LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions;
 using LORVAVEX.PROCNASA.DataAccess;
 using SATProcessCore.BusinessLayer.DownloadCenter.Interfaces;
 using SATProcessCore.EntityObjects.DownloadCenter;

@@ -55,6 +55,7 @@ namespace DevExpress.XtraGrid
             Grid.DataBindingComplete += (sender, e) => (MainView as GridView)?.OnDataBound();
             Grid.CellMouseClick += (sender, e) => (MainView as GridView)?.OnRowCellClick(e);
             Grid.RowHeaderMouseDoubleClick += (sender, e) => (MainView as GridView)?.ExpandMasterRow(e.RowIndex, 0);
+            Grid.CellDoubleClick += (sender, e) => MainView?.OnDoubleClick();
             FindBox.TextChanged += (sender, e) =>
             {
                 ColumnView view = MainView as ColumnView;

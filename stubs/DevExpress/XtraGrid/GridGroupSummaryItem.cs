@@ -7,6 +7,10 @@ namespace DevExpress.XtraGrid
 {
     public class GridGroupSummaryItem : GridSummaryItem
     {
+        public GridGroupSummaryItem()
+        {
+        }
+
         public GridGroupSummaryItem(SummaryItemType SummaryType, string FieldName, GridColumn ShowInGroupColumnFooter, string DisplayFormat) : base(SummaryType, FieldName, DisplayFormat)
         {
             this.ShowInGroupColumnFooter = ShowInGroupColumnFooter;

@@ -2,30 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.CFDI;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Listanegra;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.facturak.www;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.portalcfdi.consultan69;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Internal;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms;
-using LORVAVEX.MINETRA.Satelites.CFDIDownloader.Business.ConnectorSAT;
-using LORVAVEX.MINETRA.Satelites.CFDIDownloader.Data;
-using LORVAVEX.MINETRA.Satelites.CFDIDownloader.Data.LectorCFDI;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.PROCNASA.WinForms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.Utils;
 using System.Xml.Serialization;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Controls;
 using System.Threading;
 using DevExpress.XtraEditors.Repository;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.facturak.www;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {

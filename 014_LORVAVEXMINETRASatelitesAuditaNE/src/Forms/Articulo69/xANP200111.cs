@@ -7,10 +7,10 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
+using LORVAVEX.PROCNASA.BusinessLayer;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.facturak.www;
-using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.PROCNASA.GLOBAL;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {
@@ -177,7 +177,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                         // Invoices are fetched only when something was flagged. Otherwise
                         // dtFACTURAS keeps whatever value it had before, and the TableName
                         // assignment further down needs it to be non-null.
-                        dtFACTURAS = articuloBal.GetRelatedInvoicesCallBack(CurrentArticle == ArticleType._69 ? 0 : 1, comboBoxEditOrigen.SelectedIndex, false);
+                        dtFACTURAS = articuloBal.GetRelatedInvoicesCallBack(CurrentArticle == ArticleType.Articulo69 ? 0 : 1, comboBoxEditOrigen.SelectedIndex, false);
                     }
                     dtRFCsInternos = articuloBal.GetListaRFC(listaRfc);
                     if (ValidarDatatable)
@@ -406,7 +406,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                     }
                     if (dtBOLETINADOSIndividual != null && dtBOLETINADOSIndividual.Rows.Count > 0)
                     {
-                        dtFACTURAS = articuloBal.GetRelatedInvoicesCallBack(CurrentArticle == ArticleType._69 ? 0 : 1, comboBoxEditorigenindividual.SelectedIndex, false);
+                        dtFACTURAS = articuloBal.GetRelatedInvoicesCallBack(CurrentArticle == ArticleType.Articulo69 ? 0 : 1, comboBoxEditorigenindividual.SelectedIndex, false);
                     }
                     if (ValidarDatatable)
                     {
@@ -596,7 +596,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                 // below throws.
                 if (dtBOLETINADOS != null && dtBOLETINADOS.Rows.Count > 0 && VerRelacion == VerRelacionType.Yes)
                 {
-                    dtFACTURAS = articuloBal.GetRelatedInvoicesCallBack(CurrentArticle == ArticleType._69 ? 0 : 1, comboBoxEditOrigen.SelectedIndex, false);
+                    dtFACTURAS = articuloBal.GetRelatedInvoicesCallBack(CurrentArticle == ArticleType.Articulo69 ? 0 : 1, comboBoxEditOrigen.SelectedIndex, false);
                 }
                 // soloNuevos follows JustNew: any value other than No asks GetListaRFC2 for new
                 // records only.

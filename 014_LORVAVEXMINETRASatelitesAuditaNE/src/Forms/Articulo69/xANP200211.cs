@@ -1,17 +1,4 @@
-using LORVAVEX.MINETRA.Common;
-using LORVAVEX.MINETRA.ConnectorSAT;
-using LORVAVEX.MINETRA.eBook.WinForms.Common;
-using LORVAVEX.MINETRA.Init;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Logic;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Logic.Article69;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Model.Article69;
-using LORVAVEX.MINETRA.SATDownloader.Implementation;
 using LORVAVEX.MINETRA.WinForms;
-using LORVAVEX.MINETRA.WinForms.Attributes;
-using LORVAVEX.MINETRA.WinForms.Models;
-using LORVAVEX.MINETRA.WinForms.Models.Columns;
-using LORVAVEX.MINETRA.WinForms.Models.Filters;
-using LORVAVEX.GUARDATA.WinForms;
 using DxE = DevExpress.XtraEditors;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69

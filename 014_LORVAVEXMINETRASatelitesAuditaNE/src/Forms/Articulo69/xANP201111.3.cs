@@ -3,12 +3,6 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataAccesLayer.Articulo69;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.CFDI;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.CFDIs;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Properties;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using System;
 using System.Collections.Generic;
@@ -26,36 +20,14 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraTab;
 using ListView = System.Windows.Forms.ListView;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Properties;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {
     public partial class xANP201111 : DevExpress.XtraEditors.XtraForm
     {
-        /// <summary>
-        /// Articulo69 is 0, so a default ArticleType is Articulo69.
-        /// </summary>
-        public enum ArticleType
-        { 
-        
-            Articulo69    = 0,
-            
-            Articulo69B   = 1 
-        
-        }
-
-        /// <summary>
-        /// The values start at 1, so a default AutoStart (0) is neither Yes nor No, and verifyRFCs
-        /// then does nothing.
-        /// </summary>
-        public enum AutoStart
-        { 
-        
-           Yes   = 1,
-           
-           No    = 2 ,
-        
-        }
-
         /// <summary>
         /// Changes the investigation status of the checked rows in dtRFCsInternos for
         /// CurrentArticle. On the first tab the data is reloaded through InitData. On the other tab

@@ -1,17 +1,6 @@
 using DevExpress.Data;
-using GuardataCore;
-using DevExpress.Tutorials;
-using ClosedXML.Excel;
-using Ionic.Zip;
-using Microsoft.Win32.TaskScheduler;
 using System.Windows.Forms;
 using System.Data.Common;
-using AuditaNETCore;
-using AuditaNETCore.ANCore;
-using MinetraLogic.Common;
-using MinetraPresentation.Forms;
-using MinetraPresentation.Common;
-using MinetraData.CommonConnection;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {

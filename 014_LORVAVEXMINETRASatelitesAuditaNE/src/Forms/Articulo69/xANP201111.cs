@@ -5,9 +5,8 @@ using System.Windows.Forms;
 
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
 
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
@@ -18,6 +17,7 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraLayout;
 using DevExpress.XtraSplashScreen;
 using DevExpress.XtraTab;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {
@@ -251,8 +251,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                 dsVALIDATIONS = new DataSet("ARTICULO69");
                 // Only Art69 gets the 69 structure; every other ArticleType value gets the 69B
                 // one.
-                dtBOLETINADOS = CurrentArticle == ArticleType.Art69 ? BAL_Art69.CreateDefaultResultTableStructureArticulo69() : BAL_Art69B.CreateDefaultResultTableStructureArticulo69B();
-                dtBOLETINADOS = CurrentArticle == ArticleType.Art69 ? BAL_Art69.CreateDefaultResultTableStructureArticulo69() : BAL_Art69B.CreateDefaultResultTableStructureArticulo69B();
+                dtBOLETINADOS = CurrentArticle == ArticleType.Articulo69 ? BAL_Art69.CreateDefaultResultTableStructureArticulo69() : BAL_Art69B.CreateDefaultResultTableStructureArticulo69B();
+                dtBOLETINADOS = CurrentArticle == ArticleType.Articulo69 ? BAL_Art69.CreateDefaultResultTableStructureArticulo69() : BAL_Art69B.CreateDefaultResultTableStructureArticulo69B();
             }
 
             /// Obteniendo Fecha de la Verificación
@@ -396,7 +396,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                         if (xtraTabControl1.SelectedTabPage == xtraTabPage1)
                         {
                             /// Ejecutamos todo el proceso para verificar que no existan RFCs inválidos
-                            if (CurrentArticle == ArticleType.Art69)
+                            if (CurrentArticle == ArticleType.Articulo69)
                                 ValidateGeneralArticulo69();
                             else
                                 ValidateGeneralArticulo69B();
@@ -408,7 +408,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                             if (!string.IsNullOrEmpty(textBoxListaEFC.Text))
                             {
                                 /// Ejecutamos el proceso de los RFCs especificados.
-                                if (CurrentArticle == ArticleType.Art69)
+                                if (CurrentArticle == ArticleType.Articulo69)
                                     ValidateIndividualArticulo69();
                                 else
                                     ValidateIndividualArticulo69B();
@@ -448,9 +448,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 
             /// Llenamos la grid principal a partir de los filtros
             if (TipoFiltrocomboBoxEdit.SelectedIndex == 0 && comboBoxEditOrigen.SelectedIndex == 0)
-                dtRFCsInternos = (CurrentArticle == ArticleType.Art69) ? BAL_Art69.GetListaRFC() : BAL_Art69B.GetListaRFC();
+                dtRFCsInternos = (CurrentArticle == ArticleType.Articulo69) ? BAL_Art69.GetListaRFC() : BAL_Art69B.GetListaRFC();
             else
-                dtRFCsInternos = (CurrentArticle == ArticleType.Art69) ?
+                dtRFCsInternos = (CurrentArticle == ArticleType.Articulo69) ?
                     BAL_Art69.GetListaRFC(Convert.ToDateTime(dateEdit1.EditValue).ToString("yyyy-MM-dd"),
                         Convert.ToDateTime(dateEdit2.EditValue).ToString("yyyy-MM-dd"),
                         TipoFiltrocomboBoxEdit.Text, comboBoxEditOrigen.Text) :

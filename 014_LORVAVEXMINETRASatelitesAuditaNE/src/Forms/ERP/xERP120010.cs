@@ -19,7 +19,7 @@ using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.Controls;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using ClosedXML.Excel;
 
 using LORVAVEX.MINETRA.WinForms;
@@ -324,7 +324,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                     CLS_ConfigERP_BAL configBAL = new CLS_ConfigERP_BAL();
                     // The config is read after the project switch, so TxtPath comes from the
                     // branch's own database.
-                    CLS_ConfigERPInfo configInfo = ConfigBAL.GetEntityObjectTopOne();
+                    CLS_ConfigERPInfo configInfo = configBAL.GetEntityObjectTopOne();
 
                     if (!IsFile)
                     {
@@ -535,7 +535,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
             try
             {
                 DataSet dataSet = null;
-                using (var workbook = new XLWorkbook(FileName, XLEventTracking.Disabled))
+                using (var workbook = new XLWorkbook(FileName))
                 {
                     //loop through worksheets
                     int workSheetCount = workbook.Worksheets.Count();

@@ -7,31 +7,28 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using DevExpress.XtraEditors;
-using DevExpress.XtraExport;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraPrinting;
 using DevExpress.Export;
 using System.Threading;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.BackgroundTask;
+using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
 using LORVAVEX.PROCNASA.Controls;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core;
-using LORVAVEX.PROCNASA.FrameWork;
 using DevExpress.XtraEditors.Controls;
 using System.Threading.Tasks;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.Common.Classes;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
-using LORVAVEX.MINETRA.CoreFoundation.Entities;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
 {

@@ -7,21 +7,14 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Columns;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using DevExpress.XtraEditors;
-using SpreadsheetGear;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
-using LORVAVEX.MINETRA.Reportes.Utilidades;
 using System.Data.OleDb;
-using LORVAVEX.MINETRA.Biblioteca.Estructuras;
-using LORVAVEX.MINETRA.Biblioteca.Utilidades;
 using CrystalDecisions.CrystalReports.Engine;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.SATDownloader.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.SATDownloader.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms;
-using LORVAVEX.MINETRA.Security.SAT.ConnectorSAT;
 using LORVAVEX.MINETRA.WinForms;
 using DevExpress.XtraSplashScreen;
 using DevExpress.XtraPrinting;
@@ -30,7 +23,6 @@ using System.Linq;
 using DevExpress.DataAccess.ConnectionParameters;
 using DevExpress.XtraPivotGrid.Data;
 using DevExpress.XtraDataProcessing;
-using LORVAVEX.MINETRA.CoreProcess.Bancos.EntityObjects;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
 {

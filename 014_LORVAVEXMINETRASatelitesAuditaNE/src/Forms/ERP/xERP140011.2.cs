@@ -6,24 +6,12 @@ using DevExpress.XtraSplashScreen;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Constantes;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.CFDI.Consulta;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.CFDI.Descargas;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.CFDI.Descargas.OpinionSAT;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.CFDI.Reportes;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.CFDI.Reportes.ConsultaComplementosPago;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.Exceptions;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.Utils;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.Controls;
-using LORVAVEX.PROCNASA.GLOBAL;
-using Org.BouncyCastle.Asn1.Smime;
-using SAT;
-using SAT.CFD;
-using SAT.CFD.Tfd;
-using SAT.V33;
+using static LORVAVEX.PROCNASA.GLOBAL;
+using LORVAVEX.PROCNASA;
 using System;
 using System.Data;
 using System.Drawing;
@@ -646,7 +634,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                     {
                         // The viewer form is created before the UUID is checked and is disposed by
                         // the using block even when it is never shown.
-                        using (Forms.CFDI.Consulta.xANV100010 f = new Forms.CFDI.Consulta.xANV100010())
+                        using (Forms.xANV100010 f = new Forms.xANV100010())
                         {
                             // A DBNull UUID converts to an empty string, so it falls through to
                             // the "not found" message below rather than throwing.
@@ -659,7 +647,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                                     CLS_gMaestraInfo gMaestraInfo = new CLS_gMaestraInfo();
 
                                     CLS_gMaestraSAT_BAL clsgMaestraSAT = new CLS_gMaestraSAT_BAL();
-                                    gMaestraInfo.XML = clsgMaestraSAT.GetXML(UUIDPago);
+                                    gMaestraInfo.XML = clsgMaestraSAT.GetGenericXML(UUIDPago);
 
                                     // An empty or whitespace-only stored XML throws here, so the
                                     // viewer is never opened without content. The message then

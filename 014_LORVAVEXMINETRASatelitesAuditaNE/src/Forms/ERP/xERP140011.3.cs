@@ -1,13 +1,7 @@
 using DevExpress.Data;
+using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using LORVAVEX.MINETRA.CLSREPORTES;
-using LORVAVEX.MINETRA.CLSREPORTES.Reports;
-using LORVAVEX.MINETRA.Core;
-using LORVAVEX.MINETRA.Presentation;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Libraries.Extensions;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.Controls;
@@ -18,6 +12,8 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
 {

@@ -5,9 +5,7 @@ using System.Net.Mail;
 using DevExpress.XtraSplashScreen;
 using System.Data;
 using System.ComponentModel;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraBars;
-using LORVAVEX.PROCNASA.Enums;
 using System.Linq;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using System.Text;
@@ -15,17 +13,13 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraEditors.Repository;
-using LORVAVEX.PROCNASA.Globalization;
 using System.IO;
-using DevExpress.XtraGrid.Windows;
 using System.Windows.Forms;
 
 using DevExpress.XtraEditors;
-using DevExpress.XtraLayout.Customization.Controls;
 using SATDownloaderCore;
 using LORVAVEX.PROCNASA;
 using System.Drawing;
-using LORVAVEX.AUDITANET.SATELITES.WinForms.Forms.ERP;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
 {

@@ -1,6 +1,6 @@
 #region Using directives
 
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BackgroundTask2;
+using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Declaracion;
 using System;
 using System.Collections.Generic;
@@ -11,37 +11,21 @@ using System.Threading.Tasks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.WinForms;
-using LORVAVEX.ConsoftLogic.Security;
-using LORVAVEX.Global;
-using LORVAVEX.Logging.Log4Net;
-using LORVAVEX.Searchero.Lib.Core.Business;
-using LORVAVEX.Searchero.Lib.Exception;
-using LORVAVEX.Searchero.Lib.Security;
-using LORVAVEX.Searchero.Lib.Utilities;
-using LORVAVEX.Searchero.Lib.Utilities.Base;
-using LORVAVEX.ConsoftPresentation;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraPrinting;
-using LORVAVEX.DatawarehouseSAT.Lib.Core;
-using LORVAVEX.Standard;
-using LORVAVEX.Standard.ClassesExtensions;
-using LORVAVEX.Standard.Models;
 using DevExpress.XtraEditors;
 using LORVAVEX.PROCNASA;
 using System.Windows.Forms;
 using DevExpress.DashboardWin;
 using DevExpress.DashboardCommon;
 using System.Xml.Linq;
-using LORVAVEX.MINETRA.CoreFoundation.EntityObjects;
 using Microsoft.Win32;
 using System.Xml.Serialization;
 using System.IO;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Declaracion;
-using LORVAVEX.PROC_NET;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.InternalBooks;
 using System.Text.RegularExpressions;
 
 #endregion
@@ -122,12 +106,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                     // empty DataTable. LoadData later fills it through DataLoading, using that
                     // same component name.
                     xmlDesign = new CLS_IVA_DAL().UpdateDashboardDataSources(
-                        xml: xmlDesign,
+                        dashboardXML: xmlDesign,
                         replaceDataSources: new List<ReplaceDataSource>()
                         {
                             new ReplaceDataSource { OldDataSource = "dashboardSqlDataSource1", NewDataSource = "dashboardObjectDataSource1" }
                         },
-                        dataSources: new List<XElement>()
+                        newDataSourcesXML: new List<XElement>()
                         {
                             new DashboardObjectDataSource(
                                 "Data Source 1",
@@ -424,7 +408,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                new VisoresSAT.xANC130010()
+                new xANC130010()
                 {
                     EjercicioMinYear = int.Parse(YearsComboBoxEdit.Text)
                 }.ShowDialog();

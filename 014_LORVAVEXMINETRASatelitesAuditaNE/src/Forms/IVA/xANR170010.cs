@@ -1,15 +1,13 @@
 using DevExpress.Data;
-using DevExpress.Data.Filtering;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BackgroundTask2;
+using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Declaracion;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Declaracion;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
@@ -743,7 +741,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                 SetProgramMessage("");
 
                 var dal = new CLS_IVA_DAL() { Callback = this.callback };
-                await dal.ExportXML(GetListOfColumn("UUID"), fbd.SelectedPath, CLS_IVA_DAL.ColumnBy.UUID);
+                await dal.ExportXML(GetListOfColumn("UUID"), fbd.SelectedPath, CLS_IVA_DAL.ColumnBy.UUIDSAT);
 
                 SetProgramMessage("Se ha exportado los XML's");
             }

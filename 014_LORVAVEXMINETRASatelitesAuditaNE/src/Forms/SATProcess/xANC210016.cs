@@ -397,8 +397,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             // CurrentStep and CurrentLink to decide what the loaded page is for.
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
 
-            CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-            SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+            CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+            SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
         }
 
         /// <summary>
@@ -458,7 +458,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     case CLS_SATProcess.SATStep.GoToSelectCFDIType:
                         // When no CFDI type is left to search, the search is marked finished, and
                         // the finally block then records the results.
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/" && CLS_SATProcess.CanFindCFDIType())
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress && CLS_SATProcess.CanFindCFDIType())
                         {
                             SearchCFDI();
                         }
@@ -470,11 +470,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     case CLS_SATProcess.SATStep.IntoSelectCFDIType:
                         // A page is only acted on when both the expected link and the expected
                         // type match. Any other load in this step, such as a postback, is ignored.
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
                         {
                             GetInvoices();
                         }
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
                         {
                             GetReceived();
                         }
@@ -512,7 +512,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 // In OnlyRefresh, the timer reloads the portal home page only to keep the session
                 // alive, and the current cookie is stored against the process. Nothing else
                 // happens on these loads.
-                if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh && this.SatBrowserHide.Document.Url.ToString() == "https://portalcfdi.facturaelectronica.sat.gob.mx/")
+                if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh && this.SatBrowserHide.Document.Url.ToString() == CLS_SATProcess.PortalAddress)
                 {
                     //Coookies
                     string cookie = XMLSATHandler.getCookie(this.SatBrowserHide.Document.Url.ToString());
@@ -603,8 +603,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Invoice);
                     CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
 
-                    CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                    SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                    CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                    SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
                 }
             }
         }
@@ -684,8 +684,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Received);
                     CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
 
-                    CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                    SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                    CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                    SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
                 }
             }
         }
@@ -700,11 +700,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             CLS_SATProcess.CurrentCFDIType = CLS_SATProcess.GetNextType();
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
             {
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/";
             }
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
             {
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/";
             }
 
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.IntoSelectCFDIType;
@@ -823,7 +823,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 if (!RetryProcess)
                 {
                     CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.OnlyRefresh;
-                    this.SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                    this.SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
                 }            
             }
         }

@@ -106,7 +106,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                         else if (ANC10013.WebBrowserSAT == null) LogFile = false;
                         else if (ANC10013.WebBrowserSAT != null)
                         {
-                            if (ANC10013.WebBrowserSAT.Url.ToString() != "https://portalcfdi.facturaelectronica.sat.gob.mx/") LogFile = false;
+                            if (ANC10013.WebBrowserSAT.Url.ToString() != CLS_SATProcess.PortalAddress) LogFile = false;
                             else if (ANC10013.WebBrowserSAT != null && ANC10013.WebBrowserSAT.Document != null && ANC10013.WebBrowserSAT.Document.GetElementById("ctl00_MainContent_UpnlBusqueda") == null) LogFile = false;
                         }
                         if (!LogFile && AttemptLogin == 3)
@@ -124,7 +124,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     // leaves no portal browser.
                     xANC490010 ANC49010 = new xANC490010();
                     ANC49010.ShowDialog();
-                    if (LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess.xANC490010.WebSAT == null)
+                    if (LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.xANC490010.WebSAT == null)
                         this.Close();
                 }
 
@@ -245,10 +245,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 CLS_SATProcess.AddCFDIType(CLS_SATProcess.CFDIType.Received);
 
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-            CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
+            CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
             // Navigate returns before the page loads, and DocumentCompleted is raised later on
             // this thread, so Solicitud is loaded before the handler reads it.
-            SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+            SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
 
             try
             {
@@ -256,7 +256,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 // request-based result paths.
                 if (SolicitudId > 0)
                 {
-                    LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL Solicitud_BAL = new Core.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL();
+                    SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL Solicitud_BAL = new SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL();
                     Solicitud = Solicitud_BAL.GetEntityObject(SolicitudId);
                 }
             }
@@ -285,7 +285,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     // Start. Failing both, the session is signed out.
                     case CLS_SATProcess.SATStep.GoToSelectCFDIType:
                         #region CUANDO SE IR AL PORTAL
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/" && CLS_SATProcess.CanFindCFDIType())
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress && CLS_SATProcess.CanFindCFDIType())
                         {
                             SearchCFDI();
                         }
@@ -303,12 +303,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                         break;
                     case CLS_SATProcess.SATStep.IntoSelectCFDIType:
                         #region CUANDO SOLO ENTRAMOS A BUSCAR
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/" &&
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/" &&
                             CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
                         {
                             GetInvoices();
                         }
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/" &&
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/" &&
                             CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
                         {
                             GetReceived();
@@ -399,8 +399,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             {
                 CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Invoice);
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
             }
         }
         private void GetReceived()
@@ -421,8 +421,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             {
                 CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Received);
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
             }
         }
         /// <summary>
@@ -434,9 +434,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             CLS_SATProcess.CurrentCFDIType = CLS_SATProcess.GetNextType();
 
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/";
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/";
 
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.IntoSelectCFDIType;
             SatBrowserHide.Navigate(CLS_SATProcess.CurrentLink);
@@ -449,7 +449,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.Logout;
             CLS_SATProcess.CurrentLink = "https://cfdiau.sat.gob.mx/nidp/lofc.jsp";
 
-            SatBrowserHide.Navigate(string.Format("{0}{1}", "https://portalcfdi.facturaelectronica.sat.gob.mx/", "/logout.aspx?salir=y"));
+            SatBrowserHide.Navigate(string.Format("{0}{1}", CLS_SATProcess.PortalAddress, "/logout.aspx?salir=y"));
         }
         private void ShowResults()
         {

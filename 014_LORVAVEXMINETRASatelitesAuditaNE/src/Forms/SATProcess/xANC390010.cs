@@ -1,6 +1,5 @@
 using DevExpress.XtraEditors;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.PresentationLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
@@ -10,7 +9,7 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.PROCNASA;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using System;
 using System.Data;
 using System.Drawing;
@@ -140,7 +139,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                             }
                             else if (frmWeb.WebBrowserSAT != null)
                             {
-                                if (frmWeb.WebBrowserSAT.Url.ToString() != "https://portalcfdi.facturaelectronica.sat.gob.mx/")
+                                if (frmWeb.WebBrowserSAT.Url.ToString() != CLS_SATProcess.PortalAddress)
                                 {
                                     IsLogiError = false;
                                 }
@@ -275,8 +274,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             this.ProgresoGroupControl.Controls.Add(CLS_SATProcess.ProgressMetadata);
             BusqProgressBarControl.Visible = false;
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-            CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-            SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+            CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+            SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
         }
 
         /// <summary>
@@ -303,7 +302,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 switch (CLS_SATProcess.CurrentStep)
                 {
                     case CLS_SATProcess.SATStep.GoToSelectCFDIType:
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/" && CLS_SATProcess.CanFindCFDIType())
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress && CLS_SATProcess.CanFindCFDIType())
                         {
                             SearchCFDI();
                         }
@@ -316,11 +315,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                         // The navigated link and the current type must both match before a page is
                         // processed. A load for the other query page, or a repeated load, is
                         // therefore ignored.
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
                         {
                             GetInvoices();
                         }
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
                         {
                             GetReceived();
                         }
@@ -380,8 +379,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             {
                 CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Invoice);
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
             }
         }
 
@@ -406,8 +405,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             {
                 CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Received);
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
             }
         }
 
@@ -420,11 +419,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             CLS_SATProcess.CurrentCFDIType = CLS_SATProcess.GetNextType();
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
             {
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/";
             }
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
             {
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/";
             }
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.IntoSelectCFDIType;
             SatBrowserHide.Navigate(CLS_SATProcess.CurrentLink);

@@ -5,12 +5,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
-    using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
     using LORVAVEX.MINETRA.WinForms;
-    using LORVAVEX.PROCNASA.GLOBAL;
+    using static LORVAVEX.PROCNASA.GLOBAL;
     using DevExpress.Utils;
     using DevExpress.XtraBars;
     using DevExpress.XtraBars.Navigation;
@@ -22,6 +19,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
     using System.Data;
     using System.Linq;
     using System.Windows.Forms;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
 
     public class xANC590010 : eBookGeneralRibbonForm
     {
@@ -407,9 +407,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             // what to do from it.
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
 
-            CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
+            CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
 
-            SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+            SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
 
         }
 
@@ -439,7 +439,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 {
                     case CLS_SATProcess.SATStep.GoToSelectCFDIType:
                         //This is FISRT Time
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/" &&
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress &&
                             CLS_SATProcess.CanFindCFDIType()
                             )
                             SearchCFDI();
@@ -451,13 +451,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                         break;
                     case CLS_SATProcess.SATStep.IntoSelectCFDIType:
                         //Into
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/" &&
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/" &&
                             (int)CLS_SATProcess.CurrentCFDIType == (int)CLS_SATProcess.CFDIType.Invoice)
                         {
                             GetInvoices();
                         }
 
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/" &&
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/" &&
                             CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
                         {
                             GetReceived();
@@ -508,7 +508,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
 
                 if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh)
                 {
-                    if (SatBrowserHide.Document.Url.ToString() == "https://portalcfdi.facturaelectronica.sat.gob.mx/")
+                    if (SatBrowserHide.Document.Url.ToString() == CLS_SATProcess.PortalAddress)
                     {
                         var strCookie = XMLSATHandler.getCookie(SatBrowserHide.Document.Url.ToString());
                         CLS_SATProcess_DAL.SetCookieToProcces(CLS_SATProcess.CurrentSettings.Id, strCookie);
@@ -624,7 +624,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 if (!RetryProcess)
                 {
                     CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.OnlyRefresh;
-                    SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                    SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
                 }
             }
         }
@@ -674,8 +674,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     // reloaded, so SearchCFDI or the logout picks the next action.
                     CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Invoice);
                     CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                    CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                    SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                    CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                    SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
                 }
             }
         }
@@ -705,8 +705,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 {
                     CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Received);
                     CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                    CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                    SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                    CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                    SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
                 }
             }
         }
@@ -716,10 +716,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             CLS_SATProcess.CurrentCFDIType = CLS_SATProcess.GetNextType();
 
             if ((int)CLS_SATProcess.CurrentCFDIType == (int)CLS_SATProcess.CFDIType.Invoice)
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/";
 
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/";
 
             // The step is set before Navigate so the handler treats the query page as
             // IntoSelectCFDIType.
@@ -750,7 +750,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
         {
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.Logout;
             CLS_SATProcess.CurrentLink = "https://cfdiau.sat.gob.mx/nidp/lofc.jsp";
-            SatBrowserHide.Navigate(string.Format("{0}{1}", "https://portalcfdi.facturaelectronica.sat.gob.mx/", "/logout.aspx?salir=y"));
+            SatBrowserHide.Navigate(string.Format("{0}{1}", CLS_SATProcess.PortalAddress, "/logout.aspx?salir=y"));
         }
 
         #endregion

@@ -1,7 +1,6 @@
 using DevExpress.XtraEditors;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess;
@@ -15,7 +14,9 @@ using System.Windows.Forms;
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
 {
     using SAT5 = LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes.CLS_SATProcess;
-    using DS5 = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess.CLS_SatCfdiDiario_BAL;
+    using DS5 = SATProcessCore.BusinessLayer.SATWSProcess.CLS_SatCfdiDiario_BAL;
+    using SATProcessCore.EntityObjects.SATWSProcess;
+    using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
 
     /// <summary>
     /// Clase de análisis mediante metadatos
@@ -99,8 +100,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                 {
                     SAT5.SetCFDITypeAsFinished(SAT5.CFDIType.Invoice);
                     SAT5.CurrentStep = SAT5.SATStep.GoToSelectCFDIType;
-                    SAT5.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                    this.SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                    SAT5.CurrentLink = SAT5.PortalAddress;
+                    this.SatBrowserHide.Navigate(SAT5.PortalAddress);
                 }
                 
             }
@@ -130,8 +131,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                 {
                     SAT5.SetCFDITypeAsFinished(SAT5.CFDIType.Received);
                     SAT5.CurrentStep = SAT5.SATStep.GoToSelectCFDIType;
-                    SAT5.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                    this.SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                    SAT5.CurrentLink = SAT5.PortalAddress;
+                    this.SatBrowserHide.Navigate(SAT5.PortalAddress);
                 }
                 
             }
@@ -148,8 +149,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
             // page is loaded again.
             switch (SAT5.CurrentCFDIType)
             {
-                case SAT5.CFDIType.Invoice: SAT5.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/"; break;
-                case SAT5.CFDIType.Received: SAT5.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/"; break;
+                case SAT5.CFDIType.Invoice: SAT5.CurrentLink = SAT5.PortalAddress + "ConsultaEmisor.aspx/"; break;
+                case SAT5.CFDIType.Received: SAT5.CurrentLink = SAT5.PortalAddress + "ConsultaReceptor.aspx/"; break;
             }
             SAT5.CurrentStep = SAT5.SATStep.IntoSelectCFDIType;
             this.SatBrowserHide.Navigate(SAT5.CurrentLink);
@@ -346,7 +347,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
             // CurrentLink is set to the page the logout is expected to redirect to, not to the
             // address navigated here. The Logout case compares against it.
             SAT5.CurrentLink = "https://cfdiau.sat.gob.mx/nidp/lofc.jsp";
-            this.SatBrowserHide.Navigate(string.Format("{0}{1}", "https://portalcfdi.facturaelectronica.sat.gob.mx/",
+            this.SatBrowserHide.Navigate(string.Format("{0}{1}", SAT5.PortalAddress,
                             "/logout.aspx?salir=y"));
         }
         #endregion "Funciones - Procedimientos"
@@ -446,7 +447,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                             {
                                 // A session counts only if the browser is on the portal root and,
                                 // once a document is loaded, the search panel element is present.
-                                if (loginModalSAT.WebBrowserSAT.Url.ToString() != "https://portalcfdi.facturaelectronica.sat.gob.mx/")
+                                if (loginModalSAT.WebBrowserSAT.Url.ToString() != SAT5.PortalAddress)
                                 {
                                     sessionFinded = false;
                                 }
@@ -644,8 +645,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                 this.BusqProgressBarControl.Visible = false;
 
                 SAT5.CurrentStep = SAT5.SATStep.GoToSelectCFDIType;
-                SAT5.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                this.SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                SAT5.CurrentLink = SAT5.PortalAddress;
+                this.SatBrowserHide.Navigate(SAT5.PortalAddress);
             }
             catch (Exception error)
             {
@@ -679,7 +680,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                         // A new type is searched only from the portal root and while
                         // CanFindCFDIType allows it. Otherwise the session is closed, which leads
                         // to SearchFinished.
-                        if (SAT5.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/" && SAT5.CanFindCFDIType())
+                        if (SAT5.CurrentLink == SAT5.PortalAddress && SAT5.CanFindCFDIType())
                         {
                             this.SearchCFDI();
                         }
@@ -689,12 +690,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                         }
                         break;
                     case SAT5.SATStep.IntoSelectCFDIType:
-                        if (SAT5.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/" && SAT5.CurrentCFDIType == SAT5.CFDIType.Invoice)
+                        if (SAT5.CurrentLink == SAT5.PortalAddress + "ConsultaEmisor.aspx/" && SAT5.CurrentCFDIType == SAT5.CFDIType.Invoice)
                         {
                             //Obtener Facturas
                             this.GetInvoices();
                         }
-                        if (SAT5.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/" && SAT5.CurrentCFDIType == SAT5.CFDIType.Received)
+                        if (SAT5.CurrentLink == SAT5.PortalAddress + "ConsultaReceptor.aspx/" && SAT5.CurrentCFDIType == SAT5.CFDIType.Received)
                         {
                             //Obtener Recibidos
                             this.GetReceived();

@@ -5,7 +5,6 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess;
-using LORVAVEX.MINETRA.Satelites.GuardataModel.Utiles;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -94,8 +93,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
 			{
 				CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Invoice);
 				CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-				CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-				SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+				CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+				SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
 			}
 		}
 
@@ -117,8 +116,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
 			{
 				CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Received);
 				CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-				CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-				SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+				CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+				SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
 			}
 		}
 
@@ -131,11 +130,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
 			CLS_SATProcess.CurrentCFDIType = CLS_SATProcess.GetNextType();
 			if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
 			{
-				CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/";
+				CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/";
 			}
 			if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
 			{
-				CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/";
+				CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/";
 			}
 			CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.IntoSelectCFDIType;
 			SatBrowserHide.Navigate(CLS_SATProcess.CurrentLink);
@@ -378,7 +377,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
 								}
 								else if (xANC100013.WebBrowserSAT != null)
 								{
-									if (xANC100013.WebBrowserSAT.Url.ToString() != "https://portalcfdi.facturaelectronica.sat.gob.mx/")
+									if (xANC100013.WebBrowserSAT.Url.ToString() != CLS_SATProcess.PortalAddress)
 									{
 										flag4 = false;
 									}
@@ -542,8 +541,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
 					ProgresoGroupControl.Controls.Add(CLS_SATProcess.ProgressMetadata);
 					BusqProgressBarControl.Visible = false;
 					CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-					CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-					SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+					CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+					SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
 				}
 			}
 			catch (Exception ex)
@@ -576,7 +575,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
 				case CLS_SATProcess.SATStep.GoToSelectCFDIType:
 					// Only the portal home page may lead to a type search; any other page, or no
 					// type left, ends the search.
-					if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/" && CLS_SATProcess.CanFindCFDIType())
+					if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress && CLS_SATProcess.CanFindCFDIType())
 					{
 						SearchCFDI();
 					}
@@ -586,11 +585,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
 					}
 					break;
 				case CLS_SATProcess.SATStep.IntoSelectCFDIType:
-					if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
+					if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
 					{
 						GetInvoices();
 					}
-					if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
+					if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
 					{
 						GetReceived();
 					}

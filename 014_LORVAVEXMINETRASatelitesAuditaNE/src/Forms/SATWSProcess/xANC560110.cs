@@ -1,7 +1,4 @@
-using AuditaNETCore.v4._0._7._2.Guides;
-using MinetraBusinessLayerCore.v5._2._6._0.Standard.DataBusiness;
 using CrystalDecisions.Shared;
-using DevExpress.Tutorials;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
@@ -21,20 +18,16 @@ using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.CoreFoundation.DataLayer.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess.Enums;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Properties;
-using LORVAVEX.MINETRA.Satelites.Guardata.Administrator.Forms;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
-using SATWSCANC;
+using static LORVAVEX.PROCNASA.GLOBAL;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Properties;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
 {
@@ -128,8 +121,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                 // Navigate starts the next load.
                 CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Invoice);
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
             }
         }
 
@@ -158,8 +151,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
             {
                 CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Received);
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
             }
         }
 
@@ -171,10 +164,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
             CLS_SATProcess.CurrentCFDIType = CLS_SATProcess.GetNextType();
 
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/";
 
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/";
 
             // Set before navigating so the resulting DocumentCompleted takes the
             // IntoSelectCFDIType branch. If GetNextType returns neither type, CurrentLink keeps
@@ -494,7 +487,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                         }
                         else if (iniciarSesion.WebBrowserSAT != null)
                         {
-                            if (iniciarSesion.WebBrowserSAT.Url.ToString() != "https://portalcfdi.facturaelectronica.sat.gob.mx/")
+                            if (iniciarSesion.WebBrowserSAT.Url.ToString() != CLS_SATProcess.PortalAddress)
                             {
                                 isConnected = false;
                             }
@@ -709,8 +702,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                 ProgresoGroupControl.Controls.Add(CLS_SATProcess.ProgressMetadata);
                 BusqProgressBarControl.Visible = false;
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                CLS_SATProcess.CurrentLink = "https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                SatBrowserHide.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
             }
             catch (Exception ex)
             {
@@ -751,7 +744,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                 switch (CLS_SATProcess.CurrentStep)
                 {
                     case CLS_SATProcess.SATStep.GoToSelectCFDIType:
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/" && CLS_SATProcess.CanFindCFDIType())
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress && CLS_SATProcess.CanFindCFDIType())
                         {
                             SearchCFDI();
                         }
@@ -763,13 +756,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                     case CLS_SATProcess.SATStep.IntoSelectCFDIType:
                         // These link strings must match the ones set in SearchCFDI exactly,
                         // trailing slash included, or no search runs and the step stays unchanged.
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/" &&
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/" &&
                             CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
                         {
                             GetInvoices();
                         }
 
-                        if (CLS_SATProcess.CurrentLink == "https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/" &&
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/" &&
                             CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
                         {
                             GetReceived();

@@ -20,6 +20,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(xANC140010));
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.WebViewEdge = new Microsoft.Web.WebView2.WinForms.WebView2();
+            this.ExitBarButtonItem = new DevExpress.XtraBars.BarButtonItem();
+            this.VisoresRibbonPage = new DevExpress.XtraBars.Ribbon.RibbonPage();
+            this.VisoresRibbonPageGroup = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
             ((System.ComponentModel.ISupportInitialize)(this.RibbonControl)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.ClientPanel)).BeginInit();
             this.ClientPanel.SuspendLayout();
@@ -39,6 +42,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT
             this.RibbonControl.SearchEditItem.ImageOptions.AllowGlyphSkinning = DevExpress.Utils.DefaultBoolean.True;
             this.RibbonControl.Size = new System.Drawing.Size(1216, 49);
             this.RibbonControl.Toolbar.ShowCustomizeItem = false;
+            this.RibbonControl.Items.Add(this.ExitBarButtonItem);
+            this.RibbonControl.Pages.Add(this.VisoresRibbonPage);
+            this.VisoresRibbonPage.Groups.Add(this.VisoresRibbonPageGroup);
+            this.VisoresRibbonPage.Text = "Visores SAT";
+            this.VisoresRibbonPageGroup.ItemLinks.Add(this.ExitBarButtonItem);
+            this.ExitBarButtonItem.Caption = "Salir";
+            this.ExitBarButtonItem.ImageOptions.ImageIndex = 0;
+            this.ExitBarButtonItem.Name = "ExitBarButtonItem";
             // 
             // ClientPanel
             // 
@@ -110,5 +121,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT
 
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
         private Microsoft.Web.WebView2.WinForms.WebView2 WebViewEdge;
+        private DevExpress.XtraBars.BarButtonItem ExitBarButtonItem;
+        private DevExpress.XtraBars.Ribbon.RibbonPage VisoresRibbonPage;
+        private DevExpress.XtraBars.Ribbon.RibbonPageGroup VisoresRibbonPageGroup;
     }
 }

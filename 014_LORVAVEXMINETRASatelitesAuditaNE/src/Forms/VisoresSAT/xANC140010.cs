@@ -7,24 +7,18 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using DevExpress.LookAndFeel;
-using DevExpress.Skins;
 using DevExpress.Utils;
-using DevExpress.Utils.Menu;
-using DevExpress.Utils.ViewInfo;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using Microsoft.Win32;
 using Microsoft.Web.WebView2.Core;
 using System.Text;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BackgroundTask2;
+using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
@@ -42,7 +36,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT
         /// </summary>
         private string downloadPath = string.Format("Temp{0}WebViewRuntime{1}", Path.DirectorySeparatorChar, Path.DirectorySeparatorChar);
         protected CLS_BackgroundCallBack CallBack;
-        private EVRERA.Controls.CTRL_LoadingSplash LoadingSplash;
+        private LORVAVEX.PROCNASA.Controls.CTRL_LoadingSplash LoadingSplash;
         /// <summary>
         /// Must stay lowercase because the registry search lowercases DisplayName before the
         /// Contains test.
@@ -106,7 +100,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT
                 }
 
                 // Instancias
-                LoadingSplash = new EVRERA.Controls.CTRL_LoadingSplash(this, EVRERA.Controls.CTRL_LoadingSplash.eLoadingType.Normal, DevExpress.Utils.HorzAlignment.Default);
+                LoadingSplash = new LORVAVEX.PROCNASA.Controls.CTRL_LoadingSplash(this, LORVAVEX.PROCNASA.Controls.CTRL_LoadingSplash.eLoadingType.Normal, DevExpress.Utils.HorzAlignment.Default);
                 CallBack = new CLS_BackgroundCallBack();
 
                 // Eventos

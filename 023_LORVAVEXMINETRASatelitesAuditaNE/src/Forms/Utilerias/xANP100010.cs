@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using System.Data;
-using DevExpress.LookAndFeel;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors;
 using System.Windows.Forms;
 
@@ -12,9 +10,7 @@ using System.Windows.Forms;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.Controls;
 using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.ControlsForms;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Utilities;
 using ClosedXML.Excel;
 using SpreadsheetGear;
 using System.Linq;

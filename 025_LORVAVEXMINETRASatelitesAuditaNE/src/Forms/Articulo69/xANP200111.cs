@@ -1,7 +1,5 @@
 using DevExpress.Data;
 using DevExpress.Export;
-using DevExpress.Skins;
-using DevExpress.UserSkins;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -9,32 +7,14 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraPrinting;
-using Microsoft.Web.WebView2.Core;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CommonBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.CompanyAdm;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.CommonBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.CommonBooks;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.InternalBooks;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.facturak.www;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Tutorials.Data;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Miscelaneos;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.SharedElements.CommonBooks;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.SharedHelpers;
-using LORVAVEX.MINETRA.Satelites.AuditaNETVB.WinForms.Forms.Articulo69VB;
-using LORVAVEX.MINETRA.Satelites.AuditaNETVB.WinForms.Forms.Miscellaneous.SAT;
-using LORVAVEX.MINETRA.Satelites.AuditaNETVB.WinForms.SharedElements.Procesos;
-using LORVAVEX.GuardataSignat;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.PROCNASA.GLOBAL;
-using LORVAVEX.PROCNASA.Presentation;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Collections.Generic;
@@ -49,8 +29,9 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using System.Windows.Forms;
-using static LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.AccountingProcesses.CLS_PolizaBAL;
-using static LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Procesos.xANP200009;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.facturak.www;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {
@@ -216,7 +197,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                         // Otherwise dtFACTURAS keeps its earlier contents, which the table and
                         // relation code below then reuse.
                         if (dtBOLETINADOSIndividual.Rows.Count > 0)
-                            dtFACTURAS = Articulo69bal.GetRelatedInvoicesCallBack(CurrentArticle == ArticleType.A69 ? 0 : 1, comboBoxEditorigenindividual.SelectedIndex, false);
+                            dtFACTURAS = Articulo69bal.GetRelatedInvoicesCallBack(CurrentArticle == ArticleType.Articulo69 ? 0 : 1, comboBoxEditorigenindividual.SelectedIndex, false);
                     }
                     if (ValidarDatatable)
                     {
@@ -420,7 +401,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                 oHistorialInfo.Accion = Acccion;
                 if (String.IsNullOrEmpty(RFCs))
                     RFCs = "''";
-                if (CurrentArticle == ArticleType.A69) oHistorialInfo.Articulo = "69"; else oHistorialInfo.Articulo = "69B";
+                if (CurrentArticle == ArticleType.Articulo69) oHistorialInfo.Articulo = "69"; else oHistorialInfo.Articulo = "69B";
                 // The filter is on Origen, so IDs whose origin is something other than
                 // 'Proveedores' or 'Clientes' count only toward the overall invoice totals.
                 var Temp = dtRFCsInternos.Compute("count(RFC)", String.Format("Origen = 'Proveedores' and RFC in ({0})", RFCs));
@@ -482,7 +463,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
             CLS_HistorialVerificacionArticulo69Info historialInfo = new CLS_HistorialVerificacionArticulo69Info();
             CLS_HistorialVerificacionArticulo69BAL oHistorialVerArt69BAL = new CLS_HistorialVerificacionArticulo69BAL();
             string Articulo = string.Empty;
-            if (CurrentArticle == ArticleType.A69)
+            if (CurrentArticle == ArticleType.Articulo69)
                 Articulo = "69";
             else
                 Articulo = "69B";
@@ -519,7 +500,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                     var oArticulo69 = new CLS_Articulo69BAL();
                     var oArticulo69B = new CLS_Articulo69B_BAL();
                     _dsVALIDATIONS = new DataSet("ARTICULO69");
-                    _dtBOLETINADOS = CurrentArticle == ArticleType.A69 ? oArticulo69.CreateDefaultResultTableStructureArticulo69() : oArticulo69B.CreateDefaultResultTableStructureArticulo69B();
+                    _dtBOLETINADOS = CurrentArticle == ArticleType.Articulo69 ? oArticulo69.CreateDefaultResultTableStructureArticulo69() : oArticulo69B.CreateDefaultResultTableStructureArticulo69B();
                     // The invoice table structure always comes from the 69B business class,
                     // whichever article is selected.
                     _dtFACTURAS = oArticulo69B.CreateDefaulFacturas();

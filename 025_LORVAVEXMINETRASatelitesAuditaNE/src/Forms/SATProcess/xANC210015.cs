@@ -5,14 +5,14 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
 using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
 {
@@ -203,7 +203,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                                     // Sign-in counts as successful only when the browser ends up
                                     // on the portal home and that page contains the search panel
                                     // element.
-                                    if (SATLogin.WebBrowserSAT.Url.ToString() != @"https://portalcfdi.facturaelectronica.sat.gob.mx/")
+                                    if (SATLogin.WebBrowserSAT.Url.ToString() != CLS_SATProcess.PortalAddress)
                                     {
                                         IsSuccessful = false;
                                     }
@@ -513,8 +513,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             }
             //Iniciar proceso             
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-            CLS_SATProcess.CurrentLink = @"https://portalcfdi.facturaelectronica.sat.gob.mx/";
-            SatBrowserHide.Navigate(@"https://portalcfdi.facturaelectronica.sat.gob.mx/");
+            CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+            SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
 
         }
         private void RetryBarButtonItem_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
@@ -611,7 +611,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     case CLS_SATProcess.SATStep.GoToSelectCFDIType:
                         // When no CFDI type is left to search, the search is marked finished and
                         // the finally block saves the results.
-                        if ((CLS_SATProcess.CurrentLink == @"https://portalcfdi.facturaelectronica.sat.gob.mx/") && CLS_SATProcess.CanFindCFDIType())
+                        if ((CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress) && CLS_SATProcess.CanFindCFDIType())
                         {
                             SearchCFDI();
                             
@@ -625,13 +625,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                         #region Paso 2: Ya esta dentro de la página de CFDI
                     case CLS_SATProcess.SATStep.IntoSelectCFDIType:
                         //Si es el tipo "Emitidos" ha invocado a la página https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx
-                        if ((CLS_SATProcess.CurrentLink == @"https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/") &&
+                        if ((CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/") &&
                             (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice))
                         {
                             GetInvoices();
                         }
                         //Si es de tipo "Recibidos"
-                        if (CLS_SATProcess.CurrentLink == @"https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
+                        if (CLS_SATProcess.CurrentLink == CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/" && CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
                         {
                             GetReceived();
                         }
@@ -679,7 +679,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh)
                 {
                     //Analizar solo si se trata de la pagína SAT que buscamos
-                    if (SatBrowserHide.Document.Url.ToString() == @"https://portalcfdi.facturaelectronica.sat.gob.mx/")
+                    if (SatBrowserHide.Document.Url.ToString() == CLS_SATProcess.PortalAddress)
                     {
                         string Cookie = XMLSATHandler.getCookie(SatBrowserHide.Document.Url.ToString());
                         CLS_SATProcess_DAL.SetCookieToProcces(CLS_SATProcess.CurrentSettings.Id, Cookie);
@@ -725,8 +725,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             {
                 CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Invoice);
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                CLS_SATProcess.CurrentLink = @"https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                SatBrowserHide.Navigate(@"https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
             }
 
         }
@@ -762,8 +762,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             {
                 CLS_SATProcess.SetCFDITypeAsFinished(CLS_SATProcess.CFDIType.Received);
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.GoToSelectCFDIType;
-                CLS_SATProcess.CurrentLink = @"https://portalcfdi.facturaelectronica.sat.gob.mx/";
-                SatBrowserHide.Navigate(@"https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress;
+                SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
             }
         }
 
@@ -777,11 +777,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
 
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Invoice)
             {
-                CLS_SATProcess.CurrentLink = @"https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaEmisor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaEmisor.aspx/";
             }
             if (CLS_SATProcess.CurrentCFDIType == CLS_SATProcess.CFDIType.Received)
             {
-                CLS_SATProcess.CurrentLink = @"https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx/";
+                CLS_SATProcess.CurrentLink = CLS_SATProcess.PortalAddress + "ConsultaReceptor.aspx/";
             }
 
             CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.IntoSelectCFDIType;
@@ -944,7 +944,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 if (!this.RetryProcess)
                 {
                     CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.OnlyRefresh;
-                    SatBrowserHide.Navigate(@"https://portalcfdi.facturaelectronica.sat.gob.mx/");
+                    SatBrowserHide.Navigate(CLS_SATProcess.PortalAddress);
                 }
             }
         }

@@ -24,6 +24,19 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks
             return SubsetDAL.GetSubset(Id);
         }
 
+        /// <summary>
+        /// The subset of that name with its export configuration; it must exist.
+        /// </summary>
+        public CLS_SubsetInfo GetSubSetConfiguration(string Name)
+        {
+            CLS_SubsetInfo subset = SubsetDAL.GetSubSetConfiguration(Name);
+            if (subset == null)
+            {
+                throw new System.Exception(string.Format("No existe el subconjunto {0}.", Name));
+            }
+            return subset;
+        }
+
         public List<CLS_SubsetProcessInfo> GetSubsetProcessList(int SubsetId)
         {
             return SubsetDAL.GetProcesses(SubsetId);

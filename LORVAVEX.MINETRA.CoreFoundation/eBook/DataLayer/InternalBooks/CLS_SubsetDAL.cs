@@ -39,6 +39,27 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.InternalBooks
         }
 
         /// <summary>
+        /// The subset of that name with the reports it exports (header and detail) and the fields
+        /// that join them; null when there is none.
+        /// </summary>
+        public CLS_SubsetInfo GetSubSetConfiguration(string Name)
+        {
+            DataTable table = SqlHelper.ExecuteDatatableWithParameters("SELECT Id, Name, Description, SQLStatement, SourceId, SourceDetail, SourceIdDetail, RelationShipFieldEnc, RelationShipFieldDet " +
+                "FROM dbsubset WHERE Name = @Name", ConnectionString, new SqlParameter("@Name", Name ?? ""));
+            CLS_SubsetInfo subset = GetFirst(table);
+            if (subset != null)
+            {
+                DataRow row = table.Rows[0];
+                subset.SourceId = row["SourceId"] == DBNull.Value ? 0 : Convert.ToInt32(row["SourceId"]);
+                subset.SourceDetail = row["SourceDetail"] != DBNull.Value && Convert.ToBoolean(row["SourceDetail"]);
+                subset.SourceIdDetail = row["SourceIdDetail"] == DBNull.Value ? 0 : Convert.ToInt32(row["SourceIdDetail"]);
+                subset.RelationShipFieldEnc = Convert.ToString(row["RelationShipFieldEnc"]);
+                subset.RelationShipFieldDet = Convert.ToString(row["RelationShipFieldDet"]);
+            }
+            return subset;
+        }
+
+        /// <summary>
         /// Adds the subset (Id 0) or replaces its description and query; returns its Id.
         /// </summary>
         public int Save(CLS_SubsetInfo Subset)

@@ -16,6 +16,15 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks
         /// </summary>
         public string SQLStatement { get; set; }
         /// <summary>
+        /// The report of the subset's header rows and, when SourceDetail, the report of its detail
+        /// rows, joined on RelationShipFieldEnc (header) = RelationShipFieldDet (detail).
+        /// </summary>
+        public int SourceId { get; set; }
+        public bool SourceDetail { get; set; }
+        public int SourceIdDetail { get; set; }
+        public string RelationShipFieldEnc { get; set; }
+        public string RelationShipFieldDet { get; set; }
+        /// <summary>
         /// Null until they are read (CLS_SubSet.GetSubsetProcessList).
         /// </summary>
         public List<CLS_SubsetProcessInfo> Processes { get; set; }

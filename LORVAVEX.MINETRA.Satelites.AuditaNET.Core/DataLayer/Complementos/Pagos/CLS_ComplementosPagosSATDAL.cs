@@ -17,5 +17,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Complementos.Pagos
         {
             get { return "ComplementosPagosDoctoRelacionadoSAT"; }
         }
+
+        public override string BookNameMaestra
+        {
+            get { return "gMaestraSAT"; }
+        }
     }
 }

@@ -13,6 +13,11 @@ namespace DevExpress.XtraBars.Navigation
         }
 
         public TabPanePageCollection Pages { get; private set; }
+
+        /// <summary>
+        /// The pane's colours; the stand-in puts them on its pages when it is laid out.
+        /// </summary>
+        public new DevExpress.Utils.AppearanceObject Appearance { get; } = new DevExpress.Utils.AppearanceObject();
         public Size RegularSize { get; set; }
 
         public NavigationPageBase SelectedPage
@@ -28,6 +33,10 @@ namespace DevExpress.XtraBars.Navigation
 
         public void EndInit()
         {
+            foreach (Control page in Controls)
+            {
+                Appearance.ApplyTo(page);
+            }
             ResumeLayout(false);
         }
     }

@@ -6,7 +6,7 @@ namespace DevExpress.XtraEditors.Repository
 {
     public class RepositoryItemComboBox : RepositoryItemButtonEdit
     {
-        public List<object> Items { get; } = new List<object>();
+        public Controls.ComboBoxItemCollection Items { get; } = new Controls.ComboBoxItemCollection();
         public DefaultBoolean AllowDropDownWhenReadOnly { get; set; } = DefaultBoolean.Default;
         public DefaultBoolean AllowNullInput { get; set; } = DefaultBoolean.Default;
         public bool AutoComplete { get; set; } = true;

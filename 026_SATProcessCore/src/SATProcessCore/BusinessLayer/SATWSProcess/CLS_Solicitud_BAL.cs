@@ -1940,6 +1940,11 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
             return SolicitudDAL.GetDescargasBySolicitudSAT(FechaInicial, FechaFinal, TipoSolicitud);
         }
 
+        public DataTable GetResultBySolicitud(CLS_SolicitudInfo SolicitudInfo)
+        {
+            return SolicitudDAL.GetResultBySolicitud(SolicitudInfo);
+        }
+
         public DataTable GetSolicitudesSATCorp(string InicialesUsuario)
         {
             try

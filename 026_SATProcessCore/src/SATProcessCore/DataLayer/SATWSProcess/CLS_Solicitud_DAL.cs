@@ -1750,6 +1750,25 @@ namespace SATProcessCore.DataLayer.SATWSProcess
             }
         }
 
+        /// <summary>
+        /// The result of the request (its NUM_DOC): its SAT id, status and dates with each package
+        /// it downloaded (book SATProcessDownload); a request with no package gives one row.
+        /// </summary>
+        public DataTable GetResultBySolicitud(CLS_SolicitudInfo SolicitudInfo)
+        {
+            lock (LockObject)
+            {
+                string tableName = new CLS_MAESTRA { ConnectionString = ConnectionString }.GetHeaderTableName("SATProcessDownload");
+                if (string.IsNullOrWhiteSpace(HeaderTableName) || string.IsNullOrWhiteSpace(tableName))
+                {
+                    throw new Exception("No se encontro Book encabezado");
+                }
+                return SqlHelper.ExecuteDatatableWithParameters("SELECT SolicitudSAT.NUM_DOC, SolicitudSAT.IdSolicitud, SolicitudSAT.TipoSolicitud, SolicitudSAT.CodEstatus, SolicitudSAT.Mensaje, SolicitudSAT.NumeroCFDIs, SolicitudSAT.FechaInicial, " +
+                    "SolicitudSAT.FechaFinal, DescargasSAT.NombreZip, DescargasSAT.RutaZip FROM " + HeaderTableName + " AS SolicitudSAT LEFT JOIN " + tableName + " AS DescargasSAT " +
+                    "ON SolicitudSAT.IdSolicitud = DescargasSAT.IdSolicitud WHERE SolicitudSAT.NUM_DOC = @Id", ConnectionString, new SqlParameter("@Id", SolicitudInfo.Id));
+            }
+        }
+
         public DataTable GetSolicitudesSATCorp(Project ProjectInfo, string ConnectionString)
         {
             try

@@ -15,6 +15,11 @@ namespace DevExpress.XtraGrid.Views.Base
         /// </summary>
         public event EventHandler Layout;
 
+        /// <summary>
+        /// Raised when the user double-clicks a cell of the view.
+        /// </summary>
+        public event EventHandler DoubleClick;
+
         public string Name { get; set; } = "";
         public string ViewCaption { get; set; } = "";
 
@@ -80,6 +85,11 @@ namespace DevExpress.XtraGrid.Views.Base
         protected void OnLayout()
         {
             Layout?.Invoke(this, EventArgs.Empty);
+        }
+
+        internal void OnDoubleClick()
+        {
+            DoubleClick?.Invoke(this, EventArgs.Empty);
         }
     }
 }
