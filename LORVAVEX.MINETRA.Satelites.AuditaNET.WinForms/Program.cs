@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
 
@@ -14,6 +15,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms
         public static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            Application.ThreadException += ShowError;
             try
             {
                 new CLS_Execute { LoadedFromApplicationEvents = true }.Start(args);
@@ -26,6 +28,15 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms
             {
                 MessageBox.Show(ex.Message, "AuditaNET", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
+        }
+
+        /// <summary>
+        /// Shows an error that a screen's event (its Load) did not catch, and the screen stays
+        /// open, as .NET's own dialog does; without it Mono closes the screen.
+        /// </summary>
+        public static void ShowError(object sender, ThreadExceptionEventArgs e)
+        {
+            MessageBox.Show(e.Exception.Message, "AuditaNET", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
     }
 }

@@ -11,7 +11,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects
         {
             General,
             EmisorReceptor,
-            Comprobantes
+            /// <summary>
+            /// The same viewer as EmisorReceptor (the issuer/receiver CFDI viewer): 025's CLS_Execute
+            /// names it Comprobantes, 014's xANC140010 EmisorReceptor.
+            /// </summary>
+            Comprobantes = EmisorReceptor
         }
 
         /// <summary>

@@ -110,7 +110,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         #endregion
 
         #region Estado de la búsqueda
-        public static SATStep CurrentStep { get; set; }
+        /// <summary>
+        /// The step the search is in; Quiet while none runs (the screens close only then).
+        /// </summary>
+        public static SATStep CurrentStep { get; set; } = SATStep.Quiet;
         public static string CurrentLink { get; set; }
         public static CFDIType CurrentCFDIType { get; set; }
         public static CLS_SATProcess_Info CurrentSettings { get; set; }
@@ -584,6 +587,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                 {
                     Table.Columns.Add((string)Columns[i], (Type)Columns[i + 1]);
                 }
+                // In their order again: the rows are added by position (a screen may have removed some).
+                Table.Columns[(string)Columns[i]].SetOrdinal(i / 2);
             }
             return Table;
         }

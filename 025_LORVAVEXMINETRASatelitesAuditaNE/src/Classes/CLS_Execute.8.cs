@@ -323,7 +323,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                     }
                     else if (x.WebBrowserSAT != null)
                     {
-                        if (x.WebBrowserSAT.Url.ToString() != "https://portalcfdi.facturaelectronica.sat.gob.mx/")
+                        if (x.WebBrowserSAT.Url.ToString() != CLS_SATProcess.PortalAddress)
                             flag = false;
                         else if (x.WebBrowserSAT != null && x.WebBrowserSAT.Document != null && x.WebBrowserSAT.Document.GetElementById("ctl00_MainContent_UpnlBusqueda") == null)
                             flag = false;
