@@ -9,7 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
+using Stubs.Common;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
@@ -30,10 +30,9 @@ namespace FacturakService
         public static readonly string[] Campos69 = { "RFC", "Nombre", "Tipo", "Persona", "FechaIni", "FechaPub", "Fha_Cambio_SAT", "Fha_Cambio_Doc", "Fha_Cambio" };
         public static readonly string[] Campos69B = { "RFC", "Nombre", "Tipo", "Infosatpresunto", "Infodofpresunto", "Infodesvirtuaron", "Infodefinitivo", "fhasatpresunto", "fhadofpresunto", "fhasatdesvirtuaron", "fhadofdesvirtuaron", "fhasatdefinitivos", "fhadofdefinitivos", "FHA_CAMBIO_SAT", "FHA_CAMBIO_DOC", "FHA_CAMBIO" };
 
-        private readonly HttpListener m_Listener = new HttpListener();
+        private readonly CLS_StubListener m_Listener;
         private readonly DataTable m_Lista69;
         private readonly DataTable m_Lista69B;
-        private Thread m_Thread;
 
         public CLS_ListasNegrasServer(int Port, string FileName)
         {
@@ -41,7 +40,7 @@ namespace FacturakService
             m_Lista69B = NewTable("Articulo69B", Campos69B);
             ReadListFile(FileName);
             Url = string.Format("http://127.0.0.1:{0}/", Port);
-            m_Listener.Prefixes.Add(Url);
+            m_Listener = new CLS_StubListener(Port, Answer, (context, ex) => Console.Error.WriteLine("FacturakService: {0}", ex.Message));
         }
 
         public string Url { get; private set; }
@@ -92,32 +91,6 @@ namespace FacturakService
         public void Start()
         {
             m_Listener.Start();
-            m_Thread = new Thread(Listen) { IsBackground = true };
-            m_Thread.Start();
-        }
-
-        private void Listen()
-        {
-            while (m_Listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = m_Listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                try
-                {
-                    Answer(context);
-                }
-                catch (Exception ex)
-                {
-                    Console.Error.WriteLine("FacturakService: {0}", ex.Message);
-                }
-            }
         }
 
         private void Answer(HttpListenerContext context)
@@ -311,11 +284,7 @@ namespace FacturakService
 
         public void Dispose()
         {
-            if (m_Listener.IsListening)
-            {
-                m_Listener.Stop();
-            }
-            m_Listener.Close();
+            m_Listener.Dispose();
         }
     }
 }

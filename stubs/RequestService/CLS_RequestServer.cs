@@ -7,7 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
+using Stubs.Common;
 using System.Xml.Linq;
 
 namespace RequestService
@@ -20,7 +20,7 @@ namespace RequestService
         private static readonly XNamespace ServiceNs = "http://tempuri.org/";
         private static readonly string[] RequestKey = { "InitialDate", "FinalDate", "RFCRequest", "RFCSender", "RFCReceiver", "RequestType" };
 
-        private readonly HttpListener m_Listener = new HttpListener();
+        private readonly CLS_StubListener m_Listener;
         private readonly object m_Lock = new object();
         private readonly string m_DataFolder;
 
@@ -29,7 +29,7 @@ namespace RequestService
             m_DataFolder = DataFolder;
             Directory.CreateDirectory(Path.Combine(DataFolder, "Packages"));
             Url = string.Format("http://127.0.0.1:{0}{1}", Port, ServicePath);
-            m_Listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", Port));
+            m_Listener = new CLS_StubListener(Port, Answer, (context, ex) => Write(context, 500, Fault(ex.Message)));
         }
 
         public string Url { get; private set; }
@@ -37,31 +37,6 @@ namespace RequestService
         public void Start()
         {
             m_Listener.Start();
-            new Thread(Listen) { IsBackground = true }.Start();
-        }
-
-        private void Listen()
-        {
-            while (m_Listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = m_Listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                try
-                {
-                    Answer(context);
-                }
-                catch (Exception ex)
-                {
-                    Write(context, 500, Fault(ex.Message));
-                }
-            }
         }
 
         private void Answer(HttpListenerContext Context)
@@ -209,7 +184,7 @@ namespace RequestService
 
         public void Dispose()
         {
-            m_Listener.Close();
+            m_Listener.Dispose();
         }
     }
 }

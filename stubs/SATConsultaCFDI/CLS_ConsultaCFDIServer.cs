@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
-using System.Threading;
+using Stubs.Common;
 using System.Xml.Linq;
 
 namespace SATConsultaCFDI
@@ -18,9 +18,8 @@ namespace SATConsultaCFDI
         private static readonly XNamespace ServiceNs = "http://tempuri.org/";
         private static readonly XNamespace AcuseNs = "http://schemas.datacontract.org/2004/07/Sat.Cfdi.Negocio.ConsultaCfdi.Servicio";
 
-        private readonly HttpListener m_Listener = new HttpListener();
+        private readonly CLS_StubListener m_Listener;
         private readonly Dictionary<string, string[]> m_Estatus;
-        private Thread m_Thread;
 
         /// <summary>
         /// Estatus: UUID -> { Estado, EsCancelable, EstatusCancelacion }.
@@ -29,7 +28,7 @@ namespace SATConsultaCFDI
         {
             m_Estatus = new Dictionary<string, string[]>(Estatus, StringComparer.OrdinalIgnoreCase);
             Url = string.Format("http://127.0.0.1:{0}{1}", Port, ServicePath);
-            m_Listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", Port));
+            m_Listener = new CLS_StubListener(Port, Answer, (context, ex) => Console.Error.WriteLine("ConsultaCFDI: {0}", ex.Message));
         }
 
         public string Url { get; private set; }
@@ -56,32 +55,6 @@ namespace SATConsultaCFDI
         public void Start()
         {
             m_Listener.Start();
-            m_Thread = new Thread(Listen) { IsBackground = true };
-            m_Thread.Start();
-        }
-
-        private void Listen()
-        {
-            while (m_Listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = m_Listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                try
-                {
-                    Answer(context);
-                }
-                catch (Exception ex)
-                {
-                    Console.Error.WriteLine("ConsultaCFDI: {0}", ex.Message);
-                }
-            }
         }
 
         private void Answer(HttpListenerContext context)
@@ -169,11 +142,7 @@ namespace SATConsultaCFDI
 
         public void Dispose()
         {
-            if (m_Listener.IsListening)
-            {
-                m_Listener.Stop();
-            }
-            m_Listener.Close();
+            m_Listener.Dispose();
         }
     }
 }
