@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69;
-using LORVAVEX.PROCNASA.BackgroundTask;
 using Xunit;
 
 namespace AuditaNET.Tests
@@ -31,22 +28,14 @@ namespace AuditaNET.Tests
                 closer.Tick += (sender, e) =>
                 {
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is DevExpress.XtraWaitForm.WaitForm));
-                    if (top == null || Loading(top)) return;
-                    FieldInfo message = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    closed.Add(Tuple.Create(top, top.Text + "|" + message?.GetValue(top)));
+                    if (top == null || Screens.Loading(top)) return;
+                    closed.Add(Tuple.Create(top, top.Text + "|" + Screens.Message(top)));
                     top.Close();
                 };
                 closer.Start();
                 execute.Options(Option);
             }
             return closed;
-        }
-
-        private static bool Loading(Form Form)
-        {
-            FieldInfo field = Form.GetType().GetField("CallBack", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-            Thread thread = (field?.GetValue(Form) as CLS_BackgroundCallBack)?.ThreadToRun;
-            return thread != null && thread.IsAlive;
         }
 
         [Theory]

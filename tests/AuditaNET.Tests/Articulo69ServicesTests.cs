@@ -4,12 +4,10 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using FacturakService;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69;
-using LORVAVEX.PROCNASA.BackgroundTask;
 using Xunit;
 
 namespace AuditaNET.Tests
@@ -47,15 +45,14 @@ namespace AuditaNET.Tests
                     closer.Tick += (sender, e) =>
                     {
                         Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is DevExpress.XtraWaitForm.WaitForm));
-                        if (top == null || Loading(top)) return;
+                        if (top == null || Screens.Loading(top)) return;
                         if (top.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(top) is FolderBrowserDialog dialog)
                         {
                             dialog.SelectedPath = Folder;
                             top.DialogResult = DialogResult.OK;
                             return;
                         }
-                        FieldInfo message = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                        closed.Add(Tuple.Create(top, top.Text + "|" + message?.GetValue(top)));
+                        closed.Add(Tuple.Create(top, top.Text + "|" + Screens.Message(top)));
                         top.Close();
                     };
                     closer.Start();
@@ -68,13 +65,6 @@ namespace AuditaNET.Tests
                 File.Delete(file);
             }
             return closed;
-        }
-
-        private static bool Loading(Form Form)
-        {
-            FieldInfo field = Form.GetType().GetField("CallBack", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-            Thread thread = (field?.GetValue(Form) as CLS_BackgroundCallBack)?.ThreadToRun;
-            return thread != null && thread.IsAlive;
         }
 
         private static DataTable Grid(Form Form, string Name)

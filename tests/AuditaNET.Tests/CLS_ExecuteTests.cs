@@ -34,9 +34,8 @@ namespace AuditaNET.Tests
                 {
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault();
                     if (top == null) return;
-                    FieldInfo message = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     PropertyInfo satellite = top.GetType().GetProperties().FirstOrDefault(p => p.Name.StartsWith("CurrentSatellite"));
-                    closed.Add(string.Join("|", top.Name, top.Text, message?.GetValue(top), satellite?.GetValue(top)));
+                    closed.Add(string.Join("|", top.Name, top.Text, Screens.Message(top), satellite?.GetValue(top)));
                     top.Close();
                 };
                 closer.Start();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP;
@@ -30,8 +29,7 @@ namespace AuditaNET.Tests
                 {
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault();
                     if (top == null) return;
-                    FieldInfo message = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    closed.Add(top.Text + "|" + message?.GetValue(top));
+                    closed.Add(top.Text + "|" + Screens.Message(top));
                     top.Close();
                 };
                 closer.Start();

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
-using LORVAVEX.PROCNASA.BackgroundTask;
 using Xunit;
 
 namespace AuditaNET.Tests
@@ -37,7 +35,7 @@ namespace AuditaNET.Tests
                 closer.Tick += (sender, e) =>
                 {
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is DevExpress.XtraWaitForm.WaitForm));
-                    if (top == null || (Loading(top) && clock.Elapsed.TotalSeconds < 20)) return;
+                    if (top == null || (Screens.Loading(top) && clock.Elapsed.TotalSeconds < 20)) return;
                     if (seen.Add(top)) closed.Add((Describe ?? Name)(top));
                     top.BeginInvoke(new Action(top.Close));
                 };
@@ -49,16 +47,9 @@ namespace AuditaNET.Tests
 
         private static string Name(Form Form)
         {
-            object message = Form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(Form);
+            object message = Screens.Message(Form);
             object satellite = Form.GetType().GetProperty("CurrentSatellite")?.GetValue(Form);
             return string.Join("|", Form.Name, Form.Text, message, satellite);
-        }
-
-        private static bool Loading(Form Form)
-        {
-            FieldInfo field = Form.GetType().GetField("CallBack", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-            Thread thread = (field?.GetValue(Form) as CLS_BackgroundCallBack)?.ThreadToRun;
-            return thread != null && thread.IsAlive;
         }
 
         private static T Field<T>(Form Form, string Name)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -22,17 +21,6 @@ namespace AuditaNET.Tests
     public class MetadataSearchScreensTests
     {
         /// <summary>
-        /// Notes each form as it joins Application.OpenForms (these screens close themselves
-        /// within milliseconds, before any timer could see them).
-        /// </summary>
-        private class Opened : ArrayList
-        {
-            public List<Form> Forms = new List<Form>();
-            public Opened(ICollection Open) : base(Open) { }
-            public override int Add(object Value) { if (!Forms.Contains(Value)) Forms.Add((Form)Value); return base.Add(Value); }
-        }
-
-        /// <summary>
         /// Runs the option while a timer closes what stays open (the messages); returns the title
         /// and text of each form closed so, and the forms the option showed in Shown.
         /// </summary>
@@ -40,22 +28,19 @@ namespace AuditaNET.Tests
         {
             CLS_Execute execute = new CLS_Execute { OptionKey = Option, ParameterList = Parameters.ToList() };
             List<string> closed = new List<string>();
-            FieldInfo list = typeof(ReadOnlyCollectionBase).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Single(f => f.FieldType == typeof(ArrayList));
-            Opened opened = new Opened(Application.OpenForms);
-            list.SetValue(Application.OpenForms, opened);
+            OpenedForms opened = new OpenedForms();
             using (System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 300 })
             {
                 closer.Tick += (sender, e) =>
                 {
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault();
                     if (top == null) return;
-                    FieldInfo message = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    closed.Add(top.Text + "|" + message?.GetValue(top));
+                    closed.Add(top.Text + "|" + Screens.Message(top));
                     top.Close();
                 };
                 closer.Start();
                 try { execute.Options(Option); }
-                finally { list.SetValue(Application.OpenForms, new ArrayList(opened)); }
+                finally { opened.Dispose(); }
             }
             Shown.AddRange(opened.Forms);
             return closed;

@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
@@ -20,17 +18,6 @@ namespace AuditaNET.Tests
     public class PortalDownloadScreensTests
     {
         /// <summary>
-        /// Notes each form as it joins Application.OpenForms (a screen that closes in its Load is
-        /// gone before any timer could see it).
-        /// </summary>
-        private class Opened : ArrayList
-        {
-            public List<string> Names = new List<string>();
-            public Opened(ICollection Open) : base(Open) { }
-            public override int Add(object Value) { Names.Add(Value.GetType().Name); return base.Add(Value); }
-        }
-
-        /// <summary>
         /// Runs the option while a timer closes the topmost form; returns "title|message" of each
         /// form it closed, and in Shown the class of each form the option showed.
         /// </summary>
@@ -38,9 +25,7 @@ namespace AuditaNET.Tests
         {
             CLS_Execute execute = new CLS_Execute { OptionKey = Option, ParameterList = Parameters.ToList() };
             List<string> closed = new List<string>();
-            FieldInfo list = typeof(ReadOnlyCollectionBase).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Single(f => f.FieldType == typeof(ArrayList));
-            Opened opened = new Opened((ArrayList)list.GetValue(Application.OpenForms) ?? new ArrayList());
-            list.SetValue(Application.OpenForms, opened);
+            OpenedForms opened = new OpenedForms();
             Application.ThreadException += Program.ShowError;
             using (Timer closer = new Timer { Interval = 200 })
             {
@@ -49,8 +34,7 @@ namespace AuditaNET.Tests
                     // The sign-in to the portal closes by itself (in PortalCFDITimeout seconds).
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault();
                     if (top == null || top is xANC100013) return;
-                    FieldInfo message = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    closed.Add(top.Text + "|" + message?.GetValue(top));
+                    closed.Add(top.Text + "|" + Screens.Message(top));
                     // Closed from the message loop (the timer does not tick while its handler waits
                     // on a message); a screen that keeps refusing to close fails, does not hang.
                     if (closed.Count > 10) CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.Quiet;
@@ -61,8 +45,8 @@ namespace AuditaNET.Tests
                 finally
                 {
                     Application.ThreadException -= Program.ShowError;
-                    list.SetValue(Application.OpenForms, new ArrayList(opened));
-                    Shown.AddRange(opened.Names);
+                    opened.Dispose();
+                    Shown.AddRange(opened.Forms.Select(f => f.GetType().Name));
                 }
             }
             return closed;

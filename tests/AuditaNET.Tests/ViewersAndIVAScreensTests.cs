@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT;
-using LORVAVEX.PROCNASA.BackgroundTask;
 using Xunit;
 
 namespace AuditaNET.Tests
@@ -32,7 +29,7 @@ namespace AuditaNET.Tests
                 closer.Tick += (sender, e) =>
                 {
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is DevExpress.XtraWaitForm.WaitForm));
-                    if (top == null || Loading(top)) return;
+                    if (top == null || Screens.Loading(top)) return;
                     closed.Add(top);
                     top.Close();
                 };
@@ -40,18 +37,6 @@ namespace AuditaNET.Tests
                 execute.Options(Option);
             }
             return closed;
-        }
-
-        private static bool Loading(Form Form)
-        {
-            FieldInfo field = Form.GetType().GetField("CallBack", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-            Thread thread = (field?.GetValue(Form) as CLS_BackgroundCallBack)?.ThreadToRun;
-            return thread != null && thread.IsAlive;
-        }
-
-        private static string Message(Form Form)
-        {
-            return Form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(Form) as string;
         }
 
         [Theory]
@@ -90,7 +75,7 @@ namespace AuditaNET.Tests
         [InlineData("ANRZ", "Cantidad incorrecta de parámetros, se espera Año y Mes", "2024", "1", "1")]
         public void WrongParametersAreRefused(string Option, string Text, params string[] Parameters)
         {
-            Assert.Equal(new[] { Text }, Run(Option, Parameters).Select(Message));
+            Assert.Equal(new[] { Text }, Run(Option, Parameters).Select(f => Screens.Message(f) as string));
         }
     }
 }
