@@ -1,13 +1,15 @@
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.WinForms;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
     /// <summary>
-    /// El gestor de agrupaciones SAT (opción ANCH). Opened from the CFDI screen (xANC110112, "Ver
-    /// grupos") with that screen's satellite and settings, it lists the satellite's groupings.
+    /// El gestor de agrupaciones SAT (opción ANCH): lists AuditaNET's groupings (CLS_AgrupacionesSAT_BAL).
+    /// Opened from the CFDI screen (xANC110112, "Ver grupos") with that screen's satellite and
+    /// settings, it lists that satellite's groupings.
     /// </summary>
     public class xANC290010 : eBookGeneralRibbonForm
     {
@@ -29,11 +31,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         {
             try
             {
-                if (CurrentSettings_BCI.AgrupacionesBAL != null)
-                {
-                    Text = string.Format("{0} ({1})", Text, CurrentSatellite_BCI);
-                    AgrupacionesGridControl.DataSource = CurrentSettings_BCI.AgrupacionesBAL.GetEntityObjects();
-                }
+                // Opened from ANCH with no settings, it manages AuditaNET's (SAT) groupings.
+                Text = string.Format("{0} ({1})", Text, CurrentSettings_BCI.AgrupacionesBAL != null ? CurrentSatellite_BCI : xANC110112.SatelliteType.AuditaNET);
+                AgrupacionesGridControl.DataSource = (CurrentSettings_BCI.AgrupacionesBAL ?? new CLS_AgrupacionesSAT_BAL()).GetEntityObjects();
             }
             catch (Exception ex)
             {

@@ -23,7 +23,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
         private void xANR110015_Load(object sender, System.EventArgs e)
         {
-            SetProgramMessage(string.Format("StringConnection: {0}; sendMailAuto: {1}; NumeroDias: {2}", StringConnection, sendMailAuto, NumeroDias));
+            SetProgramMessage(string.Format("sendMailAuto: {0}; NumeroDias: {1}", sendMailAuto, NumeroDias));
         }
     }
 }

@@ -1,9 +1,18 @@
+using System;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.WinForms;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
     /// <summary>
-    /// El resumen anual de pagos (opción ANBS2), del satélite que se indica.
+    /// El resumen anual de pagos (opción ANBS2), del satélite que se indica: como xANR140011, con
+    /// el segundo resumen de los libros de AuditaNET (GetResumenAnualPagos2), el único que hay, sea
+    /// cual sea el satélite.
     /// </summary>
     public class xANR140011 : eBookGeneralRibbonForm
     {
@@ -12,19 +21,53 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             Guardata, AuditaNET
         }
 
+        private readonly SpinEdit AnioSpinEdit = new SpinEdit { Name = "AnioSpinEdit", Dock = DockStyle.Top, EditValue = DateTime.Today.Year };
+        private readonly ComboBoxEdit OrigenComboBoxEdit = new ComboBoxEdit { Name = "OrigenComboBoxEdit", Dock = DockStyle.Top };
+        private readonly TextEdit FechaPagoTextEdit = new TextEdit { Name = "FechaPagoTextEdit", Dock = DockStyle.Top };
+        private readonly GridControl ResumenGridControl = new GridControl { Name = "ResumenGridControl", Dock = DockStyle.Fill };
+        private readonly BarButtonItem BuscarBarButtonItem = new BarButtonItem { Name = "BuscarBarButtonItem", Caption = "Buscar" };
+
         public xANR140011()
         {
             Name = "xANR140011";
             Text = "Resumen Anual de Pagos";
             FormNameBarStaticItem.Caption = Name;
-            Load += xANR140011_Load;
+            OrigenComboBoxEdit.Properties.Items.AddRange(new object[] { "Clientes", "Proveedores", "Recibos de Nómina" });
+            RibbonPageGroup ProcessGroup = new RibbonPageGroup { Name = "ProcesosPageGroup", Text = "Procesos" };
+            ProcessGroup.ItemLinks.Add(BuscarBarButtonItem);
+            RibbonPage OperationPage = new RibbonPage { Name = "OperacionRibbonPage", Text = "A. Operación" };
+            OperationPage.Groups.Add(ProcessGroup);
+            RibbonControl.Items.Add(BuscarBarButtonItem);
+            RibbonControl.Pages.Add(OperationPage);
+            BuscarBarButtonItem.ItemClick += (sender, e) => Buscar();
+            ClientPanel.Controls.Add(ResumenGridControl);
+            ClientPanel.Controls.Add(FechaPagoTextEdit);
+            ClientPanel.Controls.Add(OrigenComboBoxEdit);
+            ClientPanel.Controls.Add(AnioSpinEdit);
+            Load += (sender, e) => Buscar();
         }
 
         public SatelliteType CurrentSatellite { get; set; }
 
-        private void xANR140011_Load(object sender, System.EventArgs e)
+        /// <summary>
+        /// The origin chosen as the summaries take it (a quoted list); all of them when none is.
+        /// </summary>
+        private string Origen
         {
-            SetProgramMessage(string.Format("CurrentSatellite: {0}", CurrentSatellite));
+            get { return OrigenComboBoxEdit.SelectedIndex < 0 ? "'Clientes','Proveedores','Recibos de Nómina'" : string.Format("'{0}'", OrigenComboBoxEdit.Text); }
+        }
+
+        private void Buscar()
+        {
+            try
+            {
+                SetProgramMessage(CurrentSatellite.ToString());
+                ResumenGridControl.DataSource = new CLS_gMaestraSAT_BAL().GetResumenAnualPagos2(Convert.ToInt32(AnioSpinEdit.EditValue), Origen, FechaPagoTextEdit.Text);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Información", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
         }
     }
 }
