@@ -17,6 +17,7 @@ using SATDescargaMasiva;
 
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 
 namespace ConnectorSATCore.Tests
@@ -24,7 +25,8 @@ namespace ConnectorSATCore.Tests
     /// <summary>
     /// A test FIEL made at run time as SAT's is (RSA key, certificate with the RFC in
     /// x500UniqueIdentifier in DER, key as encrypted PKCS#8 DER) and its PFX, two CFDIs the RFC
-    /// issued in January 2024, and SAT's stand-in serving them on 127.0.0.1:8651.
+    /// issued in January 2024, and SAT's stand-in serving them on 127.0.0.1, at the port of the
+    /// address the test assembly's configuration gives the connector (8651 here, 8650 in the service's).
     /// </summary>
     public class SATFixture : IDisposable
     {
@@ -65,7 +67,8 @@ namespace ConnectorSATCore.Tests
                     + "<cfdi:Complemento><tfd:TimbreFiscalDigital UUID=\"{2}\" FechaTimbrado=\"2024-01-1{0}T10:01:00\" RfcProvCertif=\"SAT970701NN3\"/></cfdi:Complemento></cfdi:Comprobante>",
                     i + 1, Rfc, Uuids[i]));
             }
-            Server = new CLS_SATDescargaMasiva(8651, cfdis, TimeSpan.Zero);
+            var connector = (ClientSettingsSection)ConfigurationManager.GetSection("applicationSettings/ConnectorSATCore.Properties.Settings");
+            Server = new CLS_SATDescargaMasiva(new Uri(connector.Settings.Get("AutenticacionUrl").Value.ValueXml.InnerText).Port, cfdis, TimeSpan.Zero);
             Server.Start();
         }
 

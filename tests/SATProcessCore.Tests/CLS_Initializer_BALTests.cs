@@ -12,6 +12,7 @@ namespace SATProcessCore.Tests
     /// <summary>
     /// The service's start loads the settings file shipped beside it (DownloadServiceSettings.xml).
     /// </summary>
+    [Collection("DownloadServiceSettings.xml")]
     public class CLS_Initializer_BALTests
     {
         private static readonly string SettingsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Settings.Default.ServiceConfigurationFileName);

@@ -158,7 +158,7 @@ namespace SATProcessCore.Tests
         public void CentralService_KeepsAndDeletesScheduledDocuments()
         {
             string data = Path.Combine(Path.GetTempPath(), "SATProcessWS-" + Guid.NewGuid().ToString("N"));
-            using (ServiceHost host = SATProcessWSStandIn::SATProcessWS.Program.Start(8670, data))
+            using (ServiceHost host = SATProcessWSStandIn::SATProcessWS.Program.Start(8660, data))
             {
                 CLS_SATProcessWS central = new CLS_SATProcessWS("usuario", "clave");
                 DateTime execution = new DateTime(2024, 3, 4, 22, 0, 0);
