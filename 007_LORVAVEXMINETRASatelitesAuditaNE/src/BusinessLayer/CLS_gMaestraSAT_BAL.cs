@@ -3036,7 +3036,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                     return ReportInfo.Id;
                 }
 
-                return 0;
+                return ReportInfo.Id;
             }
             catch (Exception ex)
             {
@@ -3281,7 +3281,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                     return ReportInfo.Id;
                 }
 
-                return 0;
+                return ReportInfo.Id;
             }
             catch (Exception ex)
             {
