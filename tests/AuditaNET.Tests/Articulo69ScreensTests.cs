@@ -19,7 +19,7 @@ namespace AuditaNET.Tests
         /// Runs the option, closing each form it shows (the newest first) once its loading thread
         /// is done; returns the forms closed, each with its title and message.
         /// </summary>
-        private static List<Tuple<Form, string>> Run(string Option, params string[] Parameters)
+        internal static List<Tuple<Form, string>> Run(string Option, params string[] Parameters)
         {
             CLS_Execute execute = new CLS_Execute { OptionKey = Option, ParameterList = Parameters.ToList() };
             List<Tuple<Form, string>> closed = new List<Tuple<Form, string>>();
