@@ -52,6 +52,22 @@ namespace LORVAVEX.MINETRA.WinForms
         }
 
         /// <summary>
+        /// Adds to the ribbon a page with one group that holds the screen's buttons.
+        /// </summary>
+        protected void AddRibbonButtons(string PageText, string GroupText, params BarButtonItem[] Items)
+        {
+            RibbonPageGroup Group = new RibbonPageGroup { Text = GroupText };
+            foreach (BarButtonItem Item in Items)
+            {
+                RibbonControl.Items.Add(Item);
+                Group.ItemLinks.Add(Item);
+            }
+            RibbonPage Page = new RibbonPage { Text = PageText };
+            Page.Groups.Add(Group);
+            RibbonControl.Pages.Add(Page);
+        }
+
+        /// <summary>
         /// The screen's ribbon.
         /// </summary>
         public RibbonControl Ribbon

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.eBook;
@@ -24,12 +23,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             Name = "xANC320010";
             Text = "Reportes del Grupo";
             FormNameBarStaticItem.Caption = Name;
-            RibbonPageGroup ReportsGroup = new RibbonPageGroup { Name = "ReportesPageGroup", Text = "Reportes" };
-            ReportsGroup.ItemLinks.Add(AnalisisFiscalBarButtonItem);
-            RibbonPage OperationPage = new RibbonPage { Name = "OperacionRibbonPage", Text = "A. Operación" };
-            OperationPage.Groups.Add(ReportsGroup);
-            RibbonControl.Items.Add(AnalisisFiscalBarButtonItem);
-            RibbonControl.Pages.Add(OperationPage);
+            AddRibbonButtons("A. Operación", "Reportes", AnalisisFiscalBarButtonItem);
             AnalisisFiscalBarButtonItem.ItemClick += AnalisisFiscalBarButtonItem_ItemClick;
             Load += xANC320010_Load;
         }

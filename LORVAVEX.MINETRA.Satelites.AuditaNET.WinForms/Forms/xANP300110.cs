@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
@@ -28,15 +27,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             Name = "xANP300110";
             Text = "Exportar a Excel";
             FormNameBarStaticItem.Caption = Name;
-            RibbonPageGroup ProcessGroup = new RibbonPageGroup { Name = "ProcesosPageGroup", Text = "Procesos" };
-            foreach (BarButtonItem Item in new[] { BuscarBarButtonItem, ExportarBarButtonItem })
-            {
-                RibbonControl.Items.Add(Item);
-                ProcessGroup.ItemLinks.Add(Item);
-            }
-            RibbonPage OperationPage = new RibbonPage { Name = "OperacionRibbonPage", Text = "A. Operación" };
-            OperationPage.Groups.Add(ProcessGroup);
-            RibbonControl.Pages.Add(OperationPage);
+            AddRibbonButtons("A. Operación", "Procesos", BuscarBarButtonItem, ExportarBarButtonItem);
             BuscarBarButtonItem.ItemClick += (sender, e) => Buscar();
             ExportarBarButtonItem.ItemClick += ExportarBarButtonItem_ItemClick;
             ClientPanel.Controls.Add(ComprobantesGridControl);

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
@@ -33,12 +32,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             Text = "Resumen Anual de Pagos";
             FormNameBarStaticItem.Caption = Name;
             OrigenComboBoxEdit.Properties.Items.AddRange(new object[] { "Clientes", "Proveedores", "Recibos de Nómina" });
-            RibbonPageGroup ProcessGroup = new RibbonPageGroup { Name = "ProcesosPageGroup", Text = "Procesos" };
-            ProcessGroup.ItemLinks.Add(BuscarBarButtonItem);
-            RibbonPage OperationPage = new RibbonPage { Name = "OperacionRibbonPage", Text = "A. Operación" };
-            OperationPage.Groups.Add(ProcessGroup);
-            RibbonControl.Items.Add(BuscarBarButtonItem);
-            RibbonControl.Pages.Add(OperationPage);
+            AddRibbonButtons("A. Operación", "Procesos", BuscarBarButtonItem);
             BuscarBarButtonItem.ItemClick += (sender, e) => Buscar();
             ClientPanel.Controls.Add(ResumenGridControl);
             ClientPanel.Controls.Add(FechaPagoTextEdit);

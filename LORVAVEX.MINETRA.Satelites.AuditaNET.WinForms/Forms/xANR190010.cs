@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
@@ -41,12 +40,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             OrigenComboBoxEdit.SelectedIndex = 0;
             TipoFechaComboBoxEdit.Properties.Items.AddRange(new object[] { "Fecha de Facturación", "Fecha de Timbrado" });
             TipoFechaComboBoxEdit.SelectedIndex = 0;
-            RibbonPageGroup ProcessGroup = new RibbonPageGroup { Name = "ProcesosPageGroup", Text = "Procesos" };
-            ProcessGroup.ItemLinks.Add(BuscarBarButtonItem);
-            RibbonPage OperationPage = new RibbonPage { Name = "OperacionRibbonPage", Text = "A. Operación" };
-            OperationPage.Groups.Add(ProcessGroup);
-            RibbonControl.Items.Add(BuscarBarButtonItem);
-            RibbonControl.Pages.Add(OperationPage);
+            AddRibbonButtons("A. Operación", "Procesos", BuscarBarButtonItem);
             BuscarBarButtonItem.ItemClick += (sender, e) => Buscar();
             ClientPanel.Controls.Add(TablasPanel);
             foreach (Control Filtro in new Control[] { RFCsTextEdit, UUIDsTextEdit, TipoFechaComboBoxEdit, OrigenComboBoxEdit, FechaFinalDateEdit, FechaInicialDateEdit })

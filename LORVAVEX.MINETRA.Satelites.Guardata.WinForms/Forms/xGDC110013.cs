@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.WinForms;
@@ -27,12 +26,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
             ClientPanel.Controls.Add(SucursalTextEdit);
             ImportBarButtonItem = new BarButtonItem { Name = "ImportBarButtonItem", Caption = "Importar" };
             ImportBarButtonItem.ItemClick += ImportBarButtonItem_ItemClick;
-            RibbonPageGroup group = new RibbonPageGroup { Name = "ImportRibbonPageGroup", Text = "Importación" };
-            group.ItemLinks.Add(ImportBarButtonItem);
-            RibbonPage page = new RibbonPage { Name = "ImportRibbonPage", Text = "Opciones" };
-            page.Groups.Add(group);
-            RibbonControl.Items.Add(ImportBarButtonItem);
-            RibbonControl.Pages.Add(page);
+            AddRibbonButtons("Opciones", "Importación", ImportBarButtonItem);
             Load += xGDC110013_Load;
         }
 

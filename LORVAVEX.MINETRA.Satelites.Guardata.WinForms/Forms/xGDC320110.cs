@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
@@ -34,12 +33,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
             ClientPanel.Controls.Add(ServidoresGridControl);
             SaveBarButtonItem = new BarButtonItem { Name = "SaveBarButtonItem", Caption = "Guardar" };
             SaveBarButtonItem.ItemClick += SaveBarButtonItem_ItemClick;
-            RibbonPageGroup group = new RibbonPageGroup { Name = "ConfigRibbonPageGroup", Text = "Configuración" };
-            group.ItemLinks.Add(SaveBarButtonItem);
-            RibbonPage page = new RibbonPage { Name = "ConfigRibbonPage", Text = "Opciones" };
-            page.Groups.Add(group);
-            RibbonControl.Items.Add(SaveBarButtonItem);
-            RibbonControl.Pages.Add(page);
+            AddRibbonButtons("Opciones", "Configuración", SaveBarButtonItem);
             Load += xGDC320110_Load;
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraGrid;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
@@ -33,15 +32,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias
             Name = "xANU200010";
             Text = "Utilería de Índices";
             FormNameBarStaticItem.Caption = Name;
-            RibbonPageGroup IndicesGroup = new RibbonPageGroup { Name = "IndicesPageGroup", Text = "Crear índice" };
-            RibbonPage OperationPage = new RibbonPage { Name = "OperacionRibbonPage", Text = "A. Operación" };
-            OperationPage.Groups.Add(IndicesGroup);
-            foreach (BarButtonItem Item in new[] { AnioMesOrigenBarButtonItem, ResumenAnualBarButtonItem, ComprobantesImportadosBarButtonItem, ComprobantesConPagoBarButtonItem })
-            {
-                RibbonControl.Items.Add(Item);
-                IndicesGroup.ItemLinks.Add(Item);
-            }
-            RibbonControl.Pages.Add(OperationPage);
+            AddRibbonButtons("A. Operación", "Crear índice", AnioMesOrigenBarButtonItem, ResumenAnualBarButtonItem, ComprobantesImportadosBarButtonItem, ComprobantesConPagoBarButtonItem);
             ClientPanel.Controls.Add(IndicesGridControl);
             AnioMesOrigenBarButtonItem.ItemClick += (sender, e) => CrearIndice(AnioMesOrigenBarButtonItem.Caption, Maestra => Maestra.CreateAnioMesOrigenIndex());
             ResumenAnualBarButtonItem.ItemClick += (sender, e) => CrearIndice(ResumenAnualBarButtonItem.Caption, Maestra => Maestra.CreateResumenAnualIndex());

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
@@ -44,12 +43,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms.FenreVik
             ClientPanel.Controls.Add(ConexionesGridControl);
             ImportBarButtonItem = new BarButtonItem { Name = "ImportBarButtonItem", Caption = "Importar" };
             ImportBarButtonItem.ItemClick += ImportBarButtonItem_ItemClick;
-            RibbonPageGroup group = new RibbonPageGroup { Name = "ImportRibbonPageGroup", Text = "Importación" };
-            group.ItemLinks.Add(ImportBarButtonItem);
-            RibbonPage page = new RibbonPage { Name = "ImportRibbonPage", Text = "Opciones" };
-            page.Groups.Add(group);
-            RibbonControl.Items.Add(ImportBarButtonItem);
-            RibbonControl.Pages.Add(page);
+            AddRibbonButtons("Opciones", "Importación", ImportBarButtonItem);
             Load += xGDC390010_Load;
         }
 
