@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using LORVAVEX.PROCNASA.BackgroundTask;
@@ -43,6 +45,18 @@ namespace AuditaNET.Tests
     internal static class Screens
     {
         /// <summary>
+        /// Before any test opens a form, moves the pointer into the screen's corner: Xvfb starts it
+        /// in the middle, where the wait form shows on a thread of its own, and Mono's hover timer,
+        /// which all screen threads share, then now and then breaks between the two threads.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void PointerAside()
+        {
+            Rectangle Bounds = Screen.PrimaryScreen.Bounds;
+            Cursor.Position = new Point(Bounds.Right - 1, Bounds.Bottom - 1);
+        }
+
+        /// <summary>
         /// Whether the form's loading thread (its CallBack) is still running.
         /// </summary>
         public static bool Loading(Form Form)
@@ -59,5 +73,16 @@ namespace AuditaNET.Tests
         {
             return Form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(Form);
         }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>
+    /// The compiler's mark of a module initializer, which .NET Framework 4.8 does not hold.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }
