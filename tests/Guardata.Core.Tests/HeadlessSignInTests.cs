@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes;
+using LORVAVEX.PROCNASA;
+using Tests.Common;
+using Xunit;
+
+namespace Guardata.Core.Tests
+{
+    /// <summary>
+    /// Guardata's headless entry (016 CLS_Execute.ExecuteOption, as ServerZero calls it with
+    /// "USER PASS CODE params" and the folder of Lorvavex.sys) against SQL Server's replacement.
+    /// </summary>
+    [Collection(CLS_SqlServerCollection.Name)]
+    public class HeadlessSignInTests
+    {
+        private readonly CLS_SqlServerFixture Sql;
+
+        public HeadlessSignInTests(CLS_SqlServerFixture Sql)
+        {
+            this.Sql = Sql;
+        }
+
+        /// <summary>
+        /// Past the sign-in, ZSU looks for the CFDI of the last month in the gMaestra book, which
+        /// a project without Guardata's install lacks: nothing to update, and the run succeeds.
+        /// </summary>
+        [Fact]
+        public void UserSignsInAndTheOptionRuns()
+        {
+            Sql.AddUser("HDL", "servidor", "Clave.8", "Usuario de ServerZero");
+            using (Sql.UseConfig())
+            {
+                var response = new CLS_Execute().ExecuteOption(Guid.NewGuid().ToString(), "servidor Clave.8 ZSU 1 " + Path.GetTempPath(), Sql.Folder);
+
+                Assert.Equal("El proceso de actualización se realizó correctamente.", response.Description);
+                Assert.True(response.OK);
+                Assert.Equal("HDL", GLOBAL.gUsuario.Iniciales);
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            Sql.AddUser("HDW", "servidor2", "Clave.9", "Otro usuario de ServerZero");
+            using (Sql.UseConfig())
+            {
+                var response = new CLS_Execute().ExecuteOption(Guid.NewGuid().ToString(), "servidor2 Clave.8 ZSU 1 " + Path.GetTempPath(), Sql.Folder);
+
+                Assert.False(response.OK);
+                Assert.Equal("VerifyParameters: Login: El usuario especificado no existe, favor de verificar los datos.", response.Description);
+            }
+        }
+    }
+}

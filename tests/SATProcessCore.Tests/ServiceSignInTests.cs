@@ -1,0 +1,99 @@
+using System;
+using System.Configuration;
+using System.Data.SqlClient;
+using System.IO;
+using System.Reflection;
+using LORVAVEX.PROCNASA;
+using LORVAVEX.PROCNASA.BusinessLayer;
+using LORVAVEX.PROCNASA.Classes;
+using LORVAVEX.PROCNASA.DataAccess;
+using SATProcessCore.BusinessLayer.Service;
+using SATProcessCore.DataLayer.Permissions;
+using SATProcessCore.EntityObjects.Permissions;
+using SATProcessCore.Global;
+using SATProcessCore.Properties;
+using Tests.Common;
+using Xunit;
+
+namespace SATProcessCore.Tests
+{
+    /// <summary>
+    /// The service's start (CLS_Initializer_BAL.Verify: its settings, then the sign-in of the user
+    /// of Permisos.cfg) against SQL Server's replacement. Permisos.cfg is written as the service
+    /// writes it (CLS_ProjectPermissionFile_DAL.Save: the user's login and password, encrypted).
+    /// </summary>
+    [Collection(CLS_SqlServerCollection.Name)]
+    public class ServiceSignInTests
+    {
+        private readonly CLS_SqlServerFixture Sql;
+
+        public ServiceSignInTests(CLS_SqlServerFixture Sql)
+        {
+            this.Sql = Sql;
+        }
+
+        [Fact]
+        public void ServiceSignsInAsTheUserOfItsPermissions()
+        {
+            Sql.AddUser("SVC", "servicio", "Clave.5", "Usuario del servicio");
+            Assert.True(Start("SVC", null));
+            Assert.Equal("servicio", CLS_ServiceSettings.ServiceUser);
+            Assert.Contains("Initial Catalog=" + CLS_SqlServerFixture.DbSystem, CLS_ServiceSettings.CentralConnectionString);
+        }
+
+        /// <summary>
+        /// A password changed after Permisos.cfg was written: the sign-in is refused, and the log
+        /// says why.
+        /// </summary>
+        [Fact]
+        public void ChangedPasswordIsRefused()
+        {
+            Sql.AddUser("SVW", "servicio2", "Clave.6", "Otro usuario del servicio");
+            Assert.False(Start("SVW", "Clave.7"));
+            string log = Path.Combine(SATProcessCore.Global.Funciones.ExecPath, "ServiceLog", DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyyMMdd") + ".txt");
+            Assert.Contains("Login: Error al tratar de cargar la configuración del proyecto. Corrija y renicie el servicio: Login: El usuario especificado no existe, favor de verificar los datos.", File.ReadAllText(log));
+        }
+
+        /// <summary>
+        /// Writes Permisos.cfg for the user of those initials, gives the user NewPassword when one
+        /// is given, and starts the service's initializer; Permisos.cfg is put back afterwards.
+        /// </summary>
+        private bool Start(string Initials, string NewPassword)
+        {
+            SetEncryptionKey();
+            string permissions = Path.Combine(CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
+            byte[] shipped = File.ReadAllBytes(permissions);
+            try
+            {
+                using (Sql.UseConfig())
+                {
+                    Assert.True(new CLS_ProjectPermissionFile_DAL().Save(new ProjectPermission { UserInitials = Initials }));
+                    if (NewPassword != null)
+                    {
+                        SqlHelper.ExecuteDatatableWithParameters("UPDATE " + CLS_USUARIO.TableName + " SET PASSPW = @Password WHERE INICPW = @Initials",
+                            GLOBAL.CONFIG.PassConnectionString, new SqlParameter("@Password", NewPassword), new SqlParameter("@Initials", Initials));
+                    }
+                    CLS_Initializer_BAL initializer = new CLS_Initializer_BAL(Resources.ConfigMonitorSatFileName);
+                    initializer.OnSATProcessPortChange += (sender, e) => { };
+                    return initializer.Verify();
+                }
+            }
+            finally
+            {
+                File.WriteAllBytes(permissions, shipped);
+            }
+        }
+
+        /// <summary>
+        /// The service's configuration ships no EncryptionKey (the key of Permisos.cfg's secrets):
+        /// one is added to the running configuration, which Mono keeps in its configuration system.
+        /// </summary>
+        private static void SetEncryptionKey()
+        {
+            if (!string.IsNullOrEmpty(ConfigurationManager.AppSettings[CLS_Encryption.KeySettingName])) return;
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Configuration configuration = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
+            configuration.AppSettings.Settings.Add(CLS_Encryption.KeySettingName, "clave de las pruebas");
+        }
+    }
+}
