@@ -13,6 +13,12 @@ CREATE TABLE DBPASSWORD (
     PUESTOPW INT NULL
 );
 
+-- The users as 018 CLS_Permission names them: a new permission created with UserDefault is
+-- granted to every id of dbtabpass (the sign-in, CLS_USUARIO, reads DBPASSWORD).
+CREATE TABLE dbtabpass (
+    id INT IDENTITY(1,1) NOT NULL PRIMARY KEY
+);
+
 -- The permissions of each system (CVESIST), one index (PERMISO) each (CLS_Permission).
 CREATE TABLE dbPERMISOS (
     ID INT IDENTITY(1,1) NOT NULL PRIMARY KEY,

@@ -182,6 +182,12 @@ CREATE TABLE dbEmailTemplate (
     Body NVARCHAR(MAX) NULL
 );
 
+-- The e-mail templates' table as ChkSATProcess names it (it widens Body); the framework's
+-- CLS_EmailTemplateDAL reads them from dbEmailTemplate.
+CREATE TABLE EmailTemplate_Sist (
+    Body NVARCHAR(MAX) NULL
+);
+
 CREATE TABLE dbIntegradorConfig (
     Id INT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     Name NVARCHAR(200) NOT NULL,
