@@ -192,19 +192,19 @@ namespace SqlServer
             {
                 throw new IOException("A request came before the login.");
             }
-            if ((Status & (CLS_TdsReader.StatusResetConnection | CLS_TdsReader.StatusResetConnectionSkipTran)) != 0)
-            {
-                string database = m_Session.Database;
-                m_Session.Reset();
-                m_Transaction = m_Session.TransactionDescriptor;
-                m_Writer.WriteEnvChange(CLS_TdsWriter.EnvResetConnection, new byte[0], new byte[0]);
-                if (!string.Equals(database, m_Session.Database, StringComparison.Ordinal))
-                {
-                    m_Writer.WriteEnvChange(CLS_TdsWriter.EnvDatabase, m_Session.Database, database);
-                }
-            }
             try
             {
+                if ((Status & (CLS_TdsReader.StatusResetConnection | CLS_TdsReader.StatusResetConnectionSkipTran)) != 0)
+                {
+                    string database = m_Session.Database;
+                    m_Session.Reset();
+                    m_Transaction = m_Session.TransactionDescriptor;
+                    m_Writer.WriteEnvChange(CLS_TdsWriter.EnvResetConnection, new byte[0], new byte[0]);
+                    if (!string.Equals(database, m_Session.Database, StringComparison.Ordinal))
+                    {
+                        m_Writer.WriteEnvChange(CLS_TdsWriter.EnvDatabase, m_Session.Database, database);
+                    }
+                }
                 switch (Type)
                 {
                     case MessageBatch:

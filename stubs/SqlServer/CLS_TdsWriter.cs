@@ -11,7 +11,7 @@ namespace SqlServer
     internal sealed class CLS_TdsWriter
     {
         public const byte TokenDone = 0xFD, TokenDoneProc = 0xFE, TokenDoneInProc = 0xFF;
-        public const ushort DoneMore = 0x01, DoneError = 0x02, DoneInTransaction = 0x04, DoneCount = 0x10, DoneAttention = 0x20;
+        public const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttention = 0x20;
         public const ushort CommandSelect = 0xC1, CommandInsert = 0xC3;
         public const byte EnvDatabase = 1, EnvPacketSize = 4, EnvCollation = 7, EnvBeginTransaction = 8, EnvCommitTransaction = 9,
             EnvRollbackTransaction = 10, EnvResetConnection = 18;
