@@ -359,9 +359,9 @@ namespace SqlServer
             bool done = false;
             try
             {
-                if (Name == null && ProcId != ProcExecuteSql || Name != null && Regex.IsMatch(Name, @"^(\[?sys\]?\.)?\[?sp_(prepare|prepexec|execute|unprepare|cursor\w*)\]?$", RegexOptions.IgnoreCase))
+                if (Name == null && ProcId != ProcExecuteSql)
                 {
-                    throw new CLS_SqlError(2812, string.Format("Could not find stored procedure '{0}'.", Name ?? "ProcID " + ProcId));
+                    throw new CLS_SqlError(2812, string.Format("Could not find stored procedure 'ProcID {0}'.", ProcId));
                 }
                 if (Name == null || Regex.IsMatch(Name, @"^(\[?sys\]?\.)?\[?sp_executesql\]?$", RegexOptions.IgnoreCase))
                 {
