@@ -390,7 +390,7 @@ namespace SqlServer
             {
                 throw new CLS_SqlError(8117, string.Format("Operand data type {0} is invalid for {1} operator.", (!a.IsNumeric ? a : b).DbType.ToString().ToLowerInvariant(), Operator.ToString().ToLowerInvariant()));
             }
-            CLS_SqlType type = ArithType(Operator, a, b);
+            CLS_SqlType type = ArithType(Operator, LiteralDigits(A, a, b), LiteralDigits(B, b, a));
             switch (Operator)
             {
                 case BinaryExpressionType.Add: return new CLS_SqlExpr("(" + A.Sql + " + " + B.Sql + ")", type);
@@ -404,6 +404,18 @@ namespace SqlServer
                 case BinaryExpressionType.BitwiseOr: return new CLS_SqlExpr("(" + A.Sql + " | " + B.Sql + ")", type);
                 default: return new CLS_SqlExpr("((" + A.Sql + " | " + B.Sql + ") - (" + A.Sql + " & " + B.Sql + "))", type);
             }
+        }
+
+        /// <summary>
+        /// An integer literal next to a decimal counts as decimal of as many digits as it has.
+        /// </summary>
+        private static CLS_SqlType LiteralDigits(CLS_SqlExpr Value, CLS_SqlType Type, CLS_SqlType Other)
+        {
+            if (Value.HasConstant && Value.Constant is long number && Type.DbType == SqlDbType.Int && Other.DbType == SqlDbType.Decimal)
+            {
+                return CLS_SqlType.Decimal(Math.Max(1, Math.Abs(number).ToString(Invariant).Length), 0);
+            }
+            return Type;
         }
 
         private static CLS_SqlType ArithType(BinaryExpressionType Operator, CLS_SqlType A, CLS_SqlType B)

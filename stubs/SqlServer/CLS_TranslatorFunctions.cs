@@ -284,7 +284,7 @@ namespace SqlServer
         private static string PartName(ScalarExpression Expression)
         {
             string name = Expression is ColumnReferenceExpression column && column.MultiPartIdentifier?.Identifiers.Count == 1 ? column.MultiPartIdentifier.Identifiers[0].Value
-                : Expression is StringLiteral text ? text.Value : null;
+                : Expression is Literal literal ? literal.Value : null;
             if (name == null)
             {
                 throw new CLS_SqlError(155, "'" + Expression.GetType().Name + "' is not a recognized datepart option.");
