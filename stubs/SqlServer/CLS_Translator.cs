@@ -161,7 +161,13 @@ namespace SqlServer
         public string Sql;
         public List<CLS_Column> Columns = new List<CLS_Column>();
         public List<string> Names = new List<string>();
+        /// <summary>
+        /// The columns that are an untyped NULL (which take the type of the other parts of a UNION).
+        /// </summary>
+        public List<bool> Untyped = new List<bool>();
         public List<string> AssignTo;
+
+        public CLS_SqlType TypeOf(int Index) => Index < Untyped.Count && Untyped[Index] ? null : Columns[Index].Type;
     }
 
     /// <summary>

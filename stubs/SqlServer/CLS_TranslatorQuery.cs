@@ -50,7 +50,8 @@ namespace SqlServer
             {
                 throw new CLS_SqlError(205, "All queries combined using a UNION, INTERSECT or EXCEPT operator must have an equal number of expressions in their target lists.");
             }
-            List<CLS_SqlType> types = first.Columns.Select((x, i) => CommonType(x.Type, second.Columns[i].Type) ?? CLS_SqlType.Int).ToList();
+            List<CLS_SqlType> raw = first.Columns.Select((x, i) => CommonType(first.TypeOf(i), second.TypeOf(i))).ToList();
+            List<CLS_SqlType> types = raw.Select(x => x ?? CLS_SqlType.Int).ToList();
             string op;
             switch (Binary.BinaryQueryExpressionType)
             {
@@ -64,6 +65,7 @@ namespace SqlServer
                 Names = first.Names
             };
             result.Columns = first.Columns.Select((x, i) => new CLS_Column(x.Name, types[i])).ToList();
+            result.Untyped = raw.Select(x => x == null).ToList();
             if (Binary.OrderByClause == null && Binary.OffsetClause == null)
             {
                 return result;
@@ -80,7 +82,7 @@ namespace SqlServer
             bool plain = Query is QuerySpecification spec && spec.OrderByClause == null && spec.OffsetClause == null && spec.TopRowFilter == null && spec.ForClause == null
                 || First && Query is BinaryQueryExpression binary && binary.OrderByClause == null && binary.OffsetClause == null;
             string alias = NewAlias("p");
-            List<string> converted = Part.Columns.Select((x, i) => ConvertTo(new CLS_SqlExpr(Q(alias) + "." + Q(Part.Names[i]), x.Type), Types[i], null).Sql).ToList();
+            List<string> converted = Part.Columns.Select((x, i) => ConvertTo(new CLS_SqlExpr(Q(alias) + "." + Q(Part.Names[i]), Part.TypeOf(i)), Types[i], null).Sql).ToList();
             bool same = converted.Select((x, i) => x == Q(alias) + "." + Q(Part.Names[i])).All(x => x);
             if (plain && same)
             {
@@ -247,6 +249,7 @@ namespace SqlServer
                 string name = result.Columns[i].Name;
                 string sqlName = !string.IsNullOrEmpty(name) && used.Add(name) ? name : "__c" + i;
                 result.Names.Add(sqlName);
+                result.Untyped.Add(values[i].IsNull);
                 items.Add(values[i].Sql + (distinct && values[i].Type != null && values[i].Type.IsText ? " COLLATE NOCASE" : "") + " AS " + Q(sqlName));
             }
             string groupBy = "";

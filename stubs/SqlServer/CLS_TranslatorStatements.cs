@@ -156,13 +156,15 @@ namespace SqlServer
         /// The source of FROM that an UPDATE or DELETE with FROM names as its target (by alias or by
         /// table name).
         /// </summary>
-        private CLS_Source FromTarget(TableReference Target, CLS_Scope Scope)
+        private CLS_Source FromTarget(TableReference Target, CLS_Scope Scope, ref string From)
         {
             string name = Target is NamedTableReference named ? named.SchemaObject.BaseIdentifier.Value : Target is VariableTableReference variable ? variable.Variable.Name : null;
             CLS_Source source = Scope.Sources.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase) && x.Table != null);
             if (source == null)
             {
-                throw CLS_Translator.NotTaken("UPDATE or DELETE of a table its FROM doesn't name");
+                // A target that FROM doesn't name joins FROM's rows as one more table.
+                From = TableRef(Target, Scope) + ", " + From;
+                source = Scope.Sources.Last();
             }
             if (source.Table.ReadOnly)
             {
@@ -236,7 +238,7 @@ namespace SqlServer
             {
                 CLS_Scope scope = new CLS_Scope(null);
                 string from = string.Join(", ", spec.FromClause.TableReferences.Select(x => TableRef(x, scope)));
-                CLS_Source target = FromTarget(spec.Target, scope);
+                CLS_Source target = FromTarget(spec.Target, scope, ref from);
                 List<string> columns = new List<string>();
                 List<string> parts = Set(spec.SetClauses, target.Table, scope, columns);
                 string where = spec.WhereClause == null ? "" : " WHERE " + Cond(spec.WhereClause.SearchCondition, scope);
@@ -279,7 +281,7 @@ namespace SqlServer
             {
                 CLS_Scope scope = new CLS_Scope(null);
                 string from = string.Join(", ", spec.FromClause.TableReferences.Select(x => TableRef(x, scope)));
-                CLS_Source target = FromTarget(spec.Target, scope);
+                CLS_Source target = FromTarget(spec.Target, scope, ref from);
                 string where = spec.WhereClause == null ? "" : " WHERE " + Cond(spec.WhereClause.SearchCondition, scope);
                 sql = "DELETE FROM " + target.Table.SqliteName + " WHERE rowid IN (SELECT " + Q(target.Alias) + ".rowid FROM " + from + where + Limit(spec.TopRowFilter, null, scope) + ")";
             }
