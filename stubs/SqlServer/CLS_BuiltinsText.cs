@@ -356,6 +356,33 @@ namespace SqlServer
             });
         }
 
+        /// <summary>
+        /// A text stored into a column of Length characters: the error SQL Server raises when it
+        /// doesn't fit (trailing spaces apart).
+        /// </summary>
+        [SqliteFunction(Name = "tsql_fit", Arguments = 2, FuncType = FunctionType.Scalar)]
+        private sealed class FN_Fit : SqliteFunction
+        {
+            public override object Invoke(object[] Args)
+            {
+                if (IsNull(Args[0]))
+                {
+                    return DBNull.Value;
+                }
+                string text = Text(Args[0]);
+                long length = Integer(Args[1]);
+                if (text.Length <= length)
+                {
+                    return text;
+                }
+                if (text.TrimEnd(' ').Length <= length)
+                {
+                    return text.Substring(0, (int)length);
+                }
+                return Fail(new CLS_SqlError(8152, "String or binary data would be truncated.", 16, 14));
+            }
+        }
+
         [SqliteFunction(Name = "tsql_newid", Arguments = 0, FuncType = FunctionType.Scalar)]
         private sealed class FN_NewId : SqliteFunction
         {

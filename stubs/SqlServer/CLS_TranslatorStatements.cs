@@ -78,6 +78,24 @@ namespace SqlServer
             return column;
         }
 
+        /// <summary>
+        /// A value stored into a column: converted to its type; a text that doesn't fit raises
+        /// SQL Server's truncation error instead of being cut.
+        /// </summary>
+        private CLS_SqlExpr Store(CLS_SqlExpr Value, CLS_SqlType Type)
+        {
+            if (!Type.IsText || Type.Length <= 0 || Value.IsNull)
+            {
+                return ConvertTo(Value, Type, null);
+            }
+            CLS_SqlExpr text = ConvertTo(Value, new CLS_SqlType(Type.IsUnicode ? System.Data.SqlDbType.NVarChar : System.Data.SqlDbType.VarChar, -1), null);
+            if (Value.Type.IsText && Value.Type.Length > 0 && Value.Type.Length <= Type.Length || Value.HasConstant && Value.Constant is string s && s.Length <= Type.Length)
+            {
+                return new CLS_SqlExpr(text.Sql, Type);
+            }
+            return new CLS_SqlExpr("tsql_fit(" + text.Sql + ", " + Type.Length + ")", Type);
+        }
+
         public CLS_SqliteCommand Insert(InsertStatement Statement)
         {
             DeclareCtes(Statement.WithCtesAndXmlNamespaces);
@@ -118,7 +136,7 @@ namespace SqlServer
                                 {
                                     throw CLS_Translator.NotTaken("DEFAULT in VALUES");
                                 }
-                                return ConvertTo(Expr(x, scope), columns[i].Type, null).Sql;
+                                return Store(Expr(x, scope), columns[i].Type).Sql;
                             })) + ")");
                         }
                         sql = into + "VALUES " + string.Join(", ", rows);
@@ -138,7 +156,7 @@ namespace SqlServer
                                 : new CLS_SqlError(120, "The select list for the INSERT statement contains fewer items than the insert list. The number of SELECT values must match the number of INSERT columns.");
                         }
                         string alias = NewAlias("s");
-                        List<string> converted = result.Columns.Select((x, i) => ConvertTo(new CLS_SqlExpr(Q(alias) + "." + Q(result.Names[i]), x.Type), columns[i].Type, null).Sql).ToList();
+                        List<string> converted = result.Columns.Select((x, i) => Store(new CLS_SqlExpr(Q(alias) + "." + Q(result.Names[i]), result.TypeOf(i)), columns[i].Type).Sql).ToList();
                         bool same = converted.Select((x, i) => x == Q(alias) + "." + Q(result.Names[i])).All(x => x);
                         sql = into + (same ? result.Sql : "SELECT " + string.Join(", ", converted) + " FROM (" + result.Sql + ") AS " + Q(alias));
                         break;
@@ -202,7 +220,7 @@ namespace SqlServer
                     value = Arith(op, current, value);
                 }
                 Columns.Add(column.Name);
-                values.Add(ConvertTo(value, column.Type, null).Sql);
+                values.Add(Store(value, column.Type).Sql);
             }
             return values;
         }
