@@ -653,8 +653,15 @@ namespace SqlServer
                 return "(" + A.Sql + " " + Operator + " " + B.Sql + ")";
             }
             string a = ConvertTo(A, type, null).Sql, b = ConvertTo(B, type, null).Sql;
+            if (type.IsText && (NonAscii(A) || NonAscii(B)))
+            {
+                // NOCASE folds only ASCII letters: a literal with other letters compares folded.
+                return "(tsql_upper(" + a + ") " + Operator + " tsql_upper(" + b + "))";
+            }
             return "(" + a + " " + Operator + " " + b + (type.IsText ? " COLLATE NOCASE)" : ")");
         }
+
+        private static bool NonAscii(CLS_SqlExpr Value) => Value.HasConstant && Value.Constant is string text && text.Any(c => c > 127 && char.ToUpperInvariant(c) != char.ToLowerInvariant(c));
 
         private string In(InPredicate Predicate, CLS_Scope Scope)
         {
