@@ -1,7 +1,7 @@
 // Part of SQL Server's replacement (stubs/SqlServer): the translator's queries: SELECT with its select
 // list (*, aliases, SELECT @v =), FROM (tables, views, catalog views, table variables, derived
 // tables, common table expressions, joins, CROSS/OUTER APPLY of a single-row query, STRING_SPLIT,
-// table-valued user functions), WHERE, GROUP BY, HAVING, ORDER BY, TOP, OFFSET/FETCH, DISTINCT,
+// table-valued functions the session has run), WHERE, GROUP BY, HAVING, ORDER BY, TOP, OFFSET/FETCH, DISTINCT,
 // UNION/EXCEPT/INTERSECT and FOR XML PATH('').
 using System;
 using System.Collections.Generic;
@@ -301,7 +301,7 @@ namespace SqlServer
         {
             XmlForClause xml = For as XmlForClause;
             XmlForClauseOption path = xml?.Options.FirstOrDefault(x => x.OptionKind == XmlForClauseOptions.Path);
-            if (xml == null || path == null || xml.Options.Count != 1 || path.Value != null && path.Value.Value != "")
+            if (xml == null || path == null || xml.Options.Count != 1 || path.Value == null || path.Value.Value != "")
             {
                 throw CLS_Translator.NotTaken("FOR " + (xml == null ? CLS_Translator.StatementName(For) : "XML"));
             }
@@ -453,27 +453,20 @@ namespace SqlServer
         }
 
         /// <summary>
-        /// A table-valued user function: the session runs it (tsql_tvf gives its rows as a JSON
-        /// array of arrays, in the order of the columns GetTable gives).
+        /// A table-valued function (a user function, sys.dm_os_volume_stats): the session runs it
+        /// with its arguments before the statement and GetTable gives, for this very name node,
+        /// the table that holds its rows.
         /// </summary>
         private string UserTableFunction(SchemaObjectFunctionTableReference Function, CLS_Scope Scope)
         {
-            CLS_FunctionInfo info = Context.GetFunction(Function.SchemaObject);
-            CLS_TableInfo table = info == null ? null : Context.GetTable(Function.SchemaObject);
-            if (info == null || table == null)
+            CLS_TableInfo table = Context.GetTable(Function.SchemaObject);
+            if (table == null || string.IsNullOrEmpty(table.SqliteName))
             {
                 throw new CLS_SqlError(208, string.Format("Invalid object name '{0}'.", CLS_Translator.Written(Function.SchemaObject)));
             }
-            List<string> arguments = new List<string> { "'" + info.Key.Replace("'", "''") + "'" };
-            for (int i = 0; i < Function.Parameters.Count; i++)
-            {
-                CLS_SqlExpr argument = Expr(Function.Parameters[i], Scope);
-                arguments.Add(i < info.ParameterTypes.Count ? ConvertTo(argument, info.ParameterTypes[i], null).Sql : argument.Sql);
-            }
             string alias = Function.Alias?.Value ?? Function.SchemaObject.BaseIdentifier.Value;
             Scope.Sources.Add(new CLS_Source { Name = alias, Alias = alias, Columns = table.Columns });
-            return "(SELECT " + string.Join(", ", table.Columns.Select((x, i) => "json_extract(\"value\", '$[" + i + "]') AS " + Q(x.Name)))
-                + " FROM json_each(tsql_tvf(" + string.Join(", ", arguments) + "))) AS " + Q(alias);
+            return table.SqliteName + " AS " + Q(alias);
         }
 
         /// <summary>
