@@ -677,7 +677,7 @@ namespace SqlServer
                 {
                     Frame = saved;
                 }
-                RunFrame(frame, body.StatementList?.Statements ?? new List<TSqlStatement>());
+                RunSilently(() => RunFrame(frame, body.StatementList?.Statements ?? new List<TSqlStatement>()));
             }
             else
             {
@@ -702,6 +702,25 @@ namespace SqlServer
             }
             table.Name = baseName;
             return table;
+        }
+
+        /// <summary>
+        /// A function's body runs without reporting to the client.
+        /// </summary>
+        private void RunSilently(Action Work)
+        {
+            ICLS_ResultSink saved = Sink;
+            Sink = CLS_SilentSink.Instance;
+            long rowCount = RowCount;
+            try
+            {
+                Work();
+            }
+            finally
+            {
+                Sink = saved;
+                RowCount = rowCount;
+            }
         }
 
         /// <summary>
@@ -759,7 +778,7 @@ namespace SqlServer
             frame.IsModule = true;
             frame.ReturnType = returns;
             BindParameters(function.Name, body.Parameters, Args.Select(x => new CLS_Argument { Value = x ?? DBNull.Value }).ToList(), frame, false);
-            RunFrame(frame, body.StatementList?.Statements ?? new List<TSqlStatement>());
+            RunSilently(() => RunFrame(frame, body.StatementList?.Statements ?? new List<TSqlStatement>()));
             object value = returns.ToStorage(frame.ReturnValue ?? DBNull.Value);
             return value is DBNull ? null : value;
         }

@@ -1049,6 +1049,21 @@ namespace SqlServer
     }
 
     /// <summary>
+    /// Where a function's statements report: nothing of a function reaches the client.
+    /// </summary>
+    internal sealed class CLS_SilentSink : ICLS_ResultSink
+    {
+        public static readonly CLS_SilentSink Instance = new CLS_SilentSink();
+
+        public void BeginResult(IList<CLS_Column> Columns) { }
+        public void Row(object[] Values) { }
+        public void StatementDone(long? RowCount) { }
+        public void Message(string Text) { }
+        public void Error(CLS_SqlError Error) { }
+        public void DatabaseChanged(string OldDatabase, string NewDatabase) { }
+    }
+
+    /// <summary>
     /// Keeps the rows of the result sets a call sends (INSERT ... EXEC); its messages go on to the
     /// client.
     /// </summary>

@@ -304,7 +304,8 @@ namespace SqlServer
             }
             string text = TextOf(Default.Expression).Trim();
             Column.DefaultDefinition = text.StartsWith("(") && text.EndsWith(")") ? text : "(" + text + ")";
-            Column.DefaultSqlite = sql.Substring(7).Trim();
+            sql = sql.Substring(7).Trim();
+            Column.DefaultSqlite = sql.EndsWith(" AS \"\"", StringComparison.Ordinal) ? sql.Substring(0, sql.Length - 6).Trim() : sql;
             Column.DefaultName = Default.ConstraintIdentifier?.Value ?? string.Format("DF__{0}__{1}", Meta.Name.TrimStart('#', '@'), Column.Name);
         }
 

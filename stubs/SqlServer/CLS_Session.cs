@@ -368,6 +368,9 @@ namespace SqlServer
             }
             Depth++;
             Frame = NewFrame;
+            // SET options a procedure, function or dynamic SQL sets end with it.
+            bool noCount = NoCount, xactAbort = XactAbort, fmtOnly = FmtOnly;
+            CLS_ObjectMeta identityInsert = IdentityInsert;
             try
             {
                 return Execute(Statements);
@@ -377,6 +380,13 @@ namespace SqlServer
                 Frame = saved;
                 Depth--;
                 EndFrame(NewFrame);
+                if (saved != null)
+                {
+                    NoCount = noCount;
+                    XactAbort = xactAbort;
+                    FmtOnly = fmtOnly;
+                    IdentityInsert = identityInsert;
+                }
             }
         }
 
