@@ -886,6 +886,7 @@ namespace SqlServer
         {
             CLS_ParsedScript parsed = ParseBatch(Sql);
             CLS_Frame frame = NewFrame(parsed, Frame?.Procedure ?? "");
+            frame.IsModule = true;
             IList<ProcedureParameter> parameters = new List<ProcedureParameter>();
             if (!string.IsNullOrWhiteSpace(Declarations))
             {
@@ -897,7 +898,6 @@ namespace SqlServer
                 throw new CLS_SqlError(8178, "The parameterized query expects parameters that were not supplied.");
             }
             BindParameters("sp_executesql", parameters, Arguments, frame, false);
-            object identity = Frame?.ScopeIdentity;
             RunFrame(frame, Statements(parsed));
             CopyOutputs(parameters, Arguments, frame);
         }

@@ -99,6 +99,8 @@ namespace SqlServer
             {
                 CLS_ParsedScript parsed = ParseBatch(Sql);
                 CLS_Frame frame = NewFrame(parsed, "");
+                // sp_executesql is a module: its SET options and temporary tables end with it.
+                frame.IsModule = true;
                 foreach (CLS_Parameter parameter in Parameters ?? new List<CLS_Parameter>())
                 {
                     CLS_SqlType type = parameter.Type ?? CLS_SqlType.Of(parameter.Value);
@@ -273,6 +275,7 @@ namespace SqlServer
             CurrentSession = this;
             this.Sink = Sink;
             Cache.Clear();
+            Located.Clear();
             try
             {
                 Work();
@@ -380,7 +383,7 @@ namespace SqlServer
                 Frame = saved;
                 Depth--;
                 EndFrame(NewFrame);
-                if (saved != null)
+                if (NewFrame.IsModule)
                 {
                     NoCount = noCount;
                     XactAbort = xactAbort;
