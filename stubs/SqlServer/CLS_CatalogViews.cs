@@ -339,6 +339,12 @@ namespace SqlServer
                     return Result(ObjectIdOf(Text(1), Text(2)));
                 case "OBJECT_NAME":
                     return Result(Number(1) is long id ? ObjectById(id, Number(2))?.Item2 : null);
+                case "OBJECT_DEFINITION":
+                    {
+                        long? moduleId = Number(1);
+                        Tuple<string, string> module = moduleId > 0 ? ObjectById(moduleId.Value, null) : null;
+                        return Result(module == null ? null : FindObject(null, module.Item2)?.Definition);
+                    }
                 case "OBJECT_SCHEMA_NAME":
                     return Result(Number(1) is long schemaObject && ObjectById(schemaObject, Number(2)) != null ? "dbo" : null);
                 case "SCHEMA_NAME":
@@ -562,7 +568,7 @@ namespace SqlServer
 
         /// <summary>
         /// The system procedures the project and SqlClient call: sp_executesql, sp_refreshsqlmodule,
-        /// sp_tablecollations_100 (SqlBulkCopy).
+        /// sp_tablecollations_100 (SqlBulkCopy), sp_spaceused of a table (its pages, as SQLite's dbstat counts them).
         /// </summary>
         private bool TrySystemProcedure(SchemaObjectName Name, List<CLS_Argument> Arguments, out int Status)
         {
@@ -622,6 +628,33 @@ namespace SqlServer
                             rows++;
                         }
                         Sink.StatementDone(NoCount ? (long?)null : rows);
+                        return true;
+                    }
+                case "sp_spaceused":
+                    {
+                        string text = Text(Named("@objname", 0));
+                        if (text == null)
+                        {
+                            throw new CLS_SqlError(50000, "SQL Server's replacement takes sp_spaceused of a table only.");
+                        }
+                        CLS_ObjectMeta meta = ResolveTable(CLS_Names.Parse(text));
+                        if (meta == null || meta.Type != "U")
+                        {
+                            throw new CLS_SqlError(15009, string.Format("The object '{0}' does not exist in database '{1}' or is invalid for this operation.", text, Database));
+                        }
+                        string q = CLS_Catalog.Quote(meta.Schema);
+                        long rows = RowsOf(meta);
+                        long data = Convert.ToInt64(CLS_Catalog.Scalar(Connection, string.Format("SELECT ifnull(sum(pgsize), 0) FROM dbstat({0}) WHERE name = @p0", CLS_Catalog.Literal(meta.Schema)), meta.SqliteTable));
+                        long indexes = Convert.ToInt64(CLS_Catalog.Scalar(Connection, string.Format("SELECT ifnull(sum(pgsize), 0) FROM dbstat({0}) WHERE name IN (SELECT name FROM {1}.sqlite_master WHERE type = 'index' AND tbl_name = @p0)",
+                            CLS_Catalog.Literal(meta.Schema), q), meta.SqliteTable));
+                        string Kb(long Bytes) => (Bytes / 1024).ToString(CultureInfo.InvariantCulture) + " KB";
+                        Sink.BeginResult(new List<CLS_Column>
+                        {
+                            new CLS_Column("name", SysName), new CLS_Column("rows", new CLS_SqlType(SqlDbType.Char, 20)), new CLS_Column("reserved", new CLS_SqlType(SqlDbType.VarChar, 18)),
+                            new CLS_Column("data", new CLS_SqlType(SqlDbType.VarChar, 18)), new CLS_Column("index_size", new CLS_SqlType(SqlDbType.VarChar, 18)), new CLS_Column("unused", new CLS_SqlType(SqlDbType.VarChar, 18))
+                        });
+                        Sink.Row(new object[] { meta.Name, rows.ToString(CultureInfo.InvariantCulture).PadRight(20), Kb(data + indexes), Kb(data), Kb(indexes), "0 KB" });
+                        Sink.StatementDone(NoCount ? (long?)null : 1);
                         return true;
                     }
                 default:
