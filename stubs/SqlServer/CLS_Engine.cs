@@ -141,7 +141,6 @@ namespace SqlServer
                     int id = Math.Max(SystemDatabases.Length, GetDatabaseNames().Select(x => GetDatabaseInfo(x)?.Item1 ?? 0).DefaultIfEmpty(0).Max()) + 1;
                     using (SqliteConnection connection = OpenConnection(file))
                     {
-                        CLS_Catalog.Execute(connection, "PRAGMA journal_mode = WAL");
                         CLS_Catalog.Initialize(connection, "main", id);
                     }
                     if (ScriptPath != null)
@@ -182,12 +181,13 @@ namespace SqlServer
         }
 
         /// <summary>
-        /// A connection to a database file: WAL, and a writer waits up to 30 seconds for another
-        /// session's transaction (SqlClient's command timeout) before giving up.
+        /// A connection to a database file: WAL (synced at checkpoints), and a writer waits up to 30
+        /// seconds for another session's transaction (SqlClient's command timeout) before giving up.
         /// </summary>
         internal static SqliteConnection OpenConnection(string File)
         {
-            SqliteConnection connection = new SqliteConnection("Data Source=" + File + ";Version=3;");
+            // Mono.Data.Sqlite sets the journal mode it is given on every open (DELETE when none is).
+            SqliteConnection connection = new SqliteConnection("Data Source=" + File + ";Version=3;Journal Mode=WAL;Synchronous=Normal;");
             connection.Open();
             CLS_Catalog.Execute(connection, "PRAGMA busy_timeout = 30000");
             return connection;

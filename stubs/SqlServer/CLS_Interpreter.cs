@@ -566,7 +566,7 @@ namespace SqlServer
             try
             {
                 List<CLS_SqliteCommand> commands = CLS_Translator.TranslateStatement(Statement, this);
-                RunCommands(commands, Verb(Statement));
+                RunCommands(commands);
             }
             finally
             {

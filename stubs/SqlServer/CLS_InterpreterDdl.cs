@@ -370,7 +370,7 @@ namespace SqlServer
             Meta.ModifyDate = DateTime.Now;
             if (Meta.Name.StartsWith("@"))
             {
-                MetaBySqliteName[Meta.SqliteTable] = Meta;
+                MetaBySqliteName[Meta.QualifiedName] = Meta;
                 return;
             }
             if (Meta.IsTemp)
@@ -386,7 +386,7 @@ namespace SqlServer
                 CLS_Catalog.Save(Connection, Meta, Dependencies);
                 Cache[Meta.Schema + "|" + Meta.Name] = Meta;
             }
-            MetaBySqliteName[Meta.SqliteTable] = Meta;
+            MetaBySqliteName[Meta.QualifiedName] = Meta;
         }
 
         private CLS_ObjectMeta TableToAlter(SchemaObjectName Name)

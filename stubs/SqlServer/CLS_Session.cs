@@ -58,6 +58,9 @@ namespace SqlServer
         private readonly Dictionary<string, CLS_ObjectMeta> TempTables = new Dictionary<string, CLS_ObjectMeta>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, CLS_Cursor> GlobalCursors = new Dictionary<string, CLS_Cursor>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, CLS_ObjectMeta> Cache = new Dictionary<string, CLS_ObjectMeta>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>
+        /// The tables handed out by their SQLite name (for the identity an INSERT made, and SQLite's errors).
+        /// </summary>
         private readonly Dictionary<string, CLS_ObjectMeta> MetaBySqliteName = new Dictionary<string, CLS_ObjectMeta>(StringComparer.OrdinalIgnoreCase);
         /// <summary>
         /// The rows of the table functions a running statement names, by the name's node.
@@ -422,7 +425,7 @@ namespace SqlServer
             {
                 // A statement still reading it (a function called from a query) keeps it until it ends.
             }
-            MetaBySqliteName.Remove(Table.SqliteTable);
+            MetaBySqliteName.Remove(Table.QualifiedName);
         }
 
         #endregion
@@ -489,6 +492,15 @@ namespace SqlServer
             TranCount = 0;
             TransactionDescriptor = 0;
             Cache.Clear();
+            // A temporary table created in the transaction went with it, as in SQL Server.
+            foreach (string name in TempTables.Keys.ToList())
+            {
+                if (CLS_Catalog.Scalar(Connection, "SELECT 1 FROM temp.sqlite_master WHERE type = 'table' AND name = @p0", TempTables[name].SqliteTable) == null)
+                {
+                    MetaBySqliteName.Remove(TempTables[name].QualifiedName);
+                    TempTables.Remove(name);
+                }
+            }
         }
 
         /// <summary>
@@ -569,6 +581,7 @@ namespace SqlServer
             }
             alias = name.Equals("main", StringComparison.OrdinalIgnoreCase) || name.Equals("temp", StringComparison.OrdinalIgnoreCase) ? "db_" + name : name;
             CLS_Catalog.Execute(Connection, "ATTACH DATABASE @p0 AS " + CLS_Catalog.Quote(alias), file);
+            CLS_Catalog.Execute(Connection, string.Format("PRAGMA {0}.synchronous = NORMAL", CLS_Catalog.Quote(alias)));
             Aliases[name] = alias;
             AttachOrder.Add(name);
             return alias;
@@ -625,7 +638,7 @@ namespace SqlServer
         internal void Forget(CLS_ObjectMeta Meta)
         {
             Cache.Remove(Meta.Schema + "|" + Meta.Name);
-            MetaBySqliteName.Remove(Meta.SqliteTable);
+            MetaBySqliteName.Remove(Meta.QualifiedName);
         }
 
         /// <summary>
@@ -684,7 +697,7 @@ namespace SqlServer
                 }
                 sqliteName = CLS_Catalog.Quote(Meta.SqliteTable);
             }
-            MetaBySqliteName[Meta.SqliteTable] = Meta;
+            MetaBySqliteName[Meta.QualifiedName] = Meta;
             return new CLS_TableInfo
             {
                 SqliteName = sqliteName,
@@ -849,6 +862,11 @@ namespace SqlServer
         }
 
         /// <summary>
+        /// The table SQLite's message names (without its schema): the one the session used last.
+        /// </summary>
+        private CLS_ObjectMeta TableNamed(string SqliteTable) => MetaBySqliteName.Values.LastOrDefault(x => x.SqliteTable.Equals(SqliteTable, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>
         /// The value of a one-column query (an expression, a condition): the first row's, DBNull when
         /// there is none.
         /// </summary>
@@ -904,7 +922,18 @@ namespace SqlServer
         /// sink, SELECT @v = assigns, SELECT INTO creates its table, @@ROWCOUNT and the identity
         /// values follow.
         /// </summary>
-        private void RunCommands(List<CLS_SqliteCommand> Commands, string Verb)
+        private void RunCommands(List<CLS_SqliteCommand> Commands)
+        {
+            if (Commands.Count > 1 && Commands.Any(x => x.IsModification || x.IntoTable != null))
+            {
+                // A statement SQLite runs in steps (MERGE, OUTPUT INTO...) is whole or not at all.
+                InSavepoint(() => RunSteps(Commands));
+                return;
+            }
+            RunSteps(Commands);
+        }
+
+        private void RunSteps(List<CLS_SqliteCommand> Commands)
         {
             long modified = 0;
             bool modification = false;
@@ -964,10 +993,7 @@ namespace SqlServer
             {
                 return;
             }
-            string table = Command.InsertTable.SqliteName;
-            int dot = table.LastIndexOf("\".\"", StringComparison.Ordinal);
-            string name = (dot >= 0 ? table.Substring(dot + 3) : table).Trim('"').Replace("\"\"", "\"");
-            if (MetaBySqliteName.TryGetValue(name, out CLS_ObjectMeta meta) && meta.IdentityColumn != null)
+            if (MetaBySqliteName.TryGetValue(Command.InsertTable.SqliteName, out CLS_ObjectMeta meta) && meta.IdentityColumn != null)
             {
                 LastIdentity = LastInsertRowId();
                 Frame.ScopeIdentity = LastIdentity;
@@ -1051,7 +1077,7 @@ namespace SqlServer
                 string[] columns = message.Substring(26).Split(',').Select(x => x.Trim()).ToArray();
                 string table = columns[0].Contains('.') ? columns[0].Substring(0, columns[0].LastIndexOf('.')) : "";
                 List<string> names = columns.Select(x => x.Substring(x.LastIndexOf('.') + 1)).ToList();
-                MetaBySqliteName.TryGetValue(table, out CLS_ObjectMeta meta);
+                CLS_ObjectMeta meta = TableNamed(table);
                 CLS_IndexMeta index = meta?.Indexes.FirstOrDefault(x => x.Unique && x.Columns.Where(c => !c.Included).Select(c => c.Name).SequenceEqual(names, StringComparer.OrdinalIgnoreCase))
                     ?? meta?.Indexes.FirstOrDefault(x => x.PrimaryKey);
                 string objectName = "dbo." + (meta?.Name ?? table);
@@ -1066,7 +1092,7 @@ namespace SqlServer
             {
                 string column = message.Substring(28).Trim();
                 string table = column.Contains('.') ? column.Substring(0, column.LastIndexOf('.')) : "";
-                MetaBySqliteName.TryGetValue(table, out CLS_ObjectMeta meta);
+                CLS_ObjectMeta meta = TableNamed(table);
                 return new CLS_SqlError(515, string.Format("Cannot insert the value NULL into column '{0}', table '{1}.dbo.{2}'; column does not allow nulls. {3} fails.",
                     column.Substring(column.LastIndexOf('.') + 1), meta?.Database ?? Database, meta?.Name ?? table, Verb ?? "INSERT"), 16, 2);
             }
