@@ -24,11 +24,6 @@ namespace SqlServer
         /// The old catalog views a name reaches without the sys schema (dbo.sysobjects).
         /// </summary>
         public static bool IsCompatibilityView(string Name) => CompatibilityViews.Contains(Name, StringComparer.OrdinalIgnoreCase);
-
-        /// <summary>
-        /// The TDS collation of the default collation (SQL_Latin1_General_CP1_CI_AS).
-        /// </summary>
-        public static readonly byte[] DefaultTdsCollation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
     }
 
     public sealed partial class CLS_Session
@@ -567,8 +562,8 @@ namespace SqlServer
         #region System procedures and functions
 
         /// <summary>
-        /// The system procedures the project and SqlClient call: sp_executesql, sp_refreshsqlmodule,
-        /// sp_tablecollations_100 (SqlBulkCopy), sp_spaceused of a table (its pages, as SQLite's dbstat counts them).
+        /// The system procedures the project calls: sp_executesql, sp_refreshsqlmodule, sp_spaceused of
+        /// a table (its pages, as SQLite's dbstat counts them).
         /// </summary>
         private bool TrySystemProcedure(SchemaObjectName Name, List<CLS_Argument> Arguments, out int Status)
         {
@@ -602,32 +597,6 @@ namespace SqlServer
                         }
                         Engine.Parse(meta.Definition);
                         CLS_Catalog.Execute(Connection, string.Format("UPDATE {0}.__tsql_objects SET modify_date = @p1 WHERE object_id = @p0", CLS_Catalog.Quote(meta.Schema)), meta.ObjectId, CLS_Catalog.Date(DateTime.Now));
-                        return true;
-                    }
-                case "sp_tablecollations_100":
-                case "sp_tablecollations_90":
-                    {
-                        string text = Text(Named("@object", 0)) ?? "";
-                        SchemaObjectName table = CLS_Names.Parse(text);
-                        CLS_ObjectMeta meta = ResolveTable(table.BaseIdentifier.Value.StartsWith("#") ? CLS_Names.Make(table.BaseIdentifier.Value) : CLS_Names.Make(Name.DatabaseIdentifier?.Value, table.SchemaIdentifier?.Value, table.BaseIdentifier.Value));
-                        List<CLS_Column> columns = new List<CLS_Column>
-                        {
-                            new CLS_Column("colid", CLS_SqlType.Int), new CLS_Column("name", SysName),
-                            new CLS_Column("tds_collation_28", new CLS_SqlType(SqlDbType.Binary, 5)), new CLS_Column("tds_collation_90", new CLS_SqlType(SqlDbType.Binary, 5)),
-                            new CLS_Column("tds_collation_100", new CLS_SqlType(SqlDbType.Binary, 5)), new CLS_Column("collation_28", SysName),
-                            new CLS_Column("collation_90", SysName), new CLS_Column("collation_100", SysName)
-                        };
-                        Sink.BeginResult(columns);
-                        long rows = 0;
-                        foreach (CLS_ColumnMeta column in meta?.Columns ?? new List<CLS_ColumnMeta>())
-                        {
-                            bool text100 = column.Type.IsText;
-                            object collation = text100 ? (object)CLS_CatalogViews.DefaultTdsCollation : DBNull.Value;
-                            object collationName = text100 ? (object)(column.Collation ?? CLS_Catalog.DefaultCollation) : DBNull.Value;
-                            Sink.Row(new object[] { column.ColumnId, column.Name, collation, collation, collation, collationName, collationName, collationName });
-                            rows++;
-                        }
-                        Sink.StatementDone(NoCount ? (long?)null : rows);
                         return true;
                     }
                 case "sp_spaceused":

@@ -24,7 +24,7 @@ namespace SqlServer
         /// </summary>
         internal static CLS_Session Current => CurrentSession;
 
-        private const int AttachLimit = 9;
+        private const int AttachLimit = 10;
         private static long NextTransaction;
 
         private readonly CLS_Engine Engine;
@@ -107,7 +107,8 @@ namespace SqlServer
                 foreach (CLS_Parameter parameter in Parameters ?? new List<CLS_Parameter>())
                 {
                     CLS_SqlType type = parameter.Type ?? CLS_SqlType.Of(parameter.Value);
-                    frame.Variables[parameter.Name] = new CLS_Variable { Name = parameter.Name, Type = type, Value = type.FromStorage(parameter.Value) };
+                    string name = parameter.Name.StartsWith("@") ? parameter.Name : "@" + parameter.Name;
+                    frame.Variables[name] = new CLS_Variable { Name = name, Type = type, Value = type.FromStorage(parameter.Value) };
                 }
                 try
                 {
@@ -117,7 +118,7 @@ namespace SqlServer
                 {
                     foreach (CLS_Parameter parameter in (Parameters ?? new List<CLS_Parameter>()).Where(x => x.IsOutput))
                     {
-                        parameter.Value = frame.Variables[parameter.Name].Value;
+                        parameter.Value = frame.Variables[parameter.Name.StartsWith("@") ? parameter.Name : "@" + parameter.Name].Value;
                     }
                 }
             });
