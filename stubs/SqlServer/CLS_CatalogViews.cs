@@ -662,7 +662,7 @@ namespace SqlServer
             FunctionStatementBody body = (FunctionStatementBody)source.Script.Batches[0].Statements[0];
             CLS_Frame frame = NewFrame(source, function.Name);
             frame.IsModule = true;
-            BindParameters(function.Name, body.Parameters, arguments, frame, false);
+            BindParameters(function.Name, body.Parameters, arguments, frame);
             CLS_ObjectMeta table;
             CLS_Frame saved = Frame;
             if (body.ReturnType is TableValuedFunctionReturnType returns)
@@ -779,7 +779,7 @@ namespace SqlServer
             CLS_Frame frame = NewFrame(source, function.Name);
             frame.IsModule = true;
             frame.ReturnType = returns;
-            BindParameters(function.Name, body.Parameters, Args.Select(x => new CLS_Argument { Value = x ?? DBNull.Value }).ToList(), frame, false);
+            BindParameters(function.Name, body.Parameters, Args.Select(x => new CLS_Argument { Value = x ?? DBNull.Value }).ToList(), frame);
             RunSilently(() => RunFrame(frame, body.StatementList?.Statements ?? new List<TSqlStatement>()));
             object value = returns.ToStorage(frame.ReturnValue ?? DBNull.Value);
             return value is DBNull ? null : value;

@@ -782,7 +782,7 @@ namespace SqlServer
             ProcedureStatementBody body = (ProcedureStatementBody)source.Script.Batches[0].Statements[0];
             CLS_Frame frame = NewFrame(source, meta.Name);
             frame.IsModule = true;
-            BindParameters(meta.Name, body.Parameters, Arguments, frame, true);
+            BindParameters(meta.Name, body.Parameters, Arguments, frame);
             string previous = Database;
             if (!meta.Database.Equals(Database, StringComparison.OrdinalIgnoreCase))
             {
@@ -808,7 +808,7 @@ namespace SqlServer
         /// <summary>
         /// A module's parameters take the arguments (by position, then by name), or their defaults.
         /// </summary>
-        private void BindParameters(string Module, IList<ProcedureParameter> Parameters, List<CLS_Argument> Arguments, CLS_Frame Target, bool Procedure)
+        private void BindParameters(string Module, IList<ProcedureParameter> Parameters, List<CLS_Argument> Arguments, CLS_Frame Target)
         {
             int position = 0;
             Dictionary<string, CLS_Argument> given = new Dictionary<string, CLS_Argument>(StringComparer.OrdinalIgnoreCase);
@@ -816,9 +816,9 @@ namespace SqlServer
             {
                 if (argument.Name == null)
                 {
-                    if (given.Count > 0 && given.Keys.Any(x => Parameters.All(p => !p.VariableName.Value.Equals(x, StringComparison.OrdinalIgnoreCase)) == false) && position >= Parameters.Count)
+                    if (given.Count > position)
                     {
-                        break;
+                        throw new CLS_SqlError(119, string.Format("Must pass parameter number {0} and subsequent parameters as '@name = value'. After the form '@name = value' has been used, all subsequent parameters must be passed in the form '@name = value'.", position + 1), 15, 1);
                     }
                     if (position >= Parameters.Count)
                     {
@@ -897,7 +897,7 @@ namespace SqlServer
             {
                 throw new CLS_SqlError(8178, "The parameterized query expects parameters that were not supplied.");
             }
-            BindParameters("sp_executesql", parameters, Arguments, frame, false);
+            BindParameters("sp_executesql", parameters, Arguments, frame);
             RunFrame(frame, Statements(parsed));
             CopyOutputs(parameters, Arguments, frame);
         }

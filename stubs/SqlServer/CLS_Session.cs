@@ -118,7 +118,8 @@ namespace SqlServer
                 {
                     foreach (CLS_Parameter parameter in (Parameters ?? new List<CLS_Parameter>()).Where(x => x.IsOutput))
                     {
-                        parameter.Value = frame.Variables[parameter.Name.StartsWith("@") ? parameter.Name : "@" + parameter.Name].Value;
+                        object value = frame.Variables[parameter.Name.StartsWith("@") ? parameter.Name : "@" + parameter.Name].Value;
+                        parameter.Value = parameter.Type != null ? parameter.Type.FromStorage(value) : value;
                     }
                 }
             });
@@ -141,7 +142,7 @@ namespace SqlServer
                 {
                     if (arguments[i].IsOutput)
                     {
-                        Parameters[i].Value = arguments[i].Value;
+                        Parameters[i].Value = Parameters[i].Type != null ? Parameters[i].Type.FromStorage(arguments[i].Value) : arguments[i].Value;
                     }
                 }
             });
@@ -730,6 +731,10 @@ namespace SqlServer
                 if (schema != null && (schema.Equals("sys", StringComparison.OrdinalIgnoreCase) || schema.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase))
                     || (string.IsNullOrEmpty(schema) || schema.Equals("dbo", StringComparison.OrdinalIgnoreCase)) && CLS_CatalogViews.IsCompatibilityView(name))
                 {
+                    if (ViewSchema != null)
+                    {
+                        throw new CLS_SqlError(4512, string.Format("Cannot schema bind view: SQL Server's replacement keeps a view to its database's own tables ('{0}').", CLS_Names.Text(Name)));
+                    }
                     return CatalogView(database, schema ?? "dbo", name);
                 }
             }
@@ -769,8 +774,6 @@ namespace SqlServer
                 ParameterTypes = meta.Parameters.Where(x => x.Name != "").Select(x => x.Type).ToList()
             };
         }
-
-        string ICLS_Context.Database => Database;
 
         #endregion
 
