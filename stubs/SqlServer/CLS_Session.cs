@@ -511,18 +511,32 @@ namespace SqlServer
         /// </summary>
         private void InSavepoint(Action Work)
         {
-            CLS_Catalog.Execute(Connection, "SAVEPOINT tsql_step");
+            // Outside a transaction the step takes the write lock first (as BEGIN TRAN does), so
+            // that what it reads (the next object id, the rows it copies) can't be stale.
+            bool own = TranCount == 0 && Steps == 0;
+            try
+            {
+                CLS_Catalog.Execute(Connection, own ? "BEGIN IMMEDIATE" : "SAVEPOINT tsql_step");
+            }
+            catch (SqliteException e)
+            {
+                throw MapSqliteError(e, null);
+            }
+            Steps++;
             try
             {
                 Work();
-                CLS_Catalog.Execute(Connection, "RELEASE tsql_step");
+                CLS_Catalog.Execute(Connection, own ? "COMMIT" : "RELEASE tsql_step");
             }
             catch
             {
                 try
                 {
-                    CLS_Catalog.Execute(Connection, "ROLLBACK TO tsql_step");
-                    CLS_Catalog.Execute(Connection, "RELEASE tsql_step");
+                    CLS_Catalog.Execute(Connection, own ? "ROLLBACK" : "ROLLBACK TO tsql_step");
+                    if (!own)
+                    {
+                        CLS_Catalog.Execute(Connection, "RELEASE tsql_step");
+                    }
                 }
                 catch (SqliteException)
                 {
@@ -531,7 +545,16 @@ namespace SqlServer
                 Cache.Clear();
                 throw;
             }
+            finally
+            {
+                Steps--;
+            }
         }
+
+        /// <summary>
+        /// The steps (InSavepoint) running now.
+        /// </summary>
+        private int Steps;
 
         #endregion
 
