@@ -2,8 +2,9 @@
 -- The users who sign in, the permissions of each system and the projects each user may open.
 -- No user is shipped: the README shows the INSERT that adds one.
 
--- The users (CLS_USUARIO): initials, login, password, name, group and position.
-CREATE TABLE DBPASSWORD (
+-- The users (CLS_USUARIO): initials, login, password, name, group and position; a new permission
+-- created with UserDefault is granted to every id (018 CLS_Permission).
+CREATE TABLE dbtabpass (
     ID INT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     INICPW NVARCHAR(50) NOT NULL,
     LOGINPW NVARCHAR(50) NOT NULL,
@@ -11,12 +12,6 @@ CREATE TABLE DBPASSWORD (
     NOMPW NVARCHAR(100) NULL,
     GRUPOPW INT NULL,
     PUESTOPW INT NULL
-);
-
--- The users as 018 CLS_Permission names them: a new permission created with UserDefault is
--- granted to every id of dbtabpass (the sign-in, CLS_USUARIO, reads DBPASSWORD).
-CREATE TABLE dbtabpass (
-    id INT IDENTITY(1,1) NOT NULL PRIMARY KEY
 );
 
 -- The permissions of each system (CVESIST), one index (PERMISO) each (CLS_Permission).

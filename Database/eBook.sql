@@ -175,16 +175,11 @@ CREATE TABLE dbDashboards (
     XMLContent NVARCHAR(MAX) NULL
 );
 
-CREATE TABLE dbEmailTemplate (
+-- The e-mail templates (CLS_EmailTemplateDAL; ChkSATProcess widens Body).
+CREATE TABLE EmailTemplate_Sist (
     Id INT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     Name NVARCHAR(200) NOT NULL,
     Subject NVARCHAR(500) NULL,
-    Body NVARCHAR(MAX) NULL
-);
-
--- The e-mail templates' table as ChkSATProcess names it (it widens Body); the framework's
--- CLS_EmailTemplateDAL reads them from dbEmailTemplate.
-CREATE TABLE EmailTemplate_Sist (
     Body NVARCHAR(MAX) NULL
 );
 

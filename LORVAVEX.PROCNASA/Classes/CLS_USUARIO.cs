@@ -5,12 +5,12 @@ using LORVAVEX.PROCNASA.DataAccess;
 namespace LORVAVEX.PROCNASA.Classes
 {
     /// <summary>
-    /// A user of the suite, kept in the table DBPASSWORD of the password database
+    /// A user of the suite, kept in the table dbtabpass of the password database
     /// (GLOBAL.CONFIG.PassConnectionString): initials, login, password and name.
     /// </summary>
     public class CLS_USUARIO
     {
-        public const string TableName = "DBPASSWORD";
+        public const string TableName = "dbtabpass";
 
         public string Iniciales { get; set; }
         public string Login { get; set; }

@@ -7,7 +7,7 @@ using LORVAVEX.PROCNASA.DataAccess;
 namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.InternalBooks
 {
     /// <summary>
-    /// The e-mail templates in dbEmailTemplate.
+    /// The e-mail templates in EmailTemplate_Sist.
     /// </summary>
     public class CLS_EmailTemplateDAL
     {
@@ -23,7 +23,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.InternalBooks
         /// </summary>
         public CLS_EmailTemplateInfo GetEntityObject(string Name)
         {
-            DataTable table = SqlHelper.ExecuteDatatableWithParameters("SELECT TOP 1 Id, Name, Subject, Body FROM dbEmailTemplate WHERE Name = @Name ORDER BY Id",
+            DataTable table = SqlHelper.ExecuteDatatableWithParameters("SELECT TOP 1 Id, Name, Subject, Body FROM EmailTemplate_Sist WHERE Name = @Name ORDER BY Id",
                 ConnectionString, new SqlParameter("@Name", Name ?? ""));
             if (table.Rows.Count == 0)
                 return null;

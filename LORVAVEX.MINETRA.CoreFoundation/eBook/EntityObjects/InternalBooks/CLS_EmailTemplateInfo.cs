@@ -1,7 +1,7 @@
 namespace LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks
 {
     /// <summary>
-    /// A template of the e-mails the programs send (dbEmailTemplate): its name, subject and body,
+    /// A template of the e-mails the programs send (EmailTemplate_Sist): its name, subject and body,
     /// the body with @ placeholders the sender fills in.
     /// </summary>
     public class CLS_EmailTemplateInfo
