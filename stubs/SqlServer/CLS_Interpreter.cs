@@ -518,12 +518,16 @@ namespace SqlServer
             {
                 FmtOnly = Statement.IsOn;
             }
+            if ((Statement.Options & SetOptions.NoBrowsetable) != 0)
+            {
+                NoBrowseTable = Statement.IsOn;
+            }
             if ((Statement.Options & SetOptions.ImplicitTransactions) != 0 && Statement.IsOn)
             {
                 throw NotTaken(Statement);
             }
-            // ANSI_NULLS, QUOTED_IDENTIFIER, ANSI_WARNINGS, ARITHABORT, CONCAT_NULL_YIELDS_NULL,
-            // NO_BROWSETABLE...: SQL Server's defaults, which the replacement always keeps.
+            // ANSI_NULLS, QUOTED_IDENTIFIER, ANSI_WARNINGS, ARITHABORT, CONCAT_NULL_YIELDS_NULL...:
+            // SQL Server's defaults, which the replacement always keeps.
         }
 
         private void SetIdentityInsert(SetIdentityInsertStatement Statement)

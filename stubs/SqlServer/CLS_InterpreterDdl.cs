@@ -215,7 +215,8 @@ namespace SqlServer
                     SetDefault(Meta, target, defaultValue);
                     break;
                 case UniqueConstraintDefinition unique:
-                    List<CLS_IndexColumnMeta> columns = Column != null
+                    // a column's constraint may name its columns ("x int PRIMARY KEY (a, b)"): the key is theirs
+                    List<CLS_IndexColumnMeta> columns = Column != null && unique.Columns.Count == 0
                         ? new List<CLS_IndexColumnMeta> { new CLS_IndexColumnMeta { Name = Column.Name } }
                         : unique.Columns.Select(x => new CLS_IndexColumnMeta { Name = ColumnName(Meta, x.Column), Descending = x.SortOrder == SortOrder.Descending }).ToList();
                     AddKey(Meta, Constraint.ConstraintIdentifier?.Value, unique.IsPrimaryKey, unique.Clustered ?? (unique.IsPrimaryKey && !Meta.Indexes.Any(x => x.Kind == 1)), columns);

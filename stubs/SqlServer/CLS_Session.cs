@@ -38,6 +38,7 @@ namespace SqlServer
 
         public string Database { get; private set; }
         public long TransactionDescriptor { get; private set; }
+        public bool NoBrowseTable { get; private set; }
 
         internal int TranCount;
         internal bool NoCount;
@@ -234,7 +235,7 @@ namespace SqlServer
                 TempTables.Clear();
                 GlobalCursors.Clear();
                 CaughtErrors.Clear();
-                NoCount = XactAbort = FmtOnly = false;
+                NoCount = XactAbort = FmtOnly = NoBrowseTable = false;
                 IdentityInsert = null;
                 RowCount = 0;
                 LastIdentity = DBNull.Value;
@@ -377,7 +378,7 @@ namespace SqlServer
             Depth++;
             Frame = NewFrame;
             // SET options a procedure, function or dynamic SQL sets end with it.
-            bool noCount = NoCount, xactAbort = XactAbort, fmtOnly = FmtOnly;
+            bool noCount = NoCount, xactAbort = XactAbort, fmtOnly = FmtOnly, noBrowseTable = NoBrowseTable;
             CLS_ObjectMeta identityInsert = IdentityInsert;
             try
             {
@@ -393,6 +394,7 @@ namespace SqlServer
                     NoCount = noCount;
                     XactAbort = xactAbort;
                     FmtOnly = fmtOnly;
+                    NoBrowseTable = noBrowseTable;
                     IdentityInsert = identityInsert;
                 }
             }
@@ -723,11 +725,24 @@ namespace SqlServer
                 sqliteName = CLS_Catalog.Quote(Meta.SqliteTable);
             }
             MetaBySqliteName[Meta.QualifiedName] = Meta;
+            List<CLS_Column> columns = Meta.Columns.Select(x => x.ToColumn()).ToList();
+            if (Meta.Type == "U" && !Meta.Name.StartsWith("@"))
+            {
+                // for browse mode: the table each column is of, and its primary key
+                CLS_IndexMeta key = Meta.Indexes.FirstOrDefault(x => x.PrimaryKey);
+                foreach (CLS_Column column in columns)
+                {
+                    column.BaseDatabase = Meta.Database;
+                    column.BaseTable = Meta.Name;
+                    column.BaseColumn = column.Name;
+                    column.IsKey = key != null && key.Columns.Any(x => x.Name.Equals(column.Name, StringComparison.OrdinalIgnoreCase));
+                }
+            }
             return new CLS_TableInfo
             {
                 SqliteName = sqliteName,
                 Name = Meta.Name,
-                Columns = Meta.Columns.Select(x => x.ToColumn()).ToList(),
+                Columns = columns,
                 ReadOnly = Meta.Type != "U"
             };
         }

@@ -457,6 +457,10 @@ namespace SqlServer
                 m_Types.Add(CLS_TdsType.Of(column.Type, column.Nullable));
             }
             m_Writer.WriteColMetadata(Columns, m_Types);
+            if (m_Session.NoBrowseTable)
+            {
+                m_Writer.WriteBrowseInfo(Columns);
+            }
         }
 
         public void Row(object[] Values)

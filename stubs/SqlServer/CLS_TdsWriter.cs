@@ -1,6 +1,6 @@
 // Part of SQL Server's replacement (stubs/SqlServer): writes the server's TDS answer (a tabular result
 // message) in packets of the negotiated size, and the tokens it is made of: LOGINACK, ENVCHANGE,
-// INFO, ERROR, COLMETADATA, ROW, RETURNSTATUS, RETURNVALUE, DONE, DONEPROC and DONEINPROC.
+// INFO, ERROR, COLMETADATA, TABNAME, COLINFO, ROW, RETURNSTATUS, RETURNVALUE, DONE, DONEPROC and DONEINPROC.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -162,6 +162,64 @@ namespace SqlServer
                 Types[i].Write(this);
                 WriteBVarChar(column.Name ?? "");
             }
+        }
+
+        /// <summary>
+        /// Browse mode, after COLMETADATA: TABNAME (the tables the columns read, each as database,
+        /// schema and name) and COLINFO (each column's table, whether it is an expression, a key or
+        /// hidden, and its name in the table where the result names it otherwise).
+        /// </summary>
+        public void WriteBrowseInfo(IList<CLS_Column> Columns)
+        {
+            List<CLS_Column> tables = new List<CLS_Column>();
+            byte[] numbers = new byte[Columns.Count];
+            for (int i = 0; i < Columns.Count; i++)
+            {
+                CLS_Column column = Columns[i];
+                if (column.BaseTable == null)
+                {
+                    continue;
+                }
+                int index = tables.FindIndex(x => string.Equals(x.BaseDatabase, column.BaseDatabase, StringComparison.OrdinalIgnoreCase)
+                    && string.Equals(x.BaseTable, column.BaseTable, StringComparison.OrdinalIgnoreCase));
+                if (index < 0)
+                {
+                    tables.Add(column);
+                    index = tables.Count - 1;
+                }
+                numbers[i] = (byte)(index + 1);
+            }
+            if (tables.Count > 0)
+            {
+                WriteLengthToken(0xA4, body =>
+                {
+                    foreach (CLS_Column table in tables)
+                    {
+                        body.WriteByte(table.BaseDatabase == null ? (byte)2 : (byte)3);
+                        if (table.BaseDatabase != null)
+                        {
+                            body.WriteUsVarChar(table.BaseDatabase);
+                        }
+                        body.WriteUsVarChar("dbo");
+                        body.WriteUsVarChar(table.BaseTable);
+                    }
+                });
+            }
+            WriteLengthToken(0xA5, body =>
+            {
+                for (int i = 0; i < Columns.Count; i++)
+                {
+                    CLS_Column column = Columns[i];
+                    bool renamed = column.BaseTable != null && !string.Equals(column.Name, column.BaseColumn, StringComparison.Ordinal);
+                    body.WriteByte((byte)(i + 1));
+                    body.WriteByte(numbers[i]);
+                    body.WriteByte((byte)((column.BaseTable == null ? 0x04 : 0) | (column.IsKey ? 0x08 : 0) | (column.Hidden ? 0x10 : 0) | (renamed ? 0x20 : 0)));
+                    if (renamed)
+                    {
+                        body.WriteBVarChar(column.BaseColumn);
+                    }
+                }
+            });
         }
 
         public void WriteRow(IList<CLS_TdsType> Types, object[] Values)

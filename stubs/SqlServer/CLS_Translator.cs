@@ -103,6 +103,10 @@ namespace SqlServer
         public CLS_SqlType Type;
         public bool HasConstant;
         public object Constant;
+        /// <summary>
+        /// A plain column reference: the column of its source it reads.
+        /// </summary>
+        public CLS_Column Column;
 
         public CLS_SqlExpr(string Sql, CLS_SqlType Type)
         {
@@ -180,6 +184,10 @@ namespace SqlServer
         private readonly Dictionary<string, string> VariableNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, CLS_Source> Ctes = new Dictionary<string, CLS_Source>(StringComparer.OrdinalIgnoreCase);
         private readonly List<string> CteSql = new List<string>();
+        /// <summary>
+        /// Browse mode: the SELECT statement's own query, which adds the keys it didn't select.
+        /// </summary>
+        private QuerySpecification BrowseSpec;
         private bool Recursive;
         private int Counter;
 

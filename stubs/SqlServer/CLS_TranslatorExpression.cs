@@ -212,7 +212,7 @@ namespace SqlServer
                 {
                     throw new CLS_SqlError(207, string.Format("Invalid column name '{0}'.", name));
                 }
-                return new CLS_SqlExpr(source.Sql(index), source.Columns[index].Type);
+                return new CLS_SqlExpr(source.Sql(index), source.Columns[index].Type) { Column = source.Columns[index] };
             }
             for (CLS_Scope scope = Scope; scope != null; scope = scope.Parent)
             {
@@ -226,7 +226,7 @@ namespace SqlServer
                         {
                             throw new CLS_SqlError(209, string.Format("Ambiguous column name '{0}'.", name));
                         }
-                        found = new CLS_SqlExpr(source.Sql(index), source.Columns[index].Type);
+                        found = new CLS_SqlExpr(source.Sql(index), source.Columns[index].Type) { Column = source.Columns[index] };
                     }
                 }
                 if (found != null)

@@ -206,7 +206,7 @@ namespace SqlServer
                         {
                             for (int i = 0; i < source.Columns.Count; i++)
                             {
-                                result.Columns.Add(new CLS_Column(source.Columns[i].Name, source.Columns[i].Type) { Nullable = source.Columns[i].Nullable });
+                                result.Columns.Add(Browse(new CLS_Column(source.Columns[i].Name, source.Columns[i].Type) { Nullable = source.Columns[i].Nullable }, source.Columns[i]));
                                 values.Add(new CLS_SqlExpr(source.Sql(i), source.Columns[i].Type));
                             }
                         }
@@ -215,7 +215,7 @@ namespace SqlServer
                         CLS_SqlExpr value = Expr(scalar.Expression, scope);
                         string name = scalar.ColumnName?.Value ?? (scalar.Expression is ColumnReferenceExpression column && column.ColumnType == ColumnType.Regular
                             ? column.MultiPartIdentifier.Identifiers.Last().Value : "");
-                        result.Columns.Add(new CLS_Column(name, value.TypeOrInt));
+                        result.Columns.Add(Browse(new CLS_Column(name, value.TypeOrInt), value.Column));
                         values.Add(value);
                         break;
                     case SelectSetVariable assign:
@@ -238,12 +238,16 @@ namespace SqlServer
             {
                 throw new CLS_SqlError(141, "A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.");
             }
+            bool distinct = Spec.UniqueRowFilter == UniqueRowFilter.Distinct;
+            if (Spec == BrowseSpec && result.AssignTo == null && !distinct && Spec.GroupByClause == null && !new CLS_AggregateFinder().Finds(Spec))
+            {
+                HiddenKeys(scope, result, values);
+            }
             if (Only >= 0)
             {
                 result.Columns = new List<CLS_Column> { result.Columns[Only] };
                 values = new List<CLS_SqlExpr> { values[Only] };
             }
-            bool distinct = Spec.UniqueRowFilter == UniqueRowFilter.Distinct;
             for (int i = 0; i < values.Count; i++)
             {
                 string name = result.Columns[i].Name;
@@ -291,6 +295,44 @@ namespace SqlServer
                 return ForXmlPath(Spec.ForClause, result);
             }
             return result;
+        }
+
+        /// <summary>
+        /// Browse mode: a select list column that reads a table's column (Read, null for an
+        /// expression) names that table and column, and keeps its key and identity.
+        /// </summary>
+        private CLS_Column Browse(CLS_Column Column, CLS_Column Read)
+        {
+            if (Read != null && Context.NoBrowseTable)
+            {
+                Column.Identity = Read.Identity;
+                Column.BaseDatabase = Read.BaseDatabase;
+                Column.BaseTable = Read.BaseTable;
+                Column.BaseColumn = Read.BaseColumn;
+                Column.IsKey = Read.IsKey;
+            }
+            return Column;
+        }
+
+        /// <summary>
+        /// Browse mode: the primary key columns of the query's tables that its select list doesn't
+        /// read, added as hidden columns, so that the client can tell its rows apart.
+        /// </summary>
+        private void HiddenKeys(CLS_Scope Scope, CLS_QueryResult Result, List<CLS_SqlExpr> Values)
+        {
+            foreach (CLS_Source source in Scope.Sources.Where(x => x.Table != null))
+            {
+                for (int i = 0; i < source.Columns.Count; i++)
+                {
+                    CLS_Column key = source.Columns[i];
+                    if (key.IsKey && !Result.Columns.Any(x => string.Equals(x.BaseDatabase, key.BaseDatabase, StringComparison.OrdinalIgnoreCase)
+                        && string.Equals(x.BaseTable, key.BaseTable, StringComparison.OrdinalIgnoreCase) && string.Equals(x.BaseColumn, key.BaseColumn, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        Result.Columns.Add(Browse(new CLS_Column(key.Name, key.Type) { Hidden = true }, key));
+                        Values.Add(new CLS_SqlExpr(source.Sql(i), key.Type));
+                    }
+                }
+            }
         }
 
         /// <summary>

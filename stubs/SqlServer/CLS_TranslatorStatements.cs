@@ -18,6 +18,7 @@ namespace SqlServer
             {
                 throw CLS_Translator.NotTaken("COMPUTE");
             }
+            BrowseSpec = Context.NoBrowseTable && Statement.Into == null ? Statement.QueryExpression as QuerySpecification : null;
             CLS_QueryResult result = Query(Statement.QueryExpression, null);
             CLS_SqliteCommand command = Command(WithPrefix() + result.Sql, result.Columns);
             command.AssignTo = result.AssignTo;

@@ -14,6 +14,12 @@ namespace SqlServer
         string Database { get; }
 
         /// <summary>
+        /// SET NO_BROWSETABLE ON: a SELECT's columns that read a table name it and their column
+        /// there, and the primary key columns it didn't select are added as hidden columns.
+        /// </summary>
+        bool NoBrowseTable { get; }
+
+        /// <summary>
         /// The table, view, temporary table (#x), catalog view (sys.tables, INFORMATION_SCHEMA.COLUMNS)
         /// or table variable (@t) a name reaches, as written (db.schema.name, schema.name or name);
         /// null when there is none.

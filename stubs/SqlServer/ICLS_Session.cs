@@ -18,6 +18,12 @@ namespace SqlServer
         long TransactionDescriptor { get; }
 
         /// <summary>
+        /// SET NO_BROWSETABLE ON: each result set goes with its columns' tables and keys (TABNAME,
+        /// COLINFO), as SqlDataReader's KeyInfo asks.
+        /// </summary>
+        bool NoBrowseTable { get; }
+
+        /// <summary>
         /// A SQL batch: every statement's results go to the sink; an error that ends the batch is
         /// handed to Sink.Error and not thrown.
         /// </summary>
