@@ -100,13 +100,15 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
 
         /// <summary>
         /// The column type of a template field: TEXTO and CLAVE text of the field's length (255 when
-        /// it has none), NUMERO decimal, FECHA date and time, SINO a flag, ARCHIVO unbounded text.
+        /// it has none), NUMERO decimal (float without a length, as CLS_UtilImport mirrors a number
+        /// field, so that a code or status reads back as its whole number), FECHA date and time,
+        /// SINO a flag, ARCHIVO unbounded text.
         /// </summary>
         private static string GetSqlType(CLS_Template_Fields Field)
         {
             switch ((Field.FieldType ?? "").Trim().ToUpper())
             {
-                case "NUMERO": return "NUMERIC(18,4)";
+                case "NUMERO": return Field.Length > 0 ? "NUMERIC(18,4)" : "FLOAT";
                 case "FECHA": return "DATETIME";
                 case "SINO": return "BIT";
                 case "ARCHIVO": return "NVARCHAR(MAX)";
