@@ -11,8 +11,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 {
     /// <summary>
     /// Install and update of the AuditaNET module: creates or completes its books (the master book
-    /// of the CFDI read from the SAT, gMaestraSAT, and its currency and local taxes complements) in
-    /// the project's eBook database, all in one transaction.
+    /// of the CFDI read from the SAT, gMaestraSAT, its currency and local taxes complements, and the
+    /// general configuration with its one document) in the project's eBook database, all in one
+    /// transaction.
     /// </summary>
     public class ChkAuditaNET : CLS_AssemblyStructure
     {
@@ -46,7 +47,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 new CLS_Divisas_BAL().GetBookStructure(AssemblyName),
                 new CLS_ImpuestosLocalesBAL().GetBookStructure(AssemblyName),
                 new CLS_TrasladosLocalesBAL().GetBookStructure(AssemblyName),
-                new CLS_RetencionesLocalesBAL().GetBookStructure(AssemblyName)
+                new CLS_RetencionesLocalesBAL().GetBookStructure(AssemblyName),
+                new CLS_GeneralConfig_BAL().GetBookStructure(AssemblyName)
             };
         }
 
@@ -62,6 +64,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 Connections.StartConnectionsAndTransactions();
                 SqlHelper.CHKConnections = Connections;
                 int Result = base.ExecuteAssemblyBookStructure();
+                new CLS_GeneralConfig_BAL().FillDefaulDataBase();
                 Connections.CloseWithCommit();
                 return Result;
             }
