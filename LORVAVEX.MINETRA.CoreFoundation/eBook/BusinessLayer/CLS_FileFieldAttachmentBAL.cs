@@ -5,7 +5,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer;
 namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
 {
     /// <summary>
-    /// Reads the file attached to a field of a book document.
+    /// Reads and attaches the file of a field of a book document.
     /// </summary>
     public class CLS_FileFieldAttachmentBAL
     {
@@ -33,6 +33,14 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
         {
             DataRow Row = FileFieldAttachmentDAL.GetAttachment(BookId, Section, DocumentId, FieldName);
             return Row == null || Row["FileName"] == DBNull.Value ? String.Empty : Row["FileName"].ToString();
+        }
+
+        /// <summary>
+        /// Attaches the file (its name and content) to the field of the document.
+        /// </summary>
+        public void SaveFile(int BookId, string Section, int DocumentId, string FieldName, string FileName, byte[] FileData)
+        {
+            FileFieldAttachmentDAL.SaveAttachment(BookId, Section, DocumentId, FieldName, FileName, FileData);
         }
     }
 }

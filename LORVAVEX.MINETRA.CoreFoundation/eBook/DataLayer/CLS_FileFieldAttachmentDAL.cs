@@ -31,5 +31,17 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer
                 new SqlParameter("@DocumentId", DocumentId), new SqlParameter("@FieldName", FieldName ?? String.Empty));
             return table.Rows.Count == 0 ? null : table.Rows[0];
         }
+
+        /// <summary>
+        /// Attaches the file to the field of the document; the latest attachment is the one read.
+        /// </summary>
+        public void SaveAttachment(int BookId, string Section, int DocumentId, string FieldName, string FileName, byte[] FileData)
+        {
+            SqlHelper.ExecuteDatatableWithParameters(
+                "INSERT INTO " + TableName + " (BookId, Section, DocumentId, FieldName, FileName, FileData) VALUES (@BookId, @Section, @DocumentId, @FieldName, @FileName, @FileData)",
+                ConnectionString, new SqlParameter("@BookId", BookId), new SqlParameter("@Section", Section ?? "E"), new SqlParameter("@DocumentId", DocumentId),
+                new SqlParameter("@FieldName", FieldName ?? String.Empty), new SqlParameter("@FileName", (object)FileName ?? DBNull.Value),
+                new SqlParameter("@FileData", SqlDbType.VarBinary, -1) { Value = (object)FileData ?? DBNull.Value });
+        }
     }
 }

@@ -1,8 +1,11 @@
 using System;
+using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.WinForms;
@@ -12,7 +15,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Certificados
     /// <summary>
     /// La configuración de la e.firma (opción ANBF): muestra las e.firmas del proyecto (libro
     /// Aud_FielTemporal, CLS_FielTemporal_DAL.GetData) y Guardar agrega la del certificado, la
-    /// llave, su contraseña y el RFC que se capturan, con la vigencia del certificado.
+    /// llave, su contraseña y el RFC que se capturan, con la vigencia del certificado, y le adjunta
+    /// los archivos del certificado y de la llave.
     /// </summary>
     public class xANCE100010 : eBookGeneralRibbonForm
     {
@@ -55,7 +59,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Certificados
             try
             {
                 X509Certificate2 Certificado = new X509Certificate2(CertificadoTextEdit.Text);
-                new CLS_FielTemporal_DAL().Insert(new CLS_FielTemporalInfo
+                int Id = new CLS_FielTemporal_DAL().Insert(new CLS_FielTemporalInfo
                 {
                     RutaCertificado = CertificadoTextEdit.Text,
                     RutaKey = KeyTextEdit.Text,
@@ -64,6 +68,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Certificados
                     ValidoDe = Certificado.NotBefore,
                     ValidoHasta = Certificado.NotAfter
                 });
+                // The certificate and the key travel with the document, attached to their fields,
+                // where the requests to the SAT read them (CLS_FIEL_BAL).
+                int BookId = new CLS_Book().GetBook(CLS_FielTemporal_DAL.BookName).Id;
+                CLS_FileFieldAttachmentBAL Attachments = new CLS_FileFieldAttachmentBAL();
+                Attachments.SaveFile(BookId, "E", Id, CLS_FielTemporalInfo.FieldNames.RutaCertificado, Path.GetFileName(CertificadoTextEdit.Text), File.ReadAllBytes(CertificadoTextEdit.Text));
+                Attachments.SaveFile(BookId, "E", Id, CLS_FielTemporalInfo.FieldNames.RutaKey, Path.GetFileName(KeyTextEdit.Text), File.ReadAllBytes(KeyTextEdit.Text));
                 xANCE100010_Load(sender, e);
             }
             catch (Exception ex)
