@@ -69,13 +69,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         }
 
         /// <summary>
-        /// Adds the configuration's document when there is none: CFDI dated by their stamping,
-        /// nothing else set.
+        /// Adds the configuration's document when there is none: CFDI dated by their stamping, the
+        /// SAT's packages downloaded to the folder Descargas beside the program, nothing else set.
         /// </summary>
         public void FillDefaulDataBase()
         {
             if (GeneralConfigDAL.GetEntityObject() == null)
-                CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(CLS_GeneralConfig_DAL.BookName, new List<CLS_FieldValues> { new CLS_FieldValues(Names.TipoFecha, "Fecha de Timbrado") }, null, ConnectionString);
+                CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(CLS_GeneralConfig_DAL.BookName, new List<CLS_FieldValues>
+                {
+                    new CLS_FieldValues(Names.TipoFecha, "Fecha de Timbrado"), new CLS_FieldValues(Names.DownloadZipPath, "Descargas")
+                }, null, ConnectionString);
         }
     }
 }
