@@ -24,16 +24,11 @@ namespace AuditaNET.Tests
         /// the run shows to match Message.
         /// </summary>
         [Theory]
-        [InlineData("ANFA", null, "EnviarSimpleButton_Click: " + Sql, "2024-01-01", "2024-01-31")]
         [InlineData("ANDA", null, "DescargarSimpleButton_Click: " + Sql, "0", "1", "0", "7")]
         [InlineData("ANDB", null, "ImportarSimpleButton_Click: " + Sql, "0", "1", "0", "7")]
-        [InlineData("ANRG", null, "DescargarSimpleButton_Click: " + Sql, "2024-01-01", "2024-01-31", "1", "0", "0")]
-        [InlineData("ANEH", null, "BuscarSimpleButton_Click: " + Sql, "2024-01-01", "2024-01-31", "1", "1")]
-        [InlineData("ANE99", null, "ConsultarSimpleButton_Click: " + Sql, "2024", "1", "2024", "2")]
         [InlineData("ANBQWS", null, "VerificarSimpleButton_Click: " + Sql, "1", "1", "2", "1", "AUTOSTART")]
         [InlineData("ANRS", null, "SearchYear: ", "1")]
         [InlineData("ANEI", "FechasSimpleButton", "Generar: " + Sql)]
-        [InlineData("ANBF", null, "xANCE100010_Load: " + Sql)]
         public void ScreenReachesItsRequestClasses(string Option, string Button, string Message, params string[] Parameters)
         {
             CLS_Config99 Config = GLOBAL.CONFIG;

@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ConnectorSATCore.Tests;
+using DevExpress.XtraGrid;
+using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
+using LORVAVEX.PROCNASA;
+using LORVAVEX.PROCNASA.DataAccess;
+using SATProcessCore.BusinessLayer;
+using Tests.Common;
+using Xunit;
+
+namespace AuditaNET.Tests
+{
+    /// <summary>
+    /// The SAT request screens run as a user starts them (AuditaNET.exe USER PASS CODE [params],
+    /// through CLS_Execute.Start) on a project that its installs made on SQL Server's replacement:
+    /// AuditaNET's (ChkAuditaNET) and the SAT requests' (ChkSATProcess, CHKAuditaNET), with the
+    /// company AAA010101AAA. SAT's stand-in serves the two CFDI that company issued in January 2024
+    /// (the FIEL and the CFDI of SATFixture).
+    /// </summary>
+    [Collection(CLS_SqlServerCollection.Name)]
+    public class SATRequestsTests : IClassFixture<SATFixture>
+    {
+        private const string Login = "solicitudes";
+        private const string Password = "Clave.5";
+
+        private static CLS_SqlServerFixture Installed;
+        private static bool FielStored;
+
+        private readonly CLS_SqlServerFixture Sql;
+        private readonly SATFixture SAT;
+
+        public SATRequestsTests(CLS_SqlServerFixture Sql, SATFixture SAT)
+        {
+            this.Sql = Sql;
+            this.SAT = SAT;
+        }
+
+        /// <summary>
+        /// The user and the project, once for the replacement the collection shares.
+        /// </summary>
+        private void Install()
+        {
+            if (Installed == Sql) return;
+            Sql.AddUser("SOL", Login, Password, "Usuario de solicitudes");
+            CLS_Execute execute = new CLS_Execute();
+            execute.LoadConfig();
+            execute.Login(Login, Password);
+            new ChkAuditaNET().ExecuteAssemblyBookStructure();
+            new ChkSATProcess().ExecuteAssemblyBookStructure();
+            new CHKAuditaNET { EBookConnectionString = GLOBAL.CONFIG.SystemConnectionString, PasswordConnectionString = GLOBAL.CONFIG.PassConnectionString, EstuderConnectionString = GLOBAL.CONFIG.EstuderConnectionString, ProjectID = 1 }.ExecuteAssemblyBookStructure();
+            // The company's book, as Guardata's install makes it, with the company a user records in it.
+            CLS_AssemblyStructure.VerifyBook(new CLS_CompaniaBAL().GetCompanyInfoBookStructure("Guardata"), GLOBAL.CONFIG.SystemConnectionString);
+            LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook("Compania", new List<CLS_FieldValues> { new CLS_FieldValues("Rfc", SATFixture.Rfc), new CLS_FieldValues("RazonSocial", "EMPRESA PRUEBA") }, null, GLOBAL.CONFIG.SystemConnectionString);
+            Installed = Sql;
+            FielStored = false;
+        }
+
+        /// <summary>
+        /// Starts AuditaNET.exe with the option and its parameters as the user; Fill, when given,
+        /// acts once on the first screen shown. Each form shown is closed once its loading thread
+        /// is done; returns them, each with its title and message.
+        /// </summary>
+        private static List<Tuple<Form, string>> Start(string Option, Action<Form> Fill, params string[] Parameters)
+        {
+            List<Tuple<Form, string>> closed = new List<Tuple<Form, string>>();
+            using (Timer closer = new Timer { Interval = 200 })
+            {
+                closer.Tick += (sender, e) =>
+                {
+                    Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is DevExpress.XtraWaitForm.WaitForm));
+                    if (top == null || Screens.Loading(top)) return;
+                    if (Fill != null && Screens.Message(top) == null)
+                    {
+                        Action<Form> fill = Fill;
+                        Fill = null;
+                        fill(top);
+                        return;
+                    }
+                    closed.Add(Tuple.Create(top, top.Text + "|" + Screens.Message(top)));
+                    top.Close();
+                };
+                closer.Start();
+                new CLS_Execute().Start(new[] { Login, Password, Option }.Concat(Parameters).ToArray());
+            }
+            return closed;
+        }
+
+        private static DataTable Grid(Form Form, string Name)
+        {
+            return (DataTable)((GridControl)Form.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form)).DataSource;
+        }
+
+        private static DataTable Query(string Sql, string ConnectionString = null)
+        {
+            return SqlHelper.ExecuteDatatable(Sql, ConnectionString ?? GLOBAL.CONFIG.SystemConnectionString);
+        }
+
+        /// <summary>
+        /// The project's e.firma, stored once through its screen (ANBF) from the FIEL's files.
+        /// </summary>
+        private List<Tuple<Form, string>> StoreFiel()
+        {
+            string cer = Path.Combine(SAT.Folder, SATFixture.Rfc + ".cer");
+            string key = Path.Combine(SAT.Folder, SATFixture.Rfc + ".key");
+            File.WriteAllBytes(cer, SAT.Cer);
+            File.WriteAllBytes(key, SAT.Key);
+            FielStored = true;
+            return Start("ANBF", screen =>
+            {
+                screen.Controls.Find("CertificadoTextEdit", true)[0].Text = cer;
+                screen.Controls.Find("KeyTextEdit", true)[0].Text = key;
+                screen.Controls.Find("ClaveTextEdit", true)[0].Text = SATFixture.Password;
+                screen.Controls.Find("RFCTextEdit", true)[0].Text = SATFixture.Rfc;
+                ((Button)screen.Controls.Find("GuardarSimpleButton", true)[0]).PerformClick();
+            });
+        }
+
+        /// <summary>
+        /// ANFA records the user's request of the period, issued and received, waiting for the
+        /// service to send it.
+        /// </summary>
+        [Fact]
+        public void Anfa_RecordsTheRequestsOfThePeriodForTheService()
+        {
+            using (Sql.UseConfig())
+            {
+                Install();
+                Assert.Contains(Start("ANFA", null, "2024-03-01", "2024-03-31"), c => c.Item2 == "Envío de Solicitudes SAT (WS)|");
+                DataTable requests = Query("SELECT TipoComprobante, TipoSolicitud, EstatusSolicitud, FechaFinal, idProyecto FROM SolicitudUsuario WHERE NUM_DOC > 0 AND FechaInicial = '2024-03-01'");
+                Assert.Equal(new[] { "0|CFDI|3|2024-03-31 23:59:59|1", "1|CFDI|3|2024-03-31 23:59:59|1" },
+                    requests.Rows.Cast<DataRow>().Select(r => string.Format("{0}|{1}|{2}|{3:yyyy-MM-dd HH:mm:ss}|{4}", r[0], r[1], r[2], r[3], r[4])).OrderBy(x => x));
+            }
+        }
+
+        /// <summary>
+        /// The monitor (ANFB) shows the project's requests to a user who holds AuditaNET's
+        /// permission over it; to anyone else it says so and shows nothing.
+        /// </summary>
+        [Fact]
+        public void Anfb_ShowsTheRequestsOnlyWithItsPermission()
+        {
+            using (Sql.UseConfig())
+            {
+                Install();
+                Start("ANFA", null, "2024-04-01", "2024-04-30");
+                Query("DELETE FROM dbtabpermit WHERE cvesist = 2 AND permiso = 6", GLOBAL.CONFIG.PassConnectionString);
+                Assert.Equal(new[] { "Información|Este usuario no tiene permisos para ejecutar el Monitor de Solicitudes SAT" }, Start("ANFB", null, "0", "0").Select(c => c.Item2));
+
+                Query("INSERT INTO dbtabpermit (cveuser, cvesist, permiso) SELECT ID, 2, 6 FROM dbtabpass WHERE LOGINPW = '" + Login + "'", GLOBAL.CONFIG.PassConnectionString);
+                Form monitor = Start("ANFB", null, "0", "0").Single().Item1;
+                Assert.Equal("Monitor Solicitudes SAT (WS) - 1", monitor.Text);
+                Assert.Equal(2, Grid(monitor, "SolicitudesGridControl").Rows.Cast<DataRow>().Count(r => (DateTime)r["FechaInicial"] == new DateTime(2024, 4, 1)));
+            }
+        }
+
+        /// <summary>
+        /// ANBF stores the e.firma with its certificate and key attached, and shows it; the SAT
+        /// requests sign with it.
+        /// </summary>
+        [Fact]
+        public void Anbf_StoresTheFielTheRequestsSignWith()
+        {
+            using (Sql.UseConfig())
+            {
+                Install();
+                Form screen = StoreFiel().Single().Item1;
+                Assert.Contains(Grid(screen, "FielGridControl").Rows.Cast<DataRow>(), r => (string)r["RFC"] == SATFixture.Rfc);
+                ConnectorSATCore.EntityObjects.CLS_FIEL_Info fiel = new ConnectorSATCore.CLS_FIEL_BAL(GLOBAL.CONFIG.SystemConnectionString, 1).GetFiel();
+                Assert.Equal(SAT.Cer, fiel.DataCer);
+                Assert.Equal(SAT.Key, fiel.DataKey);
+                Assert.Equal(SATFixture.Password, fiel.Password);
+            }
+        }
+
+        /// <summary>
+        /// ANRG asks SAT for the metadata of the period, imports them and records the request of
+        /// their CFDI for the service; the metadata against CFDI check (ANE99) then counts them by
+        /// day with no CFDI yet, and the search of missing UUIDs (ANEH) lists them.
+        /// </summary>
+        [Fact]
+        public void Anrg_BringsTheMetadataThatTheChecksThenShow()
+        {
+            using (Sql.UseConfig())
+            {
+                Install();
+                if (!FielStored) StoreFiel();
+                Assert.DoesNotContain(Start("ANRG", null, "2024-01-01", "2024-01-31", "1", "0", "0"), c => c.Item1.Name == "MessageBoxForm");
+                Assert.Equal(SATFixture.Uuids, Query("SELECT UUID FROM gMetadatosSAT WHERE NUM_DOC > 0 AND RFCEmisor = 'AAA010101AAA' ORDER BY UUID").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+                Assert.Equal(1, Query("SELECT COUNT(*) FROM SATProcessRequest WHERE NUM_DOC > 0 AND TipoSolicitud = 'CFDI' AND RFCEmisor = 'AAA010101AAA' AND FechaInicial = '2024-01-01'").Rows[0][0]);
+
+                DataTable check = Grid(Start("ANE99", null, "2024", "1", "2024", "2").Single(c => c.Item1.Name == "xANC990010").Item1, "ResultadoGridControl");
+                Assert.Equal(new[] { "2024-01-11|1|0|1", "2024-01-12|1|0|1" }, check.Rows.Cast<DataRow>().Select(r => string.Format("{0:yyyy-MM-dd}|{1}|{2}|{3}", r["Fecha"], r["Metadatos"], r["CFDI"], r["Faltantes"])));
+
+                DataTable missing = Grid(Start("ANEH", null, "2024-01-01", "2024-01-31", "1", "1").Single(c => c.Item1.Name == "xANC630010").Item1, "FaltantesGridControl");
+                Assert.Equal(SATFixture.Uuids, missing.Rows.Cast<DataRow>().Select(r => (string)r["UUID"]).OrderBy(x => x));
+            }
+        }
+    }
+}
