@@ -313,7 +313,8 @@ namespace SATProcessCore.BusinessLayer.Service
                 foreach (CLS_PaqueteInfo iPaquete in verificationInfo.Paquetes)
                 {
                     CLS_DescargaInfo descarga = new CLS_DescargaInfo();
-                    descarga = (CLS_DescargaInfo)WSPeticiones.DownloadFromSWSATOneByOne(_SolicitudInfo, downloadPath, ref error, iPaquete);
+                    // The connector answers with its own download entity: its fields are copied.
+                    descarga = new CLS_DescargaInfo(WSPeticiones.DownloadFromSWSATOneByOne(_SolicitudInfo, downloadPath, ref error, iPaquete) ?? new CLS_DescargaInfo());
                     // Unlike the automatic path, one failed package aborts the whole loop.
                     // Packages already saved stay saved.
                     if (!string.IsNullOrEmpty(error)) { throw new Exception(error); }
