@@ -205,5 +205,40 @@ namespace AuditaNET.Tests
                 Assert.Equal(SATFixture.Uuids, missing.Rows.Cast<DataRow>().Select(r => (string)r["UUID"]).OrderBy(x => x));
             }
         }
+
+        /// <summary>
+        /// Once the service has sent and verified a request of the period's CFDI (done here with
+        /// its classes), ANDA downloads the request's package from SAT and records it, and the
+        /// downloads screen (ANCO) shows it.
+        /// </summary>
+        [Fact]
+        public void Anda_DownloadsTheRequestThatAncoThenShows()
+        {
+            using (Sql.UseConfig())
+            {
+                Install();
+                if (!FielStored) StoreFiel();
+                SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL requests = new SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL(GLOBAL.CONFIG.SystemConnectionString);
+                LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudInfo request = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudInfo
+                {
+                    IdSolicitudUsuario = Guid.NewGuid().ToString(), FechaSolicitud = DateTime.Today, FechaInicial = new DateTime(2024, 1, 1), FechaFinal = new DateTime(2024, 1, 31, 23, 59, 59), RFCSolicitante = SATFixture.Rfc, RFCEmisor = SATFixture.Rfc,
+                    RFCReceptor = "", TipoSolicitud = "CFDI", Padre = ""
+                };
+                request.Id = requests.Save(request);
+                ConnectorSATCore.BusinessLayer.CLS_SATWS_Peticiones service = new ConnectorSATCore.BusinessLayer.CLS_SATWS_Peticiones(new SATProcessCore.BusinessLayer.SATWSProcess.CLS_Certificate_BAL().GetByConnection(GLOBAL.CONFIG.SystemConnectionString, 1));
+                Assert.Equal("", service.SendRequestWSSAT(request, ConnectorSATCore.SolicitaDescargaService.TipoDescargaMasivaTerceros.CFDI, ConnectorSATCore.EntityObjects.Enumeradores.Estado_Comprobante.Vigente, ConnectorSATCore.EntityObjects.Enumeradores.Complemento.NoAplica));
+                requests.Save(request);
+                new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess.CLS_Verificacion_BAL("").Save(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_VerificacionInfo(
+                    service.VerifyRequestWSSATNew(request, ConnectorSATCore.Requester.TipoDescargaMasivaTerceros.CFDI, ConnectorSATCore.EntityObjects.Enumeradores.Estado_Comprobante.Todos, ConnectorSATCore.EntityObjects.Enumeradores.Complemento.NoAplica)));
+
+                Assert.DoesNotContain(Start("ANDA", null, "0", "1", "0", request.Id.ToString()), c => c.Item1.Name == "MessageBoxForm");
+                DataTable downloads = Grid(Start("ANCO", null, "0", "0").Single().Item1, "DescargasGridControl");
+                DataRow download = Assert.Single(downloads.Rows.Cast<DataRow>(), r => (string)r["IdSolicitud"] == request.IdSolicitud);
+                using (Ionic.Zip.ZipFile package = Ionic.Zip.ZipFile.Read((string)download["RutaZip"]))
+                {
+                    Assert.Equal(SATFixture.Uuids.Select(u => u + ".xml"), package.EntryFileNames.OrderBy(x => x));
+                }
+            }
+        }
     }
 }
