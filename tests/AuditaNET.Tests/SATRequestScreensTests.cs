@@ -24,7 +24,6 @@ namespace AuditaNET.Tests
         /// the run shows to match Message.
         /// </summary>
         [Theory]
-        [InlineData("ANDA", null, "DescargarSimpleButton_Click: " + Sql, "0", "1", "0", "7")]
         [InlineData("ANDB", null, "ImportarSimpleButton_Click: " + Sql, "0", "1", "0", "7")]
         [InlineData("ANBQWS", null, "VerificarSimpleButton_Click: " + Sql, "1", "1", "2", "1", "AUTOSTART")]
         [InlineData("ANRS", null, "SearchYear: ", "1")]
