@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.Divisas;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.ImpLocal;
@@ -12,8 +13,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
     /// <summary>
     /// Install and update of the AuditaNET module: creates or completes its books (the master book
     /// of the CFDI read from the SAT, gMaestraSAT, its currency and local taxes complements, and the
-    /// general configuration with its one document) in the project's eBook database, all in one
-    /// transaction.
+    /// general configuration with its one document, the lists of articles 69 and 69-B with their
+    /// logs) in the project's eBook database, all in one transaction.
     /// </summary>
     public class ChkAuditaNET : CLS_AssemblyStructure
     {
@@ -49,7 +50,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 new CLS_TrasladosLocalesBAL().GetBookStructure(AssemblyName),
                 new CLS_RetencionesLocalesBAL().GetBookStructure(AssemblyName),
                 new CLS_GeneralConfig_BAL().GetBookStructure(AssemblyName)
-            };
+            }.Concat(Articulo69.CLS_ArticuloListaBAL.GetBookStructures(AssemblyName)).ToList();
         }
 
         /// <summary>

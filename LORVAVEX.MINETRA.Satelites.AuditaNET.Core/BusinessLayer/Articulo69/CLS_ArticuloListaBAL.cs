@@ -6,6 +6,9 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using LORVAVEX.MINETRA.CoreFoundation.Common.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69;
@@ -317,6 +320,43 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             var Result = new CLS_SendGridManager_BAL(Config.SmtpLogin).SendMail("AuditaNET", Para, string.Format("RFC en la lista del artículo {0}", Articulo), GetPlantilla(Lista), false, true, Adjuntos);
             if (!Result.Sended)
                 throw new Exception(string.Format("SendEmailResult: {0}", Result.Message));
+        }
+
+        /// <summary>
+        /// The books of both lists and their logs, for AuditaNET's install: each list with its
+        /// columns, the verifications (HistorialVerificacionArticulo69) with their counts and
+        /// amounts, the changes of investigation status and its catalogue (EstatusInvestigacion).
+        /// A field named Fecha... is a date, Is... a flag, one of the counts a number, any other text.
+        /// </summary>
+        public static List<CLS_BookStructure> GetBookStructures(string AssemblyName)
+        {
+            string[] Numeros = { "TotalVericacion", "CantidadEncontrados", "CantidadRFCClientes", "CantidadRFCProveedores", "TotalComprobantes", "TotalComprobantesClientes",
+                "TotalComprobantesProveedores", "MontoTotalFacturas", "MontoTotalClientes", "MontoTotalProveedores" };
+            Func<string, string, string[], CLS_BookStructure> Libro = (Nombre, Descripcion, Campos) =>
+            {
+                CLS_Template_Field_Collection Fields = new CLS_Template_Field_Collection();
+                foreach (string Campo in Campos)
+                {
+                    string Tipo = Campo.StartsWith("Fecha") ? "FECHA" : Campo.StartsWith("Is") ? "SINO" : Numeros.Contains(Campo) ? "NUMERO" : "TEXTO";
+                    Fields.Add(new CLS_Template_Fields
+                    {
+                        SectionType = 'E', FieldType = Tipo, FieldName = Campo, Description = Campo, Coord_X = 5, Coord_Y = 30 + 25 * Fields.Count, BaseField = Fields.Count + 2,
+                        Width = 112, ActualizaChecka = true, TabIndex = 4 * (Fields.Count + 1), Length = Tipo == "NUMERO" ? 18 : Campo == "RFC" ? 13 : Tipo == "TEXTO" ? 4000 : 0
+                    });
+                }
+                CLS_BookInfo Book = new CLS_BookInfo { Name = Nombre, Description = Descripcion, IsForModule = true, Status = CLS_BookInfo.eStatus.Busy };
+                return new CLS_BookStructure(AssemblyName, Book, Descripcion, new CLS_Template { Version = "1.0.0.0", Description = Nombre, Fields = Fields });
+            };
+            return new List<CLS_BookStructure>
+            {
+                Libro(BookArticulo69, "RFC de clientes y proveedores en la lista del artículo 69", ColumnsArticulo69),
+                Libro(BookArticulo69B, "RFC de clientes y proveedores en la lista del artículo 69-B", ColumnsArticulo69B),
+                Libro(CLS_HistorialArticulo69DAL.BookVerificacion, "Verificaciones de las listas de los artículos 69 y 69-B",
+                    new[] { "Articulo", "Accion", "FechaVerificacion" }.Concat(Numeros).Concat(new[] { "Message" }).ToArray()),
+                Libro(CLS_HistorialArticulo69DAL.BookEstatus, "Cambios de estatus de investigación de los RFC de las listas",
+                    new[] { "RFC", "Tipo", "Origen", "Estatus", "Comentarios", "FechaModificacionEstatus" }),
+                Libro(CLS_HistorialArticulo69DAL.BookCatalogoEstatus, "Estatus de investigación de los RFC de las listas", new[] { "Estatus" })
+            };
         }
 
         /// <summary>
