@@ -78,7 +78,7 @@ namespace AuditaNET.Tests
                 closer.Tick += (sender, e) =>
                 {
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is DevExpress.XtraWaitForm.WaitForm));
-                    if (top == null || Screens.Loading(top)) return;
+                    if (top == null || Screens.Loading(top) || Working(top)) return;
                     if (Fill != null && Screens.Message(top) == null)
                     {
                         Action<Form> fill = Fill;
@@ -93,6 +93,15 @@ namespace AuditaNET.Tests
                 new CLS_Execute().Start(new[] { Login, Password, Option }.Concat(Parameters).ToArray());
             }
             return closed;
+        }
+
+        /// <summary>
+        /// Whether the screen's check still runs (its timer1 ticks until it is done; an automatic
+        /// check then closes the screen itself).
+        /// </summary>
+        private static bool Working(Form Form)
+        {
+            return (Form.GetType().GetField("timer1", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(Form) as Timer)?.Enabled == true;
         }
 
         private static DataTable Grid(Form Form, string Name)
@@ -239,6 +248,42 @@ namespace AuditaNET.Tests
                     Assert.Equal(SATFixture.Uuids.Select(u => u + ".xml"), package.EntryFileNames.OrderBy(x => x));
                 }
             }
+        }
+
+        /// <summary>
+        /// The automatic check of article 69 (ANCJ 0 START) asks the list service (its stand-in)
+        /// for the company's clients and suppliers, stores those listed in the article's book with
+        /// their origin, logs the verification and shows them.
+        /// </summary>
+        [Fact]
+        public void Ancj_StoresTheClientsFoundInTheList()
+        {
+            string list = Path.GetTempFileName();
+            File.WriteAllText(list, "69|XAXX010101000|Publico en general|Firmes|Moral|2020-01-15|2020-02-01|2020-02-01|2020-02-02|2020-02-03\n69|CCC010101CCC|Empresa Tres|No localizados|Moral|2022-03-01|2022-03-15\n");
+            using (FacturakService.CLS_ListasNegrasServer service = new FacturakService.CLS_ListasNegrasServer(FacturakService.CLS_ListasNegrasServer.DefaultPort, list))
+            using (Sql.UseConfig())
+            {
+                service.Start();
+                Install();
+                // A client of the company, as the import of its issued CFDI leaves it.
+                LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook("gMaestraSAT", new List<CLS_FieldValues>
+                {
+                    new CLS_FieldValues("UUIDSAT", SATFixture.Uuids[0]), new CLS_FieldValues("RFCEmisorSAT", SATFixture.Rfc), new CLS_FieldValues("RFCReceptorSAT", "XAXX010101000"),
+                    new CLS_FieldValues("RazonSocialReceptorSAT", "PUBLICO EN GENERAL"), new CLS_FieldValues("OrigenSAT", "Clientes")
+                }, null, GLOBAL.CONFIG.SystemConnectionString);
+
+                OpenedForms opened = new OpenedForms();
+                try { Start("ANCJ", null, "0", "START"); }
+                finally { opened.Dispose(); }
+                Form screen = opened.Forms.OfType<LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69.xANP200111>().Single();
+                DataRow found = Assert.Single(Grid(screen, "gridControl1").Rows.Cast<DataRow>());
+                Assert.Equal("XAXX010101000|Firmes|Clientes", string.Join("|", found["RFC"], found["Tipo"], found["Origen"]));
+                DataRow stored = Assert.Single(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69.CLS_Articulo69BAL().GetListaRFC().Rows.Cast<DataRow>());
+                Assert.Equal("XAXX010101000|Firmes|Clientes", string.Join("|", stored["RFC"], stored["Tipo"], stored["Origen"]));
+                LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69.CLS_HistorialVerificacionArticulo69Info log = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69.CLS_HistorialVerificacionArticulo69BAL().GetLasHistorial("69");
+                Assert.Equal(new[] { 1, 1 }, new[] { log.TotalVericacion, log.CantidadEncontrados });
+            }
+            File.Delete(list);
         }
     }
 }
