@@ -2,19 +2,26 @@ using System;
 using System.IO;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using LORVAVEX.PROCNASA.BusinessLayer;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 
 namespace ConnectorSATCore.Downloader
 {
     /// <summary>
-    /// WCF client of the package download service, built from the default endpoint configuration.
+    /// WCF client of the package download service, built from its endpoint in the program's
+    /// configuration (CLS_CustomChannelFactory reads it from the file).
     /// </summary>
     public class DescargaMasivaTercerosServiceClient : ClientBase<IDescargaMasivaTercerosService>
     {
         private const string Tns = "http://DescargaMasivaTerceros.sat.gob.mx";
 
-        public DescargaMasivaTercerosServiceClient()
+        public DescargaMasivaTercerosServiceClient() : this(new CLS_CustomChannelFactory<IDescargaMasivaTercerosService>().Endpoint)
+        {
+        }
+
+        private DescargaMasivaTercerosServiceClient(ServiceEndpoint Endpoint) : base(Endpoint.Binding, Endpoint.Address)
         {
         }
 

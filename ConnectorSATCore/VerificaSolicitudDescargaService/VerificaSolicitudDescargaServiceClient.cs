@@ -1,13 +1,20 @@
 using System.ServiceModel;
+using System.ServiceModel.Description;
+using LORVAVEX.PROCNASA.BusinessLayer;
 
 namespace ConnectorSATCore.VerificaSolicitudDescargaService
 {
     /// <summary>
-    /// WCF client of the verification service, built from the default endpoint configuration.
+    /// WCF client of the verification service, built from its endpoint in the program's
+    /// configuration (CLS_CustomChannelFactory reads it from the file).
     /// </summary>
     public class VerificaSolicitudDescargaServiceClient : ClientBase<IVerificaSolicitudDescargaService>, IVerificaSolicitudDescargaService
     {
-        public VerificaSolicitudDescargaServiceClient()
+        public VerificaSolicitudDescargaServiceClient() : this(new CLS_CustomChannelFactory<IVerificaSolicitudDescargaService>().Endpoint)
+        {
+        }
+
+        private VerificaSolicitudDescargaServiceClient(ServiceEndpoint Endpoint) : base(Endpoint.Binding, Endpoint.Address)
         {
         }
 

@@ -11,7 +11,8 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
     /// configuration (system.serviceModel/client, the endpoint whose contract is the contract's
     /// ConfigurationName): callers read its Endpoint (binding and address) to build their client.
     /// The binding is built here from its configured security mode, since not every runtime
-    /// applies a binding configuration by itself.
+    /// applies a binding configuration by itself. Both are read from the program's file: on Mono,
+    /// once System.Web is used ConfigurationManager.GetSection reads the web configuration instead.
     /// </summary>
     public class CLS_CustomChannelFactory<T> : ChannelFactory<T>
     {
@@ -23,7 +24,7 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
         {
             ServiceContractAttribute contract = (ServiceContractAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(ServiceContractAttribute));
             string contractName = contract?.ConfigurationName ?? typeof(T).FullName;
-            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            ClientSection client = (ClientSection)ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("system.serviceModel/client");
             if (client != null)
             {
                 foreach (ChannelEndpointElement endpoint in client.Endpoints)
@@ -39,7 +40,7 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
 
         private static Binding CreateBinding(ChannelEndpointElement Endpoint)
         {
-            BindingsSection bindings = (BindingsSection)ConfigurationManager.GetSection("system.serviceModel/bindings");
+            BindingsSection bindings = (BindingsSection)ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("system.serviceModel/bindings");
             switch (Endpoint.Binding)
             {
                 case "wsHttpBinding":

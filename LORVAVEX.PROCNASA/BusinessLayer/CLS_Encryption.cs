@@ -82,7 +82,9 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
 
         private static Aes CreateAes()
         {
-            string key = ConfigurationManager.AppSettings[KeySettingName];
+            // On Mono, once System.Web is used ConfigurationManager.AppSettings reads the web
+            // configuration instead: the program's own file is then read.
+            string key = ConfigurationManager.AppSettings[KeySettingName] ?? ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[KeySettingName]?.Value;
             if (string.IsNullOrEmpty(key))
             {
                 throw new CryptographicException(string.Format("No se encontró la llave de cifrado [{0}] en la configuración del programa.", KeySettingName));
