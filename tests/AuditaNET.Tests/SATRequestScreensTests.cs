@@ -27,7 +27,6 @@ namespace AuditaNET.Tests
         [InlineData("ANDB", null, "ImportarSimpleButton_Click: " + Sql, "0", "1", "0", "7")]
         [InlineData("ANBQWS", null, "VerificarSimpleButton_Click: " + Sql, "1", "1", "2", "1", "AUTOSTART")]
         [InlineData("ANRS", null, "SearchYear: ", "1")]
-        [InlineData("ANEI", "FechasSimpleButton", "Generar: " + Sql)]
         public void ScreenReachesItsRequestClasses(string Option, string Button, string Message, params string[] Parameters)
         {
             CLS_Config99 Config = GLOBAL.CONFIG;

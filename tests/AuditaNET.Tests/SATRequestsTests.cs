@@ -46,15 +46,16 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
-        /// The user and the project, once for the replacement the collection shares.
+        /// The user and the project, once for the replacement the collection shares; the user
+        /// signed in on it, as the program's start leaves it.
         /// </summary>
         private void Install()
         {
-            if (Installed == Sql) return;
-            Sql.AddUser("SOL", Login, Password, "Usuario de solicitudes");
+            if (Installed != Sql) Sql.AddUser("SOL", Login, Password, "Usuario de solicitudes");
             CLS_Execute execute = new CLS_Execute();
             execute.LoadConfig();
             execute.Login(Login, Password);
+            if (Installed == Sql) return;
             new ChkAuditaNET().ExecuteAssemblyBookStructure();
             new ChkSATProcess().ExecuteAssemblyBookStructure();
             new CHKAuditaNET { EBookConnectionString = GLOBAL.CONFIG.SystemConnectionString, PasswordConnectionString = GLOBAL.CONFIG.PassConnectionString, EstuderConnectionString = GLOBAL.CONFIG.EstuderConnectionString, ProjectID = 1 }.ExecuteAssemblyBookStructure();
@@ -152,6 +153,29 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
+        /// The automatic requests (ANEI) by the dates chosen generate the period's user requests,
+        /// issued and received, for the service, and say how many.
+        /// </summary>
+        [Fact]
+        public void Anei_GeneratesTheRequestsOfTheDatesChosen()
+        {
+            using (Sql.UseConfig())
+            {
+                Install();
+                List<Tuple<Form, string>> closed = Start("ANEI", screen =>
+                {
+                    screen.Controls.Find("InicialDateEdit", true)[0].Text = "2024-05-01";
+                    screen.Controls.Find("FinalDateEdit", true)[0].Text = "2024-05-31";
+                    ((Button)screen.Controls.Find("FechasSimpleButton", true)[0]).PerformClick();
+                });
+                Assert.Contains(closed, c => c.Item2 == "Información|Se generaron 2 solicitud(es) usuario");
+                DataTable requests = Query("SELECT TipoComprobante, TipoSolicitud, EstatusSolicitud, FechaFinal FROM SolicitudUsuario WHERE NUM_DOC > 0 AND FechaInicial = '2024-05-01'");
+                Assert.Equal(new[] { "0|CFDI|3|2024-05-31 23:59:59", "1|CFDI|3|2024-05-31 23:59:59" },
+                    requests.Rows.Cast<DataRow>().Select(r => string.Format("{0}|{1}|{2}|{3:yyyy-MM-dd HH:mm:ss}", r[0], r[1], r[2], r[3])).OrderBy(x => x));
+            }
+        }
+
+        /// <summary>
         /// The monitor (ANFB) shows the project's requests to a user who holds AuditaNET's
         /// permission over it; to anyone else it says so and shows nothing.
         /// </summary>
@@ -230,7 +254,7 @@ namespace AuditaNET.Tests
                 SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL requests = new SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL(GLOBAL.CONFIG.SystemConnectionString);
                 LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudInfo request = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudInfo
                 {
-                    IdSolicitudUsuario = Guid.NewGuid().ToString(), FechaSolicitud = DateTime.Today, FechaInicial = new DateTime(2024, 1, 1), FechaFinal = new DateTime(2024, 1, 31, 23, 59, 59), RFCSolicitante = SATFixture.Rfc, RFCEmisor = SATFixture.Rfc,
+                    IdSolicitudUsuario = Guid.NewGuid().ToString(), FechaSolicitud = DateTime.Today, FechaInicial = new DateTime(2024, 1, 10), FechaFinal = new DateTime(2024, 1, 20, 23, 59, 59), RFCSolicitante = SATFixture.Rfc, RFCEmisor = SATFixture.Rfc,
                     RFCReceptor = "", TipoSolicitud = "CFDI", Padre = ""
                 };
                 request.Id = requests.Save(request);

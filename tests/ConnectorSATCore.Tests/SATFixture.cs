@@ -67,7 +67,9 @@ namespace ConnectorSATCore.Tests
                     + "<cfdi:Complemento><tfd:TimbreFiscalDigital UUID=\"{2}\" FechaTimbrado=\"2024-01-1{0}T10:01:00\" RfcProvCertif=\"SAT970701NN3\"/></cfdi:Complemento></cfdi:Comprobante>",
                     i + 1, Rfc, Uuids[i]));
             }
-            var connector = (ClientSettingsSection)ConfigurationManager.GetSection("applicationSettings/ConnectorSATCore.Properties.Settings");
+            // Read from the file, as the connector reads it: on Mono, once System.Web is used (by
+            // another test of the process) ConfigurationManager.GetSection reads the web configuration.
+            var connector = (ClientSettingsSection)ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("applicationSettings/ConnectorSATCore.Properties.Settings");
             Server = new CLS_SATDescargaMasiva(new Uri(connector.Settings.Get("AutenticacionUrl").Value.ValueXml.InnerText).Port, cfdis, TimeSpan.Zero);
             Server.Start();
         }
