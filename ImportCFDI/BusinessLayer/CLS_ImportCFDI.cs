@@ -7,6 +7,10 @@ using System.IO;
 using System.Linq;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.PROCNASA.DataAccess;
 using ReaderCFDI.Entity;
 using ReaderCFDI.Loader;
@@ -97,7 +101,7 @@ namespace ImportCFDI.BusinessLayer
                         {
                             CfdiDto Cfdi = Reader.Read(File.FullName);
                             CheckSettings(Cfdi, Settings);
-                            Save(Cfdi, Settings);
+                            Save(Cfdi, Settings, File);
                             if (!Settings.KeepFiles) File.Delete();
                         }
                         catch (Exception ex)
@@ -148,30 +152,42 @@ namespace ImportCFDI.BusinessLayer
                 }
             }
             DateTime Date = Settings.TipoFecha == FechaTimbrado ? Cfdi.FechaTimbrado : Cfdi.Fecha;
-            if ((Settings.FechaInicial != DateTime.MinValue && Date < Settings.FechaInicial) || (Settings.FechaFinal != DateTime.MinValue && Date > Settings.FechaFinal))
+            // A request with no period (a manual import) bounds nothing: its end, made the last
+            // second of the day, is still on the first day there is.
+            if ((Settings.FechaInicial.Date != DateTime.MinValue && Date < Settings.FechaInicial) || (Settings.FechaFinal.Date != DateTime.MinValue && Date > Settings.FechaFinal))
             {
                 throw new Exception(string.Format("La fecha {0:yyyy-MM-dd HH:mm:ss} está fuera del periodo.", Date));
             }
         }
 
-        private void Save(CfdiDto Cfdi, LoaderSettingsDto Settings)
+        private void Save(CfdiDto Cfdi, LoaderSettingsDto Settings, FileInfo File)
         {
             DataTable Existing = SqlHelper.ExecuteDatatableWithParameters(
                 string.Format("SELECT NUM_DOC FROM [{0}] WHERE NUM_DOC > 0 AND UUIDSAT = @UUID", HeaderTableName()),
                 ConnectionString, new SqlParameter("@UUID", Cfdi.Uuid));
             if (Existing.Rows.Count > 0 && !Settings.Overwrite) return;
 
-            List<CLS_FieldValues> Fields = GetFields(Cfdi, Settings);
-            if (!IsThereConnectionAzureBlob) Fields.Add(new CLS_FieldValues("XMLSAT", Cfdi.Xml));
             int MasterId;
-            if (Existing.Rows.Count > 0)
+            if (Cfdi.Version == "3.2" || Cfdi.Version == "3.3")
             {
-                MasterId = Convert.ToInt32(Existing.Rows[0]["NUM_DOC"]);
-                Functions.UpdateinBook(BookName, Fields, null, MasterId, ConnectionString);
+                MasterId = SaveWithComplements(File, Settings, Existing);
+                if (IsThereConnectionAzureBlob)
+                    SqlHelper.ExecuteDatatableWithParameters(string.Format("UPDATE [{0}] SET XMLSAT = NULL WHERE NUM_DOC = @MasterId", HeaderTableName()),
+                        ConnectionString, new SqlParameter("@MasterId", MasterId));
             }
             else
             {
-                MasterId = Functions.InsertinBook(BookName, Fields, null, ConnectionString);
+                List<CLS_FieldValues> Fields = GetFields(Cfdi, Settings);
+                if (!IsThereConnectionAzureBlob) Fields.Add(new CLS_FieldValues("XMLSAT", Cfdi.Xml));
+                if (Existing.Rows.Count > 0)
+                {
+                    MasterId = Convert.ToInt32(Existing.Rows[0]["NUM_DOC"]);
+                    Functions.UpdateinBook(BookName, Fields, null, MasterId, ConnectionString);
+                }
+                else
+                {
+                    MasterId = Functions.InsertinBook(BookName, Fields, null, ConnectionString);
+                }
             }
 
             if (IsThereConnectionAzureBlob)
@@ -186,6 +202,32 @@ namespace ImportCFDI.BusinessLayer
                     Command.ExecuteNonQuery();
                 }
             }
+        }
+
+        /// <summary>
+        /// A CFDI of the versions AuditaNET's import reads (3.2, 3.3) goes in through it, with its
+        /// invoice and concepts, its taxes, its payments and its payroll receipts, as a CFDI of the
+        /// company (Settings.RFCCompany, else the project's); an overwritten CFDI is deleted first.
+        /// Returns its NUM_DOC.
+        /// </summary>
+        private int SaveWithComplements(FileInfo File, LoaderSettingsDto Settings, DataTable Existing)
+        {
+            CLS_gMaestraSAT_BAL gMaestraBAL = new CLS_gMaestraSAT_BAL();
+            CLS_CompaniaInfo Company = string.IsNullOrWhiteSpace(Settings.RFCCompany)
+                ? new CLS_CompaniaBAL { ConnectionString = ConnectionString }.GetCompaniaInfo() : new CLS_CompaniaInfo { Rfc = Settings.RFCCompany };
+            foreach (DataRow Row in Existing.Rows)
+                gMaestraBAL.Delete(Convert.ToInt32(Row["NUM_DOC"]));
+            DataTable Result = new DataTable();
+            Result.Columns.Add("Resultado", typeof(string));
+            DataRow ResultRow = Result.Rows.Add();
+            CLS_gMaestraInfo gMaestraInfo = new CLS_gMaestraInfo();
+            CLS_BitacoraInfo BitacoraInfo = new CLS_BitacoraInfo();
+            gMaestraBAL.ImportComprobante(ref gMaestraInfo, ref BitacoraInfo, Company, File, ResultRow);
+            if (ResultRow["Resultado"] != DBNull.Value)
+                throw new Exception(ResultRow["Resultado"].ToString());
+            if (gMaestraInfo.ID <= 0)
+                throw new Exception(Company == null || string.IsNullOrWhiteSpace(Company.Rfc) ? "El proyecto no tiene empresa." : "El comprobante no pertenece a esta empresa");
+            return gMaestraInfo.ID;
         }
 
         private List<CLS_FieldValues> GetFields(CfdiDto Cfdi, LoaderSettingsDto Settings)

@@ -23,7 +23,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         }
 
         /// <summary>
-        /// Null when the project has no configuration recorded.
+        /// Empty (Id 0) when the project has no configuration recorded.
         /// </summary>
         public CLS_GeneralConfig_Info GetGeneralConfigInfo()
         {

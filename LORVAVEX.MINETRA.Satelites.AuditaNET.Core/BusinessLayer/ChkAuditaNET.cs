@@ -2,8 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.Divisas;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.ImpLocal;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Complementos.Pagos;
 using LORVAVEX.PROCNASA.Clases;
 using LORVAVEX.PROCNASA.DataAccess;
 
@@ -38,15 +42,70 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             return string.Empty;
         }
 
+        /// <summary>
+        /// The master book and its complements, then the books the import writes beside it (the
+        /// invoice with its concepts, its taxes, its payments, the payroll receipts: the columns
+        /// CLS_gMaestraSAT_DAL.Save3 and CLS_ReciboSAT_BAL write), the import log and the
+        /// classifications the viewers read.
+        /// </summary>
         public override List<CLS_BookStructure> GetDefaultBookStruct()
         {
+            CLS_ComplementosPagosSATDAL Pagos = new CLS_ComplementosPagosSATDAL();
             return new List<CLS_BookStructure>
             {
                 new CLS_gMaestraSAT_BAL().GetBookStructure(AssemblyName),
                 new CLS_Divisas_BAL().GetBookStructure(AssemblyName),
                 new CLS_ImpuestosLocalesBAL().GetBookStructure(AssemblyName),
                 new CLS_TrasladosLocalesBAL().GetBookStructure(AssemblyName),
-                new CLS_RetencionesLocalesBAL().GetBookStructure(AssemblyName)
+                new CLS_RetencionesLocalesBAL().GetBookStructure(AssemblyName),
+                Book(AssemblyName, CLS_gComprobanteSAT_DAL.m_BookName, "Facturas de los CFDI del SAT y sus conceptos",
+                    "IdgMaestraSAT:NUMERO:10", "UUIDSAT:TEXTO:36", "SerieSAT", "FolioSAT", "FechaSAT:FECHA", "FechaTimbradoSAT:FECHA", "FormaDePagoSAT",
+                    "CondicionesDePagoSAT:TEXTO:1000", "ConfirmacionSAT", "NoCertificadoSAT", "SelloCFDSAT:TEXTO:4000", "SelloSAT:TEXTO:4000", "EmisorRFCSAT",
+                    "EmisorRazonSocialSAT:TEXTO:500", "ReceptorRFCSAT", "ReceptorRazonSocialSAT:TEXTO:500", "ReceptorResidenciaFiscalSAT", "ReceptorNumRegIdTribSAT",
+                    "ReceptorUsoCFDISAT", "CfdiRelacionadoTipoRelacionSAT", "CfdiRelacionadoUUIDSAT:TEXTO:4000", "SubtotalSAT:NUMERO", "DescuentoSAT:NUMERO",
+                    "IvaSAT:NUMERO", "TotalSAT:NUMERO", "NoIdentificacionSAT:TEXTO:100:D", "ClaveProdServSAT:TEXTO:100:D", "ClaveUnidadSAT:TEXTO:100:D",
+                    "UnidadSAT:TEXTO:100:D", "DescripcionSAT:TEXTO:1000:D", "CantidadSAT:NUMERO:18:D", "ValorUnitarioSAT:NUMERO:18:D", "ImporteSAT:NUMERO:18:D",
+                    "DescuentoSAT:NUMERO:18:D"),
+                Book(AssemblyName, CLS_gMaestraSAT_DAL.BookImpuestosTraslados, "Impuestos trasladados de los CFDI del SAT",
+                    "IdComprobante:NUMERO:10", "impuesto", "tipoFactor", "tasa:NUMERO", "importe:NUMERO"),
+                Book(AssemblyName, CLS_gMaestraSAT_DAL.BookImpuestosRetenciones, "Impuestos retenidos de los CFDI del SAT",
+                    "IdComprobante:NUMERO:10", "impuesto", "importe:NUMERO"),
+                Book(AssemblyName, Pagos.BookName2, "Pagos de los complementos de pago del SAT",
+                    "OperacionIdSAT:NUMERO:10", "RFCSAT", "FechaPagoSAT:FECHA", "FormaDePagoPSAT", "MonedaPSAT", "MontoSAT:NUMERO", "NumOperacionSAT",
+                    "RfcEmisorCtaOrdSAT", "NomBancoOrdExtSAT", "CtaOrdenanteSAT", "RfcEmisorCtaBenSAT", "CtaBeneficiarioSAT", "TipoCadPagoSAT",
+                    "CertPagoSAT:TEXTO:4000", "CadPagoSAT:TEXTO:4000", "SelloPagoSAT:TEXTO:4000"),
+                Book(AssemblyName, Pagos.BookName3, "Documentos relacionados de los pagos del SAT",
+                    "OperacionIdSAT:NUMERO:10", "IdDocumentoSAT:TEXTO:36", "SerieSAT", "FolioSAT", "MonedaDRSAT", "TipoCambioDRSAT:NUMERO", "MetodoDePagoDRSAT",
+                    "NumParcialidadSAT:NUMERO", "ImpSaldoAntSAT:NUMERO", "ImpPagadoSAT:NUMERO", "ImpSaldoInsolutoSAT:NUMERO"),
+                Book(AssemblyName, CLS_gMaestraSAT_DAL.BookPagosImpuestos, "Impuestos de los pagos del SAT",
+                    "OperacionIdSAT:NUMERO:10", "TotalImpuestosRetenidosSAT:NUMERO", "TotalImpuestosTrasladadosSAT:NUMERO"),
+                Book(AssemblyName, CLS_gMaestraSAT_DAL.BookPagosTraslados, "Traslados de los pagos del SAT",
+                    "OperacionIdSAT:NUMERO:10", "ImpuestoPSAT", "TipoFactorPSAT", "TasaOCuotaPSAT:NUMERO", "ImportePSAT:NUMERO"),
+                Book(AssemblyName, CLS_gMaestraSAT_DAL.BookPagosRetenciones, "Retenciones de los pagos del SAT",
+                    "OperacionIdSAT:NUMERO:10", "ImpuestoPSAT", "ImportePSAT:NUMERO"),
+                Book(AssemblyName, CLS_ReciboSAT_DAL.m_BookName, "Recibos de nómina de los CFDI del SAT",
+                    "ClaveNominaSAT:TEXTO:255", "ComprobanteIdSAT:NUMERO:10", "TipoMovimientoSAT", "RFCSAT", "RazonSocialSAT:TEXTO:500", "SerieSAT", "FolioSAT",
+                    "MonedaSAT", "TipodeCambioSAT:NUMERO", "FormaPagoSAT", "MetodoPagoSAT", "CondicionesDePagoSAT:TEXTO:1000", "SubtotalSAT:NUMERO", "TotalSAT:NUMERO",
+                    "ConceptoPagoSAT:TEXTO:1000", "CalleSAT", "NoExteriorSAT", "NoInteriorSAT", "ColoniaSAT", "LocalidadSAT", "ReferenciaSAT", "MunicipioSAT",
+                    "EstadoSAT", "PaisSAT", "CodigoPostalSAT", "VersionSAT", "TipoNominaSAT", "FechaPagoSAT:FECHA", "FechaInicialPagoSAT:FECHA",
+                    "FechaFinalPagoSAT:FECHA", "NumDiasPagadosSAT:NUMERO", "NumEmpleadoSAT", "TipoRegimenSAT", "NumSeguridadSocialSAT", "DepartamentoSAT",
+                    "BancoSAT", "FechaInicioRelLaboralSAT:FECHA", "PuestoSAT", "TipoContratoSAT", "TipoJornadaSAT", "PeriodicidadPagoSAT",
+                    "SalarioBaseCotAporSAT:NUMERO", "RiesgoPuestoSAT", "SalarioDiarioIntegradoSAT:NUMERO", "RegistroPatronalSAT", "CURPSAT", "CLABESAT",
+                    "AntiguedadSAT", "EmisorCurpSAT", "RfcPatronOrigenSAT", "OrigenRecursoSAT", "MontoRecursoPropioSAT:NUMERO", "SindicalizadoSAT",
+                    "CuentaBancariaSAT", "ClaveEntFedSAT", "SubRFCLaboraSAT", "SubPorcentajeTiempoSAT:NUMERO", "TipoPercepcion_DeduccionSAT", "ClaveSAT",
+                    "ConceptoSAT:TEXTO:500", "ImporteGravadoSAT:NUMERO", "ImporteExentoSAT:NUMERO", "DeduccionImporteSAT:NUMERO", "AccionValorMercadoSAT:NUMERO",
+                    "AccionPrecioAlOtorgarseSAT:NUMERO", "JubTotalPagadoSAT:NUMERO", "JubTotalParcialidadSAT:NUMERO", "JubMontoDiarioSAT:NUMERO",
+                    "JubIngresoAcumulableSAT:NUMERO", "JubIngresoNoAcumulableSAT:NUMERO", "SepTotalPagadoSAT:NUMERO", "SepNumAniosServicioSAT:NUMERO",
+                    "SepUltimoSueldoMensOrdSAT:NUMERO", "SepIngresoAcumulableSAT:NUMERO", "SepIngresoNoAcumulableSAT:NUMERO", "TipoOtroPagoSAT",
+                    "OtroPagoClaveSAT", "OtroPagoConceptoSAT:TEXTO:500", "OtroPagoImporteSAT:NUMERO", "OtroPagoSubsidioCausadoSAT:NUMERO",
+                    "CompensacionSaldoAFavorSAT:NUMERO", "CompensacionAnioSAT:NUMERO", "CompensacionRemanenteSalFavSAT:NUMERO", "DiasIncapacidadSAT:NUMERO",
+                    "TipoIncapacidadSAT", "ImporteMonetarioSAT:NUMERO", "DescuentoIncapacidadSAT:NUMERO", "DiasHorasExtraSAT:NUMERO", "TipoHorasExtraSAT",
+                    "HorasExtraSAT:NUMERO", "ImportePagadoHorasExtraSAT:NUMERO"),
+                Book(AssemblyName, CLS_Bitacora_DAL.BookName, "Bitácora de importación de los CFDI del SAT",
+                    "IdgMaestraSAT:NUMERO:10", "FileNameSAT:TEXTO:255", "FullFileNameSAT:TEXTO:1000", "XMLSAT:ARCHIVO", "OrigenSAT", "EventoSAT",
+                    "MessageSAT:TEXTO:4000", "FechaImportacionSAT:FECHA", "FechaDeEventoSAT:FECHA", "UsuarioSAT"),
+                Book(AssemblyName, CLS_AgrupacionesSAT_DAL.m_BookName, "Clasificaciones de los CFDI del SAT",
+                    "DESCRIPCION:TEXTO:255", "Origen", "TipoComprobante")
             };
         }
 
@@ -73,6 +132,37 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 }
                 throw new Exception(string.Format("ExecuteAssemblyBookStructure: {0}", ex.Message));
             }
+        }
+
+        /// <summary>
+        /// A book of a module, its fields given as "Name[:TYPE[:Length[:D]]]" (TEXTO of 100 by
+        /// default, 18 for the other types; D puts the field in the detail table).
+        /// </summary>
+        internal static CLS_BookStructure Book(string Assembly, string Name, string Description, params string[] Fields)
+        {
+            CLS_Template Template = new CLS_Template { Version = "1.0.0", Description = Name };
+            foreach (string Field in Fields)
+            {
+                string[] Parts = Field.Split(':');
+                int Index = Template.Fields.Count;
+                string Type = Parts.Length > 1 ? Parts[1] : "TEXTO";
+                Template.Fields.Add(new CLS_Template_Fields
+                {
+                    SectionType = Parts.Length > 3 ? Parts[3][0] : 'E',
+                    FieldType = Type,
+                    FieldName = Parts[0],
+                    Description = Parts[0],
+                    Length = Parts.Length > 2 ? int.Parse(Parts[2]) : Type == "TEXTO" ? 100 : 18,
+                    Coord_X = 5,
+                    Coord_Y = 30 + 25 * Index,
+                    Width = 112,
+                    BaseField = Index + 2,
+                    TabIndex = 4 * (Index + 1),
+                    ActualizaChecka = true
+                });
+            }
+            CLS_BookInfo Info = new CLS_BookInfo { Name = Name, Description = Description, IsForModule = true, Status = CLS_BookInfo.eStatus.Busy };
+            return new CLS_BookStructure(Assembly, Info, Description, Template);
         }
     }
 }

@@ -22,16 +22,17 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
         }
 
         /// <summary>
-        /// Null when the book does not exist or holds no document.
+        /// An empty configuration (Id 0) when the book does not exist or holds no document, as
+        /// its callers check (GeneralConfig.Id &lt;= 0).
         /// </summary>
         public CLS_GeneralConfig_Info GetEntityObject()
         {
             try
             {
                 string TableName = new CLS_MAESTRA { ConnectionString = this.ConnectionString }.GetHeaderTableName(BookName);
-                if (string.IsNullOrWhiteSpace(TableName)) return null;
+                if (string.IsNullOrWhiteSpace(TableName)) return new CLS_GeneralConfig_Info();
                 DataTable dt = SqlHelper.ExecuteDatatable("SELECT TOP 1 * FROM [" + TableName + "] WHERE NUM_DOC > 0 ORDER BY NUM_DOC", this.ConnectionString);
-                return dt.Rows.Count == 0 ? null : GetEntityObject(dt.Rows[0]);
+                return dt.Rows.Count == 0 ? new CLS_GeneralConfig_Info() : GetEntityObject(dt.Rows[0]);
             }
             catch (Exception ex)
             {

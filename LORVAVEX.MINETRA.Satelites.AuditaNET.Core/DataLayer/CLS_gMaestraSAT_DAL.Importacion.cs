@@ -63,6 +63,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             int FolioPago = GetFolio(PagosDAL.BookName2, idPago);
             int FolioImp = GetFolio(BookPagosImpuestos, idImp);
             Offset(dtMaestra, FolioMaestra);
+            // The master row keeps its identity (BulkIns "3"): CVE_ENC is its NUM_DOC, as the loader numbers both.
+            foreach (DataRow Row in dtMaestra.Rows)
+                Row["CVE_ENC"] = Row["NUM_DOC"];
             Offset(dtComprobantesH, FolioComprobante, "IdgMaestraSAT", FolioMaestra);
             Offset(dtComprobantesD, FolioComprobante);
             Offset(dtTras, GetFolio(BookImpuestosTraslados, idTras), "IdComprobante", FolioMaestra);
