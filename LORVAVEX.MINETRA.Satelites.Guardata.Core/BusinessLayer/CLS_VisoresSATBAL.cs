@@ -36,12 +36,17 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 
         /// <summary>
         /// One document per generation of the viewers' data (VisoresSATData) of a company and
-        /// period. Nothing in Guardata writes it yet: its fields are the plainest its name implies.
+        /// period, with the totals of the viewers for a year, period, direction and CFDI type; its
+        /// table is VisoresSAT_ENC, as AuditaNET's CFDI analysis and IVA read it.
         /// </summary>
         public CLS_BookStructure GetBookStructure(string AssemblyName)
         {
-            return CLS_BookStructureBuilder.Build(AssemblyName, BookName, "Generaciones de los visores del SAT",
-                "RFC", "Anio:NUMERO", "Mes:NUMERO", "Modulo", "FechaGeneracion:FECHA", "Estatus", "Mensaje:TEXTO:4000");
+            return CLS_BookStructureBuilder.BuildWithTable(AssemblyName, BookName, BookName + "_ENC", "Generaciones de los visores del SAT",
+                "RFC", "Anio:NUMERO", "Mes:NUMERO", "Modulo", "FechaGeneracion:FECHA", "Estatus", "Mensaje:TEXTO:4000",
+                "EJERCICIO:NUMERO", "PERIODO", "FACTURA_DIRECCION", "CFDI_TIPO", "CANCELADAS:NUMERO", "VIGENTES:NUMERO", "SUBTOTAL:NUMERO",
+                "DESCUENTO:NUMERO", "SUBTOTAL_NETO:NUMERO", "RET_ISR:NUMERO", "RET_IVA:NUMERO", "RET_IEPS:NUMERO", "TRAS_IVA_BASE_PODEBI:NUMERO",
+                "TRAS_IVA_BASE_NO_OBJETO:NUMERO", "TRAS_IVA_BASE_EXENTO:NUMERO", "TRAS_IVA_BASE_0:NUMERO", "TRAS_IVA_BASE_8:NUMERO",
+                "TRAS_IVA_BASE_16:NUMERO", "TRAS_IVA_IMPUESTO_8:NUMERO", "TRAS_IVA_IMPUESTO_16:NUMERO", "TRAS_IEPS_BASE:NUMERO", "TRAS_IEPS_IMPUESTO:NUMERO");
         }
 
         /// <summary>
