@@ -1,7 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Drawing;
+using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.InternalBooks;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.Divisas;
@@ -105,8 +113,78 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                     "IdgMaestraSAT:NUMERO:10", "FileNameSAT:TEXTO:255", "FullFileNameSAT:TEXTO:1000", "XMLSAT:ARCHIVO", "OrigenSAT", "EventoSAT",
                     "MessageSAT:TEXTO:4000", "FechaImportacionSAT:FECHA", "FechaDeEventoSAT:FECHA", "UsuarioSAT"),
                 Book(AssemblyName, CLS_AgrupacionesSAT_DAL.m_BookName, "Clasificaciones de los CFDI del SAT",
-                    "DESCRIPCION:TEXTO:255", "Origen", "TipoComprobante")
+                    "DESCRIPCION:TEXTO:255", "Origen", "TipoComprobante"),
+                Book(AssemblyName, CLS_MesesDAL.BookName, "Meses del año", "NumeroMes:NUMERO", "NombreMes:TEXTO:20")
             };
+        }
+
+        /// <summary>
+        /// The procedures the summaries and the IVA run (the resources chk_NAME, with the tables of
+        /// the project's books in place of &lt;BOOK&gt;), made anew on each install.
+        /// </summary>
+        public static readonly string[] Procedures =
+        {
+            "usp_RPT_AuditaNet_ResumenAnualPagos", "usp_RPT_AuditaNet_ResumenAnualPagos2",
+            "usp_RPT_GET_IVA_CALCULO_MASTER", "usp_RPT_GET_IVA_CALCULO_RESUMEN_MENSUAL", "usp_RPT_GET_IVA_CALCULO_RESUMEN_MENSUAL_GROUPING",
+            "usp_RPT_GET_IVA_CALCULO_DETALLE_IMPUESTOS", "usp_RPT_GET_IVA_CALCULO_DETALLE_IMPUESTOS_GROUPING", "usp_RPT_GET_IVA_CALCULO_DETALLE_CFDI",
+            "usp_RPT_GET_IVA_CFDI_STRUCTURE"
+        };
+
+        /// <summary>
+        /// The dashboards of the IVA screens (month and tax summaries), a grid over the data their
+        /// screen hands in place of its SQL source.
+        /// </summary>
+        public static readonly string[][] Dashboards =
+        {
+            new[] { "Dashboard_IVA_Calculo_Resumen_Mensual_Group", "IVA por mes" },
+            new[] { "Dashboard_IVA_Calculo_Detalle_Impuestos_Group", "IVA por impuesto" }
+        };
+
+        /// <summary>
+        /// After the books: the twelve months of MESES when it has none, the IVA's table, the
+        /// procedures and the dashboards.
+        /// </summary>
+        private void VerifyReportsAndProcedures()
+        {
+            string ConnectionString = LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString;
+            if (new CLS_MesesDAL(ConnectionString).GetSimpleHelpTable().Rows.Count == 0)
+            {
+                string[] Meses = { "Enero", "Febrero", "Marzo", "Abril", "Mayo", "Junio", "Julio", "Agosto", "Septiembre", "Octubre", "Noviembre", "Diciembre" };
+                for (int i = 0; i < Meses.Length; i++)
+                    CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(CLS_MesesDAL.BookName, new List<CLS_FieldValues> { new CLS_FieldValues("NumeroMes", (i + 1).ToString(), ModEnums.FieldType.Number), new CLS_FieldValues("NombreMes", Meses[i]) }, null, ConnectionString);
+            }
+            SqlHelper.ExecuteDatatableWithParameters("IF OBJECT_ID(@Table, 'U') IS NULL EXEC(@Create)", ConnectionString,
+                new SqlParameter("@Table", "DBGTS_DET_IVA_DESGLOSE"), new SqlParameter("@Create", Resources.ResourceManager.GetString("chk_DBGTS_DET_IVA_DESGLOSE")));
+            CLS_MAESTRA Maestra = new CLS_MAESTRA { ConnectionString = ConnectionString };
+            CLS_ComplementosPagosSATDAL Pagos = new CLS_ComplementosPagosSATDAL();
+            Dictionary<string, string> Tables = new Dictionary<string, string>
+            {
+                { "<GMAESTRASAT>", Maestra.GetHeaderTableName(new CLS_gMaestraSAT_DAL().BookName) },
+                { "<TRASLADOS>", Maestra.GetHeaderTableName(CLS_gMaestraSAT_DAL.BookImpuestosTraslados) },
+                { "<RETENCIONES>", Maestra.GetHeaderTableName(CLS_gMaestraSAT_DAL.BookImpuestosRetenciones) },
+                { "<PAGOS>", Maestra.GetHeaderTableName(Pagos.BookName2) },
+                { "<DOCTOS>", Maestra.GetHeaderTableName(Pagos.BookName3) },
+                { "<MESES>", Maestra.GetHeaderTableName(CLS_MesesDAL.BookName) }
+            };
+            foreach (string Procedure in Procedures)
+            {
+                string Create = Resources.ResourceManager.GetString("chk_" + Procedure);
+                foreach (KeyValuePair<string, string> Table in Tables)
+                    Create = Create.Replace(Table.Key, Table.Value);
+                SqlHelper.ExecuteDatatableWithParameters("IF OBJECT_ID(@Procedure, 'P') IS NOT NULL EXEC(@Drop); EXEC(@Create);", ConnectionString,
+                    new SqlParameter("@Procedure", Procedure), new SqlParameter("@Drop", "DROP PROCEDURE [" + Procedure + "]"), new SqlParameter("@Create", Create));
+            }
+            CLS_DashboardBAL DashboardBAL = new CLS_DashboardBAL { ConnectionString = ConnectionString };
+            foreach (string[] Dashboard in Dashboards)
+            {
+                if (DashboardBAL.GetId(Dashboard[0]) == 0)
+                    new CLS_DashboardDAL { ConnectionString = ConnectionString }.Insert(new CLS_DashboardInfo
+                    {
+                        Name = Dashboard[0],
+                        XMLContent = string.Format("<Dashboard><Title Text=\"{0}\" /><DataSources><SqlDataSource ComponentName=\"dashboardSqlDataSource1\"><Name>{0}</Name></SqlDataSource></DataSources>" +
+                            "<Items><Grid ComponentName=\"gridDashboardItem1\" DataSource=\"dashboardSqlDataSource1\" /></Items></Dashboard>", Dashboard[1])
+                    });
+            }
         }
 
         /// <summary>
@@ -121,6 +199,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 Connections.StartConnectionsAndTransactions();
                 SqlHelper.CHKConnections = Connections;
                 int Result = base.ExecuteAssemblyBookStructure();
+                VerifyReportsAndProcedures();
                 Connections.CloseWithCommit();
                 return Result;
             }
