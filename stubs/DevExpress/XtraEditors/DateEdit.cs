@@ -68,6 +68,9 @@ namespace DevExpress.XtraEditors
 
         protected override void ShowValue(object Value)
         {
+            // A date the picker can't show (DateTime.MinValue, DevExpress's empty date) shows as none.
+            if (Value != null && ((DateTime)Value < Picker.MinDate || (DateTime)Value > Picker.MaxDate))
+                Value = null;
             Picker.Checked = Value != null;
             if (Value != null)
             {

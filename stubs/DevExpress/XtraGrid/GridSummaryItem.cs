@@ -9,8 +9,12 @@ namespace DevExpress.XtraGrid
         public string FieldName { get; set; }
         public string DisplayFormat { get; set; }
 
+        /// <summary>
+        /// A summary of no kind (None) until one is given, as DevExpress makes it.
+        /// </summary>
         public GridSummaryItem()
         {
+            SummaryType = SummaryItemType.None;
         }
 
         /// <summary>
