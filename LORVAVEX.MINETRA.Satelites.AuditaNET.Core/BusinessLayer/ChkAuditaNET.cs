@@ -10,6 +10,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.InternalBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.Divisas;
@@ -141,11 +142,17 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         };
 
         /// <summary>
-        /// After the books: the twelve months of MESES when it has none, the IVA's table, the
-        /// procedures and the dashboards.
+        /// After the books: AuditaNET's permissions over its origins (granted to every user when
+        /// created, as Guardata's install does its own), the twelve months of MESES when it has
+        /// none, the IVA's table, the procedures, the reports of CLS_gMaestraSAT_BAL (those an
+        /// install may rewrite, ActualizarPorChk) and the dashboards.
         /// </summary>
         private void VerifyReportsAndProcedures()
         {
+            CoreFoundation.ABCP.DataLayer.CLS_Permission Permission = new CoreFoundation.ABCP.DataLayer.CLS_Permission();
+            Permission.CreateSystemPermission(CLS_PermissionBAL.AuditaNetSystemId, (int)CLS_PermissionBAL.AuditaNet_Permissions.CLIENTES, "Clientes", true);
+            Permission.CreateSystemPermission(CLS_PermissionBAL.AuditaNetSystemId, (int)CLS_PermissionBAL.AuditaNet_Permissions.PROVEEDORES, "Proveedores", true);
+            Permission.CreateSystemPermission(CLS_PermissionBAL.AuditaNetSystemId, (int)CLS_PermissionBAL.AuditaNet_Permissions.RECIBOS, "Recibos de Nómina", true);
             string ConnectionString = LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString;
             if (new CLS_MesesDAL(ConnectionString).GetSimpleHelpTable().Rows.Count == 0)
             {
@@ -174,6 +181,23 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 SqlHelper.ExecuteDatatableWithParameters("IF OBJECT_ID(@Procedure, 'P') IS NOT NULL EXEC(@Drop); EXEC(@Create);", ConnectionString,
                     new SqlParameter("@Procedure", Procedure), new SqlParameter("@Drop", "DROP PROCEDURE [" + Procedure + "]"), new SqlParameter("@Create", Create));
             }
+            CLS_gMaestraSAT_BAL Reports = new CLS_gMaestraSAT_BAL();
+            Reports.GetOrCreateReportReporteFacturaResumen();
+            Reports.GetOrCreateReportReporteFacturaDetallado();
+            Reports.GetOrCreateReportReporteVentasxCliente();
+            Reports.GetOrCreateReportReporteVentasxProducto();
+            Reports.GetOrCreateReportReporteComprasxProveedor();
+            Reports.GetOrCreateReportReporteComprasxProducto();
+            Reports.GetOrCreateReportReporteFacturasDuplicadas();
+            Reports.GetOrCreateReportReporteHistorialdeSolicitudesXUsuario();
+            Reports.GetOrCreateReportReporteRecibosNomina();
+            Reports.GetOrCreateReportReporteRecibosdeNominaDetallado();
+            Reports.GetOrCreateReportReporteNomina3();
+            Reports.GetOrCreateReportReporteRecibosDuplicados();
+            Reports.GetOrCreateReportReporteNominasImportadas();
+            Reports.GetOrCreateReportReporteNominasImportadasSAT();
+            Reports.GetOrCreateReportReportePagosDetallado();
+            Reports.GetOrCreateReporteComprobantesConPagoLineal();
             CLS_DashboardBAL DashboardBAL = new CLS_DashboardBAL { ConnectionString = ConnectionString };
             foreach (string[] Dashboard in Dashboards)
             {

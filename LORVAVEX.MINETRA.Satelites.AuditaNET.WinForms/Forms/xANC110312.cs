@@ -124,7 +124,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             {
                 TempGridCheckMarkSelection.ClearSelection();
                 ComprobantesGridControl.DataSource = CurrentSettings.m_gMaestraBAL.GetRangofechas(new DateTime(DateTime.Today.Year, 1, 1).ToString("yyyy-MM-dd"),
-                    DateTime.Today.ToString("yyyy-MM-dd"), true, BusquedaPorcomboBoxEdit.Text);
+                    DateTime.Today.ToString("yyyy-MM-dd"), true, "'" + BusquedaPorcomboBoxEdit.Text + "'");
             }
             catch (Exception ex)
             {
