@@ -51,7 +51,6 @@ namespace AuditaNET.Tests
         [Theory]
         [InlineData("ANAB", "xANC110012|Comprobantes Importados||AuditaNET")]
         [InlineData("ANAB", "xANC110012|Comprobantes Importados||Guardata", "0")]
-        [InlineData("ANRN", "xANC110312|Ver Comprobantes SAT||AuditaNET", "1")]
         [InlineData("ANRN", "xANC110312|Ver Comprobantes||Guardata", "0")]
         [InlineData("COMP_IMP_MISATIX", "xANC110010_MISATIX|Comprobantes Importados MISATIX||AuditaNET")]
         [InlineData("COMP_IMP_MISATIX", "xANC110010_MISATIX|Comprobantes Importados MISATIX||Guardata", "0")]

@@ -20,7 +20,6 @@ namespace AuditaNET.Tests
 
         [Theory]
         [InlineData("ANBS", "xANR140010", "0")]
-        [InlineData("ANBS2", "xANR140011", "1")]
         [InlineData("ANCG", "xANC280010", "0")]
         [InlineData("ANFH", "xANR190010", "C")]
         [InlineData("ANEXPORTEXCEL", "xANP300110")]

@@ -8,6 +8,8 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
+using LORVAVEX.PROCNASA.DataAccess;
 using Tests.Common;
 using Xunit;
 
@@ -15,7 +17,8 @@ namespace AuditaNET.Tests
 {
     /// <summary>
     /// AuditaNET.exe's start against SQL Server's replacement: "USER PASS ANAE 0 AUTOSTART" signs
-    /// the user in and runs the module's install (ChkAuditaNET), which creates its books.
+    /// the user in and runs the module's install (ChkAuditaNET), which creates its books, the
+    /// months, the procedures of the summaries and the IVA, and its reports.
     /// </summary>
     [Collection(CLS_SqlServerCollection.Name)]
     public class SignInAndInstallTests
@@ -28,7 +31,8 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
-        /// Each book is in dbconf_bloq, with its header table (dbMaestra) holding the book's fields.
+        /// Each book is in dbconf_bloq, with its tables (dbMaestra) holding the book's fields;
+        /// the procedures, the twelve months and a report of the install are there.
         /// </summary>
         [Fact]
         public void SignedInUserInstallsTheBooks()
@@ -55,9 +59,14 @@ namespace AuditaNET.Tests
                 foreach (CLS_BookStructure book in new ChkAuditaNET().GetDefaultBookStruct())
                 {
                     CLS_BookInfo installed = books.GetBook(book.BookInfo.Name);
-                    List<string> columns = books.GetFieldColumns(installed.HeaderTableName).Rows.Cast<DataRow>().Select(row => row["COLUMN_NAME"].ToString()).ToList();
-                    Assert.All(book.Template.Fields, field => Assert.Contains(field.FieldName, columns, StringComparer.OrdinalIgnoreCase));
+                    Func<string, List<string>> columns = table => books.GetFieldColumns(table).Rows.Cast<DataRow>().Select(row => row["COLUMN_NAME"].ToString()).ToList();
+                    Assert.All(book.Template.Fields, field => Assert.Contains(field.FieldName, columns(field.SectionType == 'D' ? installed.DetailTableName : installed.HeaderTableName), StringComparer.OrdinalIgnoreCase));
                 }
+                string ebook = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem);
+                List<string> procedures = SqlHelper.ExecuteDatatable("SELECT name FROM sys.procedures", ebook).Rows.Cast<DataRow>().Select(row => row[0].ToString()).ToList();
+                Assert.All(ChkAuditaNET.Procedures, procedure => Assert.Contains(procedure, procedures));
+                Assert.Equal(12, new CLS_MesesBAL { ConnectionString = ebook }.GetSimpleHelpTable().Rows.Count);
+                Assert.NotNull(new CLS_ReportBAL { ConnectionString = ebook }.GetReport("NominasImportadasSAT"));
             }
         }
     }

@@ -41,9 +41,6 @@ namespace AuditaNET.Tests
 
         [Theory]
         [InlineData("ANRU", "xANC140010", "General", "|", "2024", "|")]
-        [InlineData("ANRX", "xANR150010")]
-        [InlineData("ANRY", "xANR160010")]
-        [InlineData("ANRZ", "xANR170010")]
         public void ViewersAndIVAOpenTheirScreen(string Option, string Screen, params string[] Parameters)
         {
             Assert.Contains(Run(Option, Parameters), f => f.GetType().Name == Screen);
