@@ -1,8 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using Names = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.CLS_GeneralConfig_Info.FieldNames;
@@ -50,22 +49,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             string[] Flags = { Names.EsDemo, Names.AutoImmportClient, Names.AutoImmportTrabajador, Names.AutoImmportSupplier, Names.AutoImmportProduct, Names.AutoImportTrabajadorProduct, Names.AutoImportSupplierProduct, Names.ImportarEspirit, Names.MostrarImpuestos, Names.MostrarImpuestosDet, Names.MostrarImpuestosSum, Names.EstadoDeCuentaCombustible, Names.TryMonth, Names.VisualizarResumen, Names.LimpiarBitacora };
             string[] Numbers = { Names.TypeBackupZip, Names.TipoMigracion, Names.IntervalDays, Names.PartDay1, Names.PartDay2, Names.DiasAntiguedad };
             string[] Texts = { Names.DownloadZipPath, Names.ContrasenaSAT, Names.FolderFacturasEmitidas, Names.FolderFacturasRecibidas, Names.TipoFecha, Names.FormatOutputName, Names.IDProyEspirit, Names.ImportErrorPath };
-            CLS_Template_Field_Collection Fields = new CLS_Template_Field_Collection();
-            foreach (string[] Group in new[] { Texts, Numbers, Flags })
-            {
-                foreach (string Name in Group)
-                {
-                    int Index = Fields.Count;
-                    Fields.Add(new CLS_Template_Fields
-                    {
-                        SectionType = 'E', FieldType = Group == Texts ? "TEXTO" : Group == Numbers ? "NUMERO" : "SINO", FieldName = Name, Description = Name,
-                        Coord_X = 5, Coord_Y = 30 + 25 * Index, BaseField = Index + 2, Width = 112, ActualizaChecka = true, TabIndex = 4 * (Index + 1),
-                        Length = Group == Texts ? 255 : Group == Numbers ? 18 : 1
-                    });
-                }
-            }
-            CLS_BookInfo Book = new CLS_BookInfo { Name = CLS_GeneralConfig_DAL.BookName, Description = "Configuracion general", IsForModule = true, Status = CLS_BookInfo.eStatus.Busy };
-            return new CLS_BookStructure(AssemblyName, Book, Book.Description, new CLS_Template { Version = "1.0.0.0", Description = Book.Name, Fields = Fields });
+            return ChkAuditaNET.Book(AssemblyName, CLS_GeneralConfig_DAL.BookName, "Configuracion general",
+                Texts.Select(x => x + ":TEXTO:255").Concat(Numbers.Select(x => x + ":NUMERO")).Concat(Flags.Select(x => x + ":SINO")).ToArray());
         }
 
         /// <summary>
@@ -74,7 +59,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         /// </summary>
         public void FillDefaulDataBase()
         {
-            if (GeneralConfigDAL.GetEntityObject() == null)
+            if (GeneralConfigDAL.GetEntityObject().Id <= 0)
                 CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(CLS_GeneralConfig_DAL.BookName, new List<CLS_FieldValues>
                 {
                     new CLS_FieldValues(Names.TipoFecha, "Fecha de Timbrado"), new CLS_FieldValues(Names.DownloadZipPath, "Descargas")

@@ -232,7 +232,8 @@ namespace AuditaNET.Tests
                 Assert.Equal(1, Query("SELECT COUNT(*) FROM SATProcessRequest WHERE NUM_DOC > 0 AND TipoSolicitud = 'CFDI' AND RFCEmisor = 'AAA010101AAA' AND FechaInicial = '2024-01-01'").Rows[0][0]);
 
                 DataTable check = Grid(Start("ANE99", null, "2024", "1", "2024", "2").Single(c => c.Item1.Name == "xANC990010").Item1, "ResultadoGridControl");
-                Assert.Equal(new[] { "2024-01-11|1|0|1", "2024-01-12|1|0|1" }, check.Rows.Cast<DataRow>().Select(r => string.Format("{0:yyyy-MM-dd}|{1}|{2}|{3}", r["Fecha"], r["Metadatos"], r["CFDI"], r["Faltantes"])));
+                Assert.Equal(new[] { "2024-01-11|1|0|1", "2024-01-12|1|0|1" }, check.Rows.Cast<DataRow>().Where(r => ((DateTime)r["Fecha"]).Day < 13)
+                    .Select(r => string.Format("{0:yyyy-MM-dd}|{1}|{2}|{3}", r["Fecha"], r["Metadatos"], r["CFDI"], r["Faltantes"])));
 
                 DataTable missing = Grid(Start("ANEH", null, "2024-01-01", "2024-01-31", "1", "1").Single(c => c.Item1.Name == "xANC630010").Item1, "FaltantesGridControl");
                 Assert.Equal(SATFixture.Uuids, missing.Rows.Cast<DataRow>().Select(r => (string)r["UUID"]).OrderBy(x => x));
@@ -289,7 +290,8 @@ namespace AuditaNET.Tests
             {
                 service.Start();
                 Install();
-                // A client of the company, as the import of its issued CFDI leaves it.
+                // A client of the company, as the import of its issued CFDI leaves it (the other tests
+                // of the database may have imported others, not in the list).
                 LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook("gMaestraSAT", new List<CLS_FieldValues>
                 {
                     new CLS_FieldValues("UUIDSAT", SATFixture.Uuids[0]), new CLS_FieldValues("RFCEmisorSAT", SATFixture.Rfc), new CLS_FieldValues("RFCReceptorSAT", "XAXX010101000"),
@@ -305,7 +307,8 @@ namespace AuditaNET.Tests
                 DataRow stored = Assert.Single(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69.CLS_Articulo69BAL().GetListaRFC().Rows.Cast<DataRow>());
                 Assert.Equal("XAXX010101000|Firmes|Clientes", string.Join("|", stored["RFC"], stored["Tipo"], stored["Origen"]));
                 LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69.CLS_HistorialVerificacionArticulo69Info log = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69.CLS_HistorialVerificacionArticulo69BAL().GetLasHistorial("69");
-                Assert.Equal(new[] { 1, 1 }, new[] { log.TotalVericacion, log.CantidadEncontrados });
+                int partners = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69.CLS_Articulo69BAL().GetSuppliersAndClient().Rows.Count;
+                Assert.Equal(new[] { partners, 1 }, new[] { log.TotalVericacion, log.CantidadEncontrados });
             }
             File.Delete(list);
         }

@@ -7,8 +7,6 @@ using System.Net;
 using System.Text;
 using LORVAVEX.MINETRA.CoreFoundation.Common.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69;
@@ -332,21 +330,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
         {
             string[] Numeros = { "TotalVericacion", "CantidadEncontrados", "CantidadRFCClientes", "CantidadRFCProveedores", "TotalComprobantes", "TotalComprobantesClientes",
                 "TotalComprobantesProveedores", "MontoTotalFacturas", "MontoTotalClientes", "MontoTotalProveedores" };
-            Func<string, string, string[], CLS_BookStructure> Libro = (Nombre, Descripcion, Campos) =>
-            {
-                CLS_Template_Field_Collection Fields = new CLS_Template_Field_Collection();
-                foreach (string Campo in Campos)
-                {
-                    string Tipo = Campo.StartsWith("Fecha") ? "FECHA" : Campo.StartsWith("Is") ? "SINO" : Numeros.Contains(Campo) ? "NUMERO" : "TEXTO";
-                    Fields.Add(new CLS_Template_Fields
-                    {
-                        SectionType = 'E', FieldType = Tipo, FieldName = Campo, Description = Campo, Coord_X = 5, Coord_Y = 30 + 25 * Fields.Count, BaseField = Fields.Count + 2,
-                        Width = 112, ActualizaChecka = true, TabIndex = 4 * (Fields.Count + 1), Length = Tipo == "NUMERO" ? 18 : Campo == "RFC" ? 13 : Tipo == "TEXTO" ? 4000 : 0
-                    });
-                }
-                CLS_BookInfo Book = new CLS_BookInfo { Name = Nombre, Description = Descripcion, IsForModule = true, Status = CLS_BookInfo.eStatus.Busy };
-                return new CLS_BookStructure(AssemblyName, Book, Descripcion, new CLS_Template { Version = "1.0.0.0", Description = Nombre, Fields = Fields });
-            };
+            Func<string, string, string[], CLS_BookStructure> Libro = (Nombre, Descripcion, Campos) => ChkAuditaNET.Book(AssemblyName, Nombre, Descripcion, Campos.Select(Campo =>
+                Campo + (Campo.StartsWith("Fecha") ? ":FECHA" : Campo.StartsWith("Is") ? ":SINO" : Numeros.Contains(Campo) ? ":NUMERO" : Campo == "RFC" ? ":TEXTO:13" : ":TEXTO:4000")).ToArray());
             return new List<CLS_BookStructure>
             {
                 Libro(BookArticulo69, "RFC de clientes y proveedores en la lista del artículo 69", ColumnsArticulo69),
