@@ -274,7 +274,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
                     "D.{9} AS NoIdentificacion, D.{10} AS Descripcion, D.{11} AS Cantidad, D.{12} AS ValorUnitario, D.{13} AS Importe " +
                     "FROM [{0}] M INNER JOIN [{1}] C ON C.{14} = M.NUM_DOC AND C.NUM_DOC > 0 INNER JOIN [{2}] D ON D.{15} = C.NUM_DOC AND D.NUM_DOC > 0 " +
                     "WHERE M.NUM_DOC > 0 AND ISNULL(M.{16}, 0) = 0 AND M.{17} = @ORIGEN AND CONVERT(DATE, M.{6}) BETWEEN @FECHA_I AND @FECHA_F ORDER BY M.{6}, M.{3}",
-                    MasterTable(), Table(CLS_gComprobanteDAL.m_BookName), Table(CLS_gComprobanteDAL.m_DetailBookName), Datos.uuid, Datos.Serie, Datos.Folio, Datos.FechaFacturacion, Datos.RFCEmisor,
+                    MasterTable(), Table(CLS_gComprobanteDAL.m_BookName), DetailTable(), Datos.uuid, Datos.Serie, Datos.Folio, Datos.FechaFacturacion, Datos.RFCEmisor,
                     Datos.RFCReceptor, Detalle.NoIdentificacion, Detalle.Descripcion, Detalle.Cantidad, Detalle.ValorUnitario, Detalle.Importe, Comprobante.IdgMaestra, Detalle.IdComprobante, Datos.Cancelado, Datos.Origen),
                 Question("@FECHA_I", "Fecha Inicio", "FECHA"), Question("@FECHA_F", "Fecha Fin", "FECHA"), Question("@ORIGEN", "Origen", "TEXTO"));
         }
@@ -385,7 +385,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
                 string.Format("SELECT D.{3} AS NoIdentificacion, MAX(D.{4}) AS Descripcion, {5}SUM(D.{6}) AS Total " +
                     "FROM [{0}] M INNER JOIN [{1}] C ON C.{7} = M.NUM_DOC AND C.NUM_DOC > 0 INNER JOIN [{2}] D ON D.{8} = C.NUM_DOC AND D.NUM_DOC > 0 " +
                     "WHERE M.NUM_DOC > 0 AND ISNULL(M.{9}, 0) = 0 AND M.{10} = @ANIO AND M.{11} = @ORIGEN GROUP BY D.{3} ORDER BY SUM(D.{6}) DESC",
-                    MasterTable(), Table(CLS_gComprobanteDAL.m_BookName), Table(CLS_gComprobanteDAL.m_DetailBookName), Detalle.NoIdentificacion, Detalle.Descripcion, months, Detalle.Importe,
+                    MasterTable(), Table(CLS_gComprobanteDAL.m_BookName), DetailTable(), Detalle.NoIdentificacion, Detalle.Descripcion, months, Detalle.Importe,
                     Comprobante.IdgMaestra, Detalle.IdComprobante, Datos.Cancelado, Datos.Año, Datos.Origen),
                 Question("@ANIO", "Año", "NUMERO"), Question("@ORIGEN", "Origen", "TEXTO"));
         }
@@ -462,7 +462,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
             string totals = string.Format("SELECT D.{3} AS NoIdentificacion, MAX(D.{4}) AS Descripcion, SUM(D.{5}) AS Cantidad, SUM(D.{6}) AS Total " +
                 "FROM [{0}] M INNER JOIN [{1}] C ON C.IdgMaestra = M.NUM_DOC AND C.NUM_DOC > 0 INNER JOIN [{2}] D ON D.{7} = C.NUM_DOC AND D.NUM_DOC > 0 " +
                 "WHERE M.NUM_DOC > 0 AND ISNULL(M.{8}, 0) = 0 AND M.{9} = @ANIO AND M.{10} = '{11}' GROUP BY D.{3}",
-                MasterTable(), Table(CLS_gComprobanteDAL.m_BookName), Table(CLS_gComprobanteDAL.m_DetailBookName), Detalle.NoIdentificacion, Detalle.Descripcion, Detalle.Cantidad, Detalle.Importe,
+                MasterTable(), Table(CLS_gComprobanteDAL.m_BookName), DetailTable(), Detalle.NoIdentificacion, Detalle.Descripcion, Detalle.Cantidad, Detalle.Importe,
                 Detalle.IdComprobante, Datos.Cancelado, Datos.Año, Datos.Origen, Origen);
             return Pareto ? ParetoOf(totals) : totals + " ORDER BY Total DESC";
         }
@@ -520,6 +520,16 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         private string MasterTable()
         {
             return Table(gMaestraDAL.BookName);
+        }
+
+        /// <summary>
+        /// The table of the invoice lines' book, which the module's install verifies (VerifyFields)
+        /// only after its reports: the book is made here first when it is missing.
+        /// </summary>
+        private string DetailTable()
+        {
+            new CLS_gComprobanteBAL { ConnectionString = ConnectionString }.VerifyDetailFields();
+            return Table(CLS_gComprobanteDAL.m_DetailBookName);
         }
 
         /// <summary>

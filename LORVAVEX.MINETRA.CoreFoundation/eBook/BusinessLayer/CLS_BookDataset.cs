@@ -78,9 +78,15 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
             }
         }
 
+        /// <summary>
+        /// Inside a module's structure check the adapter works on its transaction (SqlHelper's
+        /// CHKConnections), where the books it made are.
+        /// </summary>
         private SqlDataAdapter CreateAdapter(string Sql)
         {
-            SqlDataAdapter adapter = new SqlDataAdapter(Sql, ConnectionString) { MissingSchemaAction = MissingSchemaAction.AddWithKey };
+            SqlTransaction check = PROCNASA.DataAccess.SqlHelper.CHKConnections?.GetTransaction(ConnectionString);
+            SqlDataAdapter adapter = check == null ? new SqlDataAdapter(Sql, ConnectionString) : new SqlDataAdapter(new SqlCommand(Sql, check.Connection, check));
+            adapter.MissingSchemaAction = MissingSchemaAction.AddWithKey;
             new SqlCommandBuilder(adapter);
             return adapter;
         }

@@ -158,7 +158,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer
                     {
                         string procedure = ProcedurePrefix + Report.Name;
                         command.Parameters.Clear();
-                        command.CommandText = String.Format("IF OBJECT_ID(N'dbo.{0}', N'P') IS NOT NULL DROP PROCEDURE dbo.{0}", procedure);
+                        command.CommandText = String.Format("IF OBJECT_ID(N'dbo.[{0}]', N'P') IS NOT NULL DROP PROCEDURE dbo.[{0}]", procedure);
                         command.ExecuteNonQuery();
                         command.CommandText = GetCreateProcedure(procedure, Report.SQLStatement, Questions);
                         command.ExecuteNonQuery();
@@ -194,7 +194,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer
                 parameters.Add(String.Format("{0} {1} = NULL", question.FilterName, type));
             }
             StringBuilder sql = new StringBuilder();
-            sql.AppendLine(String.Format("CREATE PROCEDURE dbo.{0}", Procedure));
+            sql.AppendLine(String.Format("CREATE PROCEDURE dbo.[{0}]", Procedure));
             sql.AppendLine(String.Join("," + Environment.NewLine, parameters));
             sql.AppendLine("AS");
             sql.AppendLine("BEGIN");
