@@ -68,16 +68,16 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 
         /// <summary>
         /// The CFDI of a period whose issuer gives no tax regime (RegimenFiscal), the ones option
-        /// GKE brings up to date.
+        /// GKE brings up to date (GKE asks for the dates @FECHA_INICIAL and @FECHA_FINAL).
         /// </summary>
         public int GetOrCreateReportCFDINoHasRegimenFiscal()
         {
             CLS_gMaestraInfo.FieldNames F = new CLS_gMaestraInfo.FieldNames();
             return Report(ReportCFDINoHasRegimenFiscal, "Comprobantes sin régimen fiscal",
                 string.Format("SELECT M.NUM_DOC AS Id, M.{1} AS UUID, M.{2} AS RFCEmisor, M.{3} AS RazonSocialEmisor, M.{4} AS FechaFacturacion, M.{5} AS Origen FROM [{0}] M " +
-                    "WHERE M.NUM_DOC > 0 AND M.{6} NOT LIKE '%RegimenFiscal=%' AND CONVERT(DATE, M.{4}) BETWEEN @FECHA_I AND @FECHA_F ORDER BY M.{4}",
+                    "WHERE M.NUM_DOC > 0 AND M.{6} NOT LIKE '%RegimenFiscal=%' AND CONVERT(DATE, M.{4}) BETWEEN @FECHA_INICIAL AND @FECHA_FINAL ORDER BY M.{4}",
                     Table(CLS_gMaestraDAL.m_BookName), F.uuid, F.RFCEmisor, F.RazonSocialEmisor, F.FechaFacturacion, F.Origen, F.XML),
-                CLS_gMaestraBAL.Question("@FECHA_I", "Fecha Inicio", "FECHA"), CLS_gMaestraBAL.Question("@FECHA_F", "Fecha Fin", "FECHA"));
+                CLS_gMaestraBAL.Question("@FECHA_INICIAL", "Fecha Inicio", "FECHA"), CLS_gMaestraBAL.Question("@FECHA_FINAL", "Fecha Fin", "FECHA"));
         }
 
         /// <summary>

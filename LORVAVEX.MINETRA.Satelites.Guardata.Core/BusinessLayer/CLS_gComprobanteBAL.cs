@@ -34,12 +34,13 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         }
 
         /// <summary>
-        /// The invoice headers' book (gComprobanteENC), with the fields CLS_gComprobanteDAL writes.
+        /// The invoice headers' book (gComprobanteENC), with the fields CLS_gComprobanteDAL writes
+        /// (the UUID as long as the master book's: a CFDI's second payment is imported as UUID-1).
         /// </summary>
         public CLS_BookStructure GetBookStructure(string AssemblyName)
         {
             return CLS_BookStructureBuilder.Build(AssemblyName, CLS_gComprobanteDAL.m_BookName, "Encabezados de las facturas",
-                "IdgMaestra:NUMERO:10", "UUID:TEXTO:36", "Serie", "Folio", "InvoiceDate:FECHA", "FechaTimbrado:FECHA", "FormaDePago", "CondicionesDePago:TEXTO:1000",
+                "IdgMaestra:NUMERO:10", "UUID", "Serie", "Folio", "InvoiceDate:FECHA", "FechaTimbrado:FECHA", "FormaDePago", "CondicionesDePago:TEXTO:1000",
                 "NoCertificadoSAT", "SelloCFD:TEXTO:4000", "SelloSAT:TEXTO:4000", "EmisorRFC", "EmisorRazonSocial:TEXTO:500", "ReceptorRFC", "ReceptorRazonSocial:TEXTO:500",
                 "ReceptorUsoCFDI", "CfdiRelacionadoTipoRelacion", "CfdiRelacionadoUUID:TEXTO:4000", "Subtotal:NUMERO", "Descuento:NUMERO", "Iva:NUMERO", "Total:NUMERO");
         }

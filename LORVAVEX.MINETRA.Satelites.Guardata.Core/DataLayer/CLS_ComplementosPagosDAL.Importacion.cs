@@ -16,14 +16,15 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         public const string m_BookNameTraslado = "ComplementosPagosTraslado";
 
         /// <summary>
-        /// Adds a document with the fields given (name, value) to the book; returns its NUM_DOC.
+        /// Adds a document with the fields given (name, value) to the book; returns its NUM_DOC. A
+        /// value the CFDI lacks (null) is stored as NULL.
         /// </summary>
         public int Insert(string BookName, string ConnectionString, params string[] Fields)
         {
             List<CLS_FieldValues> values = new List<CLS_FieldValues>();
             for (int i = 0; i + 1 < Fields.Length; i += 2)
             {
-                values.Add(new CLS_FieldValues(Fields[i], Fields[i + 1] ?? string.Empty, ModEnums.FieldType.String));
+                values.Add(new CLS_FieldValues(Fields[i], Fields[i + 1], ModEnums.FieldType.String));
             }
             return Functions.InsertinBook(BookName, values, null, string.IsNullOrEmpty(ConnectionString) ? this.ConnectionString : ConnectionString);
         }

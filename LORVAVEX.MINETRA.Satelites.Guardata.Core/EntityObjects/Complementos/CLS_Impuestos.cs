@@ -14,7 +14,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos
 
         public string TotalImpuestosRetenidos { get; set; }
         public string TotalImpuestosTrasladados { get; set; }
-        public List<CLS_Retencion> Retenciones { get; set; }
-        public List<CLS_Traslado> Traslados { get; set; }
+        // Empty until read: the import walks them without checking.
+        public List<CLS_Retencion> Retenciones { get; set; } = new List<CLS_Retencion>();
+        public List<CLS_Traslado> Traslados { get; set; } = new List<CLS_Traslado>();
     }
 }

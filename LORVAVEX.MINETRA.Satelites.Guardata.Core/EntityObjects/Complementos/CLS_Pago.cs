@@ -46,7 +46,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos
         public string CadPago { get; set; }
         public string SelloPago { get; set; }
 
-        public List<CLS_DoctoRelacionado> Documentos { get; set; }
-        public List<CLS_Impuestos> Impuestos { get; set; }
+        // Empty until read: the import walks them without checking (a payment without taxes).
+        public List<CLS_DoctoRelacionado> Documentos { get; set; } = new List<CLS_DoctoRelacionado>();
+        public List<CLS_Impuestos> Impuestos { get; set; } = new List<CLS_Impuestos>();
     }
 }

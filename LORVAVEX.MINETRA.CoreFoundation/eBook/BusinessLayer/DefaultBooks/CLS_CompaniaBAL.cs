@@ -28,7 +28,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks
         }
 
         /// <summary>
-        /// The company's book (Compania), for a module's installer: its RFC, name and trade name.
+        /// The company's book (eFact_CompanyInfo), for a module's installer: its RFC, name and trade name.
         /// </summary>
         public CLS_BookStructure GetCompanyInfoBookStructure(string AssemblyName)
         {

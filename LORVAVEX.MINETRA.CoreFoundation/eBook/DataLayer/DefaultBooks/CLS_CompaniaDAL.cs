@@ -7,11 +7,12 @@ using LORVAVEX.PROCNASA.DataAccess;
 namespace LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks
 {
     /// <summary>
-    /// Reads the company of the project: the first live document of the Compania book.
+    /// Reads the company of the project: the first live document of its book, eFact_CompanyInfo
+    /// (the book the programs' company configuration opens).
     /// </summary>
     public class CLS_CompaniaDAL
     {
-        public const string BookName = "Compania";
+        public const string BookName = "eFact_CompanyInfo";
 
         public string ConnectionString { get; set; }
 
