@@ -195,13 +195,16 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         }
 
         /// <summary>
-        /// The CFDI of that year and month (its name) in the groupings given (all when none).
+        /// The CFDI of that year and month (its name) in the groupings given (all when none). A
+        /// grouping takes the CFDI of its origin and type, as the screens of imported CFDI read it
+        /// (025 xANC110012); one that names neither takes them all.
         /// </summary>
         public virtual List<CLS_gMaestraInfo> GetEntityObjects(int Anio, string Mes, List<int> AgrupacionIds)
         {
             CLS_gMaestraInfo.FieldNames fields = gMaestraDAL.FieldName;
-            return gMaestraDAL.GetByPeriodo(Anio, Mes, AgrupacionIds == null ? "" : string.Join(",", AgrupacionIds)).Rows.Cast<DataRow>()
-                .Select(Row => gMaestraDAL.GetEntityObjects(Row, fields)).ToList();
+            List<CLS_AgrupacionesInfo> groups = new CLS_AgrupacionesBAL { ConnectionString = ConnectionString }.GetEntityObjects().FindAll(x => AgrupacionIds != null && AgrupacionIds.Contains(x.Id));
+            return gMaestraDAL.GetByPeriodo(Anio, Mes).Rows.Cast<DataRow>().Select(Row => gMaestraDAL.GetEntityObjects(Row, fields))
+                .Where(x => groups.Count == 0 || groups.Any(g => (string.IsNullOrEmpty(g.Origen) || g.Origen == x.Origen) && (string.IsNullOrEmpty(g.TipoComprobante) || g.TipoComprobante == x.TipoComprobante))).ToList();
         }
 
         public virtual DataTable GetResumenMensual(int Anio, int Mes, string Origen)

@@ -33,15 +33,13 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         }
 
         /// <summary>
-        /// The live CFDI of that year and month (its name, e.g. Enero) in the groupings given (all
-        /// when none).
+        /// The live CFDI of that year and month (its name, e.g. Enero).
         /// </summary>
-        public virtual DataTable GetByPeriodo(int Anio, string Mes, string AgrupacionIds)
+        public virtual DataTable GetByPeriodo(int Anio, string Mes)
         {
             CLS_gMaestraInfo.FieldNames F = FieldName;
-            return Query(string.Format("SELECT * FROM [{0}] WHERE NUM_DOC > 0 AND [{1}] = @Anio AND [{2}] = @Mes AND (@Agrupaciones = '' OR ',' + @Agrupaciones + ',' LIKE '%,' + CAST([{3}] AS NVARCHAR(20)) + ',%') ORDER BY NUM_DOC",
-                GetHeaderTable(), F.Año, F.Mes, F.AgrupacionId),
-                new SqlParameter("@Anio", Anio), new SqlParameter("@Mes", Mes ?? ""), new SqlParameter("@Agrupaciones", AgrupacionIds ?? ""));
+            return Query(string.Format("SELECT * FROM [{0}] WHERE NUM_DOC > 0 AND [{1}] = @Anio AND [{2}] = @Mes ORDER BY NUM_DOC", GetHeaderTable(), F.Año, F.Mes),
+                new SqlParameter("@Anio", Anio), new SqlParameter("@Mes", Mes ?? ""));
         }
 
         /// <summary>

@@ -23,10 +23,12 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.Importacion
 
         /// <summary>
         /// Count rows from Start (in the order of OrderBy) of the columns Fields of the rows that
-        /// meet the condition.
+        /// meet the condition; none asked, none read (SQL Server refuses FETCH NEXT 0 ROWS).
         /// </summary>
         public DataTable GetXMLCFDIByRange(string TableName, int Start, int Count, string Fields, string Where, string OrderBy, string ConnectionString)
         {
+            if (Count <= 0)
+                return new DataTable();
             return SqlHelper.ExecuteDatatableWithParameters(string.Format("SELECT {0} FROM {1} WHERE {2} ORDER BY {3} OFFSET @Start ROWS FETCH NEXT @Count ROWS ONLY", Fields, TableName, Where, OrderBy),
                 ConnectionString, new SqlParameter("@Start", Start), new SqlParameter("@Count", Count));
         }
