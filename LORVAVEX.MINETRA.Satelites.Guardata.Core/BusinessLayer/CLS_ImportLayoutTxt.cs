@@ -84,7 +84,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         }
 
         /// <summary>
-        /// The gMaestra columns of one layout line; Anio and Mes come from FechaFacturacion.
+        /// The gMaestra columns of one layout line; Anio and Mes (its name, as the CFDI import and
+        /// the reports read it) come from FechaFacturacion.
         /// </summary>
         private static List<CLS_FieldValues> GetFieldValues(string[] Values, int IdSucursal)
         {
@@ -99,7 +100,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
             }
             DateTime fecha = DateTime.Parse(Values[3].Trim(), CultureInfo.InvariantCulture);
             fields.Add(new CLS_FieldValues("Anio", fecha.Year.ToString(), ModEnums.FieldType.Number));
-            fields.Add(new CLS_FieldValues("Mes", fecha.Month.ToString("00")));
+            fields.Add(new CLS_FieldValues("Mes", CLS_IoXMLBAL.MonthNames[fecha.Month - 1]));
             fields.Add(new CLS_FieldValues("Sucursal", IdSucursal.ToString()));
             return fields;
         }

@@ -25,7 +25,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         private const string NamespaceTimbre = "http://www.sat.gob.mx/TimbreFiscalDigital";
         private const string NamespaceImpLocal = "http://www.sat.gob.mx/implocal";
 
-        private static readonly string[] MonthNames = { "Enero", "Febrero", "Marzo", "Abril", "Mayo", "Junio", "Julio", "Agosto", "Septiembre", "Octubre", "Noviembre", "Diciembre" };
+        internal static readonly string[] MonthNames = { "Enero", "Febrero", "Marzo", "Abril", "Mayo", "Junio", "Julio", "Agosto", "Septiembre", "Octubre", "Noviembre", "Diciembre" };
 
         /// <summary>
         /// The database of the company the records are for; the current project's unless set.
