@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes;
-using LORVAVEX.PROCNASA;
 using Tests.Common;
 using Xunit;
 
@@ -9,7 +8,8 @@ namespace Guardata.Core.Tests
 {
     /// <summary>
     /// Guardata's headless entry (016 CLS_Execute.ExecuteOption, as ServerZero calls it with
-    /// "USER PASS CODE params" and the folder of Lorvavex.sys) against SQL Server's replacement.
+    /// "USER PASS CODE params" and the folder of Lorvavex.sys) against SQL Server's replacement: a
+    /// wrong password is refused (HeadlessJobsTests signs in and runs the options).
     /// </summary>
     [Collection(CLS_SqlServerCollection.Name)]
     public class HeadlessSignInTests
@@ -19,24 +19,6 @@ namespace Guardata.Core.Tests
         public HeadlessSignInTests(CLS_SqlServerFixture Sql)
         {
             this.Sql = Sql;
-        }
-
-        /// <summary>
-        /// Past the sign-in, ZSU looks for the CFDI of the last month in the gMaestra book, which
-        /// a project without Guardata's install lacks: nothing to update, and the run succeeds.
-        /// </summary>
-        [Fact]
-        public void UserSignsInAndTheOptionRuns()
-        {
-            Sql.AddUser("HDL", "servidor", "Clave.8", "Usuario de ServerZero");
-            using (Sql.UseConfig())
-            {
-                var response = new CLS_Execute().ExecuteOption(Guid.NewGuid().ToString(), "servidor Clave.8 ZSU 1 " + Path.GetTempPath(), Sql.Folder);
-
-                Assert.Equal("El proceso de actualización se realizó correctamente.", response.Description);
-                Assert.True(response.OK);
-                Assert.Equal("HDL", GLOBAL.gUsuario.Iniciales);
-            }
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Resources;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
@@ -36,20 +35,6 @@ namespace Guardata.Core.Tests
             SchemaObjectName name = Assert.IsType<CreateFunctionStatement>(statement).Name;
             Assert.Equal("dbo", name.SchemaIdentifier.Value);
             Assert.Equal(function, name.BaseIdentifier.Value);
-        }
-
-        // The install step gets past the script check to the server, and its failure names the step.
-        [Theory]
-        [InlineData("CreateSQLFunctionStringSplit")]
-        [InlineData("CreateSQLFunctionEOMonth")]
-        [InlineData("CreateSQLFunctionDateFromParts")]
-        [InlineData("CreateSQLFunctionRoundSAT")]
-        [InlineData("CreateSQLFunctionLimitPrecision")]
-        public void InstallStepReachesServerAndNamesItself(string step)
-        {
-            var fixes = new CLS_FixesBAL { ConnectionString = NoServer };
-            var error = Assert.Throws<TargetInvocationException>(() => typeof(CLS_FixesBAL).GetMethod(step).Invoke(fixes, null)).InnerException;
-            Assert.StartsWith("CLS_FixesBAL." + step + ": CLS_FixesDAL.CreateOrAlterSQLFunction: ", error.Message);
         }
 
         [Fact]

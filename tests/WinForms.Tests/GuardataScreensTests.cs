@@ -52,14 +52,12 @@ namespace WinForms.Tests
         }
 
         /// <summary>
-        /// The update runs only on a range whose start is not after its end; a one-day range is
-        /// one, as the end date counts up to 23:59:59. Whatever the update ends in, the range and
-        /// the button are usable again.
+        /// The update runs only on a range whose start is not after its end (GuardataJobsTests runs
+        /// one). Whatever the update ends in, the range and the button are usable again.
         /// </summary>
         [Theory]
         [InlineData(null, "2021-03-15", "Exception btnExecuteUpdateCanceled_ItemClick")]
         [InlineData("2021-03-16", "2021-03-15", "La fecha inicial no debe ser mayor a la fecha final")]
-        [InlineData("2021-03-15", "2021-03-15", "UpdateStatusCfdis")]
         public void UpdateRunsOnAnOrderedRange(string Start, string End, string Message)
         {
             using (xGDP100010 form = new xGDP100010())
