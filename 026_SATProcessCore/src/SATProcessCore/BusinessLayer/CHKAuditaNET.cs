@@ -99,10 +99,6 @@ namespace SATProcessCore.BusinessLayer
                 (new ThirdPartyLicensesBAL().GetBookStructure(m_AssemblyName)),
                 (new CLS_CuadresDiariosBAL("").GetBookStructure(m_AssemblyName)),
                 (new CLS_CFDIsFaltantesBAL("").GetBookStructure(m_AssemblyName)),
-                // The project's FIEL, which the SAT requests sign with (CLS_FIEL_BAL) and ANBF stores.
-                CLS_TemplateFieldsBuilder.GetBookStructure(m_AssemblyName, LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.CLS_FielTemporal_DAL.BookName, "1.0.0.0",
-                    "RutaCertificado|Certificado|TEXTO|500", "RutaKey|Llave|TEXTO|500", "ClavePrivada|Clave privada|TEXTO|500", "RFC|RFC",
-                    "ValidoDe|Válido de|FECHA", "ValidoHasta|Válido hasta|FECHA", "Notificar|Notificar|SINO"),
             };
 
             return list;
