@@ -119,6 +119,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 Book(AssemblyName, CLS_AgrupacionesSAT_DAL.m_BookName, "Clasificaciones de los CFDI del SAT",
                     "DESCRIPCION:TEXTO:255", "Origen", "TipoComprobante"),
                 Book(AssemblyName, CLS_MesesDAL.BookName, "Meses del año", "NumeroMes:NUMERO", "NombreMes:TEXTO:20"),
+                FielBook(AssemblyName),
                 new CLS_GeneralConfig_BAL().GetBookStructure(AssemblyName)
             }.Concat(Articulo69.CLS_ArticuloListaBAL.GetBookStructures(AssemblyName)).ToList();
         }
@@ -246,6 +247,18 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         /// A book of a module, its fields given as "Name[:TYPE[:Length[:D]]]" (TEXTO of 100 by
         /// default, 18 for the other types; D puts the field in the detail table).
         /// </summary>
+        /// <summary>
+        /// The project's e.firma, which ANBF (xANCE100010) stores and the SAT requests read, in the
+        /// table of the book's own name, the one its reader (CLS_FielTemporal_DAL) queries.
+        /// </summary>
+        private static CLS_BookStructure FielBook(string Assembly)
+        {
+            CLS_BookStructure Fiel = Book(Assembly, CLS_FielTemporal_DAL.BookName, "e.firma (FIEL) del proyecto", "RutaCertificado:TEXTO:1000", "RutaKey:TEXTO:1000",
+                "ClavePrivada:TEXTO:1000", "RFC:TEXTO:15", "ValidoDe:FECHA", "ValidoHasta:FECHA", "Notificar:SINO");
+            Fiel.BookInfo.HeaderTableName = CLS_FielTemporal_DAL.BookName;
+            return Fiel;
+        }
+
         internal static CLS_BookStructure Book(string Assembly, string Name, string Description, params string[] Fields)
         {
             CLS_Template Template = new CLS_Template { Version = "1.0.0", Description = Name };

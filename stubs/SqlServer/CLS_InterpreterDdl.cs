@@ -557,7 +557,8 @@ namespace SqlServer
         {
             string q = CLS_Catalog.Quote(Meta.Schema);
             string work = "__rebuild_" + Meta.SqliteTable;
-            object sequence = CLS_Catalog.Scalar(Connection, string.Format("SELECT seq FROM {0}.sqlite_sequence WHERE name = @p0", q), Old.SqliteTable);
+            // SQLite keeps sqlite_sequence only once a table of the database has an identity.
+            object sequence = Old.IdentityColumn == null ? null : CLS_Catalog.Scalar(Connection, string.Format("SELECT seq FROM {0}.sqlite_sequence WHERE name = @p0", q), Old.SqliteTable);
             CLS_Catalog.Execute(Connection, "PRAGMA legacy_alter_table = ON");
             try
             {
@@ -647,7 +648,10 @@ namespace SqlServer
                 if (meta.Type == "U")
                 {
                     CLS_Catalog.Execute(Connection, "DROP TABLE " + meta.QualifiedName);
-                    CLS_Catalog.Execute(Connection, string.Format("DELETE FROM {0}.sqlite_sequence WHERE name = @p0", CLS_Catalog.Quote(meta.Schema)), meta.SqliteTable);
+                    if (meta.IdentityColumn != null)
+                    {
+                        CLS_Catalog.Execute(Connection, string.Format("DELETE FROM {0}.sqlite_sequence WHERE name = @p0", CLS_Catalog.Quote(meta.Schema)), meta.SqliteTable);
+                    }
                     if (IdentityInsert != null && IdentityInsert.ObjectId == meta.ObjectId && IdentityInsert.Schema == meta.Schema)
                     {
                         IdentityInsert = null;

@@ -50,7 +50,8 @@ namespace SATProcessCore.Tests
         {
             Sql.AddUser("SVW", "servicio2", "Clave.6", "Otro usuario del servicio");
             Assert.False(Start("SVW", "Clave.7"));
-            string log = Path.Combine(SATProcessCore.Global.Funciones.ExecPath, "ServiceLog", DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyyMMdd") + ".txt");
+            DateTime today = SATProcessCore.Global.Funciones.GetDateTimeNow();
+            string log = Path.Combine(SATProcessCore.Global.Funciones.ExecPath, "ServiceLog", today.ToString("yyyy-MM-dd"), today.ToString("yyyyMMdd") + ".txt");
             Assert.Contains("Login: Error al tratar de cargar la configuración del proyecto. Corrija y renicie el servicio: Login: El usuario especificado no existe, favor de verificar los datos.", File.ReadAllText(log));
         }
 

@@ -12,10 +12,10 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
         public enum FieldType
         {
             Text = 0,
-            TEXT = Text, Texto = Text, String = Text, Campo = Text, cTEXTO = Text, ftString = Text, vString = Text, entFld_cString = Text,
+            TEXT = Text, Texto = Text, String = Text, Campo = Text, cTEXTO = Text, cNUMERO = Text, ftString = Text, vString = Text, entFld_cString = Text,
             Number = 1,
             INTxt = Number, Int32 = Number, Numero = Number, Numeric = Number, NumberType = Number, TYPE_NUMERIC = Number, NumeroEntero = Number, Int = Number, INTEGER = Number,
-            Double = Number, Float = Number, cNUMERO = Number, cENTERO = Number, ftNumber = Number, ftNumeric = Number, vInt = Number, entFld_cInt = Number,
+            Double = Number, Float = Number, cENTERO = Number, ftNumber = Number, ftNumeric = Number, vInt = Number, entFld_cInt = Number,
             Date = 2,
             DATExt = Date, DATE = Date, Fecha = Date, DateTime = Date, Datetime = Date, TYPE_DATE = Date, cFECHAHORA = Date, ftDate = Date, ftDateTime = Date, vDate = Date,
             Logic = 3,
