@@ -10,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
-using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
@@ -54,6 +53,19 @@ namespace WinForms.Tests
             Assert.Contains("Informacion|Proceso terminado.", Run("CHK", null));
             Assert.All(new[] { "gMaestra", "gComprobanteENC", "gComprobanteDET", "ComplementosPagosPago", "gRecibos", CLS_CompaniaDAL.BookName }, book => Assert.NotNull(Table(book)));
             Assert.NotNull(SqlHelper.ExecuteScalar("SELECT OBJECT_ID(N'dbo.[usp_RPT_GetVentasCliente80-20_Guardata]', N'P')", Sql.ConnectionString(CLS_SqlServerFixture.DbSystem)));
+        }
+
+        /// <summary>
+        /// GAC records the company: on the install's empty book it opens a new document, which
+        /// Guardar writes (Ready); opened again, it shows that document and saves a change to it.
+        /// </summary>
+        [Fact]
+        public void CompanyIsRecordedThroughItsDocument()
+        {
+            Ready();
+            Company("NombreComercial", "KEMPER");
+            DataRow company = Assert.Single(Book(CLS_CompaniaDAL.BookName, "Rfc", "EKU9003173C9"));
+            Assert.Equal(new object[] { 1m, "ESCUELA KEMPER URGATE", "KEMPER" }, new[] { company["NUM_DOC"], company["RazonSocial"], company["NombreComercial"] });
         }
 
         /// <summary>
@@ -413,10 +425,21 @@ namespace WinForms.Tests
                 if (Imports.ContainsKey(Sql.Folder + "|ready")) return;
                 Sql.AddUser("GJT", Login, Password, "Usuario de los trabajos de Guardata");
                 Run("CHK", null);
-                Functions.InsertinBook(CLS_CompaniaDAL.BookName, new List<CLS_FieldValues> { new CLS_FieldValues("Rfc", "EKU9003173C9"), new CLS_FieldValues("RazonSocial", "ESCUELA KEMPER URGATE") }, null,
-                    Sql.ConnectionString(CLS_SqlServerFixture.DbSystem));
+                Company("Rfc", "EKU9003173C9", "RazonSocial", "ESCUELA KEMPER URGATE");
                 Imports[Sql.Folder + "|ready"] = null;
             }
+        }
+
+        /// <summary>
+        /// Types the fields (name, value, ...) into the company's document that GAC opens and saves it.
+        /// </summary>
+        private void Company(params string[] Fields)
+        {
+            Run("GAC", form =>
+            {
+                for (int i = 0; i < Fields.Length; i += 2) Get<DevExpress.XtraGrid.Views.Grid.GridView>(form, "DocumentGridView").SetRowCellValue(0, Fields[i], Fields[i + 1]);
+                Click(form, "SaveBarButtonItem");
+            });
         }
 
         /// <summary>

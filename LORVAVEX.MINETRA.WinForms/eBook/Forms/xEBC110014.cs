@@ -1,5 +1,7 @@
 using System;
+using System.Data;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
@@ -7,12 +9,15 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 namespace LORVAVEX.MINETRA.WinForms.eBook.Forms
 {
     /// <summary>
-    /// Shows a document of a book: the header row of folio DocumentNumber of book BookId.
+    /// A document of a book: the header row of folio DocumentNumber of book BookId, new (the book's
+    /// next folio) when the book holds none; Guardar writes what the user typed into the book.
     /// </summary>
     public class xEBC110014 : eBookGeneralRibbonForm
     {
         internal GridControl DocumentGridControl;
         internal GridView DocumentGridView;
+        internal BarButtonItem SaveBarButtonItem;
+        private CLS_BookDataset Document;
 
         public xEBC110014()
         {
@@ -23,6 +28,9 @@ namespace LORVAVEX.MINETRA.WinForms.eBook.Forms
             DocumentGridView = new GridView(DocumentGridControl) { Name = "DocumentGridView" };
             DocumentGridControl.MainView = DocumentGridView;
             ClientPanel.Controls.Add(DocumentGridControl);
+            SaveBarButtonItem = new BarButtonItem { Name = "SaveBarButtonItem", Caption = "Guardar" };
+            SaveBarButtonItem.ItemClick += SaveBarButtonItem_ItemClick;
+            AddRibbonButtons("Documento", "Documento", SaveBarButtonItem);
             Load += xEBC110014_Load;
         }
 
@@ -47,7 +55,41 @@ namespace LORVAVEX.MINETRA.WinForms.eBook.Forms
             Text = string.Format("Documento {0}", DocumentNumber);
             try
             {
-                DocumentGridControl.DataSource = new CLS_BookDataset(BookId, OnlyOneDocument ? string.Format("NUM_DOC = {0}", DocumentNumber) : "", "", false).HeaderTable;
+                Document = new CLS_BookDataset(BookId, OnlyOneDocument ? string.Format("NUM_DOC = {0}", DocumentNumber) : "", "", false);
+                if (OnlyOneDocument && Document.HeaderTable.Rows.Count == 0)
+                {
+                    Document.HeaderTable.Rows.Add(NewDocument(Document.HeaderTable));
+                }
+                DocumentGridControl.DataSource = Document.HeaderTable;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(string.Format("xEBC110014: {0}", ex.Message), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+        }
+
+        /// <summary>
+        /// The document that follows the last one (DocumentNumber, as the callers hand it), with the
+        /// book's key, the date and the user.
+        /// </summary>
+        private DataRow NewDocument(DataTable Header)
+        {
+            DataRow row = Header.NewRow();
+            row["CVE_BLOQ"] = BookId;
+            row["NUM_DOC"] = Math.Max(DocumentNumber, 0) + 1;
+            row["FHA_ALTA"] = DateTime.Now;
+            row["USUARIO"] = PROCNASA.GLOBAL.gUsuario == null ? (object)DBNull.Value : PROCNASA.GLOBAL.gUsuario.Login;
+            return row;
+        }
+
+        private void SaveBarButtonItem_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            try
+            {
+                DocumentGridView.PostEditor();
+                BindingContext[Document.HeaderTable].EndCurrentEdit();
+                Document.Update();
+                SetProgramMessage("Documento guardado.");
             }
             catch (Exception ex)
             {
