@@ -353,21 +353,23 @@ namespace WinForms.Tests
         }
 
         /// <summary>
-        /// In the folder the build puts Guardata.exe in (bin/CONFIGURATION at the root), a hand-off
-        /// (EXPORTARXML) starts the AuditaNET.exe beside it with the user and its option, and
-        /// AuditaNET.exe signs in on the same database (it holds a connection to the same server).
+        /// Guardata.exe, started in the folder the build puts it in (bin/CONFIGURATION at the root), hands
+        /// off (EXPORTARXML by a process, XANC220010 by the shell's command line) to the AuditaNET.exe
+        /// beside it with the user and its option, and AuditaNET.exe signs in on the same database
+        /// (it holds a connection to the same server).
         /// </summary>
-        [Fact]
-        public void HandOffStartsAuditaNETOnTheSameDatabase()
+        [Theory]
+        [InlineData("EXPORTARXML", Factura, "EXPORTARXMLPAGOS " + Factura)]
+        [InlineData("XANC220010", null, "xANC220010")]
+        public void HandOffStartsAuditaNETOnTheSameDatabase(string Code, string Parameter, string Option)
         {
             Ready();
             string root = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             while (!File.Exists(Path.Combine(root, "Suite.slnx"))) root = Path.GetDirectoryName(root);
             string folder = Path.Combine(root, "bin", Path.GetFileName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')));
-            string sys = Path.Combine(folder, "Lorvavex.sys"), original = File.ReadAllText(sys), directory = Environment.CurrentDirectory, started = null;
+            string sys = Path.Combine(folder, "Lorvavex.sys"), original = File.ReadAllText(sys), started = null;
             bool connected = false;
             File.Copy(Path.Combine(Sql.Folder, "Lorvavex.sys"), sys, true);
-            Environment.CurrentDirectory = folder;
             Task watcher = Task.Run(() =>
             {
                 for (int i = 0; i < 1200 && started == null; i++, Thread.Sleep(100))
@@ -375,7 +377,7 @@ namespace WinForms.Tests
                     {
                         string line = "";
                         try { line = File.ReadAllText(Path.Combine(process, "cmdline")).Replace('\0', ' ').Trim(); } catch (IOException) { }
-                        if (!line.EndsWith(Factura)) continue;
+                        if (!line.EndsWith(" " + Option)) continue;
                         started = line;
                         for (int j = 0; j < 600 && !connected; j++, Thread.Sleep(100)) connected = ConnectedTo(process, Sql.Port);
                         Process.GetProcessById(int.Parse(Path.GetFileName(process))).Kill();
@@ -383,15 +385,17 @@ namespace WinForms.Tests
             });
             try
             {
-                Run("EXPORTARXML", null, Factura);
+                using (Process guardata = Process.Start(new ProcessStartInfo("mono", string.Join(" ", new[] { "Guardata.exe", Login, Password, Code, Parameter }.Where(x => x != null))) { WorkingDirectory = folder, UseShellExecute = false }))
+                {
+                    watcher.Wait();
+                    if (!guardata.WaitForExit(60000)) guardata.Kill();
+                }
             }
             finally
             {
-                Environment.CurrentDirectory = directory;
                 File.WriteAllText(sys, original);
             }
-            watcher.Wait();
-            Assert.EndsWith(string.Format("AuditaNET.exe {0} {1} EXPORTARXMLPAGOS {2}", Login, Password, Factura), started);
+            Assert.EndsWith(string.Format("AuditaNET.exe {0} {1} {2}", Login, Password, Option), started);
             Assert.True(connected);
         }
 

@@ -675,7 +675,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 
 		private void PerformMenuRestricciones()
 		{
-			string commandLine = Application.StartupPath + "\\AuditaNET.exe " + GLOBAL.gUsuario.Login + " " + GLOBAL.gUsuario.Password + " xANC220010 ";
+			string commandLine = Path.Combine(Application.StartupPath, "AuditaNET.exe") + " " + GLOBAL.gUsuario.Login + " " + GLOBAL.gUsuario.Password + " xANC220010 ";
 			Interaction.Shell(commandLine, AppWinStyle.Hide, true, -1);
 		}
 
