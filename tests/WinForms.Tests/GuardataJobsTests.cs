@@ -217,7 +217,8 @@ namespace WinForms.Tests
 
         /// <summary>
         /// The suppliers' subset (GAM) lists the supplier of a CFDI that GIM imported with its
-        /// catalog, and the log's (GAJ) the files of the imports.
+        /// catalog, the clients' payments (GBB) a payment it imported, and the log's (GAJ) the
+        /// files of the imports.
         /// </summary>
         [Fact]
         public void SubsetsListWhatTheImportsWrote()
@@ -225,9 +226,37 @@ namespace WinForms.Tests
             Imported();
             string folder = Folder();
             Variant("cfdi32_proveedor.xml", Proveedor, "32323232-0000-4000-8000-000000000025", folder);
+            Variant("cfdi33_pagos.xml", Pagos, "DDDDDDDD-0000-4000-8000-000000000025", folder);
             Run("GIM", form => { Set(form, "ImportXMLRecibidasEdit", folder); Get<DevExpress.XtraEditors.CheckEdit>(form, "ProveedorCheckEdit").Checked = true; Click(form, "ImportBarButtonItem"); });
             Assert.Contains("PRO010101AB1", Subset("GAM").Rows.Cast<DataRow>().Select(x => x["RFC"]));
+            Assert.Contains("DDDDDDDD-0000-4000-8000-000000000025", Subset("GBB").Rows.Cast<DataRow>().Select(x => x["UUID"]));
             Assert.Contains("cfdi32_proveedor.xml", Subset("GAJ").Rows.Cast<DataRow>().Select(x => x["FileName"]));
+        }
+
+        /// <summary>
+        /// GBK keeps the servers the user adds in ExternalTable.xml beside the program, where the
+        /// import from a database (GBL) reads them.
+        /// </summary>
+        [Fact]
+        public void ServersOfTheXmlImportAreSaved()
+        {
+            Ready();
+            try
+            {
+                Run("GBK", form =>
+                {
+                    DataGridView grid = Get<DataGridView>(Get<GridControl>(form, "ServidoresGridControl"), "Grid");
+                    grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+                    foreach (string[] value in new[] { new[] { "Key", "XML" }, new[] { "Server", "127.0.0.1," + Sql.Port }, new[] { "TableName", "XmlPorImportar" } })
+                        grid.CurrentRow.Cells[grid.Columns.Cast<DataGridViewColumn>().Single(x => x.DataPropertyName == value[0]).Index].Value = value[1];
+                    Click(form, "SaveBarButtonItem");
+                });
+                Assert.Equal("127.0.0.1," + Sql.Port, CLS_ExternalTable_Info.Load(CLS_ExternalTable_Info.DefaultPath).ServerConfig.Single(x => x.TableName == "XmlPorImportar").Server);
+            }
+            finally
+            {
+                File.Delete(CLS_ExternalTable_Info.DefaultPath);
+            }
         }
 
         /// <summary>
