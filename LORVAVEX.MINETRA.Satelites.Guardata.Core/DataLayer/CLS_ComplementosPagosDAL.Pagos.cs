@@ -24,7 +24,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
             return string.Format("SELECT 'Pago' AS TipoDocumento, p.[{0}] AS FechaPagoPago, m.[{1}] AS UUIDPago, m.[{2}] AS SeriePago, m.[{3}] AS FolioPago, p.[{4}] AS MonedaPago, " +
                 "m.[{5}] AS TipoCambioPago, d.[{6}] AS ParcialidadPago, CAST(p.[{7}] AS DECIMAL(18, 6)) AS ImportePago, CAST(d.[{8}] AS DECIMAL(18, 6)) AS ImportePagado, " +
                 "CAST(d.[{9}] AS DECIMAL(18, 6)) AS SaldoAnterior, CAST(d.[{10}] AS DECIMAL(18, 6)) AS SaldoActual, CAST(ISNULL(m.[{11}], 0) AS INT) AS CanceladoPago, u.UUID AS UUIDDoctoRel{12} " +
-                "FROM {13} u INNER JOIN {14} d ON UPPER(d.[{15}]) = UPPER(u.UUID) AND d.NUM_DOC > 0 INNER JOIN {16} p ON p.NUM_DOC = d.[{17}] AND p.NUM_DOC > 0 " +
+                "FROM {13} INNER JOIN {14} d ON UPPER(d.[{15}]) = UPPER(u.UUID) AND d.NUM_DOC > 0 INNER JOIN {16} p ON p.NUM_DOC = d.[{17}] AND p.NUM_DOC > 0 " +
                 "INNER JOIN {18} m ON m.NUM_DOC = p.[{19}] AND m.NUM_DOC > 0",
                 P.FechaPago, F.uuid, F.Serie, F.Folio, P.MonedaP, F.TipoDeCambio, D.NumParcialidad, P.Monto, D.ImpPagado, D.ImpSaldoAnt, D.ImpSaldoInsoluto, F.Cancelado,
                 Into == null ? "" : " INTO " + Into, Source, CLS_gMaestraDAL.Header(BookName3, ConnectionString), D.IdDocumento, CLS_gMaestraDAL.Header(BookName2, ConnectionString),

@@ -103,7 +103,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         {
             return string.Format("SELECT m.[{0}] AS FechaPagoNC, m.[{1}] AS UUIDNC, m.[{2}] AS SerieNC, m.[{3}] AS FolioNC, m.[{4}] AS MonedaNC, m.[{5}] AS TipoCambioNC, " +
                 "CAST(m.[{6}] AS DECIMAL(18, 6)) AS ImporteNC, CAST(m.[{6}] AS DECIMAL(18, 6)) AS ImporteNCPagado, CAST(ISNULL(m.[{7}], 0) AS INT) AS CanceladoNC, u.UUID AS UUIDDoctoRelNC{8} " +
-                "FROM {9} m INNER JOIN {10} c ON c.[{11}] = m.NUM_DOC AND c.NUM_DOC > 0 INNER JOIN {12} u ON ',' + REPLACE(UPPER(c.[{13}]), ' ', '') + ',' LIKE '%,' + UPPER(u.UUID) + ',%' " +
+                "FROM {9} m INNER JOIN {10} c ON c.[{11}] = m.NUM_DOC AND c.NUM_DOC > 0 INNER JOIN {12} ON ',' + REPLACE(UPPER(c.[{13}]), ' ', '') + ',' LIKE '%,' + UPPER(u.UUID) + ',%' " +
                 "WHERE m.NUM_DOC > 0 AND LOWER(m.[{14}]) = 'egreso' AND m.[{0}] >= @Desde",
                 F.FechaFacturacion, F.uuid, F.Serie, F.Folio, F.Moneda, F.TipoDeCambio, F.Total, F.Cancelado, Into == null ? "" : " INTO " + Into,
                 Header(BookName, ConnectionString), Header(BookNameComprobante, ConnectionString), C.IdgMaestra, Source, C.CfdiRelacionadoUUID, F.TipoComprobante);
