@@ -129,7 +129,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         /// </summary>
         public static readonly string[] Procedures =
         {
-            "usp_RPT_AuditaNet_ResumenAnualPagos", "usp_RPT_AuditaNet_ResumenAnualPagos2", "usp_RPT_AuditaNet_ResumenMensual",
+            "usp_RPT_AuditaNet_ResumenAnualPagos", "usp_RPT_AuditaNet_ResumenAnualPagos2", "usp_RPT_AuditaNet_ResumenMensual", "usp_RPT_AuditaNet_ResumenMensualCancelados",
             "usp_RPT_GET_IVA_CALCULO_MASTER", "usp_RPT_GET_IVA_CALCULO_RESUMEN_MENSUAL", "usp_RPT_GET_IVA_CALCULO_RESUMEN_MENSUAL_GROUPING",
             "usp_RPT_GET_IVA_CALCULO_DETALLE_IMPUESTOS", "usp_RPT_GET_IVA_CALCULO_DETALLE_IMPUESTOS_GROUPING", "usp_RPT_GET_IVA_CALCULO_DETALLE_CFDI",
             "usp_RPT_GET_IVA_CFDI_STRUCTURE"

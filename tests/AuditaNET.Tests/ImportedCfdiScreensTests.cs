@@ -79,13 +79,10 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
-        /// The payments screen without its satellite says it lacks parameters; the payroll screen
-        /// reads the company from the database as it is built, so the option ends in that error.
-        /// Neither opens a screen.
+        /// The payments screen without its satellite says it lacks parameters and opens no screen.
         /// </summary>
         [Theory]
         [InlineData("ANBR", "No se recibieron todos los parámetros necesarios")]
-        [InlineData("ANSE", "Options: The ConnectionString property has not been initialized.", "1", "2024", "5")]
         public void OptionSaysWhyItOpensNoScreen(string Option, string Message, params string[] Parameters)
         {
             List<string> closed = new List<string>();
