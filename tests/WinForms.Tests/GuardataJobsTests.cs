@@ -152,6 +152,47 @@ namespace WinForms.Tests
         }
 
         /// <summary>
+        /// GJM (the migration from a database) imports the XML of the unprocessed rows of the
+        /// first table of ExternalTable.xml, written to Temp in the working folder, and marks the
+        /// rows imported.
+        /// </summary>
+        [Fact]
+        public void GjmMigratesTheXmlOfAnExternalTable()
+        {
+            Ready();
+            string estuder = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder), directory = Environment.CurrentDirectory;
+            string xml = File.ReadAllText(Path.Combine(Variant("cfdi33_factura.xml", Factura, "AAAAAAAA-0000-4000-8000-000000000027", Folder()), "cfdi33_factura.xml"));
+            SqlHelper.ExecuteDatatableWithParameters("CREATE TABLE XmlPorMigrar (Nombre NVARCHAR(200), Xml NVARCHAR(MAX), Pdf VARBINARY(MAX), NombrePdf NVARCHAR(200), Fecha DATETIME, Procesado INT); INSERT INTO XmlPorMigrar VALUES (@Nombre, @Xml, NULL, NULL, '2022-03-20', NULL)",
+                estuder, new System.Data.SqlClient.SqlParameter("@Nombre", "f27.xml"), new System.Data.SqlClient.SqlParameter("@Xml", xml));
+            CLS_ExternalTable_Info config = new CLS_ExternalTable_Info();
+            config.ServerConfig.Add(new CLS_ExternalTable_InfoServerConfig { Id = 1, Key = "MIGRACION", Server = "127.0.0.1," + Sql.Port, UserName = "sa", Password = "", DataBaseName = CLS_SqlServerFixture.DbEstuder, TableName = "XmlPorMigrar" });
+            config.BindingFields.Add(new CLS_ExternalTable_InfoBindingFields { ConfigId = 1, ConfigKey = "MIGRACION" });
+            foreach (string[] field in new[] { new[] { "XML", "Xml" }, new[] { "XMLName", "Nombre" }, new[] { "PDF", "Pdf" }, new[] { "PDFName", "NombrePdf" }, new[] { "Fecha", "Fecha" }, new[] { "Procesado", "Procesado" } })
+                config.BindingFields[0].Field.Add(new CLS_ExternalTable_InfoBindingFieldsField { FieldName = field[0], BindingFieldName = field[1] });
+            config.Save(CLS_ExternalTable_Info.DefaultPath);
+            Environment.CurrentDirectory = Folder();
+            List<string> shown;
+            try
+            {
+                shown = Run("GJM", form =>
+                {
+                    Click(form, "SearchBarButtonItem");
+                    Thread import = Get<LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack>(form, "CallBack").ThreadToRun;
+                    while (import.IsAlive) Application.DoEvents();
+                    Application.DoEvents();
+                });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = directory;
+                File.Delete(CLS_ExternalTable_Info.DefaultPath);
+            }
+            Assert.Contains("Información|Proceso finalizado correctamente", shown);
+            Assert.Equal(1102m, Book("gMaestra", "UUID", "AAAAAAAA-0000-4000-8000-000000000027").Single()["Total"]);
+            Assert.Equal(1, Convert.ToInt32(SqlHelper.ExecuteScalar("SELECT Procesado FROM XmlPorMigrar", estuder)));
+        }
+
+        /// <summary>
         /// GKE writes the XML of the CFDI its report finds (the issuer without RegimenFiscal: the
         /// CFDI 3.2) to Temp\REPORT to import them again. Opening that folder for the user, the
         /// step after, fails under Mono (no shell opens a folder).

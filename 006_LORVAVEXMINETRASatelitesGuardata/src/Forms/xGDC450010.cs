@@ -475,7 +475,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
                 // The file goes to the relative temp folder under the name it had in the source.
                 // The second format argument is not used, so files with the same name overwrite
                 // each other.
-                string fileTmp = string.Format("temp/{0}", Path.GetFileName(FileName), DateTime.Now.ToString("yyyyMMddHHmmss"));
+                string fileTmp = string.Format("Temp/{0}", Path.GetFileName(FileName), DateTime.Now.ToString("yyyyMMddHHmmss"));
 
                 if (CLS_FileAccess.WriteTextFile(fileTmp, XML))
                     return fileTmp;
@@ -498,7 +498,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
                 {
                     // The PDF name is the XML name in lower case with ".xml" replaced by ".pdf",
                     // so both files share the same stem.
-                    string fileTmp = string.Format("temp/{0}", Path.GetFileName(FileName).ToLower().Replace(".xml", ".pdf"), DateTime.Now.ToString("yyyyMMddHHmmss"));
+                    string fileTmp = string.Format("Temp/{0}", Path.GetFileName(FileName).ToLower().Replace(".xml", ".pdf"), DateTime.Now.ToString("yyyyMMddHHmmss"));
                     if (CLS_FileAccess.WriteFile(fileTmp, (byte[])PDF))
                     {
                         return fileTmp;
