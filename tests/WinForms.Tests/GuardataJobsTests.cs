@@ -275,6 +275,31 @@ namespace WinForms.Tests
         }
 
         /// <summary>
+        /// SINF_GRUPOS `GROUP` works on the databases of the group's project of Projects.sys (here
+        /// the same server, signed in as another user) and lists the CFDI of its master book.
+        /// </summary>
+        [Fact]
+        public void SinfGruposListsTheCfdiOfTheGroupsProject()
+        {
+            Imported();
+            string projects = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Projects.sys"), book = null;
+            File.WriteAllText(projects, string.Format("<Projects><Project><ProjectId>5</ProjectId><EbookServer>127.0.0.1,{0}</EbookServer><EbookUser>grupo</EbookUser><EbookDatabase>{1}</EbookDatabase>"
+                + "<PasswordServer>127.0.0.1,{0}</PasswordServer><PasswordUser>grupo</PasswordUser><PasswordDatabase>{2}</PasswordDatabase></Project></Projects>", Sql.Port, CLS_SqlServerFixture.DbSystem, CLS_SqlServerFixture.DbPass));
+            List<CLS_gMaestraInfo> shown = null;
+            try
+            {
+                Run("SINF_GRUPOS", form => { book = LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString; shown = (List<CLS_gMaestraInfo>)Get<GridControl>(form, "ImportGrid1Control").DataSource; }, "5");
+            }
+            finally
+            {
+                File.Delete(projects);
+            }
+            Assert.Contains("grupo", book);
+            Assert.Equal(1102d, shown.Single(x => x.uuid == Factura).Total);
+            Assert.Contains(Proveedor, shown.Select(x => x.uuid));
+        }
+
+        /// <summary>
         /// GBK keeps the servers the user adds in ExternalTable.xml beside the program, where the
         /// import from a database (GBL) reads them.
         /// </summary>

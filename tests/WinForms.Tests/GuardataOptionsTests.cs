@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes;
-using LORVAVEX.PROCNASA;
 using Xunit;
 
 namespace WinForms.Tests
@@ -32,31 +30,6 @@ namespace WinForms.Tests
         public void OptionOpensItsScreen(string Option, string Title, params string[] Parameters)
         {
             Assert.Contains(Run(Option, Parameters), text => text.StartsWith(Title));
-        }
-
-        /// <summary>
-        /// SINF_GRUPOS works on the databases of the group's project (Projects.sys) and opens SINF's
-        /// documents screen on them.
-        /// </summary>
-        [Fact]
-        public void SinfGruposOpensTheScreenOnTheGroupsDatabases()
-        {
-            string projects = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Projects.sys");
-            string book = GLOBAL.CONFIG.SystemConnectionString, pass = GLOBAL.CONFIG.PassConnectionString;
-            File.WriteAllText(projects, "<Projects><Project><ProjectId>91</ProjectId><EbookServer>127.0.0.1</EbookServer><EbookDatabase>GrupoEbook</EbookDatabase>"
-                + "<PasswordServer>127.0.0.1</PasswordServer><PasswordDatabase>GrupoPass</PasswordDatabase></Project></Projects>");
-            try
-            {
-                Assert.Contains(Run("SINF_GRUPOS", "91"), text => text.StartsWith("Comprobantes de Guardata"));
-                Assert.Contains("GrupoEbook", GLOBAL.CONFIG.SystemConnectionString);
-                Assert.Contains("GrupoPass", GLOBAL.CONFIG.PassConnectionString);
-            }
-            finally
-            {
-                File.Delete(projects);
-                GLOBAL.CONFIG.SystemConnectionString = GLOBAL.CONFIG.CONN_STRING_BOOK = book;
-                GLOBAL.CONFIG.PassConnectionString = GLOBAL.CONFIG.CONN_STRING_PASS = pass;
-            }
         }
 
         /// <summary>
