@@ -152,6 +152,47 @@ namespace WinForms.Tests
         }
 
         /// <summary>
+        /// GJM (the migration from a database) imports the XML of the unprocessed rows of the
+        /// first table of ExternalTable.xml, written to Temp in the working folder, and marks the
+        /// rows imported.
+        /// </summary>
+        [Fact]
+        public void GjmMigratesTheXmlOfAnExternalTable()
+        {
+            Ready();
+            string estuder = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder), directory = Environment.CurrentDirectory;
+            string xml = File.ReadAllText(Path.Combine(Variant("cfdi33_factura.xml", Factura, "AAAAAAAA-0000-4000-8000-000000000027", Folder()), "cfdi33_factura.xml"));
+            SqlHelper.ExecuteDatatableWithParameters("CREATE TABLE XmlPorMigrar (Nombre NVARCHAR(200), Xml NVARCHAR(MAX), Pdf VARBINARY(MAX), NombrePdf NVARCHAR(200), Fecha DATETIME, Procesado INT); INSERT INTO XmlPorMigrar VALUES (@Nombre, @Xml, NULL, NULL, '2022-03-20', NULL)",
+                estuder, new System.Data.SqlClient.SqlParameter("@Nombre", "f27.xml"), new System.Data.SqlClient.SqlParameter("@Xml", xml));
+            CLS_ExternalTable_Info config = new CLS_ExternalTable_Info();
+            config.ServerConfig.Add(new CLS_ExternalTable_InfoServerConfig { Id = 1, Key = "MIGRACION", Server = "127.0.0.1," + Sql.Port, UserName = "sa", Password = "", DataBaseName = CLS_SqlServerFixture.DbEstuder, TableName = "XmlPorMigrar" });
+            config.BindingFields.Add(new CLS_ExternalTable_InfoBindingFields { ConfigId = 1, ConfigKey = "MIGRACION" });
+            foreach (string[] field in new[] { new[] { "XML", "Xml" }, new[] { "XMLName", "Nombre" }, new[] { "PDF", "Pdf" }, new[] { "PDFName", "NombrePdf" }, new[] { "Fecha", "Fecha" }, new[] { "Procesado", "Procesado" } })
+                config.BindingFields[0].Field.Add(new CLS_ExternalTable_InfoBindingFieldsField { FieldName = field[0], BindingFieldName = field[1] });
+            config.Save(CLS_ExternalTable_Info.DefaultPath);
+            Environment.CurrentDirectory = Folder();
+            List<string> shown;
+            try
+            {
+                shown = Run("GJM", form =>
+                {
+                    Click(form, "SearchBarButtonItem");
+                    Thread import = Get<LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack>(form, "CallBack").ThreadToRun;
+                    while (import.IsAlive) Application.DoEvents();
+                    Application.DoEvents();
+                });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = directory;
+                File.Delete(CLS_ExternalTable_Info.DefaultPath);
+            }
+            Assert.Contains("Información|Proceso finalizado correctamente", shown);
+            Assert.Equal(1102m, Book("gMaestra", "UUID", "AAAAAAAA-0000-4000-8000-000000000027").Single()["Total"]);
+            Assert.Equal(1, Convert.ToInt32(SqlHelper.ExecuteScalar("SELECT Procesado FROM XmlPorMigrar", estuder)));
+        }
+
+        /// <summary>
         /// GKE writes the XML of the CFDI its report finds (the issuer without RegimenFiscal: the
         /// CFDI 3.2) to Temp\REPORT to import them again. Opening that folder for the user, the
         /// step after, fails under Mono (no shell opens a folder).
@@ -231,6 +272,31 @@ namespace WinForms.Tests
             Assert.Contains("PRO010101AB1", Subset("GAM").Rows.Cast<DataRow>().Select(x => x["RFC"]));
             Assert.Contains("DDDDDDDD-0000-4000-8000-000000000025", Subset("GBB").Rows.Cast<DataRow>().Select(x => x["UUID"]));
             Assert.Contains("cfdi32_proveedor.xml", Subset("GAJ").Rows.Cast<DataRow>().Select(x => x["FileName"]));
+        }
+
+        /// <summary>
+        /// SINF_GRUPOS `GROUP` works on the databases of the group's project of Projects.sys (here
+        /// the same server, signed in as another user) and lists the CFDI of its master book.
+        /// </summary>
+        [Fact]
+        public void SinfGruposListsTheCfdiOfTheGroupsProject()
+        {
+            Imported();
+            string projects = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Projects.sys"), book = null;
+            File.WriteAllText(projects, string.Format("<Projects><Project><ProjectId>5</ProjectId><EbookServer>127.0.0.1,{0}</EbookServer><EbookUser>grupo</EbookUser><EbookDatabase>{1}</EbookDatabase>"
+                + "<PasswordServer>127.0.0.1,{0}</PasswordServer><PasswordUser>grupo</PasswordUser><PasswordDatabase>{2}</PasswordDatabase></Project></Projects>", Sql.Port, CLS_SqlServerFixture.DbSystem, CLS_SqlServerFixture.DbPass));
+            List<CLS_gMaestraInfo> shown = null;
+            try
+            {
+                Run("SINF_GRUPOS", form => { book = LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString; shown = (List<CLS_gMaestraInfo>)Get<GridControl>(form, "ImportGrid1Control").DataSource; }, "5");
+            }
+            finally
+            {
+                File.Delete(projects);
+            }
+            Assert.Contains("grupo", book);
+            Assert.Equal(1102d, shown.Single(x => x.uuid == Factura).Total);
+            Assert.Contains(Proveedor, shown.Select(x => x.uuid));
         }
 
         /// <summary>
