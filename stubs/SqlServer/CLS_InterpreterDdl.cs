@@ -647,7 +647,9 @@ namespace SqlServer
                 if (meta.Type == "U")
                 {
                     CLS_Catalog.Execute(Connection, "DROP TABLE " + meta.QualifiedName);
-                    CLS_Catalog.Execute(Connection, string.Format("DELETE FROM {0}.sqlite_sequence WHERE name = @p0", CLS_Catalog.Quote(meta.Schema)), meta.SqliteTable);
+                    // A schema gets its sqlite_sequence with its first identity table (a temporary table without one may be alone).
+                    if (meta.IdentityColumn != null)
+                        CLS_Catalog.Execute(Connection, string.Format("DELETE FROM {0}.sqlite_sequence WHERE name = @p0", CLS_Catalog.Quote(meta.Schema)), meta.SqliteTable);
                     if (IdentityInsert != null && IdentityInsert.ObjectId == meta.ObjectId && IdentityInsert.Schema == meta.Schema)
                     {
                         IdentityInsert = null;
