@@ -146,10 +146,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         };
 
         /// <summary>
-        /// After the books: AuditaNET's permissions over its origins (granted to every user when
-        /// created, as Guardata's install does its own), the twelve months of MESES when it has
-        /// none, the IVA's table, the procedures, the reports of CLS_gMaestraSAT_BAL (those an
-        /// install may rewrite, ActualizarPorChk) and the dashboards.
+        /// After the books: AuditaNET's permissions over its origins and the requests' monitors
+        /// (granted to every user when created, as Guardata's install does its own), the twelve
+        /// months of MESES when it has none, the IVA's table, the procedures, the reports of
+        /// CLS_gMaestraSAT_BAL (those an install may rewrite, ActualizarPorChk) and the dashboards.
         /// </summary>
         private void VerifyReportsAndProcedures()
         {
@@ -157,6 +157,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             Permission.CreateSystemPermission(CLS_PermissionBAL.AuditaNetSystemId, (int)CLS_PermissionBAL.AuditaNet_Permissions.CLIENTES, "Clientes", true);
             Permission.CreateSystemPermission(CLS_PermissionBAL.AuditaNetSystemId, (int)CLS_PermissionBAL.AuditaNet_Permissions.PROVEEDORES, "Proveedores", true);
             Permission.CreateSystemPermission(CLS_PermissionBAL.AuditaNetSystemId, (int)CLS_PermissionBAL.AuditaNet_Permissions.RECIBOS, "Recibos de Nómina", true);
+            Permission.CreateSystemPermission(CLS_PermissionBAL.AuditaNetSystemId, (int)CLS_PermissionBAL.AuditaNet_Permissions.MONITOR_SOLICITUDES, "Monitor de Solicitudes SAT", true);
             string ConnectionString = LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString;
             if (new CLS_MesesDAL(ConnectionString).GetSimpleHelpTable().Rows.Count == 0)
             {

@@ -28,7 +28,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         {
             CLIENTES = 0,
             PROVEEDORES = 1,
-            RECIBOS = 2
+            RECIBOS = 2,
+            /// <summary>
+            /// The SAT requests' monitors (ANCN, ANCZ, ANFB, ANFC read index 6).
+            /// </summary>
+            MONITOR_SOLICITUDES = 6
         }
 
         private readonly CLS_PermissionDAL PermissionDAL = new CLS_PermissionDAL();

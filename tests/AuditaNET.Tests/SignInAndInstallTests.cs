@@ -18,7 +18,7 @@ namespace AuditaNET.Tests
     /// <summary>
     /// AuditaNET.exe's start against SQL Server's replacement: "USER PASS ANAE 0 AUTOSTART" signs
     /// the user in and runs the module's install (ChkAuditaNET), which creates its books, the
-    /// months, the procedures of the summaries and the IVA, and its reports.
+    /// months, the procedures of the summaries and the IVA, its reports and its permissions.
     /// </summary>
     [Collection(CLS_SqlServerCollection.Name)]
     public class SignInAndInstallTests
@@ -67,6 +67,8 @@ namespace AuditaNET.Tests
                 Assert.All(ChkAuditaNET.Procedures, procedure => Assert.Contains(procedure, procedures));
                 Assert.Equal(12, new CLS_MesesBAL { ConnectionString = ebook }.GetSimpleHelpTable().Rows.Count);
                 Assert.NotNull(new CLS_ReportBAL { ConnectionString = ebook }.GetReport("NominasImportadasSAT"));
+                // The permissions AuditaNET checks, its requests' monitors' (6) among them.
+                Assert.Equal(new[] { 0, 1, 2, 6 }, SqlHelper.ExecuteDatatable("SELECT PERMISO FROM dbPERMISOS WHERE CVESIST = 2 ORDER BY PERMISO", Sql.ConnectionString(CLS_SqlServerFixture.DbPass)).Rows.Cast<DataRow>().Select(row => Convert.ToInt32(row[0])));
             }
         }
     }
