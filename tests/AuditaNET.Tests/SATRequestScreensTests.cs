@@ -9,9 +9,9 @@ namespace AuditaNET.Tests
 {
     /// <summary>
     /// The SAT request screens (send, download, import, metadata, missing UUID, metadata vs CFDI,
-    /// cancelled, light reconciliation, automatic requests, e.firma) opened from their option
+    /// cancelled, automatic requests, e.firma) opened from their option
     /// codes through CLS_Execute.Options: each runs the first commit's request classes, which ask
-    /// SQL Server (absent here) first, and shows their error (or, the reconciliation, its own).
+    /// SQL Server (absent here) first, and shows their error.
     /// Each run reads the project's configuration (Lorvavex.sys: a SQL Server on this machine) as
     /// the program does at its start, into a CONFIG of its own, so the other tests keep theirs.
     /// </summary>
@@ -26,7 +26,6 @@ namespace AuditaNET.Tests
         [Theory]
         [InlineData("ANDB", null, "ImportarSimpleButton_Click: " + Sql, "0", "1", "0", "7")]
         [InlineData("ANBQWS", null, "VerificarSimpleButton_Click: " + Sql, "1", "1", "2", "1", "AUTOSTART")]
-        [InlineData("ANRS", null, "SearchYear: ", "1")]
         public void ScreenReachesItsRequestClasses(string Option, string Button, string Message, params string[] Parameters)
         {
             CLS_Config99 Config = GLOBAL.CONFIG;

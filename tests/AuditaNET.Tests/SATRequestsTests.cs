@@ -100,10 +100,12 @@ namespace AuditaNET.Tests
 
         /// <summary>
         /// Whether the screen's check still runs (its timer1 ticks until it is done; an automatic
-        /// check then closes the screen itself).
+        /// check then closes the screen itself), or its reconciliation's thread.
         /// </summary>
         private static bool Working(Form Form)
         {
+            object reconcile = Form.GetType().GetField("CuadreBAL", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(Form);
+            if ((reconcile?.GetType().GetField("callback", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(reconcile) as LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack)?.ThreadToRun?.IsAlive == true) return true;
             return (Form.GetType().GetField("timer1", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(Form) as Timer)?.Enabled == true;
         }
 
@@ -135,6 +137,31 @@ namespace AuditaNET.Tests
                 screen.Controls.Find("RFCTextEdit", true)[0].Text = SATFixture.Rfc;
                 ((Button)screen.Controls.Find("GuardarSimpleButton", true)[0]).PerformClick();
             });
+        }
+
+        /// <summary>
+        /// Runs Job with Permisos.cfg beside the program written as the service writes it
+        /// (CLS_ProjectPermissionFile_DAL.Save): the user's projects, this one on the tests'
+        /// replacement; the file shipped is put back afterwards.
+        /// </summary>
+        private static void WithPermissions(Action Job)
+        {
+            string file = Path.Combine(SATProcessCore.DataLayer.Permissions.CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
+            byte[] shipped = File.ReadAllBytes(file);
+            try
+            {
+                Assert.True(new SATProcessCore.DataLayer.Permissions.CLS_ProjectPermissionFile_DAL().Save(new SATProcessCore.EntityObjects.Permissions.ProjectPermission
+                {
+                    UserInitials = "SOL",
+                    Projects = { new SATProcessCore.EntityObjects.Permissions.Project { Id = 1, Name = "Pruebas", Key = "PRUEBAS", EbookConnectionString = GLOBAL.CONFIG.SystemConnectionString,
+                        PasswordConnectionString = GLOBAL.CONFIG.PassConnectionString, EstuderConnectionString = GLOBAL.CONFIG.EstuderConnectionString } }
+                }));
+                Job();
+            }
+            finally
+            {
+                File.WriteAllBytes(file, shipped);
+            }
         }
 
         /// <summary>
@@ -195,6 +222,49 @@ namespace AuditaNET.Tests
                 Form monitor = Start("ANFB", null, "0", "0").Single().Item1;
                 Assert.Equal("Monitor Solicitudes SAT (WS) - 1", monitor.Text);
                 Assert.Equal(2, Grid(monitor, "SolicitudesGridControl").Rows.Cast<DataRow>().Count(r => (DateTime)r["FechaInicial"] == new DateTime(2024, 4, 1)));
+            }
+        }
+
+        /// <summary>
+        /// The multi-company monitor (ANFC) shows the user requests of each project the user's
+        /// Permisos.cfg grants, with the project's key.
+        /// </summary>
+        [Fact]
+        public void Anfc_ShowsTheRequestsOfTheProjectsPermitted()
+        {
+            using (Sql.UseConfig())
+            {
+                Install();
+                Start("ANFA", null, "2024-06-01", "2024-06-30");
+                Query("INSERT INTO dbtabpermit (cveuser, cvesist, permiso) SELECT ID, 2, 6 FROM dbtabpass WHERE LOGINPW = '" + Login + "'", GLOBAL.CONFIG.PassConnectionString);
+                WithPermissions(() =>
+                {
+                    Form monitor = Start("ANFC", null, "0", "0").Single().Item1;
+                    Assert.Equal("Monitor Solicitudes SAT (WS) - Multiempresa", monitor.Text);
+                    Assert.Equal(new[] { "PRUEBAS", "PRUEBAS" }, Grid(monitor, "SolicitudesGridControl").Rows.Cast<DataRow>().Where(r => (DateTime)r["FechaInicial"] == new DateTime(2024, 6, 1)).Select(r => r["PROJECT_KEY"]));
+                });
+            }
+        }
+
+        /// <summary>
+        /// The light daily reconciliation (ANRS, months back) of the projects Permisos.cfg grants:
+        /// Cuadrar reconciles the month's SAT daily counts with its CFDI, stores the result
+        /// (CuadresGlobalesLigeros_AUD) and the screen then shows it. Its sending to the maker's
+        /// service (none here) waits a minute before it gives up.
+        /// </summary>
+        [Fact]
+        public void Anrs_StoresTheMonthsReconciliationAndShowsIt()
+        {
+            using (Sql.UseConfig())
+            {
+                Install();
+                string back = ((DateTime.Today.Year - 2024) * 12 + DateTime.Today.Month - 1).ToString();
+                WithPermissions(() =>
+                {
+                    Assert.Equal(new[] { "Cuadre Diario (Ligero)|" }, Start("ANRS", screen => ((Button)screen.Controls.Find("CuadrarSimpleButton", true)[0]).PerformClick(), back).Select(c => c.Item2));
+                    DataRow month = Assert.Single(Grid(Start("ANRS", null, back).Single().Item1, "CuadresGridControl").Rows.Cast<DataRow>());
+                    Assert.Equal("1|Pruebas|2024|01. Enero", string.Join("|", Convert.ToInt32(month["ProjectId"]), month["Proyecto"], Convert.ToInt32(month["Anio"]), month["Mes"]));
+                });
             }
         }
 
