@@ -557,6 +557,7 @@ namespace SqlServer
         {
             string q = CLS_Catalog.Quote(Meta.Schema);
             string work = "__rebuild_" + Meta.SqliteTable;
+            // SQLite keeps sqlite_sequence only once a table of the database has an identity.
             object sequence = Old.IdentityColumn == null ? null : CLS_Catalog.Scalar(Connection, string.Format("SELECT seq FROM {0}.sqlite_sequence WHERE name = @p0", q), Old.SqliteTable);
             CLS_Catalog.Execute(Connection, "PRAGMA legacy_alter_table = ON");
             try

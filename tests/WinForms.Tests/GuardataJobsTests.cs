@@ -10,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
-using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
@@ -54,6 +53,19 @@ namespace WinForms.Tests
             Assert.Contains("Informacion|Proceso terminado.", Run("CHK", null));
             Assert.All(new[] { "gMaestra", "gComprobanteENC", "gComprobanteDET", "ComplementosPagosPago", "gRecibos", CLS_CompaniaDAL.BookName }, book => Assert.NotNull(Table(book)));
             Assert.NotNull(SqlHelper.ExecuteScalar("SELECT OBJECT_ID(N'dbo.[usp_RPT_GetVentasCliente80-20_Guardata]', N'P')", Sql.ConnectionString(CLS_SqlServerFixture.DbSystem)));
+        }
+
+        /// <summary>
+        /// GAC records the company: on the install's empty book it opens a new document, which
+        /// Guardar writes (Ready); opened again, it shows that document and saves a change to it.
+        /// </summary>
+        [Fact]
+        public void CompanyIsRecordedThroughItsDocument()
+        {
+            Ready();
+            Company("NombreComercial", "KEMPER");
+            DataRow company = Assert.Single(Book(CLS_CompaniaDAL.BookName, "Rfc", "EKU9003173C9"));
+            Assert.Equal(new object[] { 1m, "ESCUELA KEMPER URGATE", "KEMPER" }, new[] { company["NUM_DOC"], company["RazonSocial"], company["NombreComercial"] });
         }
 
         /// <summary>
@@ -140,6 +152,47 @@ namespace WinForms.Tests
         }
 
         /// <summary>
+        /// GJM (the migration from a database) imports the XML of the unprocessed rows of the
+        /// first table of ExternalTable.xml, written to Temp in the working folder, and marks the
+        /// rows imported.
+        /// </summary>
+        [Fact]
+        public void GjmMigratesTheXmlOfAnExternalTable()
+        {
+            Ready();
+            string estuder = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder), directory = Environment.CurrentDirectory;
+            string xml = File.ReadAllText(Path.Combine(Variant("cfdi33_factura.xml", Factura, "AAAAAAAA-0000-4000-8000-000000000027", Folder()), "cfdi33_factura.xml"));
+            SqlHelper.ExecuteDatatableWithParameters("CREATE TABLE XmlPorMigrar (Nombre NVARCHAR(200), Xml NVARCHAR(MAX), Pdf VARBINARY(MAX), NombrePdf NVARCHAR(200), Fecha DATETIME, Procesado INT); INSERT INTO XmlPorMigrar VALUES (@Nombre, @Xml, NULL, NULL, '2022-03-20', NULL)",
+                estuder, new System.Data.SqlClient.SqlParameter("@Nombre", "f27.xml"), new System.Data.SqlClient.SqlParameter("@Xml", xml));
+            CLS_ExternalTable_Info config = new CLS_ExternalTable_Info();
+            config.ServerConfig.Add(new CLS_ExternalTable_InfoServerConfig { Id = 1, Key = "MIGRACION", Server = "127.0.0.1," + Sql.Port, UserName = "sa", Password = "", DataBaseName = CLS_SqlServerFixture.DbEstuder, TableName = "XmlPorMigrar" });
+            config.BindingFields.Add(new CLS_ExternalTable_InfoBindingFields { ConfigId = 1, ConfigKey = "MIGRACION" });
+            foreach (string[] field in new[] { new[] { "XML", "Xml" }, new[] { "XMLName", "Nombre" }, new[] { "PDF", "Pdf" }, new[] { "PDFName", "NombrePdf" }, new[] { "Fecha", "Fecha" }, new[] { "Procesado", "Procesado" } })
+                config.BindingFields[0].Field.Add(new CLS_ExternalTable_InfoBindingFieldsField { FieldName = field[0], BindingFieldName = field[1] });
+            config.Save(CLS_ExternalTable_Info.DefaultPath);
+            Environment.CurrentDirectory = Folder();
+            List<string> shown;
+            try
+            {
+                shown = Run("GJM", form =>
+                {
+                    Click(form, "SearchBarButtonItem");
+                    Thread import = Get<LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack>(form, "CallBack").ThreadToRun;
+                    while (import.IsAlive) Application.DoEvents();
+                    Application.DoEvents();
+                });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = directory;
+                File.Delete(CLS_ExternalTable_Info.DefaultPath);
+            }
+            Assert.Contains("Información|Proceso finalizado correctamente", shown);
+            Assert.Equal(1102m, Book("gMaestra", "UUID", "AAAAAAAA-0000-4000-8000-000000000027").Single()["Total"]);
+            Assert.Equal(1, Convert.ToInt32(SqlHelper.ExecuteScalar("SELECT Procesado FROM XmlPorMigrar", estuder)));
+        }
+
+        /// <summary>
         /// GKE writes the XML of the CFDI its report finds (the issuer without RegimenFiscal: the
         /// CFDI 3.2) to Temp\REPORT to import them again. Opening that folder for the user, the
         /// step after, fails under Mono (no shell opens a folder).
@@ -205,7 +258,8 @@ namespace WinForms.Tests
 
         /// <summary>
         /// The suppliers' subset (GAM) lists the supplier of a CFDI that GIM imported with its
-        /// catalog, and the log's (GAJ) the files of the imports.
+        /// catalog, the clients' payments (GBB) a payment it imported, and the log's (GAJ) the
+        /// files of the imports.
         /// </summary>
         [Fact]
         public void SubsetsListWhatTheImportsWrote()
@@ -213,9 +267,62 @@ namespace WinForms.Tests
             Imported();
             string folder = Folder();
             Variant("cfdi32_proveedor.xml", Proveedor, "32323232-0000-4000-8000-000000000025", folder);
+            Variant("cfdi33_pagos.xml", Pagos, "DDDDDDDD-0000-4000-8000-000000000025", folder);
             Run("GIM", form => { Set(form, "ImportXMLRecibidasEdit", folder); Get<DevExpress.XtraEditors.CheckEdit>(form, "ProveedorCheckEdit").Checked = true; Click(form, "ImportBarButtonItem"); });
             Assert.Contains("PRO010101AB1", Subset("GAM").Rows.Cast<DataRow>().Select(x => x["RFC"]));
+            Assert.Contains("DDDDDDDD-0000-4000-8000-000000000025", Subset("GBB").Rows.Cast<DataRow>().Select(x => x["UUID"]));
             Assert.Contains("cfdi32_proveedor.xml", Subset("GAJ").Rows.Cast<DataRow>().Select(x => x["FileName"]));
+        }
+
+        /// <summary>
+        /// SINF_GRUPOS `GROUP` works on the databases of the group's project of Projects.sys (here
+        /// the same server, signed in as another user) and lists the CFDI of its master book.
+        /// </summary>
+        [Fact]
+        public void SinfGruposListsTheCfdiOfTheGroupsProject()
+        {
+            Imported();
+            string projects = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Projects.sys"), book = null;
+            File.WriteAllText(projects, string.Format("<Projects><Project><ProjectId>5</ProjectId><EbookServer>127.0.0.1,{0}</EbookServer><EbookUser>grupo</EbookUser><EbookDatabase>{1}</EbookDatabase>"
+                + "<PasswordServer>127.0.0.1,{0}</PasswordServer><PasswordUser>grupo</PasswordUser><PasswordDatabase>{2}</PasswordDatabase></Project></Projects>", Sql.Port, CLS_SqlServerFixture.DbSystem, CLS_SqlServerFixture.DbPass));
+            List<CLS_gMaestraInfo> shown = null;
+            try
+            {
+                Run("SINF_GRUPOS", form => { book = LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString; shown = (List<CLS_gMaestraInfo>)Get<GridControl>(form, "ImportGrid1Control").DataSource; }, "5");
+            }
+            finally
+            {
+                File.Delete(projects);
+            }
+            Assert.Contains("grupo", book);
+            Assert.Equal(1102d, shown.Single(x => x.uuid == Factura).Total);
+            Assert.Contains(Proveedor, shown.Select(x => x.uuid));
+        }
+
+        /// <summary>
+        /// GBK keeps the servers the user adds in ExternalTable.xml beside the program, where the
+        /// import from a database (GBL) reads them.
+        /// </summary>
+        [Fact]
+        public void ServersOfTheXmlImportAreSaved()
+        {
+            Ready();
+            try
+            {
+                Run("GBK", form =>
+                {
+                    DataGridView grid = Get<DataGridView>(Get<GridControl>(form, "ServidoresGridControl"), "Grid");
+                    grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+                    foreach (string[] value in new[] { new[] { "Key", "XML" }, new[] { "Server", "127.0.0.1," + Sql.Port }, new[] { "TableName", "XmlPorImportar" } })
+                        grid.CurrentRow.Cells[grid.Columns.Cast<DataGridViewColumn>().Single(x => x.DataPropertyName == value[0]).Index].Value = value[1];
+                    Click(form, "SaveBarButtonItem");
+                });
+                Assert.Equal("127.0.0.1," + Sql.Port, CLS_ExternalTable_Info.Load(CLS_ExternalTable_Info.DefaultPath).ServerConfig.Single(x => x.TableName == "XmlPorImportar").Server);
+            }
+            finally
+            {
+                File.Delete(CLS_ExternalTable_Info.DefaultPath);
+            }
         }
 
         /// <summary>
@@ -341,21 +448,23 @@ namespace WinForms.Tests
         }
 
         /// <summary>
-        /// In the folder the build puts Guardata.exe in (bin/CONFIGURATION at the root), a hand-off
-        /// (EXPORTARXML) starts the AuditaNET.exe beside it with the user and its option, and
-        /// AuditaNET.exe signs in on the same database (it holds a connection to the same server).
+        /// Guardata.exe, started in the folder the build puts it in (bin/CONFIGURATION at the root), hands
+        /// off (EXPORTARXML by a process, XANC220010 by the shell's command line) to the AuditaNET.exe
+        /// beside it with the user and its option, and AuditaNET.exe signs in on the same database
+        /// (it holds a connection to the same server).
         /// </summary>
-        [Fact]
-        public void HandOffStartsAuditaNETOnTheSameDatabase()
+        [Theory]
+        [InlineData("EXPORTARXML", Factura, "EXPORTARXMLPAGOS " + Factura)]
+        [InlineData("XANC220010", null, "xANC220010")]
+        public void HandOffStartsAuditaNETOnTheSameDatabase(string Code, string Parameter, string Option)
         {
             Ready();
             string root = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             while (!File.Exists(Path.Combine(root, "Suite.slnx"))) root = Path.GetDirectoryName(root);
             string folder = Path.Combine(root, "bin", Path.GetFileName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')));
-            string sys = Path.Combine(folder, "Lorvavex.sys"), original = File.ReadAllText(sys), directory = Environment.CurrentDirectory, started = null;
+            string sys = Path.Combine(folder, "Lorvavex.sys"), original = File.ReadAllText(sys), started = null;
             bool connected = false;
             File.Copy(Path.Combine(Sql.Folder, "Lorvavex.sys"), sys, true);
-            Environment.CurrentDirectory = folder;
             Task watcher = Task.Run(() =>
             {
                 for (int i = 0; i < 1200 && started == null; i++, Thread.Sleep(100))
@@ -363,7 +472,7 @@ namespace WinForms.Tests
                     {
                         string line = "";
                         try { line = File.ReadAllText(Path.Combine(process, "cmdline")).Replace('\0', ' ').Trim(); } catch (IOException) { }
-                        if (!line.EndsWith(Factura)) continue;
+                        if (!line.EndsWith(" " + Option)) continue;
                         started = line;
                         for (int j = 0; j < 600 && !connected; j++, Thread.Sleep(100)) connected = ConnectedTo(process, Sql.Port);
                         Process.GetProcessById(int.Parse(Path.GetFileName(process))).Kill();
@@ -371,15 +480,17 @@ namespace WinForms.Tests
             });
             try
             {
-                Run("EXPORTARXML", null, Factura);
+                using (Process guardata = Process.Start(new ProcessStartInfo("mono", string.Join(" ", new[] { "Guardata.exe", Login, Password, Code, Parameter }.Where(x => x != null))) { WorkingDirectory = folder, UseShellExecute = false }))
+                {
+                    watcher.Wait();
+                    if (!guardata.WaitForExit(60000)) guardata.Kill();
+                }
             }
             finally
             {
-                Environment.CurrentDirectory = directory;
                 File.WriteAllText(sys, original);
             }
-            watcher.Wait();
-            Assert.EndsWith(string.Format("AuditaNET.exe {0} {1} EXPORTARXMLPAGOS {2}", Login, Password, Factura), started);
+            Assert.EndsWith(string.Format("AuditaNET.exe {0} {1} {2}", Login, Password, Option), started);
             Assert.True(connected);
         }
 
@@ -413,10 +524,21 @@ namespace WinForms.Tests
                 if (Imports.ContainsKey(Sql.Folder + "|ready")) return;
                 Sql.AddUser("GJT", Login, Password, "Usuario de los trabajos de Guardata");
                 Run("CHK", null);
-                Functions.InsertinBook(CLS_CompaniaDAL.BookName, new List<CLS_FieldValues> { new CLS_FieldValues("Rfc", "EKU9003173C9"), new CLS_FieldValues("RazonSocial", "ESCUELA KEMPER URGATE") }, null,
-                    Sql.ConnectionString(CLS_SqlServerFixture.DbSystem));
+                Company("Rfc", "EKU9003173C9", "RazonSocial", "ESCUELA KEMPER URGATE");
                 Imports[Sql.Folder + "|ready"] = null;
             }
+        }
+
+        /// <summary>
+        /// Types the fields (name, value, ...) into the company's document that GAC opens and saves it.
+        /// </summary>
+        private void Company(params string[] Fields)
+        {
+            Run("GAC", form =>
+            {
+                for (int i = 0; i < Fields.Length; i += 2) Get<DevExpress.XtraGrid.Views.Grid.GridView>(form, "DocumentGridView").SetRowCellValue(0, Fields[i], Fields[i + 1]);
+                Click(form, "SaveBarButtonItem");
+            });
         }
 
         /// <summary>
