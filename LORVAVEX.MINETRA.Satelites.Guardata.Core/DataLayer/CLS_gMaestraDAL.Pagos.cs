@@ -84,15 +84,23 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         public bool GetDTbyMesAñoCalculado(string Mes, int Anio, bool IncludeCancelled, string Origen, CLS_gMaestraInfo.FieldNames F, ref SqlConnection Connection)
         {
             List<SqlParameter> Parameters = Origenes(Origen);
-            string Sql = string.Format("IF OBJECT_ID('tempdb..{0}') IS NOT NULL DROP TABLE {0}; ", TempComprobantes) + SelectComprobantes(F, TempComprobantes, IncludeCancelled, Parameters) +
-                string.Format("; SELECT COUNT(*) FROM {0};", TempComprobantes);
+            string Sql = SelectComprobantes(F, TempComprobantes, IncludeCancelled, Parameters);
             Parameters.Add(new SqlParameter("@Mes", Mes ?? string.Empty));
             Parameters.Add(new SqlParameter("@Anio", Anio));
-            using (SqlCommand Command = new SqlCommand(Sql, Connection) { CommandTimeout = 900 })
-            {
-                Command.Parameters.AddRange(Parameters.ToArray());
-                return Convert.ToInt32(Command.ExecuteScalar()) > 0;
-            }
+            SessionTable(TempComprobantes, Sql, Connection, Parameters.ToArray());
+            return Convert.ToInt32(Fill("SELECT COUNT(*) FROM " + TempComprobantes, Connection).Rows[0][0]) > 0;
+        }
+
+        /// <summary>
+        /// Makes the session table Table of the rows of SelectInto (SELECT ... INTO Table ...) for
+        /// the values given, on the open connection. A statement with values runs in a scope of its
+        /// own (sp_executesql), whose temporary tables end with it: the table is made by the
+        /// statement without them (each one NULL, which no row matches), then filled with them.
+        /// </summary>
+        internal static void SessionTable(string Table, string SelectInto, SqlConnection Connection, params SqlParameter[] Parameters)
+        {
+            Fill(string.Format("IF OBJECT_ID('tempdb..{0}') IS NOT NULL DROP TABLE {0}; ", Table) + Parameters.Aggregate(SelectInto, (s, p) => s.Replace(p.ParameterName, "NULL")), Connection);
+            Fill("INSERT INTO " + Table + " " + SelectInto.Replace(" INTO " + Table, ""), Connection, Parameters);
         }
 
         /// <summary>
@@ -125,8 +133,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         public DataTable GetNCDtByUUIDsCalculado(int Anio, int Mes, CLS_gMaestraInfo.FieldNames F, CLS_gComprobanteInfo.FieldNames C, ref SqlConnection Connection)
         {
             string Source = string.Format("(SELECT uuid AS UUID FROM {0} WHERE LOWER(TipoComprobante) NOT IN ('pago', 'egreso')) AS u", TempComprobantes);
-            return Fill(string.Format("IF OBJECT_ID('tempdb..{0}') IS NOT NULL DROP TABLE {0}; ", TempNotas) + SelectNotasCredito(F, C, Source, TempNotas) +
-                string.Format("; SELECT * FROM {0};", TempNotas), Connection, new SqlParameter("@Desde", new DateTime(Anio, Mes, 1)));
+            SessionTable(TempNotas, SelectNotasCredito(F, C, Source, TempNotas), Connection, new SqlParameter("@Desde", new DateTime(Anio, Mes, 1)));
+            return Fill("SELECT * FROM " + TempNotas, Connection);
         }
 
         /// <summary>
