@@ -17,6 +17,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.Divisas;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.ImpLocal;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Complementos.Pagos;
 using LORVAVEX.PROCNASA.Clases;
 using LORVAVEX.PROCNASA.DataAccess;
@@ -203,6 +204,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             Reports.GetOrCreateReportReporteNominasImportadasSAT();
             Reports.GetOrCreateReportReportePagosDetallado();
             Reports.GetOrCreateReporteComprobantesConPagoLineal();
+            // The yearly and 80-20 reports and the cube AuditaNET.exe opens by name (ANAU, ANAV, ANAW, ANAS, ANAT, ANAR), over its books.
+            CLS_gMaestraSATFieldNames Datos = new CLS_gMaestraSATFieldNames();
+            CLS_gComprobanteSATFieldNames Comprobante = new CLS_gComprobanteSATFieldNames();
+            Reports.VerifyDefaultFunctions();
+            Reports.GetOrCreateGetReporteVentasAnualGeneric(1, Datos, Comprobante);
+            Reports.GetOrCreateGetReporteComprasAnualGeneric(1, Datos, Comprobante);
+            Reports.GetOrCreateReportIngresosVsEgresosGeneric(1);
+            Reports.GetOrCreateReportVentasCliente8020Generic(1, Datos);
+            Reports.GetOrCreateReportComprasProveedores8020Generic(1, Datos, Comprobante);
+            Reports.CreateClientSupplierCube();
             CLS_DashboardBAL DashboardBAL = new CLS_DashboardBAL { ConnectionString = ConnectionString };
             foreach (string[] Dashboard in Dashboards)
             {

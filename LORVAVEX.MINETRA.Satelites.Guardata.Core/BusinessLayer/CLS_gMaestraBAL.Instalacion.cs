@@ -500,11 +500,12 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         #endregion
 
         /// <summary>
-        /// A report's name for the satellite: Name_Guardata (0) or Name_AuditaNET (1).
+        /// A report's name for the satellite: Name_Guardata (0), as Guardata.exe opens them, or Name
+        /// (1), as AuditaNET.exe opens its own (GetVentasAnual, ResumenAnualClientSupplier).
         /// </summary>
         internal static string SatelliteName(string Name, int Satellite)
         {
-            return string.Format("{0}_{1}", Name, Satellite == 1 ? "AuditaNET" : "Guardata");
+            return Satellite == 1 ? Name : Name + "_Guardata";
         }
 
         internal static CLS_ReportQuestionInfo Question(string FilterName, string FilterPrompt, string FieldType)

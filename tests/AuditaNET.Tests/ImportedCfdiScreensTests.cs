@@ -64,7 +64,6 @@ namespace AuditaNET.Tests
         /// </summary>
         [Theory]
         [InlineData("ANBR", "xANC260011|Comprobantes Importados||Guardata", "0")]
-        [InlineData("ANBR", "xANC260011|Comprobantes Importados||AuditaNET", "1")]
         [InlineData("ANAB2", "xANC110011|Comprobantes Importados||")]
         [InlineData("ANAB3", "xANC110013|Comprobantes Importados (Impuestos)||AuditaNET")]
         [InlineData("ANAB3", "xANC110013|Comprobantes Importados (Impuestos)||Guardata", "0")]
