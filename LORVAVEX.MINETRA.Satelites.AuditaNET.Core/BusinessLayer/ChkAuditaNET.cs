@@ -203,6 +203,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             Reports.GetOrCreateReportReporteNominasImportadasSAT();
             Reports.GetOrCreateReportReportePagosDetallado();
             Reports.GetOrCreateReporteComprobantesConPagoLineal();
+            Reports.VerifyStoredProcedureComprobantesSAT();
             CLS_DashboardBAL DashboardBAL = new CLS_DashboardBAL { ConnectionString = ConnectionString };
             foreach (string[] Dashboard in Dashboards)
             {

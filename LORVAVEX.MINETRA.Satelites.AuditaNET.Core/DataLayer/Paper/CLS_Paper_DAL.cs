@@ -42,7 +42,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
 
         /// <summary>
         /// Removes the repeated related documents of every payment: the rows of one payment with
-        /// the same document (IdDocumento) and instalment (NumParcialidad), keeping the first read
+        /// the same document (IdDocumentoSAT) and instalment (NumParcialidadSAT), keeping the first read
         /// in. Returns the rows removed.
         /// </summary>
         public int FnCorregirDuplicidadDocRel()
@@ -51,20 +51,21 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
         }
 
         /// <summary>
-        /// The same correction, for the payments (CFDI of gMaestraSAT) of that year and month.
+        /// The same correction, for the payments (CFDI of gMaestraSAT) of that year and month (the
+        /// book keeps the month's name).
         /// </summary>
         public int CorregirDocumentosRelacionados(int Anio, int Mes)
         {
             CLS_gMaestraSATFieldNames F = new CLS_gMaestraSATFieldNames();
-            string Where = string.Format("p.OperacionIdSAT IN (SELECT m.NUM_DOC FROM {0} m WHERE m.NUM_DOC > 0 AND m.[{1}] = @Anio AND CAST(m.[{2}] AS INT) = @Mes)",
+            string Where = string.Format("p.OperacionIdSAT IN (SELECT m.NUM_DOC FROM {0} m WHERE m.NUM_DOC > 0 AND m.[{1}] = @Anio AND m.[{2}] = @Mes)",
                 Table(new CLS_gMaestraSAT_DAL { ConnectionString = ConnectionString }.BookName), F.Año, F.Mes);
-            return RemoveDuplicates(Where, new[] { new SqlParameter("@Anio", Anio), new SqlParameter("@Mes", Mes) });
+            return RemoveDuplicates(Where, new[] { new SqlParameter("@Anio", Anio), new SqlParameter("@Mes", System.Globalization.CultureInfo.GetCultureInfo("es-MX").DateTimeFormat.GetMonthName(Mes)) });
         }
 
         private int RemoveDuplicates(string PaymentsWhere, SqlParameter[] Parameters)
         {
             CLS_ComplementosPagosSATDAL Books = new CLS_ComplementosPagosSATDAL();
-            string Sql = string.Format("WITH d AS (SELECT r.NUM_DOC, ROW_NUMBER() OVER (PARTITION BY r.OperacionIdSAT, UPPER(LTRIM(RTRIM(r.IdDocumento))), ISNULL(r.NumParcialidad, '') ORDER BY r.NUM_DOC) AS n " +
+            string Sql = string.Format("WITH d AS (SELECT r.NUM_DOC, ROW_NUMBER() OVER (PARTITION BY r.OperacionIdSAT, UPPER(LTRIM(RTRIM(r.IdDocumentoSAT))), ISNULL(r.NumParcialidadSAT, 0) ORDER BY r.NUM_DOC) AS n " +
                 "FROM {0} r INNER JOIN {1} p ON p.NUM_DOC = r.OperacionIdSAT WHERE r.NUM_DOC > 0 AND {2}) " +
                 "DELETE FROM {0} WHERE NUM_DOC IN (SELECT NUM_DOC FROM d WHERE n > 1); SELECT @@ROWCOUNT;",
                 Table(Books.BookName3), Table(Books.BookName2), PaymentsWhere);

@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper;
+using Tests.Common;
+using Xunit;
+
+namespace AuditaNET.Tests
+{
+    /// <summary>
+    /// AuditaNET.exe's ERP hand-over and Paper's jobs on the same install and import.
+    /// </summary>
+    public partial class ImportAndReportsTests
+    {
+        /// <summary>
+        /// ANFH C (the procedure the install creates) hands over the payment CFDI of April 2024
+        /// with its two payments and the three documents they pay.
+        /// </summary>
+        [Fact]
+        public void ErpHandOverGivesThePaymentsOfThePeriod()
+        {
+            using (Prepare())
+            {
+                List<DataTable> tables = null;
+                Start("ANFH", new[] { "C" }, form =>
+                {
+                    if (form.Name != "xANR190010") return true;
+                    Field<DateEdit>(form, "FechaInicialDateEdit").DateTime = new System.DateTime(2024, 4, 1);
+                    Field<DateEdit>(form, "FechaFinalDateEdit").DateTime = new System.DateTime(2024, 4, 30);
+                    Field<DevExpress.XtraBars.BarButtonItem>(form, "BuscarBarButtonItem").PerformClick();
+                    tables = All(form).OfType<GridControl>().Select(g => (DataTable)g.DataSource).ToList();
+                    return true;
+                });
+                Assert.Equal(new[] { 1, 2, 3 }, tables.Select(t => t.Rows.Count));
+                Assert.Equal("DDDDDDDD-BBBB-CCCC-DDDD-EEEEEEEEEEEE", tables[0].Rows[0]["UUIDSAT"]);
+                Assert.Equal(1660m, tables[2].Rows.Cast<DataRow>().Sum(r => System.Convert.ToDecimal(r["ImpPagadoSAT"])));
+            }
+        }
+
+        /// <summary>
+        /// CANBL (answered yes) installs Paper's books, and ANDS shows the supplier kept in them.
+        /// </summary>
+        [Fact]
+        public void PaperInstallMakesTheBooksItsSubsetsShow()
+        {
+            using (Prepare())
+            {
+                Assert.Contains("Información|Proceso de verificación terminado correctamente.", Start("CANBL", new[] { "0" }, null, true));
+                Functions.InsertinBook(CLS_Paper_DAL.BookProveedores, new List<CLS_FieldValues> { new CLS_FieldValues("RFC", "EKU9003173C9"), new CLS_FieldValues("RazonSocial", "PROVEEDOR SA") },
+                    null, Sql.ConnectionString(CLS_SqlServerFixture.DbSystem));
+                DataTable rows = null;
+                Start("ANDS", new string[0], form =>
+                {
+                    rows = All(form).OfType<GridControl>().Select(g => g.DataSource as DataTable).FirstOrDefault(t => t != null);
+                    return true;
+                });
+                Assert.Equal(new[] { "EKU9003173C9|PROVEEDOR SA" }, rows.Rows.Cast<DataRow>().Select(r => r["RFC"] + "|" + r["RazonSocial"]));
+            }
+        }
+
+        /// <summary>
+        /// RPAPER 2024 4 removes a document read in twice for the same payment and instalment,
+        /// keeping the first.
+        /// </summary>
+        [Fact]
+        public void PaperCorrectionRemovesTheRepeatedDocumentOfThePayment()
+        {
+            using (Prepare())
+            {
+                string ebook = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem);
+                string docs = "[" + new CLS_MAESTRA { ConnectionString = ebook }.GetHeaderTableName("ComplementosPagosDoctoRelacionadoSAT") + "]";
+                DataRow first = Query("SELECT TOP 1 OperacionIdSAT, IdDocumentoSAT, NumParcialidadSAT, ImpPagadoSAT FROM " + docs + " WHERE NUM_DOC > 0 ORDER BY NUM_DOC").Rows[0];
+                int copy = Functions.InsertinBook("ComplementosPagosDoctoRelacionadoSAT", new[] { "OperacionIdSAT", "IdDocumentoSAT", "NumParcialidadSAT", "ImpPagadoSAT" }
+                    .Select(c => new CLS_FieldValues(c, System.Convert.ToString(first[c], System.Globalization.CultureInfo.InvariantCulture), c == "IdDocumentoSAT" ? ModEnums.FieldType.Text : ModEnums.FieldType.Number)).ToList(), null, ebook);
+                try
+                {
+                    Assert.Equal(4, Query("SELECT COUNT(*) FROM " + docs + " WHERE NUM_DOC > 0").Rows[0][0]);
+                    Start("RPAPER", new[] { "2024", "4" });
+                    Assert.Equal(0, Query("SELECT COUNT(*) FROM " + docs + " WHERE NUM_DOC = @Copy", new SqlParameter("@Copy", copy)).Rows[0][0]);
+                    Assert.Equal(1660m, Query("SELECT SUM(ImpPagadoSAT) FROM " + docs + " WHERE NUM_DOC > 0").Rows[0][0]);
+                }
+                finally
+                {
+                    // The other tests read the payments as imported.
+                    Query("DELETE FROM " + docs + " WHERE NUM_DOC = @Copy", new SqlParameter("@Copy", copy));
+                }
+            }
+        }
+    }
+}
