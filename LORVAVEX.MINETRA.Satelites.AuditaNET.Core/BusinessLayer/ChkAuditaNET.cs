@@ -121,7 +121,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 Book(AssemblyName, CLS_MesesDAL.BookName, "Meses del año", "NumeroMes:NUMERO", "NombreMes:TEXTO:20"),
                 FielBook(AssemblyName),
                 new CLS_GeneralConfig_BAL().GetBookStructure(AssemblyName)
-            }.Concat(Articulo69.CLS_ArticuloListaBAL.GetBookStructures(AssemblyName)).ToList();
+            }.Concat(Articulo69.CLS_ArticuloListaBAL.GetBookStructures(AssemblyName)).Concat(ERP.CLS_PagosERP_BAL.GetBookStructures(AssemblyName)).ToList();
         }
 
         /// <summary>

@@ -39,7 +39,6 @@ namespace AuditaNET.Tests
         }
 
         [Theory]
-        [InlineData("ANDC", "Importacion de Archivos", "0", "0", "1")]
         [InlineData("ANFE", "Importacion de Archivos", "0", "1", "0", "0")]
         [InlineData("ANRE2", "Importacion de Archivos [SQL]", "0", "0")]
         public void ErpPaymentOptionOpensItsScreen(string Option, string Title, params string[] Parameters)

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
@@ -14,6 +16,23 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
     public class CLS_PagosERP_BAL
     {
         private readonly CLS_PagosERP_DAL PagosERPDAL = new CLS_PagosERP_DAL();
+
+        /// <summary>
+        /// The books of the ERP payments, which the module's install makes: the configuration (its
+        /// folders), the payments read from the layouts and their reconciliation with the SAT's.
+        /// </summary>
+        public static List<CLS_BookStructure> GetBookStructures(string AssemblyName)
+        {
+            string[] Numeros = { "TipoCambio", "MontoPago", "TipoCambioDR", "ImporteFactura", "ImportePagado", "SaldoFactura", "NUMDOCPADRE", "BLQPADRE", "CONT_ENC" };
+            return new List<CLS_BookStructure>
+            {
+                ChkAuditaNET.Book(AssemblyName, CLS_ConfigERP_DAL.BookName, "Configuración de los pagos del ERP", "TxtPath:TEXTO:1000", "ExitososPath:TEXTO:1000", "ErroresPath:TEXTO:1000"),
+                ChkAuditaNET.Book(AssemblyName, CLS_PagosERP_DAL.BookName, "Pagos del ERP", CLS_PagosERP_DAL.Columns.Concat(new[] { "NUMDOCPADRE", "BLQPADRE", "CONT_ENC" })
+                    .Select(c => c + (Numeros.Contains(c) ? ":NUMERO" : c == "HasError" ? ":SINO" : ":TEXTO:1000")).ToArray()),
+                ChkAuditaNET.Book(AssemblyName, CLS_PagoConciliado_DAL.BookName, "Pagos del ERP conciliados con los del SAT",
+                    CLS_PagoConciliado_DAL.Columns.Select(c => c + (c == "PagoConciliadoManual" ? ":SINO" : ":TEXTO:1000")).ToArray())
+            };
+        }
 
         /// <summary>
         /// Where the imports report their progress (SHOWSPLASH), when the screen gives one.

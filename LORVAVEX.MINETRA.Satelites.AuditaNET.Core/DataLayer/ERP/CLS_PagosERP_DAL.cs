@@ -21,7 +21,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
         /// <summary>
         /// Layout columns stored as they are, in the order of the book.
         /// </summary>
-        private static readonly string[] Columns =
+        public static readonly string[] Columns =
         {
             "Version", "RFCEmisor", "OrigenComprobante", "TipoComprobante", "NoDocumentoPago", "SeriePago", "FolioPago", "UUIDPago",
             "ClaveProveedor", "RFCProveedor", "RazonSocialProveedor", "FechaPago", "FormaPago", "Moneda", "TipoCambio", "MontoPago",
