@@ -23,11 +23,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
         /// </summary>
         public static List<CLS_BookStructure> GetBookStructures(string AssemblyName)
         {
-            string[] Numeros = { "TipoCambio", "MontoPago", "TipoCambioDR", "ImporteFactura", "ImportePagado", "SaldoFactura", "NUMDOCPADRE", "BLQPADRE", "CONT_ENC" };
+            string[] Numeros = { "TipoCambio", "MontoPago", "TipoCambioDR", "ImporteFactura", "ImportePagado", "SaldoFactura" };
             return new List<CLS_BookStructure>
             {
                 ChkAuditaNET.Book(AssemblyName, CLS_ConfigERP_DAL.BookName, "Configuración de los pagos del ERP", "TxtPath:TEXTO:1000", "ExitososPath:TEXTO:1000", "ErroresPath:TEXTO:1000"),
-                ChkAuditaNET.Book(AssemblyName, CLS_PagosERP_DAL.BookName, "Pagos del ERP", CLS_PagosERP_DAL.Columns.Concat(new[] { "NUMDOCPADRE", "BLQPADRE", "CONT_ENC" })
+                ChkAuditaNET.Book(AssemblyName, CLS_PagosERP_DAL.BookName, "Pagos del ERP", CLS_PagosERP_DAL.Columns
                     .Select(c => c + (Numeros.Contains(c) ? ":NUMERO" : c == "HasError" ? ":SINO" : ":TEXTO:1000")).ToArray()),
                 ChkAuditaNET.Book(AssemblyName, CLS_PagoConciliado_DAL.BookName, "Pagos del ERP conciliados con los del SAT",
                     CLS_PagoConciliado_DAL.Columns.Select(c => c + (c == "PagoConciliadoManual" ? ":SINO" : ":TEXTO:1000")).ToArray())

@@ -63,8 +63,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
                 parameters.Add(new SqlParameter("@p" + i, values[i] ?? (object)DBNull.Value));
             SqlHelper.ExecuteDatatableWithParameters(string.Format(
                 "DECLARE @NUM_DOC INT; SELECT @NUM_DOC = ISNULL(MAX(ABS(NUM_DOC)), 0) + 1 FROM {0} WITH (UPDLOCK, HOLDLOCK); " +
-                "INSERT INTO {0} (CVE_BLOQ, NUM_DOC, FHA_ALTA, USUARIO, NUMDOCPADRE, BLQPADRE, CONT_ENC, [{1}]) " +
-                "VALUES (@CVE_BLOQ, @NUM_DOC, GETDATE(), @USUARIO, 0, 0, 1, {2});",
+                "INSERT INTO {0} (CVE_BLOQ, NUM_DOC, FHA_ALTA, USUARIO, [{1}]) " +
+                "VALUES (@CVE_BLOQ, @NUM_DOC, GETDATE(), @USUARIO, {2});",
                 Quote(book.HeaderTableName), string.Join("], [", Columns), string.Join(", ", ParameterNames())), ConnectionString, parameters.ToArray());
         }
 
