@@ -122,7 +122,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 Book(AssemblyName, CLS_MesesDAL.BookName, "Meses del año", "NumeroMes:NUMERO", "NombreMes:TEXTO:20"),
                 FielBook(AssemblyName),
                 new CLS_GeneralConfig_BAL().GetBookStructure(AssemblyName)
-            }.Concat(Articulo69.CLS_ArticuloListaBAL.GetBookStructures(AssemblyName)).ToList();
+            }.Concat(Articulo69.CLS_ArticuloListaBAL.GetBookStructures(AssemblyName)).Concat(ERP.CLS_PagosERP_BAL.GetBookStructures(AssemblyName)).ToList();
         }
 
         /// <summary>
@@ -215,6 +215,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             Reports.GetOrCreateReportVentasCliente8020Generic(1, Datos);
             Reports.GetOrCreateReportComprasProveedores8020Generic(1, Datos, Comprobante);
             Reports.CreateClientSupplierCube();
+            Reports.VerifyStoredProcedureComprobantesSAT();
             CLS_DashboardBAL DashboardBAL = new CLS_DashboardBAL { ConnectionString = ConnectionString };
             foreach (string[] Dashboard in Dashboards)
             {
