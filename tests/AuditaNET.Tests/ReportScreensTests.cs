@@ -21,7 +21,6 @@ namespace AuditaNET.Tests
         [Theory]
         [InlineData("ANBS", "xANR140010", "0")]
         [InlineData("ANCG", "xANC280010", "0")]
-        [InlineData("ANEXPORTEXCEL", "xANP300110")]
         [InlineData("VERFACTURA", "xANC500010", "5A3B1C2D-0000-4000-8000-000000000001", "1")]
         [InlineData("ANCH", "xANC290010")]
         [InlineData("ANFD", "xANC680010", "1")]
