@@ -45,7 +45,7 @@ namespace AuditaNET.Tests
 
         /// <summary>
         /// ANDC AUTOSTART reads the layouts of the folder of the ERP configuration (a book the
-        /// install makes) and keeps each payment line in the book PagosERP.
+        /// install makes) and keeps each payment line in the book PagosERP, which ANFE then reconciles.
         /// </summary>
         [Fact]
         public void ErpPaymentLayoutIsImportedIntoItsBook()
@@ -63,6 +63,10 @@ namespace AuditaNET.Tests
                 Assert.Equal(new[] { "DOC1|AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|1160|OK" }, Query("SELECT NoDocumentoPago, UUIDFactura, ImportePagado, Observaciones FROM [" +
                     new CLS_MAESTRA { ConnectionString = ebook }.GetHeaderTableName("PagosERP") + "] WHERE NUM_DOC > 0").Rows.Cast<DataRow>()
                     .Select(r => string.Join("|", r[0], r[1], System.Convert.ToDecimal(r[2]).ToString("0.##"), r[3])));
+                // ANFE (clients, at once) reconciles the line with the imported payment of that invoice.
+                Start("ANFE", new[] { "0", "0", "0", "1", "0", "1", "AUTOSTART" });
+                Assert.Equal(new[] { "DOC1|AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|EXISTE" }, Query("SELECT NoDocumentoPago, UUIDFactura, ExisteSAT FROM [" +
+                    new CLS_MAESTRA { ConnectionString = ebook }.GetHeaderTableName("PagosConciliados") + "] WHERE NUM_DOC > 0").Rows.Cast<DataRow>().Select(r => string.Join("|", r[0], r[1], r[2])));
             }
         }
 

@@ -83,11 +83,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
         {
             CLS_ComplementosPagosSATDAL PagosDAL = new CLS_ComplementosPagosSATDAL();
             string sql = string.Format(
-                "SELECT m.UUID AS UUIDPagoSAT, p.FechaPago AS FechaPagoSAT, m.RFCEmisor AS RFCEmisorSAT, m.RFCReceptor AS RFCReceptorSAT, " +
-                "m.RazonSocialEmisor AS NombreEmisorSAT, p.MonedaP AS MonedaSAT, p.Monto AS MontoPagoSAT, d.IdDocumento AS UUIDFactura, " +
-                "d.ImpPagado AS ImportePagadoSAT, d.NumParcialidad AS Parcialidad, m.Cancelado " +
+                "SELECT m.UUIDSAT AS UUIDPagoSAT, p.FechaPagoSAT, m.RFCEmisorSAT, m.RFCReceptorSAT, " +
+                "m.RazonSocialEmisorSAT AS NombreEmisorSAT, p.MonedaPSAT AS MonedaSAT, p.MontoSAT AS MontoPagoSAT, d.IdDocumentoSAT AS UUIDFactura, " +
+                "d.ImpPagadoSAT AS ImportePagadoSAT, d.NumParcialidadSAT AS Parcialidad, m.CanceladoSAT AS Cancelado " +
                 "FROM {0} d INNER JOIN {1} p ON p.NUM_DOC = d.OperacionIdSAT AND p.NUM_DOC > 0 INNER JOIN {2} m ON m.NUM_DOC = p.OperacionIdSAT AND m.NUM_DOC > 0 " +
-                "WHERE d.NUM_DOC > 0 AND UPPER(d.IdDocumento) IN ({{0}})",
+                "WHERE d.NUM_DOC > 0 AND UPPER(d.IdDocumentoSAT) IN ({{0}})",
                 Table(PagosDAL.BookName3), Table(PagosDAL.BookName2), Table("gMaestraSAT"));
             DataTable result = null;
             // SQL Server takes up to 2100 parameters a command.
@@ -175,7 +175,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
         public DataTable GetFacturasNoEmitidas(string Origen)
         {
             string sql = string.Format("SELECT e.* FROM {0} e WHERE e.NUM_DOC > 0 AND e.OrigenComprobante = @Origen AND ISNULL(e.UUIDFactura, '') <> '' AND NOT EXISTS " +
-                "(SELECT 1 FROM {1} m WHERE m.NUM_DOC > 0 AND UPPER(m.UUID) = UPPER(e.UUIDFactura)) ORDER BY e.NoDocumentoPago, e.NUM_DOC",
+                "(SELECT 1 FROM {1} m WHERE m.NUM_DOC > 0 AND UPPER(m.UUIDSAT) = UPPER(e.UUIDFactura)) ORDER BY e.NoDocumentoPago, e.NUM_DOC",
                 Table(CLS_PagosERP_DAL.BookName), Table("gMaestraSAT"));
             return SqlHelper.ExecuteDatatableWithParameters(sql, ConnectionString, new SqlParameter("@Origen", Origen ?? string.Empty));
         }
