@@ -64,13 +64,13 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 
         public class eProduct : CatalogSubset
         {
-            protected override string BookName { get { return "gProductos"; } }
+            protected override string BookName { get { return "eProduct"; } }
             protected override string Description { get { return "Ctas contables productos"; } }
         }
 
         public class eProductSupplier : CatalogSubset
         {
-            protected override string BookName { get { return "gProductosProveedor"; } }
+            protected override string BookName { get { return "eProductSupplier"; } }
             protected override string Description { get { return "Ctas contables Prod-Proveedores"; } }
         }
 

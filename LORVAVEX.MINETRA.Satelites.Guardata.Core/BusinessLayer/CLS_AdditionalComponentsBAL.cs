@@ -7,7 +7,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
     /// Fills the catalogs of clients (gClientes), suppliers (gProveedores), employees
-    /// (gTrabajadores) and their products and payroll concepts (gProductos, gProductosProveedor,
+    /// (gTrabajadores) and their products and payroll concepts (eProduct, eProductSupplier,
     /// gProductosTrabajador) from the CFDI imported.
     /// </summary>
     public partial class CLS_AdditionalComponentsBAL
@@ -38,11 +38,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
             {
                 case CLS_IoXMLBAL.OrigenClientes:
                     if (fill[0]) AddParty("gClientes", receptor);
-                    if (fill[3]) AddProducts("gProductos", comprobante, null);
+                    if (fill[3]) AddProducts("eProduct", comprobante, null);
                     break;
                 case CLS_IoXMLBAL.OrigenProveedores:
                     if (fill[1]) AddParty("gProveedores", emisor);
-                    if (fill[4]) AddProducts("gProductosProveedor", comprobante, Attribute(emisor, "Rfc"));
+                    if (fill[4]) AddProducts("eProductSupplier", comprobante, Attribute(emisor, "Rfc"));
                     break;
                 case CLS_IoXMLBAL.OrigenRecibos:
                     if (fill[2]) AddParty("gTrabajadores", receptor);

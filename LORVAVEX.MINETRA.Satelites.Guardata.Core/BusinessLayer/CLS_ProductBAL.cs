@@ -4,13 +4,13 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
-    /// The catalog of the products sold (gProductos), which the CFDI issued fill
+    /// The catalog of the products sold (eProduct), which the CFDI issued fill
     /// (CLS_AdditionalComponentsBAL), with the account of each (menu option "Ctas contables
     /// productos").
     /// </summary>
     public class CLS_ProductBAL
     {
-        public const string BookName = "gProductos";
+        public const string BookName = "eProduct";
 
         public CLS_BookStructure GetBookStructure(string AssemblyName)
         {

@@ -4,13 +4,13 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
-    /// The catalog of each supplier's products (gProductosProveedor: the supplier's RFC and the
+    /// The catalog of each supplier's products (eProductSupplier: the supplier's RFC and the
     /// product), which the CFDI received fill (CLS_AdditionalComponentsBAL), with the account of
     /// each (menu option "Ctas contables Prod-Proveedores").
     /// </summary>
     public class CLS_ProductSupplier
     {
-        public const string BookName = "gProductosProveedor";
+        public const string BookName = "eProductSupplier";
 
         public CLS_BookStructure GetBookStructure(string AssemblyName)
         {

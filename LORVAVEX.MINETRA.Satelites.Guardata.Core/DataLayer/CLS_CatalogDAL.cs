@@ -1,8 +1,8 @@
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 {
     /// <summary>
-    /// One of the catalogs the CFDI fill (gClientes, gProveedores, gTrabajadores, gProductos,
-    /// gProductosProveedor), by its book's name.
+    /// One of the catalogs the CFDI fill (gClientes, gProveedores, gTrabajadores, eProduct,
+    /// eProductSupplier), by its book's name.
     /// </summary>
     public class CLS_CatalogDAL : CLS_BookDataObject
     {
