@@ -56,7 +56,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             Text = string.Format("RFC de {0}", SourceType);
             try
             {
-                string Book = SourceType == "Proveedores" ? "gProveedores" : SourceType == "Recibos de Nómina" ? "gTrabajadores" : "gClientes";
+                string Book = SourceType == "Proveedores" ? "eSupplier" : SourceType == "Recibos de Nómina" ? "eEmployee" : "eClient";
                 CLS_AdditionalComponentsDAL Catalogs = new CLS_AdditionalComponentsDAL { ConnectionString = CONFIG.SystemConnectionString };
                 DataTable Rows = SqlHelper.ExecuteDatatable(Catalogs.GetSelectStatement(Book), CONFIG.SystemConnectionString);
                 string[] Picked = (CurrentRFCs ?? string.Empty).Split(',').Select(r => r.Trim().ToUpper()).Where(r => r.Length > 0).ToArray();

@@ -52,13 +52,13 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 
         public class eClient : CatalogSubset
         {
-            protected override string BookName { get { return "gClientes"; } }
+            protected override string BookName { get { return "eClient"; } }
             protected override string Description { get { return "Clientes"; } }
         }
 
         public class eSupplier : CatalogSubset
         {
-            protected override string BookName { get { return "gProveedores"; } }
+            protected override string BookName { get { return "eSupplier"; } }
             protected override string Description { get { return "Proveedores"; } }
         }
 
@@ -76,13 +76,13 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 
         public class eTrabajador : CatalogSubset
         {
-            protected override string BookName { get { return "gTrabajadores"; } }
+            protected override string BookName { get { return "eEmployee"; } }
             protected override string Description { get { return "Trabajadores"; } }
         }
 
         public class eProductTrabajador : CatalogSubset
         {
-            protected override string BookName { get { return "gProductosTrabajador"; } }
+            protected override string BookName { get { return "eProductTrabajador"; } }
             protected override string Description { get { return "Ctas contables Per-Ded-Trabajador"; } }
         }
     }

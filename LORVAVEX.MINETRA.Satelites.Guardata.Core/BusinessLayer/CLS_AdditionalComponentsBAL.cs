@@ -6,9 +6,9 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
-    /// Fills the catalogs of clients (gClientes), suppliers (gProveedores), employees
-    /// (gTrabajadores) and their products and payroll concepts (eProduct, eProductSupplier,
-    /// gProductosTrabajador) from the CFDI imported.
+    /// Fills the catalogs of clients (eClient), suppliers (eSupplier), employees
+    /// (eEmployee) and their products and payroll concepts (eProduct, eProductSupplier,
+    /// eProductTrabajador) from the CFDI imported.
     /// </summary>
     public partial class CLS_AdditionalComponentsBAL
     {
@@ -37,15 +37,15 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
             switch (Origen)
             {
                 case CLS_IoXMLBAL.OrigenClientes:
-                    if (fill[0]) AddParty("gClientes", receptor);
+                    if (fill[0]) AddParty("eClient", receptor);
                     if (fill[3]) AddProducts("eProduct", comprobante, null);
                     break;
                 case CLS_IoXMLBAL.OrigenProveedores:
-                    if (fill[1]) AddParty("gProveedores", emisor);
+                    if (fill[1]) AddParty("eSupplier", emisor);
                     if (fill[4]) AddProducts("eProductSupplier", comprobante, Attribute(emisor, "Rfc"));
                     break;
                 case CLS_IoXMLBAL.OrigenRecibos:
-                    if (fill[2]) AddParty("gTrabajadores", receptor);
+                    if (fill[2]) AddParty("eEmployee", receptor);
                     if (fill[5]) AddConcepts(comprobante, Attribute(receptor, "Rfc"));
                     break;
             }
@@ -79,7 +79,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
             foreach (XmlElement concepto in Comprobante.GetElementsByTagName("*").OfType<XmlElement>()
                 .Where(x => x.NamespaceURI.StartsWith("http://www.sat.gob.mx/nomina") && (x.LocalName == "Percepcion" || x.LocalName == "Deduccion" || x.LocalName == "OtroPago")))
             {
-                AdditionalComponentsDAL.AddIfMissing("gProductosTrabajador", new Dictionary<string, string>
+                AdditionalComponentsDAL.AddIfMissing("eProductTrabajador", new Dictionary<string, string>
                 {
                     { "RFC", Rfc }, { "Tipo", concepto.LocalName }, { "Clave", concepto.GetAttribute("Clave") }, { "Concepto", concepto.GetAttribute("Concepto") }
                 });

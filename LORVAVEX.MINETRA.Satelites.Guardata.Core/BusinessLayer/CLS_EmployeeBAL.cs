@@ -4,13 +4,13 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
-    /// The employees' catalog (gTrabajadores), which the payroll receipts fill
+    /// The employees' catalog (eEmployee), which the payroll receipts fill
     /// (CLS_AdditionalComponentsBAL) and where each employee is given its account; the integrator
     /// follows it (eIntegradorEmployee).
     /// </summary>
     public class CLS_EmployeeBAL
     {
-        public const string BookName = "gTrabajadores";
+        public const string BookName = "eEmployee";
         public const string IntegradorName = "eIntegradorEmployee";
 
         public CLS_BookStructure GetEmployeeBookStructure(string AssemblyName)

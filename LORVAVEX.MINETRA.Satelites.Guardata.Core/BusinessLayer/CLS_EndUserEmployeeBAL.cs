@@ -3,7 +3,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
-    /// The book of the employees (gTrabajadores) each user of the suite may see, by user initials
+    /// The book of the employees (eEmployee) each user of the suite may see, by user initials
     /// and the employee's RFC. Nothing in the code reads or writes it yet: its fields are the
     /// plainest its name implies.
     /// </summary>

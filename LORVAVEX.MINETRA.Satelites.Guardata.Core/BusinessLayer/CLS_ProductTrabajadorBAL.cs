@@ -9,7 +9,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
     /// </summary>
     public class CLS_ProductTrabajadorBAL
     {
-        public const string BookName = "gProductosTrabajador";
+        public const string BookName = "eProductTrabajador";
 
         public CLS_BookStructure GetBookStructure(string AssemblyName)
         {

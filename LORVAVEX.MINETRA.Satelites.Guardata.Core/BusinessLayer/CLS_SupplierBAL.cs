@@ -4,13 +4,13 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
-    /// The suppliers' catalog (gProveedores), which the CFDI received fill
+    /// The suppliers' catalog (eSupplier), which the CFDI received fill
     /// (CLS_AdditionalComponentsBAL) and where each supplier is given its account; the integrator
     /// follows it (eIntegradorProveedores).
     /// </summary>
     public class CLS_SupplierBAL
     {
-        public const string BookName = "gProveedores";
+        public const string BookName = "eSupplier";
         public const string IntegradorName = "eIntegradorProveedores";
 
         public CLS_BookStructure GetBookStructure(string AssemblyName)

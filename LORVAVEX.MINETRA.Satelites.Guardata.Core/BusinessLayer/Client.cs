@@ -4,12 +4,12 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
-    /// The clients' catalog (gClientes), which the CFDI issued fill (CLS_AdditionalComponentsBAL)
+    /// The clients' catalog (eClient), which the CFDI issued fill (CLS_AdditionalComponentsBAL)
     /// and where each client is given its account; the integrator follows it (eIntegradorClientes).
     /// </summary>
     public class Client
     {
-        public const string BookName = "gClientes";
+        public const string BookName = "eClient";
         public const string IntegradorName = "eIntegradorClientes";
 
         public CLS_BookStructure GetClientsBookStructure(string AssemblyName)

@@ -1,7 +1,7 @@
 namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 {
     /// <summary>
-    /// One of the catalogs the CFDI fill (gClientes, gProveedores, gTrabajadores, eProduct,
+    /// One of the catalogs the CFDI fill (eClient, eSupplier, eEmployee, eProduct,
     /// eProductSupplier), by its book's name.
     /// </summary>
     public class CLS_CatalogDAL : CLS_BookDataObject
