@@ -171,6 +171,7 @@ namespace SATProcessCore.BusinessLayer
                     AlterFieldBodyOnEmailTemplate();
                     VerifyDefaultNotifications();
                     VerifyDefaultDowloaderCenter();
+                    new CLS_InstallBooksDefaultService_BAL("").InstallDefaultCatalogs();
                     // The menu must be built before the ribbon. The ribbon groups list the same
                     // captions as the menu options created here, such as "Nueva Descarga" and
                     // "Cuadres Globales".
