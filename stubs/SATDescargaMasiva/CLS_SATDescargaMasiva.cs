@@ -81,6 +81,14 @@ namespace SATDescargaMasiva
         /// </summary>
         private void Answer(HttpListenerContext context)
         {
+            if (context.Request.HttpMethod == "GET")
+            {
+                // A service's address opened as a page, as SAT's answer it (the service checks it to
+                // know it is reachable).
+                context.Response.StatusCode = 200;
+                context.Response.Close();
+                return;
+            }
             int status = 200;
             XElement header = null, body;
             try

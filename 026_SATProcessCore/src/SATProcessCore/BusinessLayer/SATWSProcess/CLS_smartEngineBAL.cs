@@ -2575,7 +2575,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                 return false;
             }
 
-            string url = @"https://cfdidescargamasivasolicitud.clouda.sat.gob.mx/SolicitaDescargaService.svc";
+            string url = Settings.Default.SolicitaDescargaServiceUrl;
 
             // Funcion que repite 3 veces la validación de acceso a internet
             int intentos = 0;
