@@ -99,7 +99,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         /// </summary>
         internal static void SessionTable(string Table, string SelectInto, SqlConnection Connection, params SqlParameter[] Parameters)
         {
-            Fill(string.Format("IF OBJECT_ID('tempdb..{0}') IS NOT NULL DROP TABLE {0}; ", Table) + Parameters.Aggregate(SelectInto, (s, p) => s.Replace(p.ParameterName, "NULL")), Connection);
+            Fill(string.Format("IF OBJECT_ID('tempdb..{0}') IS NOT NULL DROP TABLE {0}; ", Table) + Parameters.OrderByDescending(p => p.ParameterName.Length).Aggregate(SelectInto, (s, p) => s.Replace(p.ParameterName, "NULL")), Connection);
             Fill("INSERT INTO " + Table + " " + SelectInto.Replace(" INTO " + Table, ""), Connection, Parameters);
         }
 
