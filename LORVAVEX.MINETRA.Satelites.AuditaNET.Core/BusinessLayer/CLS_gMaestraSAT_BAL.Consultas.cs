@@ -19,11 +19,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 
         /// <summary>
         /// The document of the grouping with that name (for example "Proveedores-pago-Sin
-        /// clasificar") of the origin and type of CFDI given; "0" when there is none.
+        /// clasificar") of the origin and type of CFDI given; the name when there is none, which
+        /// usp_RPT_AuditaNet_ComprobantesImportados reads as the CFDI of that origin without one.
         /// </summary>
         public string ObtenerDatosID(string Grupo, string Origen, string TipoComprobante)
         {
-            return new CLS_gMaestraSAT_DAL().GetAgrupacionId(Grupo, Origen, TipoComprobante).ToString();
+            int Id = new CLS_gMaestraSAT_DAL().GetAgrupacionId(Grupo, Origen, TipoComprobante);
+            return Id > 0 ? Id.ToString() : Grupo;
         }
 
         /// <summary>

@@ -126,7 +126,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         }
 
         /// <summary>
-        /// The procedures the summaries and the IVA run (the resources chk_NAME, with the tables of
+        /// The procedures the summaries, the IVA and the CFDI screens run (the resources chk_NAME, with the tables of
         /// the project's books in place of &lt;BOOK&gt;), made anew on each install.
         /// </summary>
         public static readonly string[] Procedures =
@@ -134,7 +134,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             "usp_RPT_AuditaNet_ResumenAnualPagos", "usp_RPT_AuditaNet_ResumenAnualPagos2", "usp_RPT_AuditaNet_ResumenMensual", "usp_RPT_AuditaNet_ResumenMensualCancelados",
             "usp_RPT_GET_IVA_CALCULO_MASTER", "usp_RPT_GET_IVA_CALCULO_RESUMEN_MENSUAL", "usp_RPT_GET_IVA_CALCULO_RESUMEN_MENSUAL_GROUPING",
             "usp_RPT_GET_IVA_CALCULO_DETALLE_IMPUESTOS", "usp_RPT_GET_IVA_CALCULO_DETALLE_IMPUESTOS_GROUPING", "usp_RPT_GET_IVA_CALCULO_DETALLE_CFDI",
-            "usp_RPT_GET_IVA_CFDI_STRUCTURE"
+            "usp_RPT_GET_IVA_CFDI_STRUCTURE", "usp_RPT_AuditaNet_ResumenMensual_BCI", "usp_RPT_AuditaNet_ComprobantesImportados", "usp_RPT_GET_IMPUESTOS_SAT",
+            "usp_RPT_GET_IMPUESTOS_LOCALES"
         };
 
         /// <summary>
@@ -178,7 +179,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 { "<RETENCIONES>", Maestra.GetHeaderTableName(CLS_gMaestraSAT_DAL.BookImpuestosRetenciones) },
                 { "<PAGOS>", Maestra.GetHeaderTableName(Pagos.BookName2) },
                 { "<DOCTOS>", Maestra.GetHeaderTableName(Pagos.BookName3) },
-                { "<MESES>", Maestra.GetHeaderTableName(CLS_MesesDAL.BookName) }
+                { "<MESES>", Maestra.GetHeaderTableName(CLS_MesesDAL.BookName) },
+                { "<AGRUPACIONES>", Maestra.GetHeaderTableName(CLS_AgrupacionesSAT_DAL.m_BookName) },
+                { "<TRASLADOSLOCALES>", Maestra.GetHeaderTableName(CLS_TrasladosLocalesBAL.BookName) },
+                { "<RETENCIONESLOCALES>", Maestra.GetHeaderTableName(CLS_RetencionesLocalesBAL.BookName) }
             };
             foreach (string Procedure in Procedures)
             {
@@ -216,6 +220,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             Reports.GetOrCreateReportComprasProveedores8020Generic(1, Datos, Comprobante);
             Reports.CreateClientSupplierCube();
             Reports.VerifyStoredProcedureComprobantesSAT();
+            // The advanced search (ANRW): its paged search, its monthly summary and the help of its open fields.
+            CLS_Reports_BAL Busqueda = new CLS_Reports_BAL();
+            Busqueda.GetOrCreateBusquedaAvanzadaMejorada();
+            Busqueda.GetOrCreateResumenBusquedaAvanzadaMejorada();
+            Busqueda.GetOrCreateAutoayudaBusquedaAvanzadaMejoradaSAT();
             CLS_DashboardBAL DashboardBAL = new CLS_DashboardBAL { ConnectionString = ConnectionString };
             foreach (string[] Dashboard in Dashboards)
             {

@@ -56,6 +56,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties
         }
 
         /// <summary>
+        /// Paged advanced search of the CFDI of gMaestraSAT (CLS_Reports_BAL).
+        /// </summary>
+        internal static string scr_AuditaNet_BusquedaAvanzadaMejorada
+        {
+            get { return ResourceManager.GetString("scr_AuditaNet_BusquedaAvanzadaMejorada", Culture); }
+        }
+
+        /// <summary>
         /// Monthly summary of the advanced search over gMaestraSAT (CLS_Reports_BAL).
         /// </summary>
         internal static string scr_AuditaNet_ResumenMensualBusquedaAvanzadaMejorada

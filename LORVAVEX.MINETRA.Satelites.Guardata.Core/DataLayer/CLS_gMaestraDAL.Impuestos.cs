@@ -130,17 +130,14 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         }
 
         /// <summary>
-        /// The monthly summary of the advanced search: the stored procedure of the satellite
-        /// (usp_RPT_AuditaNet_ResumenMensualBusquedaAvanzada for AuditaNET's CFDI,
-        /// usp_RPT_Guardata_ResumenMensualBusquedaAvanzada for Guardata's) with the search's filters.
+        /// The monthly summary of the advanced search: the report of the satellite as CLS_Reports_BAL
+        /// registers it (usp_RPT_ResumenBusquedaAvanzadaMejoradaSAT for AuditaNET's CFDI,
+        /// usp_RPT_ResumenBusquedaAvanzadaMejorada for Guardata's) with the search's filters.
         /// </summary>
         public DataTable GetResumenMensualBusquedaAvanzada(Hashtable Parametros, bool SAT)
         {
-            Hashtable Parameters = new Hashtable(Parametros ?? new Hashtable());
-            if (!Parameters.ContainsKey("@Iniciales") && PROCNASA.GLOBAL.gUsuario != null)
-                Parameters.Add("@Iniciales", PROCNASA.GLOBAL.gUsuario.Iniciales);
-            return SqlHelper.GetTableFromStoredProcedure(SAT ? "usp_RPT_AuditaNet_ResumenMensualBusquedaAvanzada" : "usp_RPT_Guardata_ResumenMensualBusquedaAvanzada",
-                Parameters, PROCNASA.GLOBAL.CONFIG.SystemConnectionString, 999);
+            return SqlHelper.GetTableFromStoredProcedure(SAT ? "usp_RPT_ResumenBusquedaAvanzadaMejoradaSAT" : "usp_RPT_ResumenBusquedaAvanzadaMejorada",
+                Parametros ?? new Hashtable(), PROCNASA.GLOBAL.CONFIG.SystemConnectionString, 999);
         }
     }
 }

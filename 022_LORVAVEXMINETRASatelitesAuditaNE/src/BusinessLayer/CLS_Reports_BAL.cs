@@ -19,6 +19,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
         /// existing entry behind and creates another one.
         /// </summary>
         public const string BusquedaAvanzadaMejoradaComprobantesImportados = "BusquedaAvanzadaMejoradaComprobantesImportados";
+        public const string BusquedaAvanzadaMejoradaComprobantesImportadosSAT = "BusquedaAvanzadaMejoradaComprobantesImportadosSAT";
         public const string ResumenBusquedaAvanzadaMejoradaSAT = "ResumenBusquedaAvanzadaMejoradaSAT";
         public const string ResumenBusquedaAvanzadaMejorada = "ResumenBusquedaAvanzadaMejorada";
         public const string AutoayudaBusquedaAvanzadaMejoradaSAT = "AutoayudaBusquedaAvanzadaMejoradaSAT";
@@ -142,6 +143,17 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 // attached as an inner exception.
                 throw new Exception(string.Format("{0}: {1}", ex.TargetSite.Name, ex.Message));
             }
+        }
+
+        /// <summary>
+        /// Registers the paged advanced search over the CFDI of gMaestraSAT, using the AuditaNet
+        /// script, with the filters of the Guardata search.
+        /// </summary>
+        public int GetOrCreateBusquedaAvanzadaMejorada()
+        {
+            List<CLS_ReportQuestionInfo> relatedQuestions = new LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.CLS_ReportDAL().GetReportQuestions(GetOrCreateBusquedaAvanzadaMejoradaGuardata());
+            return new CLS_ReportsDAL().GetOrCreateReport(BusquedaAvanzadaMejoradaComprobantesImportadosSAT, Resources.scr_AuditaNet_BusquedaAvanzadaMejorada, relatedQuestions,
+                "Busqueda Avanzada Mejorada de Comprobantes Importados SAT");
         }
 
         /// <summary>
