@@ -10,6 +10,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.PROCNASA.DataAccess;
 using ReaderCFDI.Entity;
@@ -208,7 +209,8 @@ namespace ImportCFDI.BusinessLayer
         /// A CFDI of the versions AuditaNET's import reads (3.2, 3.3) goes in through it, with its
         /// invoice and concepts, its taxes, its payments and its payroll receipts, as a CFDI of the
         /// company (Settings.RFCCompany, else the project's); an overwritten CFDI is deleted first.
-        /// Returns its NUM_DOC.
+        /// The catalogs the settings ask for (clients, suppliers, employees and their products and
+        /// concepts) take what it brings. Returns its NUM_DOC.
         /// </summary>
         private int SaveWithComplements(FileInfo File, LoaderSettingsDto Settings, DataTable Existing)
         {
@@ -227,6 +229,9 @@ namespace ImportCFDI.BusinessLayer
                 throw new Exception(ResultRow["Resultado"].ToString());
             if (gMaestraInfo.ID <= 0)
                 throw new Exception(Company == null || string.IsNullOrWhiteSpace(Company.Rfc) ? "El proyecto no tiene empresa." : "El comprobante no pertenece a esta empresa");
+            List<bool> Books = new List<bool> { Settings.Clients, Settings.Suppliers, Settings.Employees, Settings.Products, Settings.ProductSuppliers, Settings.ProductEmployees };
+            if (Books.Contains(true))
+                new CLS_AdditionalComponentsBAL { ConnectionString = ConnectionString }.FillAdditionalBooks(gMaestraInfo.Origen, File.FullName, Books);
             return gMaestraInfo.ID;
         }
 

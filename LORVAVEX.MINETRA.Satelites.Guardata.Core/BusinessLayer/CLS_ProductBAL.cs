@@ -5,8 +5,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 {
     /// <summary>
     /// The catalog of the products sold (eProduct), which the CFDI issued fill
-    /// (CLS_AdditionalComponentsBAL), with the account of each (menu option "Ctas contables
-    /// productos").
+    /// (CLS_AdditionalComponentsBAL; AuditaNET's import with its catalogs adds the unit, Medida,
+    /// and the unit value), with the account of each (menu option "Ctas contables productos").
     /// </summary>
     public class CLS_ProductBAL
     {
@@ -14,7 +14,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 
         public CLS_BookStructure GetBookStructure(string AssemblyName)
         {
-            return CLS_BookStructureBuilder.Build(AssemblyName, BookName, "Productos", "Clave", "Descripcion:TEXTO:1000", "CuentaContable");
+            return CLS_BookStructureBuilder.Build(AssemblyName, BookName, "Productos", "Clave", "Descripcion:TEXTO:1000", "Medida", "ValorUnitario:NUMERO", "CuentaContable");
         }
 
         /// <summary>

@@ -902,6 +902,10 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 
 			gMaestraBAL.GetOrCreateReportVentasProducto8020Generic(0, Datos, detalleComprobante);
 			gMaestraBAL.GetOrCreateReportProductsAnual2Generic(0, Datos, comprobante, detalleComprobante);
+			// AuditaNET.exe opens the product reports over these books by their plain names (ANAX, ANAY, ANBB).
+			gMaestraBAL.GetOrCreateReportComprasProductos8020Generic(1, Datos, comprobante, detalleComprobante);
+			gMaestraBAL.GetOrCreateReportVentasProducto8020Generic(1, Datos, detalleComprobante);
+			gMaestraBAL.GetOrCreateReportProductsAnual2Generic(1, Datos, comprobante, detalleComprobante);
 
 			gMaestraBAL.GetCreateClientSupplierCube(0, Datos);
 
