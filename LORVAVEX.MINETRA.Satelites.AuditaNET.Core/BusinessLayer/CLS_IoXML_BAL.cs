@@ -223,7 +223,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 
         /// <summary>
         /// Adds the local transferred taxes (implocal:TrasladosLocales) of a CFDI 3.3 to its
-        /// transferred taxes, named by their local tax.
+        /// transferred taxes, named by their local tax, at their rate as the federal ones keep theirs
+        /// (TasadeTraslado 3.00, a percentage, as 0.03).
         /// </summary>
         public void SetTrasladosLocales33(cfdv3_3.Comprobante Comprobante)
         {
@@ -235,7 +236,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                     {
                         Impuesto = Traslado.GetAttribute("ImpLocTrasladado"),
                         TipoFactor = "Tasa",
-                        Tasa = decimal.Parse(Traslado.GetAttribute("TasadeTraslado"), CultureInfo.InvariantCulture),
+                        Tasa = decimal.Parse(Traslado.GetAttribute("TasadeTraslado"), CultureInfo.InvariantCulture) / 100,
                         Importe = decimal.Parse(Traslado.GetAttribute("Importe"), CultureInfo.InvariantCulture)
                     });
                 }

@@ -220,11 +220,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             Reports.GetOrCreateReportComprasProveedores8020Generic(1, Datos, Comprobante);
             Reports.CreateClientSupplierCube();
             Reports.VerifyStoredProcedureComprobantesSAT();
-            // The advanced search (ANRW): its paged search, its monthly summary and the help of its open fields.
+            // The advanced search (ANRW 1, and ANRW 0 over Guardata's books): its paged search, its monthly summary and the help of its open fields.
             CLS_Reports_BAL Busqueda = new CLS_Reports_BAL();
             Busqueda.GetOrCreateBusquedaAvanzadaMejorada();
             Busqueda.GetOrCreateResumenBusquedaAvanzadaMejorada();
             Busqueda.GetOrCreateAutoayudaBusquedaAvanzadaMejoradaSAT();
+            Busqueda.GetOrCreateResumenBusquedaAvanzadaMejoradaGuardata();
+            Busqueda.GetOrCreateAutoayudaBusquedaAvanzadaMejorada();
             CLS_DashboardBAL DashboardBAL = new CLS_DashboardBAL { ConnectionString = ConnectionString };
             foreach (string[] Dashboard in Dashboards)
             {

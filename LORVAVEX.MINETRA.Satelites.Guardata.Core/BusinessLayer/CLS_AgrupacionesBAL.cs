@@ -32,11 +32,12 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         }
 
         /// <summary>
-        /// The classifications' book (gAgrupaciones, name in DESCRIPCION).
+        /// The classifications' book (gAgrupaciones, name in DESCRIPCION, and the origin and type of
+        /// CFDI they group, which the advanced search reads).
         /// </summary>
         public CLS_BookStructure GetBookStructure(string AssemblyName)
         {
-            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_AgrupacionesDAL.m_BookName, "Clasificaciones de los comprobantes", "DESCRIPCION:TEXTO:255");
+            return CLS_BookStructureBuilder.Build(AssemblyName, CLS_AgrupacionesDAL.m_BookName, "Clasificaciones de los comprobantes", "DESCRIPCION:TEXTO:255", "Origen", "TipoComprobante");
         }
 
         /// <summary>

@@ -172,7 +172,7 @@ namespace AuditaNET.Core.Tests
             io.SetImpuestoISH(ref info, comprobante);
 
             Assert.Equal(16d, info.Iva);
-            Assert.Equal(new[] { "IVA 0.160000 16.00", "ISH 3.00 3.00" }, io.GetImpuestosTrasladados().Select(t => t.Impuesto + " " + t.Tasa + " " + t.Importe));
+            Assert.Equal(new[] { "IVA 0.160000 16.00", "ISH 0.03 3.00" }, io.GetImpuestosTrasladados().Select(t => t.Impuesto + " " + t.Tasa + " " + t.Importe));
             Assert.Equal(new[] { 3d, 3d }, new[] { info.ISHPorcentaje, info.ISHImporte });
         }
 

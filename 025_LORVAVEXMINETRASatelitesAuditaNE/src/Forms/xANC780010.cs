@@ -3140,7 +3140,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                             // Remove throws if the column is absent. That exception is caught
                             // below and no file is produced.
-                            ComprobantesaDescargar.Columns.Remove("AGRUPACIONIDSAT");
+                            ComprobantesaDescargar.Columns.Remove("AgrupacionID");
                             ComprobantesaDescargar.Columns.Remove("IDPDF");
                             gridControl1.DataSource = ComprobantesaDescargar;
 
