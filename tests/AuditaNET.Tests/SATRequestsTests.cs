@@ -120,6 +120,33 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
+        /// Runs Job with one of the maker's servers' stand-ins as the build leaves it
+        /// (stubs/NAME/bin/Release/NAME.exe PORT DATAFOLDER) started under mono, once it takes
+        /// connections; it is stopped afterwards.
+        /// </summary>
+        private static void WithStandIn(string Name, int Port, string Data, Action Job)
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Suite.slnx"))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            System.Diagnostics.Process server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(root, "stubs", Name, "bin", "Release", Name + ".exe"), Port, Data)) { UseShellExecute = false, RedirectStandardOutput = true });
+            for (int i = 0; i < 100; i++)
+            {
+                try { new System.Net.Sockets.TcpClient("127.0.0.1", Port).Close(); break; }
+                catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(200); }
+            }
+            try
+            {
+                Job();
+            }
+            finally
+            {
+                server.Kill();
+                server.WaitForExit();
+                server.Dispose();
+            }
+        }
+
+        /// <summary>
         /// The project's e.firma, stored once through its screen (ANBF) from the FIEL's files.
         /// </summary>
         private List<Tuple<Form, string>> StoreFiel()
@@ -249,22 +276,29 @@ namespace AuditaNET.Tests
         /// <summary>
         /// The light daily reconciliation (ANRS, months back) of the projects Permisos.cfg grants:
         /// Cuadrar reconciles the month's SAT daily counts with its CFDI, stores the result
-        /// (CuadresGlobalesLigeros_AUD) and the screen then shows it. Its sending to the maker's
-        /// service (none here) waits a minute before it gives up.
+        /// (CuadresGlobalesLigeros_AUD), sends it to the maker's service (its stand-in) and the
+        /// screen then shows it.
         /// </summary>
         [Fact]
         public void Anrs_StoresTheMonthsReconciliationAndShowsIt()
         {
+            string data = Path.Combine(SAT.Folder, "SATProcessWS");
             using (Sql.UseConfig())
             {
                 Install();
                 string back = ((DateTime.Today.Year - 2024) * 12 + DateTime.Today.Month - 1).ToString();
-                WithPermissions(() =>
+                WithStandIn("SATProcessWS", 8660, data, () => WithPermissions(() =>
                 {
                     Assert.Equal(new[] { "Cuadre Diario (Ligero)|" }, Start("ANRS", screen => ((Button)screen.Controls.Find("CuadrarSimpleButton", true)[0]).PerformClick(), back).Select(c => c.Item2));
                     DataRow month = Assert.Single(Grid(Start("ANRS", null, back).Single().Item1, "CuadresGridControl").Rows.Cast<DataRow>());
                     Assert.Equal("1|Pruebas|2024|01. Enero", string.Join("|", Convert.ToInt32(month["ProjectId"]), month["Proyecto"], Convert.ToInt32(month["Anio"]), month["Mes"]));
-                });
+                }));
+                // What the service received, as its stand-in keeps it (a record per reconciliation).
+                using (FileStream kept = File.OpenRead(Path.Combine(data, "CuadresGlobalesLigeros.xml")))
+                {
+                    string sent = Assert.Single((List<string>)new System.Runtime.Serialization.DataContractSerializer(typeof(List<string>)).ReadObject(kept));
+                    Assert.StartsWith("1|2024|1|01. Enero|", sent.Substring(sent.IndexOf('|') + 1));
+                }
             }
         }
 
