@@ -349,10 +349,12 @@ namespace AuditaNET.Tests
         /// <summary>
         /// Once the service has sent and verified a request of the period's CFDI (done here with
         /// its classes), ANDA downloads the request's package from SAT and records it, and the
-        /// downloads screen (ANCO) shows it.
+        /// downloads screen (ANCO) shows it. ANDB then extracts it and gives the request the status
+        /// Importada, here and on the maker's requests service (its stand-in): the first commit's
+        /// import step (Execute_Importacion) imports no CFDI.
         /// </summary>
         [Fact]
-        public void Anda_DownloadsTheRequestThatAncoThenShows()
+        public void Anda_DownloadsTheRequestThatAncoShowsAndAndbMarksImported()
         {
             using (Sql.UseConfig())
             {
@@ -378,6 +380,14 @@ namespace AuditaNET.Tests
                 {
                     Assert.Equal(SATFixture.Uuids.Select(u => u + ".xml"), package.EntryFileNames.OrderBy(x => x));
                 }
+
+                // Mono's settings provider reads only the entry program's file (AuditaNET.exe.config
+                // for the program, the runner's here): the address this assembly's file gives.
+                SATProcessCore.Properties.Settings.Default["SATProcessCore_RequestService1_Service"] = ((System.Configuration.ClientSettingsSection)System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None)
+                    .GetSection("applicationSettings/SATProcessCore.Properties.Settings")).Settings.Get("SATProcessCore_RequestService1_Service").Value.ValueXml.InnerText;
+                WithStandIn("RequestService", 8662, Path.Combine(SAT.Folder, "RequestService"), () => WithPermissions(() =>
+                    Assert.DoesNotContain(Start("ANDB", null, "0", "1", "0", request.Id.ToString()), c => c.Item1.Name == "MessageBoxForm")));
+                Assert.Equal(SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Importada, requests.GetEntityObject(request.Id).EstatusAuditaNET);
             }
         }
 

@@ -521,6 +521,9 @@ namespace SATProcessCore.BusinessLayer.Service
             if (NumDoc_Solicitud > 0)
             {
                 SolicitudInfo = SATSolicitudBAL.GetEntityObject(NumDoc_Solicitud, GLOBAL.CONFIG.CONN_STRING_BOOK);
+                // The request is read from the current project's book, whose record does not name
+                // the project; the steps find the project's databases by it.
+                if (SolicitudInfo != null && SolicitudInfo.ProjectId <= 0 && int.TryParse(GLOBAL.CONFIG.ProjectCode, out int ProjectId)) SolicitudInfo.ProjectId = ProjectId;
             }
         }
         
