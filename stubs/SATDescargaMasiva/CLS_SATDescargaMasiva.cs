@@ -3,7 +3,9 @@
 // It serves all four on http://127.0.0.1:PORT/ with the CFDI XML files of one folder: it checks the
 // signed authentication request against the certificate it carries and hands out a token, records
 // each download request with the CFDIs that match it, answers the verification with the packages it
-// made (a zip of those CFDIs, or of their metadata) and serves each package base64 in SOAP.
+// made (a zip of those CFDIs, or of their metadata) and serves each package base64 in SOAP. The CFDIs
+// that SAT holds cancelled are those of Cancelados.txt in the folder, a line "UUID|cancellation date"
+// each: a request of vigentes leaves them out, one of cancelled ones takes only them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -232,8 +234,9 @@ namespace SATDescargaMasiva
 
             DateTime inicial = DateTime.Parse((string)solicitud.Attribute("FechaInicial"), CultureInfo.InvariantCulture);
             DateTime final = DateTime.Parse((string)solicitud.Attribute("FechaFinal"), CultureInfo.InvariantCulture);
-            bool cancelados = (string)solicitud.Attribute("EstadoComprobante") == "Cancelado";
-            var cfdis = ReadCfdis().Where(c => !cancelados
+            string estado = (string)solicitud.Attribute("EstadoComprobante");
+            Dictionary<string, string> cancelados = ReadCancelados();
+            var cfdis = ReadCfdis().Where(c => (estado == "Cancelado" ? cancelados.ContainsKey(Uuid(c.Item2)) : estado != "Vigente" || !cancelados.ContainsKey(Uuid(c.Item2)))
                 && (emitidos ? Dato(c.Item2, "Emisor", "Rfc") == emisor && (receptor.Length == 0 || Dato(c.Item2, "Receptor", "Rfc") == receptor)
                              : Dato(c.Item2, "Receptor", "Rfc") == receptor)
                 && DateTime.Parse(Dato(c.Item2, null, "Fecha"), CultureInfo.InvariantCulture) >= inicial
@@ -242,7 +245,7 @@ namespace SATDescargaMasiva
             var registro = new CLS_Solicitud { IdSolicitud = Guid.NewGuid().ToString().ToUpperInvariant(), RfcSolicitante = rfc, Terminada = DateTime.UtcNow + Processing, NumeroCFDIs = cfdis.Count };
             if (cfdis.Count > 0)
             {
-                registro.Paquetes[registro.IdSolicitud + "_01"] = Zip(registro.IdSolicitud, cfdis, (string)solicitud.Attribute("TipoSolicitud") == "Metadata");
+                registro.Paquetes[registro.IdSolicitud + "_01"] = Zip(registro.IdSolicitud, cfdis, (string)solicitud.Attribute("TipoSolicitud") == "Metadata", cancelados);
             }
             lock (sync)
             {
@@ -338,6 +341,26 @@ namespace SATDescargaMasiva
         }
 
         /// <summary>
+        /// The cancelled CFDIs of Cancelados.txt: UUID to its cancellation date ("yyyy-MM-dd HH:mm:ss").
+        /// </summary>
+        private Dictionary<string, string> ReadCancelados()
+        {
+            string file = Path.Combine(cfdiFolder, "Cancelados.txt");
+            var cancelados = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            foreach (string line in File.Exists(file) ? File.ReadAllLines(file) : new string[0])
+            {
+                string[] fields = line.Split('|');
+                if (fields.Length > 1) { cancelados[fields[0].Trim()] = fields[1].Trim().Replace('T', ' '); }
+            }
+            return cancelados;
+        }
+
+        private static string Uuid(XElement comprobante)
+        {
+            return (string)comprobante.Descendants().First(e => e.Name.LocalName == "TimbreFiscalDigital").Attribute("UUID");
+        }
+
+        /// <summary>
         /// An attribute of the Comprobante (element null) or of its first child of that name.
         /// </summary>
         private static string Dato(XElement comprobante, string element, string attribute)
@@ -347,9 +370,10 @@ namespace SATDescargaMasiva
         }
 
         /// <summary>
-        /// A zip of the CFDIs as UUID.xml, or of one metadata text file (a line per CFDI).
+        /// A zip of the CFDIs as UUID.xml, or of one metadata text file (a line per CFDI, Estatus 0
+        /// with its cancellation date for a cancelled one, else 1).
         /// </summary>
-        private static byte[] Zip(string idSolicitud, List<Tuple<string, XElement>> cfdis, bool metadata)
+        private static byte[] Zip(string idSolicitud, List<Tuple<string, XElement>> cfdis, bool metadata, Dictionary<string, string> cancelados)
         {
             using (var memory = new MemoryStream())
             {
@@ -361,10 +385,12 @@ namespace SATDescargaMasiva
                         foreach (var cfdi in cfdis)
                         {
                             XElement timbre = cfdi.Item2.Descendants().First(e => e.Name.LocalName == "TimbreFiscalDigital");
-                            text.AppendFormat("{0}~{1}~{2}~{3}~{4}~{5}~{6}~{7}~{8}~{9}~1~\r\n", (string)timbre.Attribute("UUID"),
+                            string cancelacion;
+                            bool cancelado = cancelados.TryGetValue((string)timbre.Attribute("UUID"), out cancelacion);
+                            text.AppendFormat("{0}~{1}~{2}~{3}~{4}~{5}~{6}~{7}~{8}~{9}~{10}~{11}\r\n", (string)timbre.Attribute("UUID"),
                                 Dato(cfdi.Item2, "Emisor", "Rfc"), Dato(cfdi.Item2, "Emisor", "Nombre"), Dato(cfdi.Item2, "Receptor", "Rfc"), Dato(cfdi.Item2, "Receptor", "Nombre"),
                                 (string)timbre.Attribute("RfcProvCertif"), Dato(cfdi.Item2, null, "Fecha").Replace('T', ' '), ((string)timbre.Attribute("FechaTimbrado"))?.Replace('T', ' '),
-                                Dato(cfdi.Item2, null, "Total"), Dato(cfdi.Item2, null, "TipoDeComprobante"));
+                                Dato(cfdi.Item2, null, "Total"), Dato(cfdi.Item2, null, "TipoDeComprobante"), cancelado ? 0 : 1, cancelado ? cancelacion : "");
                         }
                         using (var writer = new StreamWriter(zip.CreateEntry(idSolicitud + "_01.txt").Open(), new UTF8Encoding(false)))
                         {

@@ -392,6 +392,39 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
+        /// ANBQWS (issued and received, this month, at once) asks SAT for the metadata of the
+        /// month and records in the log of cancelled CFDI (BitacoraCanceladosSAT) the CFDI SAT holds
+        /// cancelled (given to its stand-in in Cancelados.txt), with its cancellation date.
+        /// </summary>
+        [Fact]
+        public void Anbqws_RecordsTheCfdiSatHoldsCancelled()
+        {
+            string uuid = "00000003-0000-4000-8000-000000000003";
+            DateTime first = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            string cfdi = Path.Combine(SAT.Folder, "cfdi", uuid + ".xml"), cancelled = Path.Combine(SAT.Folder, "cfdi", "Cancelados.txt");
+            File.WriteAllText(cfdi, string.Format("<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/4\" xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" Version=\"4.0\" Fecha=\"{0:yyyy-MM-dd}T00:00:00\" Total=\"232.00\" TipoDeComprobante=\"I\">"
+                + "<cfdi:Emisor Rfc=\"{1}\" Nombre=\"EMPRESA PRUEBA\"/><cfdi:Receptor Rfc=\"XAXX010101000\" Nombre=\"PUBLICO EN GENERAL\"/>"
+                + "<cfdi:Complemento><tfd:TimbreFiscalDigital UUID=\"{2}\" FechaTimbrado=\"{0:yyyy-MM-dd}T00:01:00\" RfcProvCertif=\"SAT970701NN3\"/></cfdi:Complemento></cfdi:Comprobante>", first, SATFixture.Rfc, uuid));
+            File.WriteAllText(cancelled, string.Format("{0}|{1:yyyy-MM-dd}T12:00:00\n", uuid, first));
+            try
+            {
+                using (Sql.UseConfig())
+                {
+                    Install();
+                    if (!FielStored) StoreFiel();
+                    WithPermissions(() => Assert.Contains(Start("ANBQWS", null, "1", "1", "0", "0", "AUTOSTART"), c => c.Item2 == "Información|Proceso finalizado correctamente."));
+                    DataRow row = Assert.Single(Query("SELECT RFCEmisor, FechaCancelacion FROM BitacoraCanceladosSAT WHERE NUM_DOC > 0 AND UUID = '" + uuid + "'").Rows.Cast<DataRow>());
+                    Assert.Equal(SATFixture.Rfc + "|" + first.AddHours(12), row[0] + "|" + (DateTime)row[1]);
+                }
+            }
+            finally
+            {
+                File.Delete(cfdi);
+                File.Delete(cancelled);
+            }
+        }
+
+        /// <summary>
         /// The automatic check of article 69 (ANCJ 0 START) asks the list service (its stand-in)
         /// for the company's clients and suppliers, stores those listed in the article's book with
         /// their origin, logs the verification and shows them.

@@ -149,10 +149,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
             try
             {
                 this.Log("===|INICIA ANÁLISIS DE METADATOS|===========================================================================================================", false);
-                LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Inicia análisis de metadatos en tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
+                LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Inicia análisis de metadatos en tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
 
                 this.Log("Cargando datos de la empresa...");
-                LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Cargando datos de la empresa en tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
+                LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Cargando datos de la empresa en tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
                 CLS_CompaniaInfo Compania = new CLS_CompaniaBAL() { ConnectionString = ConnectionString }.GetCompaniaInfo();
                 if (Compania == null || Compania.Id <= 0 || string.IsNullOrWhiteSpace(Compania.Rfc))
                 {
@@ -171,7 +171,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                 };
                 
                 Log($"Solicitud: {{FechaInicial: {solicitudSAT.FechaInicial.ToString("yyyy-MM-dd HH:mm:ss")}, FechaFinal: {solicitudSAT.FechaFinal.ToString("yyyy-MM-dd HH:mm:ss")}, RFCSolicitante: {solicitudSAT.RFCSolicitante}, TipoComprobante: {Tipo.ToString()}}}");
-                LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, $"Solicitud: {{FechaInicial: {solicitudSAT.FechaInicial.ToString("yyyy-MM-dd HH:mm:ss")}, FechaFinal: {solicitudSAT.FechaFinal.ToString("yyyy-MM-dd HH:mm:ss")}, RFCSolicitante: {solicitudSAT.RFCSolicitante}, TipoComprobante: {Tipo.ToString()}}}", true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
+                LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, $"Solicitud: {{FechaInicial: {solicitudSAT.FechaInicial.ToString("yyyy-MM-dd HH:mm:ss")}, FechaFinal: {solicitudSAT.FechaFinal.ToString("yyyy-MM-dd HH:mm:ss")}, RFCSolicitante: {solicitudSAT.RFCSolicitante}, TipoComprobante: {Tipo.ToString()}}}", true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
                 
                 //Se envía la solicitud al SAT
                 ExecEnviarSolicitud(solicitudSAT, estadoComprobante);
@@ -203,7 +203,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                 }
 
                 this.Log("Proceso finalizado correctamente");
-                LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Finalizando análisis de metadatos en tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
+                LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Finalizando análisis de metadatos en tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
 
                 return ZipPath;
             }
@@ -501,7 +501,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                 Log("Enviando solicitud...");
                 if (SchedulingDocument != null && Company != null)
                 {
-                    LogBAL.PushLog(SchedulingDocument.Id, Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Enviando solicitud tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
+                    LogBAL.PushLog(SchedulingDocument?.Id ?? 0, Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Enviando solicitud tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
                 }
 
                 CryptoBAL = new CLS_Certificate_BAL();
@@ -636,7 +636,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     solicitudSAT.Mensaje = "Verificando mediante el WS del SAT";
                     if (SchedulingDocument != null && Company != null)
                     {
-                        LogBAL.PushLog(SchedulingDocument.Id, Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)solicitudSAT.InvoiceType, string.Format("Verificando solicitud tipo de comprobante {0}", this.Tipo), false, verificacion.Mensaje, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Warning, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
+                        LogBAL.PushLog(SchedulingDocument?.Id ?? 0, Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)solicitudSAT.InvoiceType, string.Format("Verificando solicitud tipo de comprobante {0}", this.Tipo), false, verificacion.Mensaje, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Warning, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
                     }
                 }
                 else
@@ -647,7 +647,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     solicitudSAT.Mensaje = verificacion.Mensaje;
                     if (SchedulingDocument != null && Company != null)
                     {
-                        LogBAL.PushLog(SchedulingDocument.Id, Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)solicitudSAT.InvoiceType, string.Format("Verificando solicitud tipo de comprobante {0}", this.Tipo), true, verificacion.Mensaje, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Warning, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
+                        LogBAL.PushLog(SchedulingDocument?.Id ?? 0, Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)solicitudSAT.InvoiceType, string.Format("Verificando solicitud tipo de comprobante {0}", this.Tipo), true, verificacion.Mensaje, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Warning, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
                     }
                 }
 
@@ -657,7 +657,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     solicitudSAT.NumeroCFDIs = -2; //Indica que la descarga no se verificó por completo
                     if (SchedulingDocument != null && Company != null)
                     {
-                        LogBAL.PushLog(SchedulingDocument.Id, Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)solicitudSAT.InvoiceType, string.Format("Verificando solicitud tipo de comprobante {0}", this.Tipo), false, "Se agoto el número de intentos de la verificación de solicitud.", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Warning, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
+                        LogBAL.PushLog(SchedulingDocument?.Id ?? 0, Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)solicitudSAT.InvoiceType, string.Format("Verificando solicitud tipo de comprobante {0}", this.Tipo), false, "Se agoto el número de intentos de la verificación de solicitud.", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Warning, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
                     }
                 }
                 return verificacion;
@@ -694,12 +694,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     string ExecutionPathZip = $@"{ExecutionPath}\Importacion xml\DescargasZip\Metadatos\";
 
                     Log("Descargando metadatos...");
-                    LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Descargando metadatos tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
+                    LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Descargando metadatos tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
 
                     if (!string.IsNullOrWhiteSpace(iVerificacion.Paquetes[0].IdPaquete) && iVerificacion.Paquetes[0].IdPaquete.Length > 0)
                     {
                         Log($"Ruta de descarga: {System.IO.Path.Combine(ExecutionPathZip, iVerificacion.Paquetes[0].IdPaquete.ToLower().Substring(0, Math.Min(36, iVerificacion.Paquetes[0].IdPaquete.Length)))}");
-                        LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, $"Ruta de descarga: {System.IO.Path.Combine(ExecutionPathZip, iVerificacion.Paquetes[0].IdPaquete.ToLower().Substring(0, Math.Min(36, iVerificacion.Paquetes[0].IdPaquete.Length)))}, tipo de comprobante {this.Tipo}", true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
+                        LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, $"Ruta de descarga: {System.IO.Path.Combine(ExecutionPathZip, iVerificacion.Paquetes[0].IdPaquete.ToLower().Substring(0, Math.Min(36, iVerificacion.Paquetes[0].IdPaquete.Length)))}, tipo de comprobante {this.Tipo}", true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.UserAndSupport);
                     }
 
                     string MessageError = string.Empty;
@@ -715,7 +715,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     if (DescargaInfo == null)
                     {
                         Log($"La descarga no devolvió ningún valor.");
-                        LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Descargando metadatos tipo de comprobante {0}", this.Tipo), false, "La descarga no devolvió ningún valor.", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Warning, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
+                        LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Descargando metadatos tipo de comprobante {0}", this.Tipo), false, "La descarga no devolvió ningún valor.", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Warning, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
                         return null;
                     }
 
@@ -836,7 +836,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                 }
 
                 Log("Extrayendo archivo...");
-                LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Extrayendo archivo tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
+                LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Extrayendo archivo tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
                 using (ZipFile zip1 = ZipFile.Read(pathZip))
                 {
                     zip1.ExtractAll(FileInfoZip.DirectoryName, ExtractExistingFileAction.OverwriteSilently);
@@ -844,7 +844,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                 }
 
                 Log("Leyendo contenido de los archivos...");
-                LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Leyendo contenido de los archivos tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
+                LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Leyendo contenido de los archivos tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
 
                 List<metadatos.CfdiMetadataReader.MetadataInfo> ListaMetadata = new List<metadatos.CfdiMetadataReader.MetadataInfo>();
                 string[] files = System.IO.Directory.GetFiles(FileInfoZip.DirectoryName, "*.txt");
@@ -858,7 +858,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                 }
 
                 Log("Actualizando cancelados...");
-                LogBAL.PushLog(SchedulingDocument.Id, this.Company.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Actualizando cancelados tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
+                LogBAL.PushLog(SchedulingDocument?.Id ?? 0, this.Company?.Rfc, (CLS_SolicitudUsuario_Info.Tipo_Comprobante)this.Tipo, string.Format("Actualizando cancelados tipo de comprobante {0}", this.Tipo), true, "", SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogType.Information, SATProcessCore.EntityObjects.Enums.DownloadCenter.eLogLevel.User);
 
                 //Obtener el rfc de la empresa
                 CLS_CompaniaBAL billBAL = new CLS_CompaniaBAL();
@@ -867,7 +867,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
 
                 //Insertar datos
                 CLS_BitacoraCanceladosSAT_DAL BitacoraDAL = new CLS_BitacoraCanceladosSAT_DAL("");
-                BitacoraDAL.InsertFromMetadata(ListaMetadata, invoiceType, rfcCompany, project.EbookConnectionString, SchedulingDocument.Id);
+                BitacoraDAL.InsertFromMetadata(ListaMetadata, invoiceType, rfcCompany, project.EbookConnectionString, SchedulingDocument?.Id ?? 0);
             }
             catch (Exception ex)
             {
