@@ -350,8 +350,8 @@ namespace AuditaNET.Tests
         /// Once the service has sent and verified a request of the period's CFDI (done here with
         /// its classes), ANDA downloads the request's package from SAT and records it, and the
         /// downloads screen (ANCO) shows it. ANDB then extracts it and gives the request the status
-        /// Importada, here and on the maker's requests service (its stand-in): the first commit's
-        /// import step (Execute_Importacion) imports no CFDI.
+        /// Importada, sending its statuses to the maker's requests service (its stand-in): the first
+        /// commit's import step (Execute_Importacion) imports no CFDI.
         /// </summary>
         [Fact]
         public void Anda_DownloadsTheRequestThatAncoShowsAndAndbMarksImported()
