@@ -120,6 +120,33 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
+        /// Runs Job with one of the maker's servers' stand-ins as the build leaves it
+        /// (stubs/NAME/bin/Release/NAME.exe PORT DATAFOLDER) started under mono, once it takes
+        /// connections; it is stopped afterwards.
+        /// </summary>
+        private static void WithStandIn(string Name, int Port, string Data, Action Job)
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Suite.slnx"))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            System.Diagnostics.Process server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(root, "stubs", Name, "bin", "Release", Name + ".exe"), Port, Data)) { UseShellExecute = false, RedirectStandardOutput = true });
+            for (int i = 0; i < 100; i++)
+            {
+                try { new System.Net.Sockets.TcpClient("127.0.0.1", Port).Close(); break; }
+                catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(200); }
+            }
+            try
+            {
+                Job();
+            }
+            finally
+            {
+                server.Kill();
+                server.WaitForExit();
+                server.Dispose();
+            }
+        }
+
+        /// <summary>
         /// The project's e.firma, stored once through its screen (ANBF) from the FIEL's files.
         /// </summary>
         private List<Tuple<Form, string>> StoreFiel()
@@ -249,22 +276,29 @@ namespace AuditaNET.Tests
         /// <summary>
         /// The light daily reconciliation (ANRS, months back) of the projects Permisos.cfg grants:
         /// Cuadrar reconciles the month's SAT daily counts with its CFDI, stores the result
-        /// (CuadresGlobalesLigeros_AUD) and the screen then shows it. Its sending to the maker's
-        /// service (none here) waits a minute before it gives up.
+        /// (CuadresGlobalesLigeros_AUD), sends it to the maker's service (its stand-in) and the
+        /// screen then shows it.
         /// </summary>
         [Fact]
         public void Anrs_StoresTheMonthsReconciliationAndShowsIt()
         {
+            string data = Path.Combine(SAT.Folder, "SATProcessWS");
             using (Sql.UseConfig())
             {
                 Install();
                 string back = ((DateTime.Today.Year - 2024) * 12 + DateTime.Today.Month - 1).ToString();
-                WithPermissions(() =>
+                WithStandIn("SATProcessWS", 8660, data, () => WithPermissions(() =>
                 {
                     Assert.Equal(new[] { "Cuadre Diario (Ligero)|" }, Start("ANRS", screen => ((Button)screen.Controls.Find("CuadrarSimpleButton", true)[0]).PerformClick(), back).Select(c => c.Item2));
                     DataRow month = Assert.Single(Grid(Start("ANRS", null, back).Single().Item1, "CuadresGridControl").Rows.Cast<DataRow>());
                     Assert.Equal("1|Pruebas|2024|01. Enero", string.Join("|", Convert.ToInt32(month["ProjectId"]), month["Proyecto"], Convert.ToInt32(month["Anio"]), month["Mes"]));
-                });
+                }));
+                // What the service received, as its stand-in keeps it (a record per reconciliation).
+                using (FileStream kept = File.OpenRead(Path.Combine(data, "CuadresGlobalesLigeros.xml")))
+                {
+                    string sent = Assert.Single((List<string>)new System.Runtime.Serialization.DataContractSerializer(typeof(List<string>)).ReadObject(kept));
+                    Assert.StartsWith("1|2024|1|01. Enero|", sent.Substring(sent.IndexOf('|') + 1));
+                }
             }
         }
 
@@ -315,10 +349,12 @@ namespace AuditaNET.Tests
         /// <summary>
         /// Once the service has sent and verified a request of the period's CFDI (done here with
         /// its classes), ANDA downloads the request's package from SAT and records it, and the
-        /// downloads screen (ANCO) shows it.
+        /// downloads screen (ANCO) shows it. ANDB then extracts it and gives the request the status
+        /// Importada, sending its statuses to the maker's requests service (its stand-in): the first
+        /// commit's import step (Execute_Importacion) imports no CFDI.
         /// </summary>
         [Fact]
-        public void Anda_DownloadsTheRequestThatAncoThenShows()
+        public void Anda_DownloadsTheRequestThatAncoShowsAndAndbMarksImported()
         {
             using (Sql.UseConfig())
             {
@@ -344,6 +380,47 @@ namespace AuditaNET.Tests
                 {
                     Assert.Equal(SATFixture.Uuids.Select(u => u + ".xml"), package.EntryFileNames.OrderBy(x => x));
                 }
+
+                // Mono's settings provider reads only the entry program's file (AuditaNET.exe.config
+                // for the program, the runner's here): the address this assembly's file gives.
+                SATProcessCore.Properties.Settings.Default["SATProcessCore_RequestService1_Service"] = ((System.Configuration.ClientSettingsSection)System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None)
+                    .GetSection("applicationSettings/SATProcessCore.Properties.Settings")).Settings.Get("SATProcessCore_RequestService1_Service").Value.ValueXml.InnerText;
+                WithStandIn("RequestService", 8662, Path.Combine(SAT.Folder, "RequestService"), () => WithPermissions(() =>
+                    Assert.DoesNotContain(Start("ANDB", null, "0", "1", "0", request.Id.ToString()), c => c.Item1.Name == "MessageBoxForm")));
+                Assert.Equal(SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Importada, requests.GetEntityObject(request.Id).EstatusAuditaNET);
+            }
+        }
+
+        /// <summary>
+        /// ANBQWS (issued and received, this month, at once) asks SAT for the metadata of the
+        /// month and records in the log of cancelled CFDI (BitacoraCanceladosSAT) the CFDI SAT holds
+        /// cancelled (given to its stand-in in Cancelados.txt), with its cancellation date.
+        /// </summary>
+        [Fact]
+        public void Anbqws_RecordsTheCfdiSatHoldsCancelled()
+        {
+            string uuid = "00000003-0000-4000-8000-000000000003";
+            DateTime first = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            string cfdi = Path.Combine(SAT.Folder, "cfdi", uuid + ".xml"), cancelled = Path.Combine(SAT.Folder, "cfdi", "Cancelados.txt");
+            File.WriteAllText(cfdi, string.Format("<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/4\" xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" Version=\"4.0\" Fecha=\"{0:yyyy-MM-dd}T00:00:00\" Total=\"232.00\" TipoDeComprobante=\"I\">"
+                + "<cfdi:Emisor Rfc=\"{1}\" Nombre=\"EMPRESA PRUEBA\"/><cfdi:Receptor Rfc=\"XAXX010101000\" Nombre=\"PUBLICO EN GENERAL\"/>"
+                + "<cfdi:Complemento><tfd:TimbreFiscalDigital UUID=\"{2}\" FechaTimbrado=\"{0:yyyy-MM-dd}T00:01:00\" RfcProvCertif=\"SAT970701NN3\"/></cfdi:Complemento></cfdi:Comprobante>", first, SATFixture.Rfc, uuid));
+            File.WriteAllText(cancelled, string.Format("{0}|{1:yyyy-MM-dd}T12:00:00\n", uuid, first));
+            try
+            {
+                using (Sql.UseConfig())
+                {
+                    Install();
+                    if (!FielStored) StoreFiel();
+                    WithPermissions(() => Assert.Contains(Start("ANBQWS", null, "1", "1", "0", "0", "AUTOSTART"), c => c.Item2 == "Información|Proceso finalizado correctamente."));
+                    DataRow row = Assert.Single(Query("SELECT RFCEmisor, FechaCancelacion FROM BitacoraCanceladosSAT WHERE NUM_DOC > 0 AND UUID = '" + uuid + "'").Rows.Cast<DataRow>());
+                    Assert.Equal(SATFixture.Rfc + "|" + first.AddHours(12), row[0] + "|" + (DateTime)row[1]);
+                }
+            }
+            finally
+            {
+                File.Delete(cfdi);
+                File.Delete(cancelled);
             }
         }
 
