@@ -181,15 +181,16 @@ namespace SqlServer
         }
 
         /// <summary>
-        /// A connection to a database file: WAL (synced at checkpoints), and a writer waits up to 30
-        /// seconds for another session's transaction (SqlClient's command timeout) before giving up.
+        /// A connection to a database file: WAL (synced at checkpoints), and a writer waits for another
+        /// session's transaction until it ends, as under SQL Server's default LOCK_TIMEOUT (-1); the
+        /// client's command timeout is what ends a longer wait.
         /// </summary>
         internal static SqliteConnection OpenConnection(string File)
         {
             // Mono.Data.Sqlite sets the journal mode it is given on every open (DELETE when none is).
             SqliteConnection connection = new SqliteConnection("Data Source=" + File + ";Version=3;Journal Mode=WAL;Synchronous=Normal;");
             connection.Open();
-            CLS_Catalog.Execute(connection, "PRAGMA busy_timeout = 30000");
+            CLS_Catalog.Execute(connection, "PRAGMA busy_timeout = " + int.MaxValue);
             return connection;
         }
 
