@@ -55,8 +55,8 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
         }
 
         /// <summary>
-        /// Creates the book when it is missing and adds the columns of its template fields that its
-        /// tables lack.
+        /// Creates the book when it is missing (its next folio FOL_ACT at 1, for the writers that
+        /// number documents from it) and adds the columns of its template fields that its tables lack.
         /// </summary>
         public static void VerifyBook(CLS_BookStructure Book, string ConnectionString)
         {
@@ -68,7 +68,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
                 "DECLARE @Id INT = (SELECT TOP 1 cve_bloq FROM dbconf_bloq WHERE des_bloq = @BookName AND estatus = 'A'); " +
                 "IF @Id IS NULL BEGIN " +
                 "  SET @Id = (SELECT ISNULL(MAX(cve_bloq), 0) + 1 FROM dbconf_bloq); " +
-                "  INSERT INTO dbconf_bloq (cve_bloq, des_bloq, estatus, CVE_DOC) VALUES (@Id, @BookName, 'A', @Id); " +
+                "  INSERT INTO dbconf_bloq (cve_bloq, des_bloq, estatus, CVE_DOC, FOL_ACT) VALUES (@Id, @BookName, 'A', @Id, 1); " +
                 "  INSERT INTO dbMaestra (cve_bloq, tab_enc, tab_det) VALUES (@Id, ISNULL(NULLIF(@Header, ''), 'DBENC' + CAST(@Id AS NVARCHAR(10))), " +
                 "    CASE WHEN @HasDetail = 1 THEN ISNULL(NULLIF(@Detail, ''), 'DBDET' + CAST(@Id AS NVARCHAR(10))) ELSE '' END); " +
                 "END " +

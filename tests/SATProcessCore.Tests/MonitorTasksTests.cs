@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using ConnectorSATCore.Tests;
+using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
+using LORVAVEX.PROCNASA;
+using LORVAVEX.PROCNASA.BusinessLayer;
+using LORVAVEX.PROCNASA.DataAccess;
+using SATProcessCore.BusinessLayer;
+using SATProcessCore.BusinessLayer.Configuration.Service;
+using SATProcessCore.BusinessLayer.DownloadCenter;
+using SATProcessCore.BusinessLayer.Service;
+using SATProcessCore.DataLayer.Permissions;
+using SATProcessCore.EntityObjects.Configuration.Service;
+using SATProcessCore.EntityObjects.DownloadCenter;
+using SATProcessCore.EntityObjects.Enums;
+using SATProcessCore.EntityObjects.Enums.DownloadCenter;
+using SATProcessCore.EntityObjects.Permissions;
+using SATProcessCore.Global;
+using SATProcessCore.Properties;
+using Tests.Common;
+using Xunit;
+
+namespace SATProcessCore.Tests
+{
+    /// <summary>
+    /// The monitor's download center and scheduled tasks on SQL Server's replacement, each run as
+    /// the monitor runs it, for the project of Permisos.cfg whose books the installs made
+    /// (ChkAuditaNET, ChkSATProcess, CHKAuditaNET) with the company AAA010101AAA, the service user
+    /// signed in by the service's initializer.
+    /// </summary>
+    [Collection(CLS_SqlServerCollection.Name)]
+    public class MonitorTasksTests : IClassFixture<SATFixture>
+    {
+        private static CLS_SqlServerFixture Installed;
+        private readonly CLS_SqlServerFixture Sql;
+
+        public MonitorTasksTests(CLS_SqlServerFixture Sql, SATFixture SAT)
+        {
+            this.Sql = Sql;
+        }
+
+        private static DataTable Query(string Sql)
+        {
+            return SqlHelper.ExecuteDatatable(Sql, GLOBAL.CONFIG.SystemConnectionString);
+        }
+
+        /// <summary>
+        /// Runs Job as the service does it: Permisos.cfg written as the service writes it, the
+        /// service user signed in, the project's books installed once for the replacement.
+        /// </summary>
+        private void Run(Action Job)
+        {
+            if (string.IsNullOrEmpty(ConfigurationManager.AppSettings[CLS_Encryption.KeySettingName]))
+            {
+                object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Configuration configuration = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
+                configuration.AppSettings.Settings.Add(CLS_Encryption.KeySettingName, "clave de las pruebas");
+            }
+            if (Installed != Sql) Sql.AddUser("MON", "monitor", "Clave.9", "Usuario del monitor");
+            string permissions = Path.Combine(CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
+            byte[] shipped = File.ReadAllBytes(permissions);
+            try
+            {
+                using (Sql.UseConfig())
+                {
+                    Assert.True(new CLS_ProjectPermissionFile_DAL().Save(new ProjectPermission { UserInitials = "MON",
+                        Projects = { new Project { Id = 1, Name = "Pruebas", Key = "PRUEBAS", EbookConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem),
+                            PasswordConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbPass), EstuderConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder) } } }));
+                    CLS_Initializer_BAL initializer = new CLS_Initializer_BAL(Resources.ConfigMonitorSatFileName);
+                    initializer.OnSATProcessPortChange += (sender, e) => { };
+                    Assert.True(initializer.Verify());
+                    if (Installed != Sql)
+                    {
+                        new ChkAuditaNET().ExecuteAssemblyBookStructure();
+                        new ChkSATProcess().ExecuteAssemblyBookStructure();
+                        new CHKAuditaNET { EBookConnectionString = GLOBAL.CONFIG.SystemConnectionString, PasswordConnectionString = GLOBAL.CONFIG.PassConnectionString, EstuderConnectionString = GLOBAL.CONFIG.EstuderConnectionString, ProjectID = 1 }.ExecuteAssemblyBookStructure();
+                        CLS_AssemblyStructure.VerifyBook(new CLS_CompaniaBAL().GetCompanyInfoBookStructure("Guardata"), GLOBAL.CONFIG.SystemConnectionString);
+                        if (new CLS_CompaniaBAL().GetCompaniaInfo() == null)
+                            LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks.CLS_CompaniaDAL.BookName,
+                                new List<CLS_FieldValues> { new CLS_FieldValues("Rfc", SATFixture.Rfc), new CLS_FieldValues("RazonSocial", "EMPRESA PRUEBA") }, null, GLOBAL.CONFIG.SystemConnectionString);
+                        Installed = Sql;
+                    }
+                    Job();
+                }
+            }
+            finally
+            {
+                File.WriteAllBytes(permissions, shipped);
+            }
+        }
+
+        /// <summary>
+        /// A CD_CFDI document of the company, active since a minute ago, with the period of its
+        /// template and, when given, the UUIDs to download (as the missing-CFDI check stores them).
+        /// </summary>
+        private static int Schedule(bool Automatic, DateTime Start, DateTime End, params string[] Uuids)
+        {
+            var standard = new CLS_StandardSchedulingDocument(new CLS_SchedulingDocument_BAL(""), new CLS_SchedulingCompanies_BAL(""), "");
+            var document = new CLS_SchedulingDocument_Info
+            {
+                Automatic = Automatic, Manual = !Automatic, DocumentKey = "CD_CFDI", ExecutionDate = SATProcessCore.Global.Funciones.GetDateTimeNow().AddMinutes(-1),
+                ExecutionType = Automatic ? eExecutionType.RECURRENTE : eExecutionType.UNICA, ProcessAs = eProcessAs.RELLENO_DIARIO,
+                Status = eStatus.TOSTART, DownloadStatus = eStatus.TOSTART, VerificationStatus = eStatus.TOSTART,
+                Companies = { new CLS_SchedulingCompanies_Info { CompanyId = 1, Company = "Pruebas", Rfc = SATFixture.Rfc, Status = eStatus.TOSTART, DownloadStatus = eStatus.TOSTART, VerificationStatus = eStatus.TOSTART } }
+            };
+            document.Id = standard.SaveSchedulingDocument(document);
+            int fields = new CLS_DownloadCenterTemplateFields_BAL("").Save(new CLS_DownloadCenterTemplateFields_Info { IdDocumentoProgramado = document.Id, FechaInicial = Start, FechaFinal = End,
+                TipoDocumento = "CD_CFDI", TipoComprobante = "0", CriterioDescarga = Uuids.Length > 0 ? "1" : "0" });
+            if (Uuids.Length > 0) new CLS_UUIDToDownload_BAL("").BulkInsertUUIDs(fields, Uuids.ToList());
+            return document.Id;
+        }
+
+        /// <summary>
+        /// The download center's pass (ExecuteDownloadCenterTask) starts each active document: one
+        /// scheduled automatically records the user request that first asks SAT for the period's
+        /// metadata; one scheduled manually (as the missing-CFDI check makes them) records the
+        /// request of the CFDI at once; one by UUID logs each step (LogUUIDs) and stops where the
+        /// project has no FIEL stored, leaving its UUID to download.
+        /// </summary>
+        [Fact]
+        public void DownloadCenter_StartsTheScheduledDocuments()
+        {
+            Run(() =>
+            {
+                int automatic = Schedule(true, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31, 23, 59, 59));
+                int manual = Schedule(false, new DateTime(2024, 2, 1), new DateTime(2024, 2, 29, 23, 59, 59));
+                int byUuid = Schedule(false, new DateTime(2024, 1, 10), new DateTime(2024, 1, 10, 23, 59, 59), SATFixture.Uuids[0]);
+
+                // The monitor's pass, with its pause after the pass cut short.
+                string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svcTasks" + Guid.NewGuid().ToString("N"))).FullName;
+                var tasks = new CLS_TaskConfiguration_BAL(folder);
+                tasks.SaveToFile(new CLS_ServiceTaskSetting_Info { TaskSettings = { new CLS_TaskConfiguration_Info(TaskCode.DownloadCenter, new DateTime(2000, 1, 1), new DateTime(2000, 1, 1, 23, 59, 59), 10) } });
+                var monitor = new CLS_MonitorSolicitudesSat_BAL();
+                typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TaskConfigurationBAL", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, tasks);
+                typeof(CLS_MonitorSolicitudesSat_BAL).GetMethod("ExecuteDownloadCenterTask", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(monitor, null);
+                // The download by UUID runs in the background.
+                for (int i = 0; i < 120 && Query("SELECT 1 FROM SchedulingCompanies WHERE SchedulingDocumentId = " + byUuid + " AND EndDate IS NOT NULL").Rows.Count == 0; i++) Thread.Sleep(500);
+                Directory.Delete(folder, true);
+
+                DataTable requests = Query("SELECT ScheduledDocumentID, InternalStatus FROM SolicitudUsuario WHERE IsScheduled = 1 ORDER BY ScheduledDocumentID");
+                Assert.Equal(new[] { automatic + ":2", manual + ":3" }, requests.Rows.Cast<DataRow>().Select(x => Convert.ToInt32(x[0]) + ":" + Convert.ToInt32(x[1])));
+                Assert.Equal(new[] { 1, 1 }, new[] { automatic, manual }.Select(x => Convert.ToInt32(Query("SELECT Status FROM SchedulingDocument WHERE NUM_DOC = " + x).Rows[0][0])));
+
+                DataRow company = Query("SELECT Status, Information FROM SchedulingCompanies WHERE SchedulingDocumentId = " + byUuid).Rows[0];
+                Assert.Equal((int)eStatus.PARTIAL_FINISHED, Convert.ToInt32(company["Status"]));
+                Assert.Equal("No se pudieron procesar 1 de 1 UUIDs.", company["Information"]);
+                Assert.Equal(new[] { "Iniciando proceso de descarga de UUIDs [AAA010101AAA]", "Recuperando lista UUIDs [AAA010101AAA]", "Descargando UUIDs [AAA010101AAA]", "Proceso de descarga [AAA010101AAA]" },
+                    Query("SELECT DescriptionStep FROM LogUUIDs WHERE SchedulingDocumentId = " + byUuid + " ORDER BY NUM_DOC").Rows.Cast<DataRow>().Select(x => (string)x[0]));
+                Assert.Equal(false, Query("SELECT IsDownloaded FROM UUIDToDownload").Rows[0][0]);
+            });
+        }
+    }
+}
