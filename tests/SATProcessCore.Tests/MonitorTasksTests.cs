@@ -156,7 +156,45 @@ namespace SATProcessCore.Tests
                 Assert.Equal("No se pudieron procesar 1 de 1 UUIDs.", company["Information"]);
                 Assert.Equal(new[] { "Iniciando proceso de descarga de UUIDs [AAA010101AAA]", "Recuperando lista UUIDs [AAA010101AAA]", "Descargando UUIDs [AAA010101AAA]", "Proceso de descarga [AAA010101AAA]" },
                     Query("SELECT DescriptionStep FROM LogUUIDs WHERE SchedulingDocumentId = " + byUuid + " ORDER BY NUM_DOC").Rows.Cast<DataRow>().Select(x => (string)x[0]));
-                Assert.Equal(false, Query("SELECT IsDownloaded FROM UUIDToDownload").Rows[0][0]);
+                Assert.Equal(false, Query("SELECT IsDownloaded FROM UUIDToDownload WHERE UUID = '" + SATFixture.Uuids[0] + "'").Rows[0][0]);
+            });
+        }
+
+        /// <summary>
+        /// The task Repaso diario of DownloadServiceSettings.xml as the monitor runs it (the daily
+        /// reconciliation, then the missing-CFDI check on its result): a CFDI whose metadata the
+        /// project imported (its own import of a metadata file) and whose XML it lacks leaves its
+        /// day unreconciled, is listed missing, and gets a manual document of the download center
+        /// that downloads it by UUID.
+        /// </summary>
+        [Fact]
+        public void RepasoDiario_SchedulesTheMissingCFDI()
+        {
+            Run(() =>
+            {
+                const string uuid = "00000009-0000-4000-8000-000000000009";
+                DateTime lastMonth = SATProcessCore.Global.Funciones.GetDateTimeNow().AddMonths(-1);
+                DateTime day = new DateTime(lastMonth.Year, lastMonth.Month, 10);
+                string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+                File.WriteAllText(file, "Uuid~RfcEmisor~NombreEmisor~RfcReceptor~NombreReceptor~RfcPac~FechaEmision~FechaCertificacionSat~Monto~EfectoComprobante~Estatus~FechaCancelacion\r\n" +
+                    string.Format("{0}~{1}~EMPRESA PRUEBA~XAXX010101000~PUBLICO EN GENERAL~SAT970701NN3~{2:yyyy-MM-dd} 10:00:00~{2:yyyy-MM-dd} 10:01:00~116.00~I~1~\r\n", uuid, SATFixture.Rfc, day));
+                new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess.CLS_MetadatosSAT_BAL(GLOBAL.CONFIG.SystemConnectionString)
+                    .ImportMetadata(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess.CLS_AnalisisMetadatos(GLOBAL.CONFIG.SystemConnectionString).FileToTable2(file), 1);
+                File.Delete(file);
+
+                const string key = "7753e986-a80f-4cfb-bbac-32e81e1356d4";
+                CLS_PerformTask_BAL task = new CLS_PerformTask_BAL();
+                var squares = task.PerformDailySquares(key, new ServerZeroCore.EntityObjects.CLS_Execution_Info { Key = key });
+                var filling = task.PerformFillMissingPeriods(squares, "FILL_MISSING_PERIODS");
+
+                Assert.True(squares.Success);
+                DataRow square = Query(string.Format("SELECT EmitidasMeta, EmitidasCFDI, Estatus FROM CuadresDiarios WHERE Fecha = '{0:yyyy-MM-dd}'", day)).Rows[0];
+                Assert.Equal(new[] { 1, 0, 0 }, square.ItemArray.Select(Convert.ToInt32));
+                Assert.Equal(uuid, Query("SELECT UUID FROM CFDIsFaltantes").Rows[0][0]);
+                Assert.True(filling.Success);
+                DataRow scheduled = Query("SELECT D.Manual, D.DocumentKey, F.CriterioDescarga FROM UUIDToDownload U INNER JOIN DownloadCenterTemplateFields F ON F.NUM_DOC = U.DownloadCenterTemplateFieldId " +
+                    "INNER JOIN SchedulingDocument D ON D.NUM_DOC = F.IdDocumentoProgramado WHERE U.UUID = '" + uuid + "'").Rows[0];
+                Assert.Equal(new object[] { true, "CD_CFDI", "1" }, scheduled.ItemArray);
             });
         }
     }
