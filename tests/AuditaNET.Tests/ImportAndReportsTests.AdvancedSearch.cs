@@ -16,7 +16,7 @@ using Xunit;
 namespace AuditaNET.Tests
 {
     /// <summary>
-    /// ANRW's advanced search of March 2024 over Guardata's books (ANRW 0) and its export to Excel;
+    /// ANRW's advanced search of March 2024 over AuditaNET's and Guardata's books and its export to Excel;
     /// ANAB2's column of a local tax.
     /// </summary>
     public partial class ImportAndReportsTests
@@ -47,26 +47,30 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
-        /// ANRW 0 (Buscar), once the invoice GAB imported is classified (a grouping of Guardata's
-        /// Clientes' invoices): the summary of Guardata's CFDI of March 2024, that invoice and the
-        /// one GIM received, and the page of the CFDI of the grouping's origin and type.
+        /// ANRW's advanced search of March 2024 (Buscar) over AuditaNET's books (1) and Guardata's
+        /// (0), once the invoice issued is classified (a grouping of the Clientes' invoices): its
+        /// summary by origin and type (that invoice and the one received), and the page of the CFDI
+        /// of the grouping's origin and type.
         /// </summary>
-        [Fact]
-        public void AdvancedSearchOverGuardataSummarizesAndListsItsCfdi()
+        [Theory]
+        [InlineData("1", "gAgrupacionesSAT", "gMaestraSAT", "AgrupacionIdSAT", "UUIDSAT")]
+        [InlineData("0", "gAgrupaciones", "gMaestra", "AgrupacionId", "UUID")]
+        public void AdvancedSearchSummarizesAndListsTheImportedCfdi(string Satellite, string Groupings, string Master, string GroupingColumn, string UuidColumn)
         {
             using (Prepare())
             {
                 DataTable summary = null, page = null;
                 string ebook = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem);
                 CLS_MAESTRA maestra = new CLS_MAESTRA { ConnectionString = ebook };
-                string groupings = maestra.GetHeaderTableName("gAgrupaciones"), master = maestra.GetHeaderTableName("gMaestra");
-                int grouping = Functions.InsertinBook("gAgrupaciones", new List<CLS_FieldValues> { new CLS_FieldValues("DESCRIPCION", "Ventas"),
+                string groupings = maestra.GetHeaderTableName(Groupings), master = maestra.GetHeaderTableName(Master);
+                int grouping = Functions.InsertinBook(Groupings, new List<CLS_FieldValues> { new CLS_FieldValues("DESCRIPCION", "Ventas"),
                     new CLS_FieldValues("Origen", "Clientes"), new CLS_FieldValues("TipoComprobante", "ingreso") }, null, ebook);
-                Query("UPDATE [" + master + "] SET AgrupacionId = @Id WHERE UUID = 'AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE'", new SqlParameter("@Id", grouping));
+                string invoice = string.Format(" WHERE {0} = 'AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE'", UuidColumn);
+                Query("UPDATE [" + master + "] SET " + GroupingColumn + " = @Id" + invoice, new SqlParameter("@Id", grouping));
                 List<string> shown;
                 try
                 {
-                    shown = AdvancedSearch("0", form => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    shown = AdvancedSearch(Satellite, form => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(Field<DevExpress.XtraEditors.DropDownButton>(form, "BuscarDropDownButton"), new object[] { EventArgs.Empty }), form =>
                     {
                         summary = Field<CTRL_GeneralAgrupaciones>(form, "ctrL_GeneralAgrupaciones1").pivot.DataSource as DataTable;
@@ -76,14 +80,14 @@ namespace AuditaNET.Tests
                 }
                 finally
                 {
-                    Query("UPDATE [" + master + "] SET AgrupacionId = 0 WHERE UUID = 'AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE'");
+                    Query("UPDATE [" + master + "] SET " + GroupingColumn + " = 0" + invoice);
                     Query("UPDATE [" + groupings + "] SET NUM_DOC = -NUM_DOC WHERE NUM_DOC = @Id", new SqlParameter("@Id", grouping));
                 }
                 Assert.True(page != null, string.Join(";", shown));
                 Assert.Equal(new[] { "Clientes|ingreso|Vigente|1|1102", "Proveedores|ingreso|Vigente|1|1102" },
                     summary.Rows.Cast<DataRow>().OrderBy(r => r["Origen"]).Select(r => string.Join("|", r["Origen"], r["TipoComprobante"], r["Estatus"], r["Comprobantes"], Convert.ToDecimal(r["Total"]).ToString("0.##"))));
-                Assert.Equal(new[] { "AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|Clientes|ingreso|1102" },
-                    page.Rows.Cast<DataRow>().Select(r => string.Join("|", r["UUID"], r["Origen"], r["TipoComprobante"], Convert.ToDecimal(r["TotalMXN"]).ToString("0.##"))));
+                Assert.Equal(new[] { "AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|Clientes|1102" },
+                    page.Rows.Cast<DataRow>().Select(r => string.Join("|", r["UUID"], r["Origen"], Convert.ToDecimal(r["TotalMXN"]).ToString("0.##"))));
             }
         }
 

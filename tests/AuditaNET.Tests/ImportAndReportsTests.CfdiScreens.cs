@@ -1,22 +1,17 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Controls;
-using Tests.Common;
 using Xunit;
 
 namespace AuditaNET.Tests
 {
     /// <summary>
     /// The screens of the imported CFDI that read the procedures of AuditaNET's install: their
-    /// taxes (ANAB2), a month by type (ANSD), the BCI summary (ANSG) and the advanced search (ANRW),
+    /// taxes (ANAB2), a month by type (ANSD) and the BCI summary (ANSG),
     /// on the invoice issued and the one received in March 2024 (IVA 152 at 16%, IEPS 40 at 8%,
     /// ISR withheld 45).
     /// </summary>
@@ -104,57 +99,6 @@ namespace AuditaNET.Tests
                 });
                 Assert.Equal(new[] { "Clientes|Vigente|1|1102", "Proveedores|Vigente|1|1102" },
                     rows.Rows.Cast<DataRow>().Select(r => string.Join("|", r["Origen"], r["Estatus"], r["Comprobantes"], Convert.ToDecimal(r["Total"]).ToString("0.##"))));
-            }
-        }
-
-        /// <summary>
-        /// ANRW's advanced search of March 2024 (Buscar), once the invoice issued is classified
-        /// (a grouping of the Clientes' invoices): its summary by origin and type, and the page of
-        /// the CFDI of the grouping's origin and type.
-        /// </summary>
-        [Fact]
-        public void AdvancedSearchSummarizesAndListsTheImportedCfdi()
-        {
-            using (Prepare())
-            {
-                DataTable summary = null, page = null;
-                bool searched = false;
-                string ebook = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem);
-                CLS_MAESTRA maestra = new CLS_MAESTRA { ConnectionString = ebook };
-                string groupings = maestra.GetHeaderTableName("gAgrupacionesSAT"), master = maestra.GetHeaderTableName("gMaestraSAT");
-                int grouping = Functions.InsertinBook("gAgrupacionesSAT", new List<CLS_FieldValues> { new CLS_FieldValues("DESCRIPCION", "Ventas"),
-                    new CLS_FieldValues("Origen", "Clientes"), new CLS_FieldValues("TipoComprobante", "ingreso") }, null, ebook);
-                Query("UPDATE [" + master + "] SET AgrupacionIdSAT = @Id WHERE UUIDSAT = 'AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE'", new SqlParameter("@Id", grouping));
-                try
-                {
-                    Start("ANRW", new[] { "1" }, form =>
-                    {
-                        if (form.Name != "xANC780010") return true;
-                        // Its settings load on a thread of its own after it is shown; the groupings last.
-                        if (Field<object>(form, "AgrupacionesList") == null) return false;
-                        SearchFilters filters = Field<SearchFilters>(form, "searchFilters1");
-                        if (!searched)
-                        {
-                            searched = true;
-                            filters.AñoSpinEdit.EditValue = 2024;
-                            for (int i = 0; i < 12; i++)
-                                filters.MesCheckedComboBoxEdit.Properties.Items[i].CheckState = i == 2 ? CheckState.Checked : CheckState.Unchecked;
-                            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field<DropDownButton>(form, "BuscarDropDownButton"), new object[] { EventArgs.Empty });
-                        }
-                        summary = Field<CTRL_GeneralAgrupaciones>(form, "ctrL_GeneralAgrupaciones1").pivot.DataSource as DataTable;
-                        page = Field<DevExpress.XtraGrid.GridControl>(form, "ComprobantesGridControl").DataSource as DataTable;
-                        return page != null;
-                    });
-                }
-                finally
-                {
-                    Query("UPDATE [" + master + "] SET AgrupacionIdSAT = 0 WHERE UUIDSAT = 'AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE'");
-                    Query("UPDATE [" + groupings + "] SET NUM_DOC = -NUM_DOC WHERE NUM_DOC = @Id", new SqlParameter("@Id", grouping));
-                }
-                Assert.Equal(new[] { "Clientes|ingreso|Vigente|1|1102", "Proveedores|ingreso|Vigente|1|1102" },
-                    summary.Rows.Cast<DataRow>().OrderBy(r => r["Origen"]).Select(r => string.Join("|", r["Origen"], r["TipoComprobante"], r["Estatus"], r["Comprobantes"], Convert.ToDecimal(r["Total"]).ToString("0.##"))));
-                Assert.Equal(new[] { "AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|Clientes|1102" },
-                    page.Rows.Cast<DataRow>().Select(r => string.Join("|", r["UUID"], r["Origen"], Convert.ToDecimal(r["TotalMXN"]).ToString("0.##"))));
             }
         }
     }
