@@ -22,8 +22,10 @@ namespace SATProcessCore.EntityObjects.Enums.DownloadCenter
         RESCHEDULE = 5,
         [Description("Desconocido")]
         UNKNOWN = 6,
+        // The documents in process: the monitor writes INPROGRESS, the checks of the active
+        // documents read ATTEMPTING.
         [Description("Intentando")]
-        ATTEMPTING = 7,
+        ATTEMPTING = INPROGRESS,
         [Description("Finalizado con errores")]
         FINISHED_WITHERRORS = 8,
         [Description("Finalizado parcialmente")]
