@@ -87,11 +87,15 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
             return SatCfdiDiarioDAL.GetMinYear();
         }
 
+        /// <summary>
+        /// Its numbers are whole (the readers parse them as int and enum values): FLOAT columns
+        /// (length 0), which give them without decimals.
+        /// </summary>
         public CLS_BookStructure GetBookStructure(string AssemblyName)
         {
             return CLS_TemplateFieldsBuilder.GetBookStructure(AssemblyName, CLS_SatCfdiDiario_DAL.BookName, "1.0.0.0",
-                "Fecha|Fecha|FECHA", "TipoComprobante|Tipo Comprobante|NUMERO", "Cantidad|Cantidad|NUMERO", "MasQuinientos|Más de quinientos|SINO",
-                "Estatus|Estatus|NUMERO", "IdSolicitud|Id Solicitud|NUMERO", "VerificadoCon|Verificado Con|NUMERO");
+                "Fecha|Fecha|FECHA", "TipoComprobante|Tipo Comprobante|NUMERO|0", "Cantidad|Cantidad|NUMERO|0", "MasQuinientos|Más de quinientos|SINO",
+                "Estatus|Estatus|NUMERO|0", "IdSolicitud|Id Solicitud|NUMERO|0", "VerificadoCon|Verificado Con|NUMERO|0");
         }
     }
 }
