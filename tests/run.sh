@@ -9,6 +9,11 @@ dotnet build Suite.slnx -c Release -nologo -v q
 PACKAGES=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 RUNNER="$PACKAGES/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 RESULTS=$(mktemp -d)
+# The service's monitor sends its SAT requests only while a network is up besides lo
+# (NetworkInterface.GetIsNetworkAvailable): in a network namespace of its own (unshare -n), a veth pair.
+if command -v ip >/dev/null && ! ip -o link show | grep -qv ': lo:'; then
+    ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up
+fi
 for ASSEMBLY in tests/*/bin/Release/*.Tests.dll; do
     NAME=$(basename "$ASSEMBLY" .dll)
     # Mono now and then hangs while it unloads a test domain whose timers are still alive, after

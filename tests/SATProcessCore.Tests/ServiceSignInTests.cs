@@ -2,7 +2,6 @@ using System;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.IO;
-using System.Reflection;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.Classes;
@@ -87,14 +86,16 @@ namespace SATProcessCore.Tests
 
         /// <summary>
         /// The service's configuration ships no EncryptionKey (the key of Permisos.cfg's secrets):
-        /// one is added to the running configuration, which Mono keeps in its configuration system.
+        /// one is added to the tests' configuration file, which CLS_Encryption also reads once
+        /// System.Web's configuration takes over ConfigurationManager on Mono.
         /// </summary>
-        private static void SetEncryptionKey()
+        internal static void SetEncryptionKey()
         {
-            if (!string.IsNullOrEmpty(ConfigurationManager.AppSettings[CLS_Encryption.KeySettingName])) return;
-            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            Configuration configuration = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
+            Configuration configuration = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            if (configuration.AppSettings.Settings[CLS_Encryption.KeySettingName] != null) return;
             configuration.AppSettings.Settings.Add(CLS_Encryption.KeySettingName, "clave de las pruebas");
+            configuration.Save();
+            ConfigurationManager.RefreshSection("appSettings");
         }
     }
 }

@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using ConnectorSATCore.Tests;
+using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
+using LORVAVEX.PROCNASA;
+using LORVAVEX.PROCNASA.BusinessLayer;
+using LORVAVEX.PROCNASA.DataAccess;
+using SATProcessCore.BusinessLayer;
+using SATProcessCore.BusinessLayer.Configuration.Service;
+using SATProcessCore.BusinessLayer.DownloadCenter;
+using SATProcessCore.EntityObjects.Configuration.Service;
+using SATProcessCore.BusinessLayer.Service;
+using SATProcessCore.DataLayer.Permissions;
+using SATProcessCore.EntityObjects.DownloadCenter;
+using SATProcessCore.EntityObjects.Enums.DownloadCenter;
+using SATProcessCore.EntityObjects.Permissions;
+using SATProcessCore.Properties;
+using Tests.Common;
+using Xunit;
+
+namespace SATProcessCore.Tests
+{
+    /// <summary>
+    /// The service's monitor (CLS_MonitorSolicitudesSat_BAL, started as the service starts it) on a
+    /// project its installs made on SQL Server's replacement, with the FIEL and the company of
+    /// SATFixture, whose two CFDI of January 2024 SAT's stand-in serves.
+    /// </summary>
+    [Collection(CLS_SqlServerCollection.Name)]
+    public class MonitorTests : IClassFixture<SATFixture>
+    {
+        private readonly CLS_SqlServerFixture Sql;
+        private readonly SATFixture SAT;
+
+        public MonitorTests(CLS_SqlServerFixture Sql, SATFixture SAT)
+        {
+            this.Sql = Sql;
+            this.SAT = SAT;
+        }
+
+        /// <summary>
+        /// A download-center document of the period's CFDI (CD_CFDI, scheduled automatically) for
+        /// the project: the monitor makes its user request, asks SAT for the period's metadata,
+        /// downloads and imports them (gMetadatosSAT, the daily counts of SAT_CFDI_Diario) and counts
+        /// them on the request; then it requests the CFDI, verifies, downloads, extracts and imports
+        /// them into gMaestraSAT, and squares each day's metadata against its CFDI (CuadresDiarios).
+        /// </summary>
+        [Fact]
+        public void ScheduledCfdiDocumentBringsThePeriodsCfdiIntoTheBooks()
+        {
+            ServiceSignInTests.SetEncryptionKey();
+            // Under the runner Settings.Default gives its built-in address (SAT's), not the configuration's.
+            var settings = (ClientSettingsSection)ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("applicationSettings/SATProcessCore.Properties.Settings");
+            Settings.Default["SolicitaDescargaServiceUrl"] = settings.Settings.Get("SolicitaDescargaServiceUrl").Value.ValueXml.InnerText;
+            string permissions = Path.Combine(CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
+            byte[] shipped = File.ReadAllBytes(permissions);
+            CLS_MonitorSolicitudesSat_BAL monitor = null;
+            try
+            {
+                using (Sql.UseConfig())
+                {
+                    Sql.AddUser("ADM", "admin", "Clave.5", "Administrador");
+                    new CLS_ProjectPermissionFile_DAL().Save(new ProjectPermission
+                    {
+                        UserInitials = "ADM",
+                        Projects = { new Project { Id = 1, Name = "Pruebas", EbookConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem),
+                            PasswordConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbPass), EstuderConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder) } }
+                    });
+                    CLS_Initializer_BAL initializer = new CLS_Initializer_BAL(Resources.ConfigMonitorSatFileName);
+                    initializer.OnSATProcessPortChange += (sender, e) => { };
+                    Assert.True(initializer.Verify());
+
+                    new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ChkAuditaNET().ExecuteAssemblyBookStructure();
+                    new ChkSATProcess().ExecuteAssemblyBookStructure();
+                    new CHKAuditaNET { EBookConnectionString = GLOBAL.CONFIG.SystemConnectionString, PasswordConnectionString = GLOBAL.CONFIG.PassConnectionString, EstuderConnectionString = GLOBAL.CONFIG.EstuderConnectionString, ProjectID = 1 }.ExecuteAssemblyBookStructure();
+                    CLS_AssemblyStructure.VerifyBook(new CLS_CompaniaBAL().GetCompanyInfoBookStructure("Guardata"), GLOBAL.CONFIG.SystemConnectionString);
+                    LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks.CLS_CompaniaDAL.BookName,
+                        new List<CLS_FieldValues> { new CLS_FieldValues("Rfc", SATFixture.Rfc), new CLS_FieldValues("RazonSocial", "EMPRESA PRUEBA") }, null, GLOBAL.CONFIG.SystemConnectionString);
+                    StoreFiel();
+
+                    CLS_StandardSchedulingDocument scheduling = new CLS_StandardSchedulingDocument(new CLS_SchedulingDocument_BAL(), new CLS_SchedulingCompanies_BAL(), "");
+                    int document = scheduling.SaveSchedulingDocument(new CLS_SchedulingDocument_Info
+                    {
+                        DocumentKey = "CD_CFDI", ExecutionDate = SATProcessCore.Global.Funciones.GetDateTimeNow().AddMinutes(-1), ExecutionType = eExecutionType.UNICA, Automatic = true, ProcessAs = eProcessAs.ORDINARIA,
+                        Companies = { new CLS_SchedulingCompanies_Info { CompanyId = 1, Rfc = SATFixture.Rfc, Company = "EMPRESA PRUEBA" } }
+                    });
+                    new CLS_DownloadCenterTemplateFields_BAL().Save(new CLS_DownloadCenterTemplateFields_Info
+                    {
+                        IdDocumentoProgramado = document, FechaInicial = new DateTime(2024, 1, 1), FechaFinal = new DateTime(2024, 1, 31, 23, 59, 59), TipoComprobante = "0", MetodoDescarga = eDownloadBy.WebService, DocumentKey = "CD_CFDI"
+                    });
+
+                    // Each task of the monitor pauses as TaskSettings.xml says, also once the monitor
+                    // stops, and the test's domain unloads only when they wake: five seconds; each pass
+                    // over the SAT requests first waits TiempoEspera (30 s): one second.
+                    CLS_TaskConfiguration_BAL tasks = new CLS_TaskConfiguration_BAL();
+                    CLS_ServiceTaskSetting_Info schedule = tasks.LoadFromFile();
+                    schedule.TaskSettings.ForEach(x => x.SleepTime = 5000);
+                    tasks.SaveToFile(schedule);
+                    monitor = new CLS_MonitorSolicitudesSat_BAL { Initializer = initializer };
+                    typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TiempoEspera", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, 1000);
+                    monitor.Start();
+                    Stopwatch waited = Stopwatch.StartNew();
+                    while (waited.Elapsed < TimeSpan.FromMinutes(10) && Query("SELECT Fecha FROM CuadresDiarios WHERE NUM_DOC > 0 AND EmitidasCFDI > 0").Rows.Count < 2)
+                    {
+                        Thread.Sleep(5000);
+                    }
+
+                    Assert.Equal(SATFixture.Uuids, Query("SELECT UUIDSAT FROM gMaestraSAT WHERE NUM_DOC > 0 ORDER BY UUIDSAT").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+                    Assert.Equal(new[] { "2024-01-11|1|1|0", "2024-01-12|1|1|0" }, Query("SELECT Fecha, EmitidasMeta, EmitidasCFDI, DiferenciaEmitidasMetaVsCFDI FROM CuadresDiarios WHERE NUM_DOC > 0 AND EmitidasMeta + EmitidasCFDI > 0 ORDER BY Fecha")
+                        .Rows.Cast<DataRow>().Select(r => string.Format("{0:yyyy-MM-dd}|{1}|{2}|{3}", r[0], Convert.ToInt32(r[1]), Convert.ToInt32(r[2]), Convert.ToInt32(r[3]))));
+                    Assert.Equal(SATFixture.Uuids, Query("SELECT UUID FROM gMetadatosSAT WHERE NUM_DOC > 0 ORDER BY UUID").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+                    Assert.Equal(new[] { "2024-01-11|1", "2024-01-12|1" }, Query("SELECT Fecha, Cantidad FROM SAT_CFDI_Diario WHERE NUM_DOC > 0 AND Cantidad > 0 ORDER BY Fecha").Rows.Cast<DataRow>()
+                        .Select(r => string.Format("{0:yyyy-MM-dd}|{1}", r[0], Convert.ToInt32(r[1]))));
+                    DataRow request = Query("SELECT IdInterno, CheckMetadatos, TotalComprobantes FROM SolicitudUsuario WHERE NUM_DOC > 0 AND ScheduledDocumentID = " + document).Rows.Cast<DataRow>().Single();
+                    Assert.True(Convert.ToBoolean(request["CheckMetadatos"]));
+                    Assert.Equal(2, Convert.ToInt32(request["TotalComprobantes"]));
+                    Assert.Equal(new[] { "Metadatos|" + request["IdInterno"], "CFDI|" + request["IdInterno"] },
+                        Query("SELECT TipoSolicitud, IdSolicitudUsuario FROM SATProcessRequest WHERE NUM_DOC > 0 ORDER BY NUM_DOC").Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
+                }
+            }
+            finally
+            {
+                monitor?.Stop();
+                File.WriteAllBytes(permissions, shipped);
+            }
+        }
+
+        private static DataTable Query(string Sql)
+        {
+            return SqlHelper.ExecuteDatatable(Sql, GLOBAL.CONFIG.SystemConnectionString);
+        }
+
+        /// <summary>
+        /// The project's FIEL, stored as its screen (ANBF) stores it: the document and its files.
+        /// </summary>
+        private void StoreFiel()
+        {
+            string cer = Path.Combine(SAT.Folder, SATFixture.Rfc + ".cer");
+            string key = Path.Combine(SAT.Folder, SATFixture.Rfc + ".key");
+            File.WriteAllBytes(cer, SAT.Cer);
+            File.WriteAllBytes(key, SAT.Key);
+            var certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(cer);
+            int id = new CLS_FielTemporal_DAL().Insert(new CLS_FielTemporalInfo { RutaCertificado = cer, RutaKey = key, ClavePrivada = SATFixture.Password, RFC = SATFixture.Rfc, ValidoDe = certificate.NotBefore, ValidoHasta = certificate.NotAfter });
+            int book = new CLS_Book().GetBook(CLS_FielTemporal_DAL.BookName).Id;
+            CLS_FileFieldAttachmentBAL attachments = new CLS_FileFieldAttachmentBAL();
+            attachments.SaveFile(book, "E", id, CLS_FielTemporalInfo.FieldNames.RutaCertificado, Path.GetFileName(cer), SAT.Cer);
+            attachments.SaveFile(book, "E", id, CLS_FielTemporalInfo.FieldNames.RutaKey, Path.GetFileName(key), SAT.Key);
+        }
+    }
+}
