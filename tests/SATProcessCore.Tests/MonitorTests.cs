@@ -103,10 +103,12 @@ namespace SATProcessCore.Tests
 
                     // Each task of the monitor pauses as TaskSettings.xml says, also once the monitor
                     // stops, and the test's domain unloads only when they wake: five seconds; each pass
-                    // over the SAT requests first waits TiempoEspera (30 s): one second.
+                    // over the SAT requests first waits TiempoEspera (30 s): one second. The check of
+                    // the documents' statuses keeps its minute: its saves, taken more often, meet the
+                    // replacement's "Lock request time out" under the monitor's other writers.
                     CLS_TaskConfiguration_BAL tasks = new CLS_TaskConfiguration_BAL();
                     CLS_ServiceTaskSetting_Info schedule = tasks.LoadFromFile();
-                    schedule.TaskSettings.ForEach(x => x.SleepTime = 5000);
+                    schedule.TaskSettings.ForEach(x => x.SleepTime = x.TaskCode == SATProcessCore.EntityObjects.Enums.TaskCode.ScheduledDocumentStatus ? 60000 : 5000);
                     tasks.SaveToFile(schedule);
                     monitor = new CLS_MonitorSolicitudesSat_BAL { Initializer = initializer };
                     typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TiempoEspera", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, 1000);
