@@ -43,10 +43,12 @@ namespace SATProcessCore.Tests
     {
         private static CLS_SqlServerFixture Installed;
         private readonly CLS_SqlServerFixture Sql;
+        private readonly SATFixture SAT;
 
         public MonitorTasksTests(CLS_SqlServerFixture Sql, SATFixture SAT)
         {
             this.Sql = Sql;
+            this.SAT = SAT;
         }
 
         private static DataTable Query(string Sql)
@@ -105,19 +107,49 @@ namespace SATProcessCore.Tests
         /// </summary>
         private static int Schedule(bool Automatic, DateTime Start, DateTime End, params string[] Uuids)
         {
+            return Schedule("CD_CFDI", Automatic, Start, End, eDownloadBy.NA, Uuids);
+        }
+
+        private static int Schedule(string Key, bool Automatic, DateTime Start, DateTime End, eDownloadBy Method, params string[] Uuids)
+        {
             var standard = new CLS_StandardSchedulingDocument(new CLS_SchedulingDocument_BAL(""), new CLS_SchedulingCompanies_BAL(""), "");
             var document = new CLS_SchedulingDocument_Info
             {
-                Automatic = Automatic, Manual = !Automatic, DocumentKey = "CD_CFDI", ExecutionDate = SATProcessCore.Global.Funciones.GetDateTimeNow().AddMinutes(-1),
+                Automatic = Automatic, Manual = !Automatic, DocumentKey = Key, ExecutionDate = SATProcessCore.Global.Funciones.GetDateTimeNow().AddMinutes(-1),
                 ExecutionType = Automatic ? eExecutionType.RECURRENTE : eExecutionType.UNICA, ProcessAs = eProcessAs.RELLENO_DIARIO,
                 Status = eStatus.TOSTART, DownloadStatus = eStatus.TOSTART, VerificationStatus = eStatus.TOSTART,
                 Companies = { new CLS_SchedulingCompanies_Info { CompanyId = 1, Company = "Pruebas", Rfc = SATFixture.Rfc, Status = eStatus.TOSTART, DownloadStatus = eStatus.TOSTART, VerificationStatus = eStatus.TOSTART } }
             };
             document.Id = standard.SaveSchedulingDocument(document);
             int fields = new CLS_DownloadCenterTemplateFields_BAL("").Save(new CLS_DownloadCenterTemplateFields_Info { IdDocumentoProgramado = document.Id, FechaInicial = Start, FechaFinal = End,
-                TipoDocumento = "CD_CFDI", TipoComprobante = "0", CriterioDescarga = Uuids.Length > 0 ? "1" : "0" });
+                TipoDocumento = Key, TipoComprobante = "0", MetodoDescarga = Method, CriterioDescarga = Uuids.Length > 0 ? "1" : "0" });
             if (Uuids.Length > 0) new CLS_UUIDToDownload_BAL("").BulkInsertUUIDs(fields, Uuids.ToList());
             return document.Id;
+        }
+
+        /// <summary>
+        /// A CFDI the company issued on Day (series A, folio Folio), its XML written to Folder.
+        /// </summary>
+        private static string Cfdi(string Folder, string Uuid, DateTime Day, string Folio)
+        {
+            string file = Path.Combine(Folder, Uuid + ".xml");
+            File.WriteAllText(file, string.Format("<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/4\" xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" Version=\"4.0\" Serie=\"A\" Folio=\"{3}\" Fecha=\"{0:yyyy-MM-dd}T10:00:00\" " +
+                "SubTotal=\"200.00\" Moneda=\"MXN\" Total=\"232.00\" TipoDeComprobante=\"I\" LugarExpedicion=\"64000\"><cfdi:Emisor Rfc=\"{1}\" Nombre=\"EMPRESA PRUEBA\" RegimenFiscal=\"601\"/>" +
+                "<cfdi:Receptor Rfc=\"XAXX010101000\" Nombre=\"PUBLICO EN GENERAL\" UsoCFDI=\"S01\"/><cfdi:Conceptos><cfdi:Concepto ClaveProdServ=\"01010101\" Cantidad=\"1\" ClaveUnidad=\"H87\" " +
+                "Descripcion=\"Producto\" ValorUnitario=\"200.00\" Importe=\"200.00\"/></cfdi:Conceptos><cfdi:Complemento><tfd:TimbreFiscalDigital Version=\"1.1\" UUID=\"{2}\" " +
+                "FechaTimbrado=\"{0:yyyy-MM-dd}T10:01:00\" RfcProvCertif=\"SAT970701NN3\" SelloCFD=\"c2VsbG8=\" NoCertificadoSAT=\"30001000000400002495\" SelloSAT=\"c2VsbG9TQVQ=\"/></cfdi:Complemento></cfdi:Comprobante>",
+                Day, SATFixture.Rfc, Uuid, Folio));
+            return file;
+        }
+
+        /// <summary>
+        /// Imports the XML of Folder into the project's books (gMaestraSAT) with the CFDI import
+        /// of the service's CFDI requests (ImportCFDI's CLS_ImportCFDI), as issued CFDI.
+        /// </summary>
+        private static void Import(string Folder)
+        {
+            Assert.Equal("", new ImportCFDI.BusinessLayer.CLS_ImportCFDI(GLOBAL.CONFIG.SystemConnectionString, "AuditaNET", 1, false) { ProductName = ImportCFDI.BusinessLayer.CLS_ImportCFDI.Product.SAT }
+                .ImportCFDI(Folder, new ReaderCFDI.Loader.LoaderSettingsDto { ImportType = ReaderCFDI.Import.TypesEnums.TypeImport.ImportarXML, KeepFiles = true, RFCCompany = SATFixture.Rfc, User = "MON", Emitidos = true }));
         }
 
         /// <summary>
@@ -195,6 +227,61 @@ namespace SATProcessCore.Tests
                 DataRow scheduled = Query("SELECT D.Manual, D.DocumentKey, F.CriterioDescarga FROM UUIDToDownload U INNER JOIN DownloadCenterTemplateFields F ON F.NUM_DOC = U.DownloadCenterTemplateFieldId " +
                     "INNER JOIN SchedulingDocument D ON D.NUM_DOC = F.IdDocumentoProgramado WHERE U.UUID = '" + uuid + "'").Rows[0];
                 Assert.Equal(new object[] { true, "CD_CFDI", "1" }, scheduled.ItemArray);
+            });
+        }
+
+        /// <summary>
+        /// The monitor's check of cancelled CFDI (ExecuteVerificationCancellationsTask) runs a
+        /// CD_VERIFICACION_CANCELADOS document of today: it asks SAT for the metadata of the
+        /// document's month and logs in BitacoraCanceladosSAT the CFDI of the books (imported into
+        /// gMaestraSAT, with its series and folio) that SAT holds cancelled, with its cancellation date.
+        /// </summary>
+        [Fact]
+        public void VerificacionCancelados_LogsTheCfdiSatHoldsCancelled()
+        {
+            const string uuid = "00000011-0000-4000-8000-000000000011";
+            DateTime month = SATProcessCore.Global.Funciones.GetDateTimeNow().AddMonths(-3), day = new DateTime(month.Year, month.Month, 5);
+            string cancelled = Path.Combine(SAT.Folder, "cfdi", "Cancelados.txt"), books = Directory.CreateDirectory(Path.Combine(SAT.Folder, "libros" + Guid.NewGuid().ToString("N"))).FullName;
+            File.Copy(Cfdi(books, uuid, day, "11"), Path.Combine(SAT.Folder, "cfdi", uuid + ".xml"));
+            File.WriteAllText(cancelled, string.Format("{0}|{1:yyyy-MM-dd}T12:00:00\n", uuid, day.AddDays(2)));
+            Run(() =>
+            {
+                // The project's FIEL, as ANBF stores it, for the requests to SAT.
+                string cer = Path.Combine(SAT.Folder, SATFixture.Rfc + ".cer"), key = Path.Combine(SAT.Folder, SATFixture.Rfc + ".key");
+                File.WriteAllBytes(cer, SAT.Cer);
+                File.WriteAllBytes(key, SAT.Key);
+                int fiel = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.CLS_FielTemporal_DAL().Insert(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.CLS_FielTemporalInfo
+                    { RutaCertificado = cer, RutaKey = key, ClavePrivada = SATFixture.Password, RFC = SATFixture.Rfc, ValidoDe = DateTime.Today.AddDays(-1), ValidoHasta = DateTime.Today.AddYears(1) });
+                int book = new LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_Book().GetBook("Aud_FielTemporal").Id;
+                var attachments = new LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CLS_FileFieldAttachmentBAL();
+                attachments.SaveFile(book, "E", fiel, "RutaCertificado", Path.GetFileName(cer), SAT.Cer);
+                attachments.SaveFile(book, "E", fiel, "RutaKey", Path.GetFileName(key), SAT.Key);
+                try
+                {
+                    Import(books);
+                    int document = Schedule("CD_VERIFICACION_CANCELADOS", false, new DateTime(day.Year, day.Month, 1), new DateTime(day.Year, day.Month, 1).AddMonths(1).AddSeconds(-1), eDownloadBy.WebService);
+
+                    // The monitor's pass, with its pause after the pass cut short; the document runs in the background.
+                    string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svcTasks" + Guid.NewGuid().ToString("N"))).FullName;
+                    var tasks = new CLS_TaskConfiguration_BAL(folder);
+                    tasks.SaveToFile(new CLS_ServiceTaskSetting_Info { TaskSettings = { new CLS_TaskConfiguration_Info(TaskCode.CanceledVerification, new DateTime(2000, 1, 1), new DateTime(2000, 1, 1, 23, 59, 59), 10) } });
+                    var monitor = new CLS_MonitorSolicitudesSat_BAL();
+                    typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TaskConfigurationBAL", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, tasks);
+                    typeof(CLS_MonitorSolicitudesSat_BAL).GetField("MonitoringTokenSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, new CancellationTokenSource());
+                    typeof(CLS_MonitorSolicitudesSat_BAL).GetMethod("ExecuteVerificationCancellationsTask", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(monitor, null);
+                    for (int i = 0; i < 240 && Convert.ToInt32(Query("SELECT Status FROM SchedulingDocument WHERE NUM_DOC = " + document).Rows[0][0]) < (int)eStatus.FINISHED; i++) Thread.Sleep(500);
+                    Directory.Delete(folder, true);
+
+                    Assert.Equal((int)eStatus.FINISHED, Convert.ToInt32(Query("SELECT Status FROM SchedulingCompanies WHERE SchedulingDocumentId = " + document).Rows[0][0]));
+                    DataRow logged = Assert.Single(Query("SELECT Serie, Folio, RFCEmisor, FechaCancelacion, SchedulingDocumentId FROM BitacoraCanceladosSAT WHERE NUM_DOC > 0 AND UUID = '" + uuid + "'").Rows.Cast<DataRow>());
+                    Assert.Equal("A|11|" + SATFixture.Rfc + "|" + day.AddDays(2).AddHours(12) + "|" + document, string.Join("|", logged["Serie"], logged["Folio"], logged["RFCEmisor"], (DateTime)logged["FechaCancelacion"], Convert.ToInt32(logged["SchedulingDocumentId"])));
+                }
+                finally
+                {
+                    Query("DELETE FROM Aud_FielTemporal");
+                    File.Delete(cancelled);
+                    File.Delete(Path.Combine(SAT.Folder, "cfdi", uuid + ".xml"));
+                }
             });
         }
     }
