@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -62,12 +61,7 @@ namespace SATProcessCore.Tests
         /// </summary>
         private void Run(Action Job)
         {
-            if (string.IsNullOrEmpty(ConfigurationManager.AppSettings[CLS_Encryption.KeySettingName]))
-            {
-                object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                Configuration configuration = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
-                configuration.AppSettings.Settings.Add(CLS_Encryption.KeySettingName, "clave de las pruebas");
-            }
+            ServiceSignInTests.SetEncryptionKey();
             if (Installed != Sql) Sql.AddUser("MON", "monitor", "Clave.9", "Usuario del monitor");
             string permissions = Path.Combine(CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
             byte[] shipped = File.ReadAllBytes(permissions);

@@ -38,7 +38,7 @@ namespace SATProcessCore.Tests
     /// project its installs made on SQL Server's replacement, with the FIEL and the company of
     /// SATFixture, whose two CFDI of January 2024 SAT's stand-in serves.
     /// </summary>
-    [Collection(CLS_SqlServerCollection.Name)]
+    [Collection(MonitorCollection.Name)]
     public class MonitorTests : IClassFixture<SATFixture>
     {
         private readonly CLS_SqlServerFixture Sql;
@@ -104,8 +104,8 @@ namespace SATProcessCore.Tests
                     // Each task of the monitor pauses as TaskSettings.xml says, also once the monitor
                     // stops, and the test's domain unloads only when they wake: five seconds; each pass
                     // over the SAT requests first waits TiempoEspera (30 s): one second. The check of
-                    // the documents' statuses keeps its minute: its saves, taken more often, meet the
-                    // replacement's "Lock request time out" under the monitor's other writers.
+                    // the documents' statuses keeps its minute, so that its saves wait less often on
+                    // the monitor's other writers.
                     CLS_TaskConfiguration_BAL tasks = new CLS_TaskConfiguration_BAL();
                     CLS_ServiceTaskSetting_Info schedule = tasks.LoadFromFile();
                     schedule.TaskSettings.ForEach(x => x.SleepTime = x.TaskCode == SATProcessCore.EntityObjects.Enums.TaskCode.ScheduledDocumentStatus ? 60000 : 5000);
@@ -160,5 +160,15 @@ namespace SATProcessCore.Tests
             attachments.SaveFile(book, "E", id, CLS_FielTemporalInfo.FieldNames.RutaCertificado, Path.GetFileName(cer), SAT.Cer);
             attachments.SaveFile(book, "E", id, CLS_FielTemporalInfo.FieldNames.RutaKey, Path.GetFileName(key), SAT.Key);
         }
+    }
+
+    /// <summary>
+    /// The monitor's run on a replacement of its own, whose project its installs make once, run
+    /// alone as the tests of the shared replacement are.
+    /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public class MonitorCollection : ICollectionFixture<CLS_SqlServerFixture>
+    {
+        public const string Name = "SQL Server (monitor)";
     }
 }
