@@ -241,15 +241,7 @@ namespace SATProcessCore.Tests
             Run(() =>
             {
                 // The project's FIEL, as ANBF stores it, for the requests to SAT.
-                string cer = Path.Combine(SAT.Folder, SATFixture.Rfc + ".cer"), key = Path.Combine(SAT.Folder, SATFixture.Rfc + ".key");
-                File.WriteAllBytes(cer, SAT.Cer);
-                File.WriteAllBytes(key, SAT.Key);
-                int fiel = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.CLS_FielTemporal_DAL().Insert(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.CLS_FielTemporalInfo
-                    { RutaCertificado = cer, RutaKey = key, ClavePrivada = SATFixture.Password, RFC = SATFixture.Rfc, ValidoDe = DateTime.Today.AddDays(-1), ValidoHasta = DateTime.Today.AddYears(1) });
-                int book = new LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.CLS_Book().GetBook("Aud_FielTemporal").Id;
-                var attachments = new LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CLS_FileFieldAttachmentBAL();
-                attachments.SaveFile(book, "E", fiel, "RutaCertificado", Path.GetFileName(cer), SAT.Cer);
-                attachments.SaveFile(book, "E", fiel, "RutaKey", Path.GetFileName(key), SAT.Key);
+                MonitorTests.StoreFiel(SAT);
                 try
                 {
                     Import(books);

@@ -88,7 +88,7 @@ namespace SATProcessCore.Tests
                     CLS_AssemblyStructure.VerifyBook(new CLS_CompaniaBAL().GetCompanyInfoBookStructure("Guardata"), GLOBAL.CONFIG.SystemConnectionString);
                     LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks.CLS_CompaniaDAL.BookName,
                         new List<CLS_FieldValues> { new CLS_FieldValues("Rfc", SATFixture.Rfc), new CLS_FieldValues("RazonSocial", "EMPRESA PRUEBA") }, null, GLOBAL.CONFIG.SystemConnectionString);
-                    StoreFiel();
+                    StoreFiel(SAT);
 
                     CLS_StandardSchedulingDocument scheduling = new CLS_StandardSchedulingDocument(new CLS_SchedulingDocument_BAL(), new CLS_SchedulingCompanies_BAL(), "");
                     int document = scheduling.SaveSchedulingDocument(new CLS_SchedulingDocument_Info
@@ -147,7 +147,7 @@ namespace SATProcessCore.Tests
         /// <summary>
         /// The project's FIEL, stored as its screen (ANBF) stores it: the document and its files.
         /// </summary>
-        private void StoreFiel()
+        internal static void StoreFiel(SATFixture SAT)
         {
             string cer = Path.Combine(SAT.Folder, SATFixture.Rfc + ".cer");
             string key = Path.Combine(SAT.Folder, SATFixture.Rfc + ".key");
