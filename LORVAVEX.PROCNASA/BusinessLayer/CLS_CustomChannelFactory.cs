@@ -45,12 +45,31 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
             {
                 case "wsHttpBinding":
                     WSHttpBindingElement ws = Find(bindings?.WSHttpBinding.Bindings, Endpoint.BindingConfiguration);
-                    return ws == null ? new WSHttpBinding() : new WSHttpBinding(ws.Security.Mode) { MaxReceivedMessageSize = ws.MaxReceivedMessageSize };
+                    return ws == null ? new CLS_WSHttpBinding() : new CLS_WSHttpBinding(ws.Security.Mode) { MaxReceivedMessageSize = ws.MaxReceivedMessageSize };
                 case "basicHttpBinding":
                     BasicHttpBindingElement basic = Find(bindings?.BasicHttpBinding.Bindings, Endpoint.BindingConfiguration);
                     return basic == null ? new BasicHttpBinding() : new BasicHttpBinding(basic.Security.Mode) { MaxReceivedMessageSize = basic.MaxReceivedMessageSize };
                 default:
                     throw new NotSupportedException(string.Format("Enlace no soportado: {0}", Endpoint.Binding));
+            }
+        }
+
+        /// <summary>
+        /// A WSHttpBinding that flows no transaction while TransactionFlow is off, as .NET's: Mono's
+        /// always adds the flow, whose channel opens a TransactionScope on the calling thread and
+        /// never closes it, so the thread's next SQL connection asks to enlist in it.
+        /// </summary>
+        private class CLS_WSHttpBinding : WSHttpBinding
+        {
+            public CLS_WSHttpBinding() { }
+
+            public CLS_WSHttpBinding(SecurityMode Mode) : base(Mode) { }
+
+            public override BindingElementCollection CreateBindingElements()
+            {
+                BindingElementCollection elements = base.CreateBindingElements();
+                if (!TransactionFlow) elements.Remove(elements.Find<TransactionFlowBindingElement>());
+                return elements;
             }
         }
 

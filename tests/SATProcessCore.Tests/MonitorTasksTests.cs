@@ -38,7 +38,7 @@ namespace SATProcessCore.Tests
     /// signed in by the service's initializer.
     /// </summary>
     [Collection(CLS_SqlServerCollection.Name)]
-    public class MonitorTasksTests : IClassFixture<SATFixture>
+    public partial class MonitorTasksTests : IClassFixture<SATFixture>
     {
         private static CLS_SqlServerFixture Installed;
         private readonly CLS_SqlServerFixture Sql;

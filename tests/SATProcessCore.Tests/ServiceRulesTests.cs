@@ -2,7 +2,6 @@ extern alias SATProcessWSStandIn;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using System.ServiceModel;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
 using SATProcessCore.BusinessLayer;
@@ -159,32 +158,16 @@ namespace SATProcessCore.Tests
         public void CentralService_KeepsAndDeletesScheduledDocuments()
         {
             string data = Path.Combine(Path.GetTempPath(), "SATProcessWS-" + Guid.NewGuid().ToString("N"));
-            int id = 0, deleted = 0;
-            Exception failed = null;
-            // Under Mono, WCF leaves a transaction scope on the calling thread, where the tests that
-            // follow would try to enlist their connections: the calls run on a thread of their own.
-            Thread calls = new Thread(() =>
+            int id, deleted;
+            using (ServiceHost host = SATProcessWSStandIn::SATProcessWS.Program.Start(8660, data))
             {
-                try
-                {
-                    using (ServiceHost host = SATProcessWSStandIn::SATProcessWS.Program.Start(8660, data))
-                    {
-                        CLS_SATProcessWS central = new CLS_SATProcessWS("usuario", "clave");
-                        DateTime execution = new DateTime(2024, 3, 4, 22, 0, 0);
-                        CLS_SchedulingDocument_Info document = new CLS_SchedulingDocument_Info { SchedulingKey = "AGENDA-1", DocumentKey = "CD_CFDI", ExecutionDate = execution, Companies = new CLS_SchedulingCompanies_Info[0] };
-                        id = central.SaveScheduledDocument(document, new CLS_DownloadCenterTemplateFields_Info { Ejercicio = "2024" });
-                        deleted = central.DeleteScheduledDocument("AGENDA-1", execution);
-                    }
-                }
-                catch (Exception e)
-                {
-                    failed = e;
-                }
-            });
-            calls.Start();
-            calls.Join();
+                CLS_SATProcessWS central = new CLS_SATProcessWS("usuario", "clave");
+                DateTime execution = new DateTime(2024, 3, 4, 22, 0, 0);
+                CLS_SchedulingDocument_Info document = new CLS_SchedulingDocument_Info { SchedulingKey = "AGENDA-1", DocumentKey = "CD_CFDI", ExecutionDate = execution, Companies = new CLS_SchedulingCompanies_Info[0] };
+                id = central.SaveScheduledDocument(document, new CLS_DownloadCenterTemplateFields_Info { Ejercicio = "2024" });
+                deleted = central.DeleteScheduledDocument("AGENDA-1", execution);
+            }
 
-            Assert.Null(failed);
             Assert.True(id > 0);
             Assert.Equal(1, deleted);
             Directory.Delete(data, true);
