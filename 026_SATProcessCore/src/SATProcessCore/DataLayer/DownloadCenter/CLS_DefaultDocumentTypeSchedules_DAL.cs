@@ -303,7 +303,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
                 // DefaultMonthRule is only set when a value is present; otherwise the entity keeps
                 // its default enum value.
                 if (!string.IsNullOrEmpty(row["DefaultMonthRule"].ToString()))
-                    DefaultDocumentTypeSchedulesInfo.DefaultMonthRule = (ServerZeroCore.Global.Enumeradores.eReglasMensuales)Convert.ToInt32(row["DefaultMonthRule"].ToString());
+                    DefaultDocumentTypeSchedulesInfo.DefaultMonthRule = (ServerZeroCore.Global.Enumeradores.eReglasMensuales)Convert.ToInt32(row["DefaultMonthRule"]);
 
                 // DefaultDayOrDate is only returned by the queries that compute it, so the column
                 // may be absent.
