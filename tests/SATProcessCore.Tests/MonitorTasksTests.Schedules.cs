@@ -1,5 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
 using SATProcessCore.BusinessLayer;
+using SATProcessCore.BusinessLayer.Configuration.Service;
+using SATProcessCore.EntityObjects.Configuration.Service;
+using SATProcessCore.EntityObjects.Enums;
+using ServerZeroCore.BusinessLayer;
+using ServerZeroCore.EntityObjects;
 using Xunit;
 
 namespace SATProcessCore.Tests
@@ -21,6 +32,41 @@ namespace SATProcessCore.Tests
                 Assert.True(stored > 0);
                 new ChkSATProcess().ExecuteAssemblyBookStructure();
                 Assert.Equal(stored, Convert.ToInt32(Query(schedules).Rows[0][0]));
+            });
+        }
+
+        /// <summary>
+        /// The monitor's automatic tasks (ExecuteDefaultTasks, on the tasks of the shipped
+        /// DownloadServiceSettings.xml) start a task whose time of the day has come and that has not
+        /// run since (Cuadre diario, whose daily squares log the project's run) and record its run
+        /// in its execution file; a task that already ran after its time today (Parametros
+        /// descarga WS) is not started.
+        /// </summary>
+        [Fact]
+        public void AutomaticTasks_StartTheSettingsTasksThatAreDue()
+        {
+            Run(() =>
+            {
+                CLS_Configuration_Info settings = new CLS_Configuration_BAL().LoadFromFile();
+                CLS_Task_Info due = settings.Tasks.Single(x => x.ProcessType == eProcessType.Cuadre_diario), done = settings.Tasks.Single(x => x.ProcessType == eProcessType.Parametros_descarga_WS);
+                due.Time = done.Time = new DateTime(2000, 1, 1);
+                settings.Tasks = new List<CLS_Task_Info> { due, done };
+                var executions = new CLS_Execution_BAL();
+                DateTime start = DateTime.Now;
+                executions.SaveFile(new CLS_Execution_Info { Key = due.Key, LastExecution = start.Date.AddSeconds(-1) });
+                executions.SaveFile(new CLS_Execution_Info { Key = done.Key, LastExecution = start });
+
+                var monitor = new CLS_MonitorSolicitudesSat_BAL();
+                typeof(CLS_MonitorSolicitudesSat_BAL).GetField("ConfigurationInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, settings);
+                typeof(CLS_MonitorSolicitudesSat_BAL).GetField("MonitoringTokenSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, new CancellationTokenSource());
+                typeof(CLS_MonitorSolicitudesSat_BAL).GetMethod("ExecuteDefaultTasks", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(monitor, null);
+                Func<bool> logged = () => new SATProcessCore.DataLayer.CLS_Bitacora_DAL().Load(start).Rows.Cast<DataRow>()
+                    .Any(r => r["GroupName"].Equals("Detalle") && r["ScheduledTaskKey"].Equals(due.Key) && (DateTime)r["ExecutionDate"] >= start);
+                for (int i = 0; i < 120 && !logged(); i++) Thread.Sleep(500);
+
+                Assert.True(logged());
+                Assert.True(executions.LoadFile(due.Key).LastExecution >= start);
+                Assert.False(executions.LoadFile(done.Key).Executing);
             });
         }
     }
