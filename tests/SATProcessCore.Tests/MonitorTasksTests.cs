@@ -40,7 +40,7 @@ namespace SATProcessCore.Tests
     [Collection(CLS_SqlServerCollection.Name)]
     public partial class MonitorTasksTests : IClassFixture<SATFixture>
     {
-        private static CLS_SqlServerFixture Installed;
+        private static readonly HashSet<CLS_SqlServerFixture> Installed = new HashSet<CLS_SqlServerFixture>();
         private readonly CLS_SqlServerFixture Sql;
         private readonly SATFixture SAT;
 
@@ -55,14 +55,20 @@ namespace SATProcessCore.Tests
             return SqlHelper.ExecuteDatatable(Sql, GLOBAL.CONFIG.SystemConnectionString);
         }
 
-        /// <summary>
-        /// Runs Job as the service does it: Permisos.cfg written as the service writes it, the
-        /// service user signed in, the project's books installed once for the replacement.
-        /// </summary>
         private void Run(Action Job)
         {
+            Run(Sql, initializer => Job());
+        }
+
+        /// <summary>
+        /// Runs Job as the service does it on the replacement Sql: Permisos.cfg written as the
+        /// service writes it, the service user signed in by the service's initializer (handed to
+        /// Job), the project's books installed once for the replacement.
+        /// </summary>
+        internal static void Run(CLS_SqlServerFixture Sql, Action<CLS_Initializer_BAL> Job)
+        {
             ServiceSignInTests.SetEncryptionKey();
-            if (Installed != Sql) Sql.AddUser("MON", "monitor", "Clave.9", "Usuario del monitor");
+            if (!Installed.Contains(Sql)) Sql.AddUser("MON", "monitor", "Clave.9", "Usuario del monitor");
             string permissions = Path.Combine(CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
             byte[] shipped = File.ReadAllBytes(permissions);
             try
@@ -75,7 +81,7 @@ namespace SATProcessCore.Tests
                     CLS_Initializer_BAL initializer = new CLS_Initializer_BAL(Resources.ConfigMonitorSatFileName);
                     initializer.OnSATProcessPortChange += (sender, e) => { };
                     Assert.True(initializer.Verify());
-                    if (Installed != Sql)
+                    if (!Installed.Contains(Sql))
                     {
                         new ChkAuditaNET().ExecuteAssemblyBookStructure();
                         new ChkSATProcess().ExecuteAssemblyBookStructure();
@@ -84,9 +90,9 @@ namespace SATProcessCore.Tests
                         if (new CLS_CompaniaBAL().GetCompaniaInfo() == null)
                             LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks.CLS_CompaniaDAL.BookName,
                                 new List<CLS_FieldValues> { new CLS_FieldValues("Rfc", SATFixture.Rfc), new CLS_FieldValues("RazonSocial", "EMPRESA PRUEBA") }, null, GLOBAL.CONFIG.SystemConnectionString);
-                        Installed = Sql;
+                        Installed.Add(Sql);
                     }
-                    Job();
+                    Job(initializer);
                 }
             }
             finally

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Diagnostics;
@@ -8,25 +7,19 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using ConnectorSATCore.Tests;
-using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.PROCNASA;
-using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.DataAccess;
-using SATProcessCore.BusinessLayer;
 using SATProcessCore.BusinessLayer.Configuration.Service;
 using SATProcessCore.BusinessLayer.DownloadCenter;
 using SATProcessCore.EntityObjects.Configuration.Service;
 using SATProcessCore.BusinessLayer.Service;
-using SATProcessCore.DataLayer.Permissions;
 using SATProcessCore.EntityObjects.DownloadCenter;
 using SATProcessCore.EntityObjects.Enums.DownloadCenter;
-using SATProcessCore.EntityObjects.Permissions;
 using SATProcessCore.Properties;
 using Tests.Common;
 using Xunit;
@@ -60,34 +53,14 @@ namespace SATProcessCore.Tests
         [Fact]
         public void ScheduledCfdiDocumentBringsThePeriodsCfdiIntoTheBooks()
         {
-            ServiceSignInTests.SetEncryptionKey();
             // Under the runner Settings.Default gives its built-in address (SAT's), not the configuration's.
             var settings = (ClientSettingsSection)ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("applicationSettings/SATProcessCore.Properties.Settings");
             Settings.Default["SolicitaDescargaServiceUrl"] = settings.Settings.Get("SolicitaDescargaServiceUrl").Value.ValueXml.InnerText;
-            string permissions = Path.Combine(CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
-            byte[] shipped = File.ReadAllBytes(permissions);
-            CLS_MonitorSolicitudesSat_BAL monitor = null;
-            try
+            MonitorTasksTests.Run(Sql, initializer =>
             {
-                using (Sql.UseConfig())
+                CLS_MonitorSolicitudesSat_BAL monitor = null;
+                try
                 {
-                    Sql.AddUser("ADM", "admin", "Clave.5", "Administrador");
-                    new CLS_ProjectPermissionFile_DAL().Save(new ProjectPermission
-                    {
-                        UserInitials = "ADM",
-                        Projects = { new Project { Id = 1, Name = "Pruebas", EbookConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem),
-                            PasswordConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbPass), EstuderConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder) } }
-                    });
-                    CLS_Initializer_BAL initializer = new CLS_Initializer_BAL(Resources.ConfigMonitorSatFileName);
-                    initializer.OnSATProcessPortChange += (sender, e) => { };
-                    Assert.True(initializer.Verify());
-
-                    new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ChkAuditaNET().ExecuteAssemblyBookStructure();
-                    new ChkSATProcess().ExecuteAssemblyBookStructure();
-                    new CHKAuditaNET { EBookConnectionString = GLOBAL.CONFIG.SystemConnectionString, PasswordConnectionString = GLOBAL.CONFIG.PassConnectionString, EstuderConnectionString = GLOBAL.CONFIG.EstuderConnectionString, ProjectID = 1 }.ExecuteAssemblyBookStructure();
-                    CLS_AssemblyStructure.VerifyBook(new CLS_CompaniaBAL().GetCompanyInfoBookStructure("Guardata"), GLOBAL.CONFIG.SystemConnectionString);
-                    LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks.CLS_CompaniaDAL.BookName,
-                        new List<CLS_FieldValues> { new CLS_FieldValues("Rfc", SATFixture.Rfc), new CLS_FieldValues("RazonSocial", "EMPRESA PRUEBA") }, null, GLOBAL.CONFIG.SystemConnectionString);
                     StoreFiel(SAT);
 
                     CLS_StandardSchedulingDocument scheduling = new CLS_StandardSchedulingDocument(new CLS_SchedulingDocument_BAL(), new CLS_SchedulingCompanies_BAL(), "");
@@ -131,12 +104,11 @@ namespace SATProcessCore.Tests
                     Assert.Equal(new[] { "Metadatos|" + request["IdInterno"], "CFDI|" + request["IdInterno"] },
                         Query("SELECT TipoSolicitud, IdSolicitudUsuario FROM SATProcessRequest WHERE NUM_DOC > 0 ORDER BY NUM_DOC").Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
                 }
-            }
-            finally
-            {
-                monitor?.Stop();
-                File.WriteAllBytes(permissions, shipped);
-            }
+                finally
+                {
+                    monitor?.Stop();
+                }
+            });
         }
 
         private static DataTable Query(string Sql)
