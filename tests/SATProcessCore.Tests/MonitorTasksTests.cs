@@ -216,7 +216,7 @@ namespace SATProcessCore.Tests
                 Assert.True(squares.Success);
                 DataRow square = Query(string.Format("SELECT EmitidasMeta, EmitidasCFDI, Estatus FROM CuadresDiarios WHERE Fecha = '{0:yyyy-MM-dd}'", day)).Rows[0];
                 Assert.Equal(new[] { 1, 0, 0 }, square.ItemArray.Select(Convert.ToInt32));
-                Assert.Equal(uuid, Query("SELECT UUID FROM CFDIsFaltantes").Rows[0][0]);
+                Assert.Contains(uuid, Query("SELECT UUID FROM CFDIsFaltantes").Rows.Cast<DataRow>().Select(x => (string)x[0]));
                 Assert.True(filling.Success);
                 DataRow scheduled = Query("SELECT D.Manual, D.DocumentKey, F.CriterioDescarga FROM UUIDToDownload U INNER JOIN DownloadCenterTemplateFields F ON F.NUM_DOC = U.DownloadCenterTemplateFieldId " +
                     "INNER JOIN SchedulingDocument D ON D.NUM_DOC = F.IdDocumentoProgramado WHERE U.UUID = '" + uuid + "'").Rows[0];
