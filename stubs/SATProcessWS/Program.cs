@@ -2,6 +2,8 @@
 // http://127.0.0.1:PORT/SATProcessService.svc (wsHttpBinding without security) until stopped.
 using System;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
 using System.Threading;
 
 namespace SATProcessWS
@@ -28,7 +30,13 @@ namespace SATProcessWS
         public static ServiceHost Start(int Port, string DataFolder)
         {
             ServiceHost host = new ServiceHost(new CLS_SATProcessServer(new CLS_Store(DataFolder)), new Uri(string.Format("http://127.0.0.1:{0}{1}", Port, ServicePath)));
-            host.AddServiceEndpoint(typeof(ISATProcessServer), new WSHttpBinding(SecurityMode.None) { MaxReceivedMessageSize = 5242880 }, "");
+            // Under Mono a listener of WSHttpBinding's transaction flow (also the help page's) opens
+            // a TransactionScope on the thread that opens the host and leaves it there, where that
+            // thread's next SQL connection would enlist: the service's clients flow no transaction.
+            BindingElementCollection elements = new WSHttpBinding(SecurityMode.None) { MaxReceivedMessageSize = 5242880 }.CreateBindingElements();
+            elements.Remove(elements.Find<TransactionFlowBindingElement>());
+            host.AddServiceEndpoint(typeof(ISATProcessServer), new CustomBinding(elements), "");
+            host.Description.Behaviors.Find<ServiceDebugBehavior>().HttpHelpPageEnabled = false;
             host.Open();
             return host;
         }
