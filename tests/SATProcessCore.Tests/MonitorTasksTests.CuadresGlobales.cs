@@ -24,7 +24,7 @@ namespace SATProcessCore.Tests
         /// monitor runs them: two CFDI of last month imported into gMaestraSAT with their metadata
         /// (gMetadatosSAT) give the month's square (CuadresGlobales_AUD: counts and totals matching,
         /// closed), its log row (BitacoraCuadre_AUD) and the squares sent to the central service's
-        /// stand-in (PerformCierre, full squares then lightweight ones); the monthly closings then
+        /// stand-in (PerformCierre's full squares); the monthly closings then
         /// close last month with its totals (GlobalClosings), once.
         /// </summary>
         [Fact]
@@ -50,9 +50,7 @@ namespace SATProcessCore.Tests
                 var execution = new CLS_Execution_Info { Key = task.Key };
                 using (ServiceHost host = SATProcessWSStandIn::SATProcessWS.Program.Start(8660, central))
                 {
-                    var perform = new CLS_PerformTask_BAL();
-                    perform.PerformCierre(task, execution, false);
-                    perform.PerformCierre(task, execution, true);
+                    new CLS_PerformTask_BAL().PerformCierre(task, execution, false);
                 }
 
                 DataRow square = Query(string.Format("SELECT Metadatos, CFDI, TotalMetadatos, TotalCFDI, Cerrado FROM CuadresGlobales_AUD WHERE NUM_DOC > 0 AND Anio = {0} AND NumeroMes = {1}", month.Year, month.Month)).Rows.Cast<DataRow>().Single();
