@@ -58,12 +58,20 @@ namespace SATProcessCore.Tests
                 DataRow log = Query(string.Format("SELECT Metadatos, CFDI, Cuadrado, Resultado FROM BitacoraCuadre_AUD WHERE NUM_DOC > 0 AND Anio = {0} AND Mes LIKE '{1:00}.%'", month.Year, month.Month)).Rows.Cast<DataRow>().Single();
                 Assert.Equal("2|2|True|Ok", string.Join("|", log.ItemArray.Select(x => x is string || x is bool ? x : Convert.ToInt32(x))));
                 Assert.Contains("|" + month.Year + "|" + month.Month + "|", File.ReadAllText(Directory.GetFiles(central, "CuadresGlobales*").Single()));
+                Directory.Delete(central, true);
 
                 // The monthly closings of the monitored project, checked from the first of the month (its DaysOfMonth).
                 CLS_ServiceSettings.ProjectsMonitored[1] = new ProjectSettings(1, CLS_ServiceSettings.PathExecute, GLOBAL.CONFIG.SystemConnectionString, CLS_ServiceSettings.CentralConnectionString);
-                var closing = new CLS_CierreMensual(CLS_ServiceSettings.CentralConnectionString) { DiaVerificacion = 1 };
-                closing.VerificarCierresMensuales();
-                closing.VerificarCierresMensuales(); // a month with its closing is left as it is
+                try
+                {
+                    var closing = new CLS_CierreMensual(CLS_ServiceSettings.CentralConnectionString) { DiaVerificacion = 1 };
+                    closing.VerificarCierresMensuales();
+                    closing.VerificarCierresMensuales(); // a month with its closing is left as it is
+                }
+                finally
+                {
+                    CLS_ServiceSettings.ProjectsMonitored.Remove(1); // the monitor's test monitors its own
+                }
                 string closings = string.Format("SELECT ProjectID, ProjectName, TotalCFDI, TotalMetadata, IsClosed FROM GlobalClosings WHERE NUM_DOC > 0 AND ClosedYear = {0} AND ClosedMonth = {1}", month.Year, month.Month);
                 Assert.Equal("1|Pruebas|464|464|True", string.Join("|", Query(closings).Rows.Cast<DataRow>().Single().ItemArray.Select(x => x is string || x is bool ? x : Convert.ToInt32(x))));
             });
