@@ -18,6 +18,9 @@ namespace SATProcessCore.BusinessLayer
     {
         private static readonly object FileLock = new object();
         private static readonly string ErrorsFileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StatisticsErrors.xml");
+        // The kept check and the service's contract share the type name CLS_ProductCheck_Info: the
+        // kept one is written under a name of its own, as XmlSerializer takes no two of one name.
+        private static readonly XmlSerializer ErrorsSerializer = new XmlSerializer(typeof(List<ProductCheck>), Overrides());
 
         private readonly CLS_StatisticalService StatisticalService = new CLS_StatisticalService(CLS_ServiceSettings.ServiceUser, CLS_ServiceSettings.ServiceUserPassword);
 
@@ -70,7 +73,7 @@ namespace SATProcessCore.BusinessLayer
 
             using (StreamReader Rd = new StreamReader(ErrorsFileName))
             {
-                return (List<ProductCheck>)new XmlSerializer(typeof(List<ProductCheck>)).Deserialize(Rd);
+                return (List<ProductCheck>)ErrorsSerializer.Deserialize(Rd);
             }
         }
 
@@ -84,8 +87,15 @@ namespace SATProcessCore.BusinessLayer
 
             using (StreamWriter Wr = new StreamWriter(ErrorsFileName))
             {
-                new XmlSerializer(typeof(List<ProductCheck>)).Serialize(Wr, Errors);
+                ErrorsSerializer.Serialize(Wr, Errors);
             }
+        }
+
+        private static XmlAttributeOverrides Overrides()
+        {
+            XmlAttributeOverrides Overrides = new XmlAttributeOverrides();
+            Overrides.Add(typeof(ProductCheck), new XmlAttributes { XmlType = new XmlTypeAttribute("ProductCheck") });
+            return Overrides;
         }
     }
 }

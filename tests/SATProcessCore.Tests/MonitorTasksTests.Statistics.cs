@@ -1,0 +1,62 @@
+extern alias StatisticalServiceStandIn;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
+using LORVAVEX.PROCNASA;
+using SATProcessCore.BusinessLayer.Configuration.Service;
+using SATProcessCore.EntityObjects.Configuration.Service;
+using SATProcessCore.EntityObjects.Enums;
+using SATProcessCore.Global;
+using Xunit;
+using ProductCheck = SATProcessCore.StatisticalService.CLS_ProductCheck_Info;
+
+namespace SATProcessCore.Tests
+{
+    public partial class MonitorTasksTests
+    {
+        /// <summary>
+        /// The monitor's statistics pass (CheckStatistics) sends a check of the installed satellite
+        /// (DBSATELLITES) to the statistics service; while the service is down the check is kept
+        /// (StatisticsErrors.xml) and a later pass sends it again.
+        /// </summary>
+        [Fact]
+        public void Statistics_SendsTheProductCheckAndResendsTheFailedOnes()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "Statistical-" + Guid.NewGuid().ToString("N"));
+            string kept = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StatisticsErrors.xml");
+            Run(() =>
+            {
+                Query("DELETE FROM DBSATELLITES; INSERT INTO DBSATELLITES (NAME, VERSION, SERIALKEY) VALUES ('SatProcess', '1.0', 'SERIE-PRUEBA')");
+                GLOBAL.SateliteProductName = "SatProcess";
+                string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svcTasks" + Guid.NewGuid().ToString("N"))).FullName;
+                var tasks = new CLS_TaskConfiguration_BAL(folder);
+                tasks.SaveToFile(new CLS_ServiceTaskSetting_Info { TaskSettings = { new CLS_TaskConfiguration_Info(TaskCode.Statistics, new DateTime(2000, 1, 1), new DateTime(2000, 1, 1, 23, 59, 59), 10) } });
+                Action<int> passes = (count) =>
+                {
+                    var monitor = new CLS_MonitorSolicitudesSat_BAL();
+                    typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TaskConfigurationBAL", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, tasks);
+                    for (int i = 0; i < count; i++) typeof(CLS_MonitorSolicitudesSat_BAL).GetMethod("CheckStatistics", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(monitor, null);
+                };
+                // The first pass finds no service to ask for the last check; the second sends it, and keeps it.
+                passes(2);
+                Assert.True(File.Exists(kept));
+                // On the next start: the check of the hour, then the one kept.
+                using (ServiceHost host = StatisticalServiceStandIn::StatisticalService.Program.Start(8661, data))
+                    passes(1);
+                Directory.Delete(folder, true);
+
+                Assert.False(File.Exists(kept));
+                List<ProductCheck> checks;
+                using (FileStream stream = File.OpenRead(Path.Combine(data, "ProductChecks.xml")))
+                    checks = (List<ProductCheck>)new DataContractSerializer(typeof(List<ProductCheck>)).ReadObject(stream);
+                Assert.Equal(new[] { "SatProcess|SERIE-PRUEBA|" + CLS_ServiceSettings.ServiceAlias, "SatProcess|SERIE-PRUEBA|" + CLS_ServiceSettings.ServiceAlias }, checks.Select(x => x.Producto + "|" + x.Hash + "|" + x.Referencia));
+            });
+            Directory.Delete(data, true);
+        }
+    }
+}
