@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.ServiceModel;
+using System.Threading;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
 using LORVAVEX.PROCNASA;
 using SATProcessCore.BusinessLayer.Configuration.Service;
@@ -20,6 +21,31 @@ namespace SATProcessCore.Tests
     public partial class MonitorTasksTests
     {
         /// <summary>
+        /// The monitor as its start leaves it for its tasks, the tasks of Codes pausing 10 ms
+        /// after each pass (TaskSettings.xml) and a pass over the requests waiting 10 ms.
+        /// </summary>
+        private static CLS_MonitorSolicitudesSat_BAL Monitor(params TaskCode[] Codes)
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svcTasks" + Guid.NewGuid().ToString("N"))).FullName;
+            var tasks = new CLS_TaskConfiguration_BAL(folder);
+            var settings = new CLS_ServiceTaskSetting_Info();
+            settings.TaskSettings.AddRange(Codes.Select(x => new CLS_TaskConfiguration_Info(x, new DateTime(2000, 1, 1), new DateTime(2000, 1, 1, 23, 59, 59), 10)));
+            tasks.SaveToFile(settings);
+            tasks.GetSleepTime(Codes[0]);
+            Directory.Delete(folder, true);
+            var monitor = new CLS_MonitorSolicitudesSat_BAL();
+            typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TaskConfigurationBAL", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, tasks);
+            typeof(CLS_MonitorSolicitudesSat_BAL).GetField("MonitoringTokenSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, new CancellationTokenSource());
+            typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TiempoEspera", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, 10);
+            return monitor;
+        }
+
+        private static void Pass(CLS_MonitorSolicitudesSat_BAL Monitor, string Task, params object[] Arguments)
+        {
+            typeof(CLS_MonitorSolicitudesSat_BAL).GetMethod(Task, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Monitor, Arguments);
+        }
+
+        /// <summary>
         /// The monitor's statistics pass (CheckStatistics) sends a check of the installed satellite
         /// (DBSATELLITES) to the statistics service; while the service is down the check is kept
         /// (StatisticsErrors.xml) and a later pass sends it again.
@@ -33,22 +59,14 @@ namespace SATProcessCore.Tests
             {
                 Query("DELETE FROM DBSATELLITES; INSERT INTO DBSATELLITES (NAME, VERSION, SERIALKEY) VALUES ('SatProcess', '1.0', 'SERIE-PRUEBA')");
                 GLOBAL.SateliteProductName = "SatProcess";
-                string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svcTasks" + Guid.NewGuid().ToString("N"))).FullName;
-                var tasks = new CLS_TaskConfiguration_BAL(folder);
-                tasks.SaveToFile(new CLS_ServiceTaskSetting_Info { TaskSettings = { new CLS_TaskConfiguration_Info(TaskCode.Statistics, new DateTime(2000, 1, 1), new DateTime(2000, 1, 1, 23, 59, 59), 10) } });
-                Action<int> passes = (count) =>
-                {
-                    var monitor = new CLS_MonitorSolicitudesSat_BAL();
-                    typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TaskConfigurationBAL", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, tasks);
-                    for (int i = 0; i < count; i++) typeof(CLS_MonitorSolicitudesSat_BAL).GetMethod("CheckStatistics", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(monitor, null);
-                };
                 // The first pass finds no service to ask for the last check; the second sends it, and keeps it.
-                passes(2);
+                CLS_MonitorSolicitudesSat_BAL monitor = Monitor(TaskCode.Statistics);
+                Pass(monitor, "CheckStatistics");
+                Pass(monitor, "CheckStatistics");
                 Assert.True(File.Exists(kept));
                 // On the next start: the check of the hour, then the one kept.
                 using (ServiceHost host = StatisticalServiceStandIn::StatisticalService.Program.Start(8661, data))
-                    passes(1);
-                Directory.Delete(folder, true);
+                    Pass(Monitor(TaskCode.Statistics), "CheckStatistics");
 
                 Assert.False(File.Exists(kept));
                 List<ProductCheck> checks;
