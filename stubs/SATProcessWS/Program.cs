@@ -3,6 +3,7 @@
 using System;
 using System.ServiceModel;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace SATProcessWS
 {
@@ -29,7 +30,9 @@ namespace SATProcessWS
         {
             ServiceHost host = new ServiceHost(new CLS_SATProcessServer(new CLS_Store(DataFolder)), new Uri(string.Format("http://127.0.0.1:{0}{1}", Port, ServicePath)));
             host.AddServiceEndpoint(typeof(ISATProcessServer), new WSHttpBinding(SecurityMode.None) { MaxReceivedMessageSize = 5242880 }, "");
-            host.Open();
+            // Mono's ServiceHost.Open leaves an ambient transaction on the thread that opens it, in
+            // which the thread's next SQL connection would ask to enlist: it opens on a thread of its own.
+            Task.Factory.StartNew(host.Open, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default).Wait();
             return host;
         }
     }

@@ -26,6 +26,14 @@ namespace SATProcessCore.Tests
         }
 
         /// <summary>
+        /// Drops the document, its companies and requests, which the download center would start again.
+        /// </summary>
+        private static void Forget(int Document)
+        {
+            Query(string.Format("DELETE FROM SolicitudUsuario WHERE ScheduledDocumentID = {0}; DELETE FROM SchedulingCompanies WHERE SchedulingDocumentId = {0}; DELETE FROM SchedulingDocument WHERE NUM_DOC = {0}", Document));
+        }
+
+        /// <summary>
         /// The notice of the day's download-center errors (task NOTIFICACION_DOWNLOAD_CENTER_ERROR)
         /// lists a document of today that ended in error and marks it as sent.
         /// </summary>
@@ -37,11 +45,18 @@ namespace SATProcessCore.Tests
                 int document = Schedule(false, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31, 23, 59, 59));
                 new CLS_SchedulingDocument_BAL("").UpdateStatus(document, eStatus.DOWNLOAD_ERROR);
 
-                new CLS_Notification_BAL().CheckingSendingNotification(CLS_Notification_BAL.DownloadCenterErrorNotification);
+                try
+                {
+                    new CLS_Notification_BAL().CheckingSendingNotification(CLS_Notification_BAL.DownloadCenterErrorNotification);
 
-                DataRow notice = Notice("DOWNLOAD_CENTER_ERRORS", document);
-                Assert.Equal("Descargas del centro de descargas con error", notice["TITULO"]);
-                Assert.Equal(true, notice["Sent"]);
+                    DataRow notice = Notice("DOWNLOAD_CENTER_ERRORS", document);
+                    Assert.Equal("Descargas del centro de descargas con error", notice["TITULO"]);
+                    Assert.Equal(true, notice["Sent"]);
+                }
+                finally
+                {
+                    Forget(document);
+                }
             });
         }
 
@@ -62,6 +77,8 @@ namespace SATProcessCore.Tests
                     FechaInicial = new DateTime(2024, 4, 1), FechaFinal = new DateTime(2024, 4, 30, 23, 59, 59), TipoSolicitud = "CFDI",
                     EstatusSolicitud = CLS_SolicitudUsuario_Info.Estatus_Solicitud.Detenido, Status = CLS_SolicitudUsuario_Info.InternalStatus.InternalError
                 });
+                // Started by the download center, as its request shows.
+                Query(string.Format("UPDATE SchedulingDocument SET Status = {1} WHERE NUM_DOC = {0}; UPDATE SchedulingCompanies SET Status = {1} WHERE SchedulingDocumentId = {0}", document, (int)eStatus.INPROGRESS));
 
                 // The projects of the service user, as the monitor keeps them, then its pass over the documents' requests.
                 var monitor = Monitor(TaskCode.Projects, TaskCode.ScheduledDocumentStatus);
@@ -71,16 +88,16 @@ namespace SATProcessCore.Tests
                 try
                 {
                     Pass(monitor, "VerifyScheduledUserRequests");
+
+                    DataRow notice = Notice("METADATA_VERIFICATION_NOT_COMPLETED", document);
+                    Assert.Contains("<li>Pruebas</li>", (string)notice["DESCRIPCION"]);
+                    Assert.Equal(true, notice["Sent"]);
                 }
                 finally
                 {
                     CLS_ServiceSettings.ProjectsMonitored.Clear();
-                    Query("DELETE FROM SolicitudUsuario WHERE ScheduledDocumentID = " + document);
+                    Forget(document);
                 }
-
-                DataRow notice = Notice("METADATA_VERIFICATION_NOT_COMPLETED", document);
-                Assert.Contains("<li>Pruebas</li>", (string)notice["DESCRIPCION"]);
-                Assert.Equal(true, notice["Sent"]);
             });
         }
 

@@ -26,13 +26,10 @@ namespace SATProcessCore.Tests
         /// </summary>
         private static CLS_MonitorSolicitudesSat_BAL Monitor(params TaskCode[] Codes)
         {
-            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svcTasks" + Guid.NewGuid().ToString("N"))).FullName;
-            var tasks = new CLS_TaskConfiguration_BAL(folder);
+            var tasks = new CLS_TaskConfiguration_BAL(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svcTasksMonitor")).FullName);
             var settings = new CLS_ServiceTaskSetting_Info();
             settings.TaskSettings.AddRange(Codes.Select(x => new CLS_TaskConfiguration_Info(x, new DateTime(2000, 1, 1), new DateTime(2000, 1, 1, 23, 59, 59), 10)));
             tasks.SaveToFile(settings);
-            tasks.GetSleepTime(Codes[0]);
-            Directory.Delete(folder, true);
             var monitor = new CLS_MonitorSolicitudesSat_BAL();
             typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TaskConfigurationBAL", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, tasks);
             typeof(CLS_MonitorSolicitudesSat_BAL).GetField("MonitoringTokenSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, new CancellationTokenSource());
@@ -40,9 +37,22 @@ namespace SATProcessCore.Tests
             return monitor;
         }
 
+        /// <summary>
+        /// One pass of the monitor's task Task. The task settings read last are kept for every
+        /// monitor (read again after 5 minutes): the pass reads its monitor's, the next reader its own.
+        /// </summary>
         private static void Pass(CLS_MonitorSolicitudesSat_BAL Monitor, string Task, params object[] Arguments)
         {
-            typeof(CLS_MonitorSolicitudesSat_BAL).GetMethod(Task, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Monitor, Arguments);
+            FieldInfo read = typeof(CLS_TaskConfiguration_BAL).GetField("_LastVerification", BindingFlags.NonPublic | BindingFlags.Static);
+            read.SetValue(null, DateTime.MinValue);
+            try
+            {
+                typeof(CLS_MonitorSolicitudesSat_BAL).GetMethod(Task, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Monitor, Arguments);
+            }
+            finally
+            {
+                read.SetValue(null, DateTime.MinValue);
+            }
         }
 
         /// <summary>
@@ -55,6 +65,7 @@ namespace SATProcessCore.Tests
         {
             string data = Path.Combine(Path.GetTempPath(), "Statistical-" + Guid.NewGuid().ToString("N"));
             string kept = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StatisticsErrors.xml");
+            File.Delete(kept);
             Run(() =>
             {
                 Query("DELETE FROM DBSATELLITES; INSERT INTO DBSATELLITES (NAME, VERSION, SERIALKEY) VALUES ('SatProcess', '1.0', 'SERIE-PRUEBA')");
