@@ -2,9 +2,8 @@
 // http://127.0.0.1:PORT/SATProcessService.svc (wsHttpBinding without security) until stopped.
 using System;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
-using System.ServiceModel.Description;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace SATProcessWS
 {
@@ -30,15 +29,10 @@ namespace SATProcessWS
         public static ServiceHost Start(int Port, string DataFolder)
         {
             ServiceHost host = new ServiceHost(new CLS_SATProcessServer(new CLS_Store(DataFolder)), new Uri(string.Format("http://127.0.0.1:{0}{1}", Port, ServicePath)));
-            // Without a transaction flow (the program's client sends none) and without the help
-            // page, whose binding has one: under Mono that flow's listener leaves a
-            // TransactionScope on the thread that opens the host, and its next SQL connection
-            // asks to enlist in it.
-            BindingElementCollection elements = new WSHttpBinding(SecurityMode.None) { MaxReceivedMessageSize = 5242880 }.CreateBindingElements();
-            elements.Remove(elements.Find<TransactionFlowBindingElement>());
-            host.AddServiceEndpoint(typeof(ISATProcessServer), new CustomBinding(elements), "");
-            host.Description.Behaviors.Find<ServiceDebugBehavior>().HttpHelpPageEnabled = false;
-            host.Open();
+            host.AddServiceEndpoint(typeof(ISATProcessServer), new WSHttpBinding(SecurityMode.None) { MaxReceivedMessageSize = 5242880 }, "");
+            // Mono's ServiceHost.Open leaves an ambient transaction on the thread that opens it, in
+            // which the thread's next SQL connection would ask to enlist: it opens on a thread of its own.
+            Task.Factory.StartNew(host.Open, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default).Wait();
             return host;
         }
     }
