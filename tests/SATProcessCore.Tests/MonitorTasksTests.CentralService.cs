@@ -58,8 +58,8 @@ namespace SATProcessCore.Tests
             DateTime day = new DateTime(2023, 5, 3);
             string data = Path.Combine(Path.GetTempPath(), "SATProcessWS-" + Guid.NewGuid().ToString("N"));
             string books = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "libros" + Guid.NewGuid().ToString("N"))).FullName;
-            Cfdi(books, "00000021-0000-4000-8000-000000000021", day, "21");
-            Cfdi(books, "00000022-0000-4000-8000-000000000022", day, "22");
+            Cfdi(books, "00000031-0000-4000-8000-000000000031", day, "31");
+            Cfdi(books, "00000032-0000-4000-8000-000000000032", day, "32");
             Run(() =>
             {
                 Import(books);

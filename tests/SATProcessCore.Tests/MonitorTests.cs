@@ -83,6 +83,7 @@ namespace SATProcessCore.Tests
                     CLS_ServiceTaskSetting_Info schedule = tasks.LoadFromFile();
                     schedule.TaskSettings.ForEach(x => x.SleepTime = x.TaskCode == SATProcessCore.EntityObjects.Enums.TaskCode.ScheduledDocumentStatus ? 60000 : 5000);
                     tasks.SaveToFile(schedule);
+                    typeof(CLS_TaskConfiguration_BAL).GetField("_LastVerification", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue); // read by every monitor for 5 minutes
                     monitor = new CLS_MonitorSolicitudesSat_BAL { Initializer = initializer };
                     typeof(CLS_MonitorSolicitudesSat_BAL).GetField("TiempoEspera", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, 1000);
                     monitor.Start();
