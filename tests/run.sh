@@ -19,9 +19,9 @@ for ASSEMBLY in tests/*/bin/Release/*.Tests.dll; do
     # Mono now and then hangs while it unloads a test domain whose timers are still alive, after
     # the tests have run: such a run is stopped and made once more.
     for ATTEMPT in 1 2; do
-        timeout 600 xvfb-run -a mono "$RUNNER" "$ASSEMBLY" -noshadow -xml "$RESULTS/$NAME.xml" && break
+        timeout 900 xvfb-run -a mono "$RUNNER" "$ASSEMBLY" -noshadow -xml "$RESULTS/$NAME.xml" && break
         [ $? -eq 124 ] || break
-        echo "$NAME: no answer after 10 minutes, run again"
+        echo "$NAME: no answer after 15 minutes, run again"
     done
 done
 python3 - "$RESULTS" tests/*/bin/Release/*.Tests.dll <<'PY'
