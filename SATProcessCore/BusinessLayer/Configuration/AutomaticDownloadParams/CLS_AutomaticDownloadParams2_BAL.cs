@@ -84,7 +84,7 @@ namespace SATProcessCore.BusinessLayer.Configuration.AutomaticDownloadParams
                     HorasDeVidaMetadatos = current?.HorasDeVidaMetadatos ?? DefaultMetadataLifeHours,
                     TotalDeDivisionesMetadatos = current?.TotalDeDivisionesMetadatos ?? service.TotalDivisiones,
                     TotalDeVerificaciones = current?.TotalDeVerificaciones ?? Properties.Settings.Default.VerificationsCounter,
-                    ContadorDeVerificaciones = current?.ContadorDeVerificaciones ?? 0,
+                    ContadorDeVerificaciones = current?.ContadorDeVerificaciones ?? Properties.Settings.Default.VerificationsCounter,
                     SplitByDay = current?.SplitByDay ?? false
                 };
                 if (current == null)
