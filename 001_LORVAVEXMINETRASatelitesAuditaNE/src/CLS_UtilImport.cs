@@ -748,8 +748,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                         strSQLDet += string.Format("{0},{1},{2},{3},{4},{5},'{6}',{7},", this.Concept_CVE_BLOQ, NUM_DOC, 
                             NUM_DOC, "getdate()", "getdate()", "null", SqlText(LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales),1);  //Cve_bloq,CVE_ENC,NUMDOC,fecha,fecha,null,usuario,cont_det,
                         
-                        // Declared outside the concept loops, so when a concept has no taxes or
-                        // customs entry it keeps the values of the previous concept. Only the
+                        // Declared outside the concept loops; the tax and customs values are
+                        // cleared at the start of each concept. Only the
                         // first transfer, the first withholding and the first customs entry of
                         // each concept are kept.
                         string Descripcion = "", NoIdentificacion = "", Unidad = "", Impuesto = "", TipoFactor = "", ImpuestoRetTipoFactor = "", Pedimento = "";
@@ -761,6 +761,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                         {
                             foreach (var item in comprobante40.Conceptos)
                             {
+                                Impuesto = ""; TipoFactor = ""; ImpuestoRet = ""; ImpuestoRetTipoFactor = ""; Pedimento = "";
+                                TrasladoBase = 0; TrasladoTasaoCuota = 0; TrasladoImporte = 0; RetencionBase = 0; RetencionTasaoCuota = 0; RetencionImporte = 0;
                                 Descripcion = item.Descripcion;
                                 NoIdentificacion = item.NoIdentificacion;
                                 Unidad = item.Unidad;
@@ -816,6 +818,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                             {
                                 foreach (var item in comprobante33.Conceptos)
                                 {
+                                    Impuesto = ""; TipoFactor = ""; ImpuestoRet = ""; ImpuestoRetTipoFactor = ""; Pedimento = "";
+                                    TrasladoBase = 0; TrasladoTasaoCuota = 0; TrasladoImporte = 0; RetencionBase = 0; RetencionTasaoCuota = 0; RetencionImporte = 0;
                                     Descripcion = item.Descripcion;
                                     NoIdentificacion = item.NoIdentificacion;
                                     Unidad = item.Unidad;
@@ -864,7 +868,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                                 // For 3.2 only description, identifier, unit, quantity, unit value
                                 // and amount come from the concept. Product and unit keys,
                                 // discount and taxes stay at their initial values, and
-                                // NumeroPedimento is not in the values list.
+                                // NumeroPedimento is stored empty.
                                 foreach (var item in comprobante32.Conceptos)
                                 {
                                     Descripcion = item.descripcion;
@@ -878,7 +882,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                                        string.Format("'{0}','{1}','{2}','{3}','{4}','{5}',", SqlText(Descripcion), SqlText(NoIdentificacion), SqlText(Unidad), "", SqlText(ClaveProducto), SqlText(ClaveUnidad)) +
                                        string.Format("{0},{1},{2},{3},", Cantidad, ValorUnitario, Importe, DescuentoConcepto) +
                                        string.Format("'{0}','{1}','{2}','{3}',", SqlText(Impuesto), SqlText(TipoFactor), SqlText(ImpuestoRet), SqlText(ImpuestoRetTipoFactor)) +
-                                       string.Format("{0},{1},{2},{3},{4},{5}", TrasladoBase, TrasladoTasaoCuota, TrasladoImporte, RetencionBase, RetencionTasaoCuota, RetencionImporte) + ");", LORVAVEX.PROCNASA.GLOBAL.CONFIG.CONN_STRING_BOOK, 900);
+                                       string.Format("{0},{1},{2},{3},{4},{5},'{6}'", TrasladoBase, TrasladoTasaoCuota, TrasladoImporte, RetencionBase, RetencionTasaoCuota, RetencionImporte, SqlText(Pedimento)) + ");", LORVAVEX.PROCNASA.GLOBAL.CONFIG.CONN_STRING_BOOK, 900);
                                 }
                             }
                         }
