@@ -210,8 +210,12 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 
                         ds.Tables[TablaActiva].Rows.Add(ndr);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        SqlHelper.ExecuteNonQuery(sbQuery.ToString(), this.ConnectionString);
+                        conn.Close();
+                        con.Close();
+                        return ex.ToString();
                     }
                 }
 
