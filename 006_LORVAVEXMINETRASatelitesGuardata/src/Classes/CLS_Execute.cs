@@ -398,7 +398,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
                         }
                         return;
                     case "VERFACTURA":
-                        if (this.ParameterList.Count > 0)
+                        if (this.ParameterList.Count > 1)
                         {
                             this.PerformVerPDFfactura(this.ParameterList[0], Conversions.ToInteger(this.ParameterList[1]));
                         }
@@ -1655,7 +1655,15 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 								hashtable.Add("@gMaestraIds", entityObjectsByUUID.ID.ToString());
 								ReportDocument reportDocument = CLS_Report.LoadRPT(rPTFilePath, hashtable, LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString);
 
-								reportDocument.ExportToDisk(ExportFormatType.PortableDocFormat, file);
+								try
+								{
+									reportDocument.ExportToDisk(ExportFormatType.PortableDocFormat, file);
+								}
+								finally
+								{
+									reportDocument.Close();
+									reportDocument.Dispose();
+								}
 							}
 						}
 						MessageBox.Show("Archivo(s) PDF guardado(s) correctamente en: " + directory, "Información", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

@@ -478,10 +478,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                         }
                         break;
                     case "VERFACTURA":
-                        if (ParameterList != null && ParameterList.Count > 0)
+                        if (ParameterList != null && ParameterList.Count > 1)
                         {
-                            // The guard requires one entry, but the second entry is also read and
-                            // parsed as an integer. Callers must therefore pass two values.
+                            // The second entry is read and parsed as an integer.
                             VerFacturas(ParameterList[0].ToString(), Convert.ToInt32(ParameterList[1].ToString()));
                         }
                         break;

@@ -457,7 +457,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                         break;
 
                     case "VERFACTURA":
-                        if (ParameterList == null || ParameterList.Count <= 0)
+                        if (ParameterList == null || ParameterList.Count <= 1)
                             break;
 
                         // Index 0 is passed as text and index 1 is parsed as Int32.
