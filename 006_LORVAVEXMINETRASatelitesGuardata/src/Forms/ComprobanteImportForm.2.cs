@@ -87,22 +87,35 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 			{
 				XMLALEN = new List<ListaXML>();
 				ErrorQuery = new List<DateTime>();
-				CancelBarButtonItem.Enabled = true;
-				ImportDayBarButtonItem.Enabled = false;
-				SplashScreenManager2.ShowWaitForm();
-				SplashScreenManager2.SetWaitFormCaption("Obteniendo información");
-				DateTime Inicio = Convert.ToDateTime(FiniTextEdit.EditValue);
-				DateTime Fin = Convert.ToDateTime(FfinTextEdit.EditValue);
+				DateTime Inicio = DateTime.MinValue;
+				DateTime Fin = DateTime.MinValue;
+				object tipoDocumento = null;
+				string tipoDocumentoTexto = null;
+				string rfc = null;
+				int dias = 0;
+				this.Invoke(new MethodInvoker(() =>
+				{
+					CancelBarButtonItem.Enabled = true;
+					ImportDayBarButtonItem.Enabled = false;
+					SplashScreenManager2.ShowWaitForm();
+					SplashScreenManager2.SetWaitFormCaption("Obteniendo información");
+					Inicio = Convert.ToDateTime(FiniTextEdit.EditValue);
+					Fin = Convert.ToDateTime(FfinTextEdit.EditValue);
+					tipoDocumento = TipoDocumentoLookUpEdit.EditValue;
+					tipoDocumentoTexto = TipoDocumentoLookUpEdit.Text;
+					rfc = RFCTextEdit.Text;
+					dias = Convert.ToInt32(DateAndTime.DateDiff(DateInterval.Day, FiniTextEdit.DateTime, FfinTextEdit.DateTime) + 1);
+				}));
 				this.gConfiguracionWSBAL = new LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.CLS_gConfiguracionWS_BAL();
 				var gConfiguracion = this.gConfiguracionWSBAL.GetEntityObject();
 				if (gConfiguracion == null)
 					throw new Exception("No se ha encontrado la configuración del Web service");
 				int count = 0;
-				while (DateTime.Compare(Inicio, Fin) <= 0)
+				while (DateTime.Compare(Inicio, Fin) <= 0 && !CancelImport)
 				{
 					#region Usar todos en tipo de documento
 					var si = ConnectionWS();
-					if (Operators.ConditionalCompareObjectEqual(TipoDocumentoLookUpEdit.EditValue, "ALL", false))
+					if (Operators.ConditionalCompareObjectEqual(tipoDocumento, "ALL", false))
 					{
 						try
 						{
@@ -124,7 +137,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 										var Message = string.Format("Verificando {0}[{1}] - [{2}]", row["Description"], row["TypeDocument"], Inicio.ToShortDateString());
 										SplashScreenManager2.SetWaitFormDescription(Message);
 										saveLog(string.Format("Mensaje: {0}", Message), "INFO");
-										var XMLS = si.SI_ListaXML_OB("", SELOPT.ToArray(), RFCTextEdit.Text, Conversions.ToString(row["TypeDocument"]));
+										var XMLS = si.SI_ListaXML_OB("", SELOPT.ToArray(), rfc, Conversions.ToString(row["TypeDocument"]));
 										if (XMLS != null)
 										{
 											var lista = new ListaXML()
@@ -144,7 +157,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 								finally
 								{
 									count += 1;
-									var totDias = Convert.ToInt32(DateAndTime.DateDiff(DateInterval.Day, FiniTextEdit.DateTime, FfinTextEdit.DateTime) + 1) * dsTiposDocumentos.HeaderTable.Rows.Count;
+									var totDias = dias * dsTiposDocumentos.HeaderTable.Rows.Count;
 									var _p = (double)(100 * count) / totDias;
 									WSBackgroundWorker.ReportProgress(Convert.ToInt32(Math.Round(_p)));
 								}
@@ -176,14 +189,14 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 								HIGH = Inicio.ToString("yyyMMdd")
 							});
 							SplashScreenManager2.SetWaitFormCaption(string.Format("Obteniendo información ({0})", MessagePercentage));
-							var message = string.Format("Verificando {0}[{1}] - [{2}]", TipoDocumentoLookUpEdit.Text, TipoDocumentoLookUpEdit.EditValue, Inicio.ToShortDateString());
+							var message = string.Format("Verificando {0}[{1}] - [{2}]", tipoDocumentoTexto, tipoDocumento, Inicio.ToShortDateString());
 							SplashScreenManager2.SetWaitFormDescription(message);
 							saveLog(string.Format("Mensaje: {0}", message), "INFO");
-							var XMLS = si.SI_ListaXML_OB("", SELOPT.ToArray(), RFCTextEdit.Text, Conversions.ToString(TipoDocumentoLookUpEdit.EditValue));
+							var XMLS = si.SI_ListaXML_OB("", SELOPT.ToArray(), rfc, Conversions.ToString(tipoDocumento));
 							var lista = new ListaXML()
 							{
 								Fecha = Inicio,
-								Tipo = TipoDocumentoLookUpEdit.Text,
+								Tipo = tipoDocumentoTexto,
 								Lista = XMLS
 							};
 							XMLALEN.Add(lista);
@@ -196,7 +209,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 						{
 							Inicio = Inicio.AddDays(1.0);
 							count += 1;
-							var totDias = Convert.ToInt32(DateAndTime.DateDiff(DateInterval.Day, FiniTextEdit.DateTime, FfinTextEdit.DateTime) + 1);
+							var totDias = dias;
 							var _p = Convert.ToInt32((double)(100 * count) / totDias);
 							WSBackgroundWorker.ReportProgress(_p);
 						}
@@ -218,7 +231,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 				MessagePercentage = "0%";
 				if (SplashScreenManager2.IsSplashFormVisible)
 					SplashScreenManager2.CloseWaitForm();
-				base.SetProgramMessage("");
+				this.Invoke(new MethodInvoker(() => base.SetProgramMessage("")));
 				CancelImport = false;
 			}
 		}
@@ -302,8 +315,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 							}
 							else
 							{
-								FiniTextEdit.EditValue = Interaction.IIf(!myDataSet.Tables[0].Rows[0].IsNull("FechaInicio"), DateTime.Parse(Conversions.ToString(myDataSet.Tables[0].Rows[0]["FechaInicio"])), (object)null);
-								FfinTextEdit.EditValue = Interaction.IIf(!myDataSet.Tables[0].Rows[0].IsNull("FechaFin"), DateTime.Parse(Conversions.ToString(myDataSet.Tables[0].Rows[0]["FechaFin"])), DateTime.Now);
+								FiniTextEdit.EditValue = !myDataSet.Tables[0].Rows[0].IsNull("FechaInicio") ? (object)DateTime.Parse(Conversions.ToString(myDataSet.Tables[0].Rows[0]["FechaInicio"])) : (object)null;
+								FfinTextEdit.EditValue = !myDataSet.Tables[0].Rows[0].IsNull("FechaFin") ? DateTime.Parse(Conversions.ToString(myDataSet.Tables[0].Rows[0]["FechaFin"])) : DateTime.Now;
 							}
 							TipoDocumentoLookUpEdit.EditValue = "ALL";
 							ChkEValidaEstatusSAT.EditValue = false;
