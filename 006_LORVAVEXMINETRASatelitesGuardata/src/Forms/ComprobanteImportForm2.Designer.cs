@@ -121,6 +121,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 
                 if (string.IsNullOrEmpty(issuerConnection) && string.IsNullOrEmpty(receiverConnection))
                 {
+                    CONFIG.SystemConnectionString = SelectedConnectionString;
                     Import(Row, Counter, BitacoraInfo, ProcessedPath, ErrorPath);
                 }
                 if (!string.IsNullOrEmpty(issuerConnection))
@@ -133,6 +134,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
                     CONFIG.SystemConnectionString = receiverConnection;
                     Import(Row, Counter, BitacoraInfo, ProcessedPath, ErrorPath);
                 }
+                CONFIG.SystemConnectionString = SelectedConnectionString;
             }
             catch (Exception)
             {
@@ -141,11 +143,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 
         private void Import(DataRow Row, int Counter, CLS_BitacoraInfo BitacoraInfo, string ProcessedPath, string ErrorPath)
         {
-            if (SelectedConnectionString != CONFIG.SystemConnectionString)
-            {
-                CONFIG.SystemConnectionString = SelectedConnectionString;
-            }
-
             CLS_gMaestraBAL maestraBal = new CLS_gMaestraBAL { ConnectionString = CONFIG.SystemConnectionString };
             CLS_gComprobanteBAL comprobanteBal = new CLS_gComprobanteBAL { ConnectionString = CONFIG.SystemConnectionString };
             CLS_gTrasladosBAL trasladosBal = new CLS_gTrasladosBAL { ConnectionString = CONFIG.SystemConnectionString };
