@@ -64,6 +64,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 			this.components = new System.ComponentModel.Container();
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(xGDC330010));
             SplashScreenManager splashScreenManager1 = new SplashScreenManager(this, typeof(void), true, true);
+            this.MessageSplashScreenManager = splashScreenManager1;
 			this.RibbonPage1 = new DevExpress.XtraBars.Ribbon.RibbonPage();
 			this.RibbonPageGroup1 = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
 			this.GuardarBarButtonItem = new DevExpress.XtraBars.BarButtonItem();
@@ -1359,8 +1360,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
 							writer.WriteElementString("Dias", Math.Abs(Convert.ToDecimal(DiasSpinEdit.EditValue)).ToString());
 							writer.WriteElementString("Hora", DateTime.Parse(HoraTimeEdit.EditValue.ToString()).ToLongTimeString());
 							writer.WriteElementString("Automatico", AutomaticoCheckEdit.EditValue.ToString());
-							writer.WriteElementString("FechaInicio", Convert.ToString(Interaction.IIf(!string.IsNullOrEmpty(StartDateDateEdit.Text), DateTime.Parse(StartDateDateEdit.EditValue.ToString()).ToShortDateString(), string.Empty)));
-							writer.WriteElementString("FechaFin", Convert.ToString(Interaction.IIf(!string.IsNullOrEmpty(EndDateDateEdit.Text), DateTime.Parse(EndDateDateEdit.EditValue.ToString()).ToShortDateString(), string.Empty)));
+							writer.WriteElementString("FechaInicio", !string.IsNullOrEmpty(StartDateDateEdit.Text) ? DateTime.Parse(StartDateDateEdit.EditValue.ToString()).ToShortDateString() : string.Empty);
+							writer.WriteElementString("FechaFin", !string.IsNullOrEmpty(EndDateDateEdit.Text) ? DateTime.Parse(EndDateDateEdit.EditValue.ToString()).ToShortDateString() : string.Empty);
 							writer.WriteEndElement();
 							writer.WriteEndDocument();
 						}
