@@ -182,10 +182,10 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
                 whereQuery = string.Format("ISNULL({0}, 0) = 0", CFDI_UUID.BindingFieldName);
                 if (!string.IsNullOrEmpty(finicial) && !string.IsNullOrEmpty(ffinal))
                 {
-                    // dateadd/datediff cuts both bounds to midnight, and BETWEEN includes both
-                    // ends. A row stamped at 10:00 on the final day is therefore outside the
-                    // range; only rows at exactly 00:00 on that day match.
-                    whereQuery += string.Format(" AND {0} BETWEEN dateadd(dd, datediff(dd, 0, '{1}'), 0) and dateadd(dd, datediff(dd, 0, '{2}'), 0)", CFDI_PDFFechaTimbrado.BindingFieldName, finicial, ffinal);
+                    // dateadd/datediff cuts both bounds to midnight. The upper bound is the
+                    // midnight after the final day and is excluded, so every row stamped on the
+                    // final day is inside the range.
+                    whereQuery += string.Format(" AND {0} >= dateadd(dd, datediff(dd, 0, '{1}'), 0) and {0} < dateadd(dd, datediff(dd, 0, '{2}') + 1, 0)", CFDI_PDFFechaTimbrado.BindingFieldName, finicial, ffinal);
                 }
                 // nTotal is counted once, before any batch is read. Rows that reach the source
                 // table during the run are not included in that count.
@@ -509,10 +509,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
             }
             catch (Exception ex)
             {
-                MessageBox.Show(string.Format("GetFilePDF: {0}", ex.Message), "Información", MessageBoxButtons.OK,
-                    MessageBoxIcon.Warning);
+                if (!this.IsAutomatic)
+                    MessageBox.Show(string.Format("GetFilePDF: {0}", ex.Message), "Información", MessageBoxButtons.OK,
+                        MessageBoxIcon.Warning);
             }
-            // Failures are reported and turned into an empty path, so a bad PDF never stops the
+            // Failures are reported outside automatic mode and turned into an empty path, so a bad PDF never stops the
             // XML import.
             return string.Empty;
         }
@@ -620,8 +621,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
                     case "ERROR":
                         {
                             bEnableEvents = true;
-                            if (!LoadingSplash.Visible)
-                                LoadingSplash.Show();
+                            if (LoadingSplash.Visible)
+                                LoadingSplash.Hide();
                             // In automatic mode, errors are not shown and the form only leaves
                             // events enabled again.
                             if (this.IsAutomatic == false)
@@ -632,8 +633,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
                     case "FINISHED":
                         {
                             bEnableEvents = true;
-                            // The splash is hidden only on "FINISHED"; on an error it stays
-                            // visible.
+                            // The splash is hidden on "FINISHED" and on "ERROR".
                             LoadingSplash.Hide();
                             if (IsAutomatic == false)
                                 MessageBox.Show("Proceso finalizado correctamente", "Información", MessageBoxButtons.OK, MessageBoxIcon.Information);
