@@ -122,13 +122,10 @@ namespace  LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Im
 
                             if (Ds.Tables.Contains("SubsidioAlEmpleo"))
                             {
-                                // Every SubsidioAlEmpleo row is read for every OtroPago row, and
-                                // each pass overwrites the previous one. Each other payment
-                                // therefore ends up with the subsidy from the last row of the
-                                // table, not one tied to that payment. With three OtroPago rows
-                                // and two SubsidioAlEmpleo rows, all three payments carry the
-                                // second row's SubsidioCausado.
-                                foreach (DataRow rowSubsidioAlEmpleo in Ds.Tables["SubsidioAlEmpleo"].Rows)
+                                // Only the SubsidioAlEmpleo rows nested under this OtroPago row
+                                // are read when the tables are related; otherwise every row is
+                                // read and the last one wins.
+                                foreach (DataRow rowSubsidioAlEmpleo in GetRowsForParent(Ds.Tables["SubsidioAlEmpleo"], row))
                                 {
                                     CFDLib.Entities.Complementos.Nomina12.SubsidioAlEmpleoEntity oSubsidioempleo = new CFDLib.Entities.Complementos.Nomina12.SubsidioAlEmpleoEntity();
                                     if (Ds.Tables["SubsidioAlEmpleo"].Columns.Contains("SubsidioCausado") && rowSubsidioAlEmpleo["SubsidioCausado"] != DBNull.Value)
@@ -139,10 +136,9 @@ namespace  LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Im
 
                             if (Ds.Tables.Contains("CompensacionSaldosAFavor"))
                             {
-                                // This follows the same rule as the subsidy loop: the last
-                                // CompensacionSaldosAFavor row is assigned to every other payment,
-                                // whatever the row order in OtroPago.
-                                foreach (DataRow rowCompensacionSaldosAFavor in Ds.Tables["CompensacionSaldosAFavor"].Rows)
+                                // As with the subsidy, only the CompensacionSaldosAFavor rows
+                                // nested under this OtroPago row are read when the tables are related.
+                                foreach (DataRow rowCompensacionSaldosAFavor in GetRowsForParent(Ds.Tables["CompensacionSaldosAFavor"], row))
                                 {
                                     CFDLib.Entities.Complementos.Nomina12.CompensacionSaldosAFavorEntity oCompensacionSaldosAFavor = new CFDLib.Entities.Complementos.Nomina12.CompensacionSaldosAFavorEntity();
                                     if (Ds.Tables["CompensacionSaldosAFavor"].Columns.Contains("SaldoAFavor") && rowCompensacionSaldosAFavor["SaldoAFavor"] != DBNull.Value)
@@ -501,6 +497,18 @@ namespace  LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Im
                 // exception type and the inner exception is not attached.
                 throw new Exception(ex.Message + "\n" + ex.StackTrace);
             }
+        }
+
+        private static DataRow[] GetRowsForParent(DataTable childTable, DataRow parentRow)
+        {
+            foreach (DataRelation relation in childTable.ParentRelations)
+            {
+                if (relation.ParentTable == parentRow.Table)
+                    return parentRow.GetChildRows(relation);
+            }
+            DataRow[] all = new DataRow[childTable.Rows.Count];
+            childTable.Rows.CopyTo(all, 0);
+            return all;
         }
         #endregion
     }
