@@ -245,11 +245,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Imp
 
                                 if (Ds.Tables.Contains("SubsidioAlEmpleo"))
                                 {
-                                    // Every SubsidioAlEmpleo row in the dataset is visited for
-                                    // every OtroPago, and each pass overwrites the previous one,
-                                    // so every OtroPago ends up holding the subsidy built from the
-                                    // last row of the table, not its own.
-                                    foreach (DataRow ComprobanteSubsidioAlEmpleo in Ds.Tables["SubsidioAlEmpleo"].Rows)
+                                    // Only the SubsidioAlEmpleo rows nested under this OtroPago
+                                    // are visited; with several, the last one is kept.
+                                    foreach (DataRow ComprobanteSubsidioAlEmpleo in GetFilasHijas(ComprobanteDeOtroPago, Ds.Tables["SubsidioAlEmpleo"]))
                                     {
                                         CFDLib.Entities.Complementos.Nomina12.SubsidioAlEmpleoEntity SubsidioAlEmpleo = new CFDLib.Entities.Complementos.Nomina12.SubsidioAlEmpleoEntity();
                                         if (Ds.Tables["SubsidioAlEmpleo"].Columns.Contains("SubsidioCausado")
@@ -264,11 +262,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Imp
 
                                 if (Ds.Tables.Contains("CompensacionSaldosAFavor"))
                                 {
-                                    // As with the subsidy table, each OtroPago receives the entity
-                                    // built from the last CompensacionSaldosAFavor row in the
-                                    // whole dataset; rows are not matched to their parent
-                                    // OtroPago.
-                                    foreach (DataRow ComprobanteCompensacionSaldosAFavor in Ds.Tables["CompensacionSaldosAFavor"].Rows)
+                                    // As with the subsidy table, only the CompensacionSaldosAFavor
+                                    // rows nested under this OtroPago are visited.
+                                    foreach (DataRow ComprobanteCompensacionSaldosAFavor in GetFilasHijas(ComprobanteDeOtroPago, Ds.Tables["CompensacionSaldosAFavor"]))
                                     {
                                         CFDLib.Entities.Complementos.Nomina12.CompensacionSaldosAFavorEntity CompensacionSaldosAFavor = new CFDLib.Entities.Complementos.Nomina12.CompensacionSaldosAFavorEntity();
 
@@ -672,6 +668,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Imp
                 // exception type and inner exception.
                 throw new Exception(ex.Message + "\n" + ex.StackTrace);
             }
+        }
+
+        private static DataRow[] GetFilasHijas(DataRow padre, DataTable hija)
+        {
+            foreach (DataRelation relacion in padre.Table.ChildRelations)
+            {
+                if (relacion.ChildTable == hija)
+                    return padre.GetChildRows(relacion);
+            }
+            return hija.Select();
         }
 
         /// <summary>
