@@ -731,6 +731,7 @@ DROP TABLE #CFDI_TO_SAVE ";
                             {
                                 // Codes are compared after int.Parse, so they must be numeric
                                 // text. The origin and type pairs match the folders created above.
+                                currentFilePathXML = null;
                                 if (int.Parse(row["CFDI_ORIGEN"].ToString()) == 1 && int.Parse(row["CFDI_TIPO"].ToString()) == 1)
                                 {
                                     currentSplash = $"Guardando XML A cargo | Ingreso | {row["UUID"]}";
@@ -751,6 +752,7 @@ DROP TABLE #CFDI_TO_SAVE ";
                                     currentSplash = $"Guardando XML Acreditable | Pago | {row["UUID"]}";
                                     currentFilePathXML = Path.Combine(subfolderAcrePago, row["ANIO"].ToString(), row["MES_ID"].ToString(), $"{row["UUID"]}.xml");
                                 }
+                                if (currentFilePathXML == null) continue;
                                 if (Callback != null)
                                     Callback.FireEvent(new CLS_BackgroundResponseInfo
                                     {
