@@ -268,6 +268,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.D
                     throw new Exception("El XML no es válido.");
 
                 DataSet dataSetXml = new DataSet();
+                dataSetXml.Tables.CollectionChanging += new System.ComponentModel.CollectionChangeEventHandler(Tables_CollectionChanging);
+                dataSetXml.Relations.CollectionChanged += new System.ComponentModel.CollectionChangeEventHandler(Relations_CollectionChanged);
 
                 // Reads the content as cleaned by IsValid through ref, not the raw stored text.
                 dataSetXml.ReadXml(new System.IO.StringReader(XmlContent));
@@ -556,9 +558,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.D
                         {
                             foreach (XmlNode nodoConcepto in node.ChildNodes)
                             {
-                                // Matches only names that contain "CFDI: CONCEPTO" with the space
-                                // after the colon.
-                                if (nodoConcepto.Name.ToString().ToUpper().Contains("cfdi: Concepto".ToUpper()))
+                                // Matches names that contain "CFDI:CONCEPTO".
+                                if (nodoConcepto.Name.ToString().ToUpper().Contains("cfdi:Concepto".ToUpper()))
                                 {
                                     foreach (XmlNode nodoDelConcepto in nodoConcepto.ChildNodes)
                                     {
