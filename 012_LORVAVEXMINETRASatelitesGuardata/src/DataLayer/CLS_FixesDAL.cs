@@ -50,7 +50,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         {
             try
             {
-                string pattern = @"(CREATE|ALTER||\{0\})(\s+|[\n\r]+)FUNCTION(\s+|[\n\r]+)(DBO.)?\w+";
+                string pattern = @"(CREATE|ALTER||\{0\})(\s+|[\n\r]+)FUNCTION(\s+|[\n\r]+)(\w+\.)?\w+";
                 var regex = new System.Text.RegularExpressions.Regex(pattern, System.Text.RegularExpressions.RegexOptions.Compiled | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
                 if (!regex.IsMatch(query))
