@@ -149,9 +149,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
         }
 
         /// <summary>
-        /// Soft-deletes every row of the operation by negating NUM_DOC, which hides it from
-        /// GetEntityObjects, and returns the rows affected. Running it twice flips the rows back to
-        /// positive. Returns 0 when the header table is unknown.
+        /// Soft-deletes every live row of the operation by negating NUM_DOC, which hides it from
+        /// GetEntityObjects, and returns the rows affected. Rows already deleted are left as they
+        /// are. Returns 0 when the header table is unknown.
         /// </summary>
         public int DeleteByOperacionId(int Id)
         {
@@ -159,7 +159,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
             {
                 string header = GetHeaderTableName(BookName);
                 if (!string.IsNullOrEmpty(header))
-                    return Conversions.ToInteger(SqlHelper.ExecuteScalar(string.Format("UPDATE {0} SET NUM_DOC = (NUM_DOC * -1) WHERE OPERACIONID = {1}; SELECT @@RowCount ", header, Id), ConnectionString, 0));
+                    return Conversions.ToInteger(SqlHelper.ExecuteScalar(string.Format("UPDATE {0} SET NUM_DOC = (NUM_DOC * -1) WHERE OPERACIONID = {1} AND NUM_DOC > 0; SELECT @@RowCount ", header, Id), ConnectionString, 0));
 
             }
             catch (Exception ex)
