@@ -578,12 +578,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         }
         void performComprobantesImportadosConPagos(List<String> ParameterList)
         {
-            if (ParameterList != null)
+            if (ParameterList != null && ParameterList.Count > 0)
             {
                 xANC250010 frm = new xANC250010();
 
-                // Values other than "1" or "0" leave the form's default satellite. The first
-                // element is read without a count check, so an empty list throws.
+                // Values other than "1" or "0" leave the form's default satellite. An empty
+                // list shows the missing-parameters message.
                 if (ParameterList[0].ToString() == "1")
                 {
                     frm.CurrentSatellite = xANC250010.SatelliteType.AuditaNET;
@@ -635,7 +635,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         }
         void performComprobantesImportadosConEstatusSIBSA(List<String> ParameterList)
         {
-            if (ParameterList != null)
+            if (ParameterList != null && ParameterList.Count > 0)
             {
                 xANC260012 frm = new xANC260012();
 
