@@ -205,9 +205,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                     ssm.SetWaitFormCaption("Espere un momento");
                     ssm.SetWaitFormDescription("Limpiando Bitácora SAT...");
                     CLS_Bitacora_BAL bitacoraBAL = new CLS_Bitacora_BAL();
-                    // This uses the same cutoff as the alert check, but without Math.Abs. It
-                    // agrees with the alert only while DiasAntiguedad is not negative.
-                    bitacoraBAL.CleanOldFromDate(DateTime.Now.Date.AddDays(-generalConfigInfo.DiasAntiguedad));
+                    // This uses the same cutoff as the alert check, including Math.Abs.
+                    bitacoraBAL.CleanOldFromDate(DateTime.Now.Date.AddDays(-Math.Abs(generalConfigInfo.DiasAntiguedad)));
                     CLS_AlertasConfigBAL alertBAL = new CLS_AlertasConfigBAL();
                     CLS_AlertasConfigInfo alertInfo = alertBAL.GetEntityObject("Limpieza de Bitácora");
                     // The alert is set inactive instead of being deleted, so the check can switch
