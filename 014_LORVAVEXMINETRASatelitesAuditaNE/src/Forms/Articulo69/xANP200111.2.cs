@@ -47,7 +47,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 			Articulo69Bresponse[] rfcs = new Articulo69Bresponse[] { };
 
 			// Up to 5 attempts with a 5 second pause after each failure. If every attempt fails,
-			// rfcs stays the empty array, so the pass below deletes every RFC in the batch.
+			// the last error is thrown and nothing in the store is changed.
 			int try_cnt = 5;
 			string last_error = string.Empty;
 			bool reintenta = true;
@@ -68,6 +68,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 					continue;
 				}
 			}
+			if (reintenta)
+				throw new Exception(last_error);
 			//Eliminar RFC sin Problemas de las presuntas
 
 			string[] Arreglo = ListaRFC.Split(',');
@@ -227,8 +229,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 
 			Articulo69response[] rfcs = new Articulo69response[] { };
 
-			// Up to 5 attempts, 5 seconds apart. After the last failure rfcs is empty and every
-			// RFC in the batch is deleted.
+			// Up to 5 attempts, 5 seconds apart. After the last failure the last error is thrown
+			// and nothing in the store is changed.
 			int try_cnt = 5;
 			string last_error = string.Empty;
 			bool reintenta = true;
@@ -250,6 +252,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 					continue;
 				}
 			}
+			if (reintenta)
+				throw new Exception(last_error);
 			//Eliminar RFC sin Problemas de las presuntas
 
 			string[] Arreglo = ListaRFC.Split(',');
