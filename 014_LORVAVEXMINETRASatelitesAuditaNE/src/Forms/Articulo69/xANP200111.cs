@@ -33,9 +33,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
             string listaRfc = string.Empty;
             int id;
             string resultado = "OK";
-            // Initialised here and not reset per RFC. If all five attempts for an RFC fail, the
-            // previous RFC's response is still in respuesta and is evaluated again for the current
-            // one.
+            // Initialised here and reset to null before each RFC's attempts. If all five attempts
+            // for an RFC fail, nothing is stored or deleted for that RFC.
             Articulo69Bresponse respuesta = new Articulo69Bresponse();
             try
             {
@@ -78,6 +77,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                         int intentos = 5;
                         rfc = registro["RFC"].ToString();
                         bool reintentar = true;
+                        respuesta = null;
                         while (reintentar && intentos > 0)
                         {
                             try
@@ -157,7 +157,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                                 articuloBal.Update(fila);
                             }
                         }
-                        else
+                        else if (!reintentar)
                         {
                             // An RFC that is not flagged, or whose response is null, has its
                             // stored record removed, so the table reflects only the latest result.
@@ -259,7 +259,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
             string resultado = "OK";
             // Because DataSource is set to null here, dtGrid below is always null and the Clear is
             // never reached.
-            gridControl2.DataSource = null;
+            gridControl2.Invoke(new Action(() => { gridControl2.DataSource = null; }));
             FacturakService servicio;
             Articulo69Bresponse respuesta;
             int verificados;
@@ -270,9 +270,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                 articuloBal = new CLS_Articulo69B_BAL();
                 // The text is split on CRLF only and empty entries are kept, so a trailing newline
                 // adds a blank RFC that is still sent to the service.
-                rfcs = textBoxListaEFC.Text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                rfcs = (string[])textBoxListaEFC.Invoke(new Func<string[]>(() => textBoxListaEFC.Text.Split(new string[] { "\r\n" }, StringSplitOptions.None)));
                 servicio = new FacturakService();
-                dtGrid = (DataTable)gridControl2.DataSource;
+                dtGrid = (DataTable)gridControl2.Invoke(new Func<object>(() => gridControl2.DataSource));
                 if (dtGrid != null)
                 {
                     dtGrid.Clear();
