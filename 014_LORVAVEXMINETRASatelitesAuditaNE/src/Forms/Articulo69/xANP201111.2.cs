@@ -263,7 +263,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                     this.ValidarDatatable = true;
                 }
 
-                this.gridControl2.DataSource = this.dsVALIDATIONS.Tables[0];
+                this.gridControl2.DataSource = this.dsVALIDATIONS.Tables["RFCInternos"];
                 this.gridControl2.RefreshDataSource();
             }
             else
@@ -336,10 +336,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                     splashScreenManager1.SetWaitFormDescription("Procesando " + Total_A_Verificar.ToString() + " RFCs.");
                 }
 
-                // && binds tighter than ||, so this reads as (all counted, at least one to verify,
-                // and finished) or (cancelled and finished). Neither case fires until
+                // && binds tighter than ||, so this reads as (all counted and finished) or
+                // (cancelled and finished). Neither case fires until
                 // VerificacionFinalizada is set.
-                if (Total_Encontrado == Total_A_Verificar && Total_A_Verificar > 0 && VerificacionFinalizada 
+                if (Total_Encontrado == Total_A_Verificar && VerificacionFinalizada 
                     || this.CancelarVerificacion && VerificacionFinalizada ) {
 
                     if (splashScreenManager1.IsSplashFormVisible) {
@@ -698,6 +698,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                     }
 
                 }
+                else
+                {
+                    VerificacionFinalizada = true;
+                }
 
 
             }
@@ -841,7 +845,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
             }
             catch (Exception aEx)
             {
-
+                if (!(aEx is ThreadAbortException))
+                {
+                    this.Total_Encontrado = this.Total_A_Verificar;
+                    VerificacionFinalizada = true;
+                    MessageBox.Show("ValidateIndividualArticulo69B: " + aEx.Message);
+                }
             }
         }
 
