@@ -585,9 +585,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 								dsVALIDATIONS.Relations.Add(relation);
 							}
 
-							// The grid shows the first table of the DataSet, with invoices
+							// The grid shows the rebuilt RFCInternos table, with invoices
 							// reachable through the relation when it exists.
-							gridControl2.DataSource = dsVALIDATIONS.Tables[0];
+							gridControl2.DataSource = dsVALIDATIONS.Tables["RFCInternos"];
 							gridControl2.RefreshDataSource();
 						}
 					}

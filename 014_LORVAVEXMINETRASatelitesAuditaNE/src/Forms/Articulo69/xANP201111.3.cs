@@ -197,9 +197,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                             ValidarDatatable = true;
                         }
 
-                        // This binds whatever table is first in dsVALIDATIONS. Which table that is
-                        // depends on the order of the adds and removes above, not on its name.
-                        gridControl2.DataSource = dsVALIDATIONS.Tables[0];
+                        // This binds the table named "RFCInternos", whatever its position in
+                        // dsVALIDATIONS after the adds and removes above.
+                        gridControl2.DataSource = dsVALIDATIONS.Tables["RFCInternos"];
 
                         gridControl2.RefreshDataSource();
 
@@ -459,7 +459,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 
                                 newRow["Message"] = oDataRow["Message"];
 
-                                newRow["Persona"] = oDataRow["Message"];
+                                newRow["Persona"] = oDataRow["Persona"];
 
                                 newRow["FechaInicial"] = oDataRow["FechaInicial"];
 
@@ -632,8 +632,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
         /// <summary>
         /// Checks the RFCs typed in textBoxListaEFC. It saves or updates local records for those
         /// flagged under Articulo 69, deletes the rest, and shows the result as "RFCExternos". Any
-        /// failure ends the run silently, leaving VerificacionFinalizada and bbtnConsultar as they
-        /// were.
+        /// failure shows its message and marks the run finished, so the timer closes the wait
+        /// form.
         /// </summary>
         private void ValidateIndividualArticulo69()
         {
@@ -673,7 +673,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                 dtOldData = (DataTable)gridControl2.DataSource;
 
                 // Clone copies only the schema, so dtBOLETINADOS must already be loaded. If it is
-                // null, the exception ends in the empty catch at the bottom and nothing is shown.
+                // null, the exception ends in the catch at the bottom, which shows its message.
                 dtBOLETINADOSIndividual = dtBOLETINADOS.Clone();
 
                 if (dtOldData != null)
@@ -787,8 +787,15 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                     }
                 }
             }
-            catch (Exception)
-            {}
+            catch (Exception ex)
+            {
+                if (!(ex is ThreadAbortException))
+                {
+                    Total_Encontrado = Total_A_Verificar;
+                    VerificacionFinalizada = true;
+                    MessageBox.Show("ValidateIndividualArticulo69: " + ex.Message);
+                }
+            }
 
         }
 
