@@ -387,13 +387,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                 // again.
                 timer1.Start();
 
+                bool esPestanaGeneral = xtraTabControl1.SelectedTabPage == xtraTabPage1;
+                string listaRFCs = textBoxListaEFC.Text;
+
                 /// Generamos el Thread
                 EjecurarVerificacion = new ThreadStart(
                     () => {
                         // The selected tab picks the mode: the first tab checks every supplier,
                         // the other checks only the typed list. Any article other than Art69 takes
                         // the 69B path.
-                        if (xtraTabControl1.SelectedTabPage == xtraTabPage1)
+                        if (esPestanaGeneral)
                         {
                             /// Ejecutamos todo el proceso para verificar que no existan RFCs inválidos
                             if (CurrentArticle == ArticleType.Articulo69)
@@ -405,7 +408,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                         {
                             // Text that is only blanks or line breaks passes this check and
                             // reaches the individual validation.
-                            if (!string.IsNullOrEmpty(textBoxListaEFC.Text))
+                            if (!string.IsNullOrEmpty(listaRFCs))
                             {
                                 /// Ejecutamos el proceso de los RFCs especificados.
                                 if (CurrentArticle == ArticleType.Articulo69)
