@@ -45,8 +45,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
         #region -> Private Properties
 
         /// <summary>
-        /// Set per line by CreateRow and read per file by ProcesarArchivos, so it reflects the last
-        /// counted line of the current file.
+        /// Cleared per file by TextToRow, set by CreateRow once a counted line has errors, and read
+        /// per file by ProcesarArchivos.
         /// </summary>
         private bool HayErroresArchivo;
         private bool PerteneceAEmpresa;
@@ -358,8 +358,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                     else
                     {
                         string[] archivos = filesPath.Split(new char[] { '|' });
-                        // Picked files are read once per branch, so the same rows are appended
-                        // once for every configured company.
+                        // Picked files are read only once, on the first branch, because each row
+                        // is matched to its company by RFC.
                         totalArchivos = archivos.Length;
                         foreach (string s in archivos)
                         {
@@ -367,6 +367,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                             TextToRow(CallBack, s, f.Name, ref _TablaTemporal);
                             ProcesarArchivos(f.FullName);
                         };
+                        break;
                     }
                 }
 
@@ -409,6 +410,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                 // The line counter restarts at 1 for every file, so "No" is a position within its
                 // source file.
                 int No = 1;
+                HayErroresArchivo = false;
                 if (new FileInfo(path).Extension == ".txt")
                 {
                     // Each line fires a splash update. The counter shown is the next line number,
@@ -1078,12 +1080,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                     _TablaTemporal.AcceptChanges();
                 }
 
-                // HayErroresArchivo reflects only the last counted line of the file, not any line.
+                // HayErroresArchivo stays true once any counted line of the file has errors.
                 // It is left untouched when that line's RFC belongs to another company.
                 // ProcesarArchivos uses it to pick the error or success folder.
                 if (PerteneceAEmpresa)
                 {
-                    if (Convert.ToBoolean(newRow[31]))
+                    if (Convert.ToBoolean(newRow[31]) || HayErroresArchivo)
                     {
                         HayErroresArchivo = true;
                     }
@@ -1233,10 +1235,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                             continue;
                         }
 
-                        // In this path DeleteBeforeUpload still works on the whole TablaTemporal.
-                        // For each branch it deletes every document number in the load, not only
-                        // that branch's.
-                        DeleteBeforeUpload(); //Eliminar Registros con el mismo No Doc relacionados a la compania
+                        // Only this branch's document numbers are deleted from its database.
+                        foreach (string doc in Registros.Select(r => r.Field<string>("NoDocumentoPago")).Distinct())
+                        {
+                            PagosERPBAL.DeletePagoByDoctoPago(doc); //Eliminar Registros con el mismo No Doc relacionados a la compania
+                        }
 
                         // CopyToDataTable copies the selected rows into a new table, so saving
                         // does not iterate the live TablaTemporal.
@@ -2074,9 +2077,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                     {
                         if (dtEmpresas != null && dtEmpresas.Rows.Count > 0)
                         {
-                            // IsFile is passed as false, so picked files are ignored and each
-                            // branch's configured input folder is scanned instead.
-                            CallBack.RunMethod(new Thread(delegate () { CargarDatosMultiempresa(string.Join("|", FilePath), TablaTemporal, false); }));
+                            // IsFile is passed as true, so the picked files are read instead of
+                            // each branch's configured input folder.
+                            CallBack.RunMethod(new Thread(delegate () { CargarDatosMultiempresa(string.Join("|", FilePath), TablaTemporal, true); }));
                         }
                         else
                         {
