@@ -820,7 +820,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                 var PagoERPBAL = new CLS_PagosERP_BAL();
                 // With nothing loaded the type defaults to "P". Otherwise it uses the same RFC
                 // comparison as the multi-company import, which needs at least one loaded row.
-                if (LoadPagosERP == null)
+                if (LoadPagosERP == null || LoadPagosERP.dtLayoutPagos == null)
                 {
                     tipo = "P";
                 }
