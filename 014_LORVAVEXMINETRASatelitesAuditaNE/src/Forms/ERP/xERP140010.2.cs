@@ -30,6 +30,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
     {
         private void NotificarbarButtonItem_ItemClick_1(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
+            if (!bEnableEvents)
+                return;
+
             try
             {
                 // Application.DoEvents can dispatch another click while this handler runs. The

@@ -201,6 +201,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
 
         private void NotificarbarButtonItem_ItemClick_1(object sender, ItemClickEventArgs e)
         {
+            if (!bEnableEvents)
+                return;
+
             try
             {
                 // bEnableEvents blocks re-entry while a send is running. The finally block always
