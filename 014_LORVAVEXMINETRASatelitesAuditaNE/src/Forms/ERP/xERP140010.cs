@@ -376,11 +376,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                 {
                     ReportegridView.SetRowCellValue(selectedRows[0], "Plantilla6", false);
                 }
-                // Pairs templates 1-4, 2-5 and 3-6: when the chosen flag is still set, its partner
-                // is set too. Example: choosing 2 with Plantilla2 checked leaves Plantilla2 and
+                // Pairs templates 1-4, 2-5 and 3-6: when 1, 2 or 3 is chosen and still set, its
+                // partner is set too; choosing 4, 5 or 6 leaves its partner cleared. Example:
+                // choosing 2 with Plantilla2 checked leaves Plantilla2 and
                 // Plantilla5 true and the other four false. EnviarCorreo takes the first set flag
                 // from 1 to 6, so a paired row always sends the lower template of the pair.
-                // Choosing 4 therefore sends "Plantilla ERP 1".
+                // Choosing 4 therefore sends "Plantilla ERP 4".
                 switch (Plantilla)
                 {
                     case 1:
@@ -406,19 +407,19 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                     case 4:
                         if (Convert.ToBoolean(ReportegridView.GetRowCellValue(selectedRows[0], "Plantilla4")))
                         {
-                            ReportegridView.SetRowCellValue(selectedRows[0], "Plantilla1", true);
+                            ReportegridView.SetRowCellValue(selectedRows[0], "Plantilla1", false);
                         }
                         break;
                     case 5:
                         if (Convert.ToBoolean(ReportegridView.GetRowCellValue(selectedRows[0], "Plantilla5")))
                         {
-                            ReportegridView.SetRowCellValue(selectedRows[0], "Plantilla2", true);
+                            ReportegridView.SetRowCellValue(selectedRows[0], "Plantilla2", false);
                         }
                         break;
                     case 6:
                         if (Convert.ToBoolean(ReportegridView.GetRowCellValue(selectedRows[0], "Plantilla6")))
                         {
-                            ReportegridView.SetRowCellValue(selectedRows[0], "Plantilla3", true);
+                            ReportegridView.SetRowCellValue(selectedRows[0], "Plantilla3", false);
                         }
                         break;
 

@@ -68,7 +68,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                 if (Plantilla != 6)
                     ReportegridView.SetRowCellValue(k[0], "Plantilla6", false);
 
-                // Checks the partner only if the requested flag is currently checked. For example,
+                // Checks the partner only if the requested flag 1, 2 or 3 is currently checked; 4, 5
+                // or 6 leave their partner cleared. For example,
                 // Plantilla=1 with Plantilla1 checked leaves exactly flags 1 and 4 set. With
                 // Plantilla1 unchecked, all six end up cleared.
                 switch (Plantilla)
@@ -94,19 +95,19 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                     case 4:
                         if (Convert.ToBoolean(ReportegridView.GetRowCellValue(k[0], "Plantilla4")))
                         {
-                            ReportegridView.SetRowCellValue(k[0], "Plantilla1", true);
+                            ReportegridView.SetRowCellValue(k[0], "Plantilla1", false);
                         }
                         break;
                     case 5:
                         if (Convert.ToBoolean(ReportegridView.GetRowCellValue(k[0], "Plantilla5")))
                         {
-                            ReportegridView.SetRowCellValue(k[0], "Plantilla2", true);
+                            ReportegridView.SetRowCellValue(k[0], "Plantilla2", false);
                         }
                         break;
                     case 6:
                         if (Convert.ToBoolean(ReportegridView.GetRowCellValue(k[0], "Plantilla6")))
                         {
-                            ReportegridView.SetRowCellValue(k[0], "Plantilla3", true);
+                            ReportegridView.SetRowCellValue(k[0], "Plantilla3", false);
                         }
                         break;
                 }
