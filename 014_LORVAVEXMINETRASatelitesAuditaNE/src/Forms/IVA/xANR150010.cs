@@ -508,7 +508,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                     callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "LOADING", MssgDet = $@"Consultando IVA del año {int.Parse(this.YearsComboBoxEdit.Text)} ...", MssgGral = "Por favor espere..." });
                     // LoadData is chained after LoadDesign because LoadData re-saves the dashboard
                     // that LoadDesign assigns to the viewer.
-                    await LoadDesign().ContinueWith(t=> LoadData());
+                    await LoadDesign();
+                    await LoadData();
                     
                     callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "DONE" });
                     this.SetProgramMessage($@"Se ha consultado el IVA del año {int.Parse(this.YearsComboBoxEdit.Text)} ...");
@@ -607,7 +608,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                await Task.WhenAll(new Task[] { RunCalc(), LoadData() });
+                await RunCalc();
+                await LoadData();
             }
             catch (Exception ex)
             {
