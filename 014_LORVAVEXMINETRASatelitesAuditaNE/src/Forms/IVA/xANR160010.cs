@@ -276,9 +276,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
 
                     case "MSG_ERR":
                         // Controls are unlocked first, so that an error raised while LOADING is
-                        // active does not leave the form locked. The splash is not hidden in this
-                        // case.
+                        // active does not leave the form locked. The splash is hidden and events
+                        // are enabled again as well.
                         UnlockControlsForm();
+                        bEnableEvents = true;
+                        splash.Hide();
                         if (!string.IsNullOrWhiteSpace(e.Response.MssgError)) SetProgramMessage(e.Response.MssgError);
                         MessageBox.Show(e.Response.MssgDet, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         break;
@@ -318,7 +320,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
             try
             {
                 ///Poblamos los controles
-                YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, 5).ToArray());
+                YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, Math.Max(5, DateTime.Now.Year - YEAR_MIN + 1)).ToArray());
 
                 var _mesesBAL = new CLS_MesesBAL();
                 MonthsComboBoxEdit.Properties.Items.AddRange(_mesesBAL.GetSimpleHelpTable().Rows
@@ -350,13 +352,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                     SetProgramMessage(string.Empty);
                     callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "LOADING", MssgDet = $"Consultando IVA del año {int.Parse(YearsComboBoxEdit.Text)} ...", MssgGral = "Por favor espere..." });
 
-                    // ContinueWith does not wait for the task that LoadData returns. Because of
-                    // that, "DONE" can fire and the splash can close before the data has loaded.
-                    // Any error thrown inside LoadData's task is also not seen here.
-                    await LoadDesign().ContinueWith(t =>
-                    {
-                        LoadData();
-                    });
+                    // LoadData starts after the design has loaded, and "DONE" fires only after
+                    // the data has loaded. Errors from either task are caught below.
+                    await LoadDesign();
+                    await LoadData();
 
                     callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "DONE" });
                     SetProgramMessage($"Se ha consultado el IVA del año {int.Parse(YearsComboBoxEdit.Text)} ...");
@@ -447,13 +446,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                // RunCalc and LoadData run at the same time, not one after the other. LoadData can
-                // therefore read the stored figures before the yearly calculation has finished
-                // writing them.
-                await Task.WhenAll(
-                    RunCalc(),
-                    LoadData()
-                    );
+                // RunCalc and LoadData run one after the other. LoadData therefore reads the
+                // stored figures only after the yearly calculation has finished writing them.
+                await RunCalc();
+                await LoadData();
             }
             catch (Exception ex)
             {
