@@ -142,20 +142,20 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
 
                     if (dtCFDI.Columns.Contains(fieldNameCounter))
                     {
-                        countUniqueID = dtCFDI.AsEnumerable().Select(r => r.Field<Int32>(fieldNameCounter)).Distinct().Count();
+                        countUniqueID = dtCFDI.AsEnumerable().Select(r => r[fieldNameCounter]).Distinct().Count();
                     }
 
                     if (dtCFDI.Columns.Contains(fieldNameCounter) && dtCFDI.Columns.Contains("CFDI_ORIGEN") && dtCFDI.Columns.Contains("CFDI_TIPO"))
                     {
                         //Cuenta los Registros Acreditables de Ingreso
-                        countAcreditableIngreso = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "proveedores" && r.Field<string>("CFDI_TIPO").ToLower() == "ingreso").Select(r => r.Field<Int32>(fieldNameCounter)).Distinct().Count();
+                        countAcreditableIngreso = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "proveedores" && r.Field<string>("CFDI_TIPO").ToLower() == "ingreso").Select(r => r[fieldNameCounter]).Distinct().Count();
                         //Cuenta los Registros Acreditables de Pago
-                        countAcreditablePago = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "proveedores" && r.Field<string>("CFDI_TIPO").ToLower() == "pago").Select(r => r.Field<Int32>(fieldNameCounter)).Distinct().Count();
+                        countAcreditablePago = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "proveedores" && r.Field<string>("CFDI_TIPO").ToLower() == "pago").Select(r => r[fieldNameCounter]).Distinct().Count();
 
                         //Cuenta los Registros A Cargo de Ingreso
-                        countAcargoIngreso = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "clientes" && r.Field<string>("CFDI_TIPO").ToLower() == "ingreso").Select(r => r.Field<Int32>(fieldNameCounter)).Distinct().Count();
+                        countAcargoIngreso = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "clientes" && r.Field<string>("CFDI_TIPO").ToLower() == "ingreso").Select(r => r[fieldNameCounter]).Distinct().Count();
                         //Cuenta los Registros A Cargo de Pago
-                        countAcargoPago = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "clientes" && r.Field<string>("CFDI_TIPO").ToLower() == "pago").Select(r => r.Field<Int32>(fieldNameCounter)).Distinct().Count();
+                        countAcargoPago = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "clientes" && r.Field<string>("CFDI_TIPO").ToLower() == "pago").Select(r => r[fieldNameCounter]).Distinct().Count();
                     }
 
                     CFDIGridControl.Invoke(new Action(() =>
@@ -507,6 +507,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                     case "MSG_ERR":
 
                         UnlockControlsForm();
+                        bEnableEvents = true;
+                        splash?.Hide();
 
                         if (!string.IsNullOrWhiteSpace(e.Response.MssgError)) { SetProgramMessage(e.Response.MssgError); }
                         MessageBox.Show(e.Response.MssgDet, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -647,8 +649,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                //Iniciar proceso de cálculo y a la vez consultar los datos
-                await Task.WhenAll(RunCalc(), LoadCFDIToGrid());
+                //Iniciar proceso de cálculo y después consultar los datos
+                await RunCalc();
+                await LoadCFDIToGrid();
             }
             catch (Exception ex)
             {
@@ -661,11 +664,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
             try
             {
                 //Obtener el Resumen de Los campos previamente contados
-                if (e.SummaryProcess == CustomSummaryProcess.Start)
-                {
-                    countUniqueID = countAcreditablePago = countAcreditableIngreso = countAcargoPago = countAcargoIngreso = 0;
-                }
-
                 if (e.SummaryProcess == CustomSummaryProcess.Finalize)
                 {
                     e.TotalValue = $"Total: {countUniqueID} ..." + Environment.NewLine +
