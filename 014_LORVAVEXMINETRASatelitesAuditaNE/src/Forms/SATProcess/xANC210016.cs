@@ -156,11 +156,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             {
                 IsValidGeneralConfig = false;
             }
-            if (CLS_SATProcess.GeneralConfig.Id <= 0)
+            else if (CLS_SATProcess.GeneralConfig.Id <= 0)
             {
                 IsValidGeneralConfig = false;
             }
-            if (string.IsNullOrEmpty(CLS_SATProcess.GeneralConfig.ContrasenaSAT))
+            else if (string.IsNullOrEmpty(CLS_SATProcess.GeneralConfig.ContrasenaSAT))
             {
                 IsValidGeneralConfig = false;
             }
@@ -201,6 +201,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     if (xANC100012.WebBrowserSAT == null)
                     {
                         base.Close();
+                        return;
                     }
                 }
                 else
@@ -210,6 +211,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     if (xANC490010.WebSAT == null)
                     {
                         base.Close();
+                        return;
                     }
                 }
             }
