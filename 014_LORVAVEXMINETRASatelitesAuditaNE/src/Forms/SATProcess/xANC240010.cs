@@ -68,6 +68,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 {
                     MessageBox.Show("Falta configurar datos de esta Empresa", "Información", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     this.Close();
+                    return;
                 }
 
                 // The designer text holds {0} and {1} for the company RFC and name.
