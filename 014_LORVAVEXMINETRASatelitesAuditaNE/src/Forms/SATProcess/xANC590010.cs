@@ -159,7 +159,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                     MessageBox.Show(xFAC100012.ErrorMessage);
 
                 if (xFAC100012.WebBrowserSAT == null)
+                {
                     Close();
+                    return;
+                }
             }
             else
             {
@@ -331,14 +334,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 // validation.
                 UUIDsInvoice.AddRange(UUIDEmitidostextEdit.Text.Split(',').ToList().Where(u => u.Length > 0).ToList());
 
-                // Entries whose untrimmed length is not 36, or that have an inner space, are kept
-                // apart as invalid. The length test runs before trimming, so a 36-character value
-                // with a leading space measures 37 and lands here.
-                UUIDs.AddRange(UUIDsInvoice.Where(u => u.Length != 36 || u.Trim().Contains(" ")));
+                // Entries whose trimmed length is not 36, or that have an inner space, are kept
+                // apart as invalid. The length test runs after trimming, so surrounding spaces do
+                // not count.
+                UUIDs.AddRange(UUIDsInvoice.Where(u => u.Trim().Length != 36 || u.Trim().Contains(" ")));
 
                 // The same two tests, inverted, pick the valid entries, and each is queued trimmed
                 // under the invoice type.
-                foreach (var UUID in UUIDsInvoice.Where(u => u.Length == 36 && !u.Trim().Contains(" ")))
+                foreach (var UUID in UUIDsInvoice.Where(u => u.Trim().Length == 36 && !u.Trim().Contains(" ")))
                 {
                     CLS_SATProcess.AddUUID(UUID.Trim(), CLS_SATProcess.CFDIType.Invoice);
                 }
@@ -350,9 +353,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
 
                 UUIDsReceived.AddRange(UUIDRecibidostextEdit.Text.Split(',').ToList().Where(u => u.Length > 0).ToList());
 
-                UUIDs.AddRange(UUIDsReceived.Where(u => u.Length != 36 || u.Trim().Contains(" ")));
+                UUIDs.AddRange(UUIDsReceived.Where(u => u.Trim().Length != 36 || u.Trim().Contains(" ")));
 
-                foreach (var UUID in UUIDsReceived.Where(u => u.Length == 36 && !u.Trim().Contains(" ")))
+                foreach (var UUID in UUIDsReceived.Where(u => u.Trim().Length == 36 && !u.Trim().Contains(" ")))
                 {
                     CLS_SATProcess.AddUUID(UUID.Trim(), CLS_SATProcess.CFDIType.Received);
                 }
@@ -593,10 +596,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                         if (!CLS_SATProcess_DAL.CanRetryProcess(CLS_SATProcess.CurrentSettings.Id))
                         {
                             if (System.IO.Directory.Exists(folderin))
-                                System.IO.Directory.Delete(folderin);
+                                System.IO.Directory.Delete(folderin, true);
 
                             if (System.IO.Directory.Exists(folderrec))
-                                System.IO.Directory.Delete(folderrec);
+                                System.IO.Directory.Delete(folderrec, true);
                         }
 
 
