@@ -253,6 +253,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                         diaDetalles.Fecha, diaDetalles.Fecha.AddDays(1).AddSeconds(-1), SAT5.CompanyInfo.Rfc)) is DataRow[] comunOriginalDataSelect && comunOriginalDataSelect.Length > 0 ? comunOriginalDataSelect.Length : 0;
 
                     //Se verifica si hubo 500.
+                    diaDetalles.MasQuinientos = false;
                     if (dates500Received != null && dates500Received.Length > 0)
                     {
                         foreach (string dateString in dates500Received)
