@@ -224,14 +224,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATWSProcess
                         tipoDocumento += "'Proveedores'";
                 }
 
-                // Selects non-cancelled 'pago' rows of gMaestraSAT for the chosen origins that
-                // have no row in the payments table and no invoice row linked through one. The
+                // Selects non-cancelled rows of gMaestraSAT for the chosen origins that are not
+                // 'pago' or that have a row in the payments table or a linked invoice row. The
                 // dateadd/datediff pair truncates to midnight and BETWEEN is inclusive, so for a
                 // final day D the range ends at D+1 00:00:00, and a row stamped exactly at that
                 // instant is included.
-                DataTable dtTest = SqlHelper.ExecuteDatatable($@"select UPPER(UUIDSAT) AS UUIDSAT from gMaestraSAT gm left outer join {paymentsTable} pago on pago.OperacionIdSAT = gm.NUM_DOC left outer join {invoicesTable} doc on doc.OperacionIdSAT = pago.NUM_DOC where gm.OrigenSAT in({tipoDocumento}) and gm.TipoComprobanteSAT = 'pago' and gm.CanceladoSAT = 0 and pago.NUM_DOC is null and doc.NUM_DOC is null and FechaFacturacionSAT BETWEEN dateadd(dd, datediff(dd, 0, '{InitialDateEdit.DateTime.ToString("yyyy-MM-dd")}'), 0) and dateadd(dd, datediff(dd, 0, '{FinalDateEdit.DateTime.AddDays(1).ToString("yyyy-MM-dd")}'), 0)", CONFIG.SystemConnectionString);
+                DataTable dtTest = SqlHelper.ExecuteDatatable($@"select UPPER(UUIDSAT) AS UUIDSAT from gMaestraSAT gm left outer join {paymentsTable} pago on pago.OperacionIdSAT = gm.NUM_DOC left outer join {invoicesTable} doc on doc.OperacionIdSAT = pago.NUM_DOC where gm.OrigenSAT in({tipoDocumento}) and gm.CanceladoSAT = 0 and (gm.TipoComprobanteSAT <> 'pago' or pago.NUM_DOC is not null or doc.NUM_DOC is not null) and FechaFacturacionSAT BETWEEN dateadd(dd, datediff(dd, 0, '{InitialDateEdit.DateTime.ToString("yyyy-MM-dd")}'), 0) and dateadd(dd, datediff(dd, 0, '{FinalDateEdit.DateTime.AddDays(1).ToString("yyyy-MM-dd")}'), 0)", CONFIG.SystemConnectionString);
 
-                // Left-joins the portal metadata to the unpaired UUIDs from the query and keeps
+                // Left-joins the portal metadata to the stored UUIDs from the query and keeps
                 // only the rows with no match, so a voucher counts as missing when its UUID is not
                 // among them. The join compares strings ordinally and the query upper-cases
                 // UUIDSAT, so a lower-case metadata UUID never matches. Duplicate UUIDs in the
