@@ -408,6 +408,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.VisoresSAT
                 await DownloadRuntimes();
                 if (!IsInstalledWebViewRuntime(WebViewProgramName))
                 {
+                    if (taskErrors.Count > 0)
+                    {
+                        System.Windows.Forms.MessageBox.Show($"ConfigurarNavegador: {string.Join(" | ", taskErrors)}", "Ha ocurrido un error", MessageBoxButtons.OK);
+                        return;
+                    }
                     // Opens the download folder in the shell so the user can run the matching
                     // installer by hand.
                     Process.Start(new ProcessStartInfo()
