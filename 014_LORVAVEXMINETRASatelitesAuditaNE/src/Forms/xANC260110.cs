@@ -468,14 +468,15 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 									}
 								}
 
-								// For PPD, if credit notes are at least equal to complement
-								// payments, the invoice counts as fully covered. Otherwise paid is
+								// For PPD, if there are credit notes and they are at least equal
+								// to complement payments, the invoice counts as fully covered.
+								// Otherwise paid is
 								// payments plus notes. ERP payments are totalled for display but
 								// never enter this sum. Example: Total 1000, payments 600, notes
 								// 100 gives TotalPagado 700, Pagado false and Saldo 300. With
 								// notes 700 instead, notes are at least 600, so TotalPagado is
 								// 1000, Pagado true and Saldo 0.
-								MetodoPagoTotal = totalNC >= total ? Convert.ToDecimal(rowItem["Total"].ToString()) : total + totalNC;
+								MetodoPagoTotal = totalNC > 0 && totalNC >= total ? Convert.ToDecimal(rowItem["Total"].ToString()) : total + totalNC;
 								PUE = Convert.ToDecimal(rowItem["Total"].ToString()) <= MetodoPagoTotal;
 								// Saldo never goes negative. Overpayment gives 0.
 								Saldo = MetodoPagoTotal <= Convert.ToDecimal(rowItem["Total"].ToString()) ? Convert.ToDecimal(rowItem["Total"].ToString()) - MetodoPagoTotal : 0.00M;
