@@ -142,7 +142,17 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                 // With no saved server entry, a new one is added so the save always writes at
                 // least one. Index 0 is the entry that LoadConfig and FillControls read back.
-                if (ServerConfig == null || ServerConfig.ServerConfig.Count <= 0)
+                if (ServerConfig == null)
+                {
+                    ServerConfig = new CLS_ExternalTable_Info();
+                }
+
+                if (ServerConfig.ServerConfig == null)
+                {
+                    ServerConfig.ServerConfig = new List<CLS_ExternalTable_InfoServerConfig>();
+                }
+
+                if (ServerConfig.ServerConfig.Count <= 0)
                 {
                     config = new CLS_ExternalTable_InfoServerConfig();
                     ServerConfig.ServerConfig.Add(config);
@@ -163,6 +173,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                 
                 // The mapping is rebuilt from scratch each time, so the file never keeps more than
                 // one mapping set.
+                if (ServerConfig.BindingFields == null)
+                {
+                    ServerConfig.BindingFields = new List<CLS_ExternalTable_InfoBindingFields>();
+                }
+
                 if (ServerConfig != null && ServerConfig.BindingFields.Count > 0)
                 {
                     ServerConfig.BindingFields.Clear();
@@ -482,6 +497,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         {
             try
             {
+                if (TableNameComboBoxEdit.EditValue == null)
+                {
+                    return;
+                }
+
                 GetColumnsName();
             }
             catch (Exception ex)
@@ -532,7 +552,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             }
             catch (Exception ex)
             {
-                throw new Exception(string.Format("DataBaseComboBoxEdit_Enter: {0}", ex.Message));
+                MessageBox.Show(string.Format("DataBaseComboBoxEdit_Enter: {0}", ex.Message), "Información", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
