@@ -119,6 +119,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         {
             try
             {
+                bool canRun = bEnableEvents;
                 CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "BEGIN" });
                 CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "SHOWSPLASH", MssgGral = "Por favor espere..." });
                 CLS_ExternalTable_Info info = new CLS_ExternalTable_Info();
@@ -149,13 +150,18 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                 {
                     MessageBox.Show("No se encontró la configuración de las columnas", "Informacion", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
+                if (ServerInfo == null || lstFieldsConfig == null)
+                {
+                    CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "FINISHED", MssgGral = "" });
+                    return;
+                }
                 ExternalConnectionString = SqlHelper.BuildSQLConnectionString(ServerInfo.Server, ServerInfo.UserName, ServerInfo.Password, ServerInfo.DataBaseName);
                 var field = lstFieldsConfig.Find(x => x.FieldName == "Procesado");
                 // A row counts as unprocessed when the configured Procesado column is NULL or 0.
                 // With a binding name of Estado, the filter reads "ISNULL(Estado, 0) = 0".
                 string Filter = string.Format("ISNULL({0}, 0) = 0", field.BindingFieldName);
 
-                if (bEnableEvents)
+                if (canRun)
                 {
                     CallBack.RunMethod(new System.Threading.Thread(() =>
                     {
