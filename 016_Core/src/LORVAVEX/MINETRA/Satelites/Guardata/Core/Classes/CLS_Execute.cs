@@ -122,6 +122,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
                 {
                     ParameterList = new List<string>();
                 }
+                ParameterList.Clear();
                 // With only three elements, num is 2 and the loop adds nothing. Option handlers
                 // must then reject an empty ParameterList themselves.
                 var num = checked(source.Length - 1);
