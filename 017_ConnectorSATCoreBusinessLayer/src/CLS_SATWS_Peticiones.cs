@@ -165,7 +165,7 @@ namespace ConnectorSATCore.BusinessLayer {
 
                 // "5000" is the only code treated as accepted. An empty return string means
                 // success to callers.
-                return SolicitudInfo.CodEstatus.Equals("5000") ? string.Empty : responseSAT.Mensaje;
+                return SolicitudInfo.CodEstatus.Equals("5000") ? string.Empty : (string.IsNullOrEmpty(responseSAT.Mensaje) ? "SendRequestWSSAT:No se obtuvo la respuesta de la solicitud" : responseSAT.Mensaje);
             } catch(Exception ex) {
                 return string.Format("SendRequestWSSAT:{0}", ex.Message);
             }
