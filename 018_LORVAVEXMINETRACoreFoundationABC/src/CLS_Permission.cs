@@ -164,7 +164,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.ABCP.DataLayer {
             try {
                 if (PermissionInfo != null) {
 
-                    string strSql = string.Format("{0} {1}", GetInsertScript(PermissionInfo), "select @@Identity;");
+                    string strSql = string.Format("{0} {1}", GetInsertScript(PermissionInfo), "select isnull(scope_identity(), 0);");
                     return Convert.ToInt32(SqlHelper.ExecuteScalar(strSql, ConnectionString));
 
                 } else {
