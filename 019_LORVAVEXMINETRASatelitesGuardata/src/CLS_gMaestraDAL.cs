@@ -113,7 +113,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 					sb.AppendLine($"{FieldName.EstatusSAT},");
 					sb.AppendLine($"{FieldName.FechaIniSAT},");
 					sb.AppendLine($"{FieldName.FechaUltSAT} ");
-					sb.AppendLine($"FROM {HeaderTableName} Maestra WHERE NUM_DOC > 0 AND Cast({FieldName.FechaTimbrado} as Date) >= '{FechaInicial.ToString("yyyy-MM-dd")}' AND Cast({FieldName.FechaTimbrado} as Date) <= '{FechaFinal.ToString("yyyy-MM-dd")}'");
+					sb.AppendLine($"FROM {HeaderTableName} Maestra WHERE NUM_DOC > 0 AND Cast({FieldName.FechaTimbrado} as Date) >= '{FechaInicial.ToString("yyyy-MM-dd")}' AND Cast({FieldName.FechaTimbrado} as Date) <= '{FechaFinal.ToString("yyyy-MM-dd")}'{(string.IsNullOrEmpty(Origen) ? "" : $" AND ({FieldName.Origen} IN ({QuoteOrigenList(Origen)}))")}");
 
 					DataTable docs = SqlHelper.ExecuteDatatable(sb.ToString(), ConnectionString);
 
@@ -153,13 +153,13 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
 				CLS_MAESTRA maestra = new CLS_MAESTRA() { ConnectionString = m_ConnectionString };
 				HeaderTableName = maestra.GetHeaderTableName(BookName);
 
-				// Dates are sent as yyyy/MM/dd text and compared against the stamping column
-				// exactly as stored.
+				// Dates are sent as yyyy/MM/dd text and compared against the date part of the
+				// stamping column.
 				string StartDate = FechaInicial.ToString("yyyy/MM/dd");
 				string EndDate = FechaFinal.ToString("yyyy/MM/dd");
 
 				DataTable docs = SqlHelper.ExecuteDatatable(
-					String.Format("SELECT * FROM {0} WHERE {1} BETWEEN '{2}' AND '{3}' AND NUM_DOC > 0"
+					String.Format("SELECT * FROM {0} WHERE CAST({1} AS DATE) BETWEEN '{2}' AND '{3}' AND NUM_DOC > 0"
 					, HeaderTableName, FieldName.FechaTimbrado, StartDate, EndDate)
 					, ConnectionString);
 
