@@ -545,16 +545,25 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     Directory.CreateDirectory(UnzipPath);
                 }
                 Log("Extrayendo archivo...");
+                List<string> Extraidos = new List<string>();
                 using (ZipFile zip = ZipFile.Read(pathZip))
                 {
                     zip.ExtractAll(UnzipPath, ExtractExistingFileAction.OverwriteSilently);
+                    foreach (ZipEntry entry in zip)
+                    {
+                        Extraidos.Add(Path.GetFullPath(Path.Combine(UnzipPath, entry.FileName)));
+                    }
                     zip.Dispose();
                 }
                 Log("Leyendo contenido de los archivos...");
                 FileInfo[] txts = new DirectoryInfo(UnzipPath).GetFiles("*.txt");
+                TablaTemporal.Clear();
                 foreach(var txt in txts)
                 {
-                    FileToTable(txt.FullName);
+                    if (Extraidos.Exists(x => string.Equals(x, txt.FullName, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        FileToTable(txt.FullName);
+                    }
                 }
                 if (TablaTemporal != null && TablaTemporal.Rows.Count > 0)
                 {
@@ -632,6 +641,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                         var OldPath = DescargaInfo.RutaZip;
                         DescargaInfo.RutaZip = DescargaInfo.RutaZip.Replace(DescargaInfo.NombreZip, Nombre);
                         DescargaInfo.NombreZip = Nombre;
+                        if (!string.Equals(OldPath, DescargaInfo.RutaZip, StringComparison.OrdinalIgnoreCase) && File.Exists(DescargaInfo.RutaZip))
+                        {
+                            File.Delete(DescargaInfo.RutaZip);
+                        }
                         File.Move(OldPath, DescargaInfo.RutaZip);
                     }
                 }
@@ -666,7 +679,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     CargarEstructuraTabla();
                 }
                 //Limpia saltos de línea dobles o triples que causan la lectura incorrecta
-                File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), @"[^\r]\n", ""));
+                File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), @"(?<!\r)\n", ""));
                 var reader = new CLS_CfdiMetadataReader();
                 DataTable dt = reader.ReadMetadataToTable(path);
                 foreach(DataRow dr in dt.Rows)
