@@ -326,10 +326,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Declaracion
         public DataTable GetDatatableWithTransaction(string query)
         {
             SqlTransaction transaction = null;
+            SqlConnection connection = null;
             try
             {
                 DataTable dataTable = new DataTable();
-                SqlConnection connection = new SqlConnection(ConnectionString);
+                connection = new SqlConnection(ConnectionString);
                 connection.Open();
                 transaction = connection.BeginTransaction();
                 SqlCommand commandInsert = new SqlCommand(query, connection) { Transaction = transaction };
@@ -347,6 +348,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Declaracion
             {
                 //2 Rollback
                 if (transaction != null) transaction.Rollback();
+                connection?.Close();
                 throw new Exception(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name + ": " + ex.Message + Environment.NewLine);
             }
         }
@@ -382,9 +384,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Declaracion
         public int GetNonQueryWithTransaction(string query)
         {
             SqlTransaction transaction = null;
+            SqlConnection connection = null;
             try
             {
-                SqlConnection connection = new SqlConnection(ConnectionString);
+                connection = new SqlConnection(ConnectionString);
                 connection.Open();
                 transaction = connection.BeginTransaction();
                 SqlCommand commandInsert = new SqlCommand(query, connection) { Transaction = transaction };
@@ -400,6 +403,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Declaracion
             {
                 //2 Rollback
                 if (transaction != null) transaction.Rollback();
+                connection?.Close();
                 throw new Exception(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name + ": " + ex.Message + Environment.NewLine);
             }
         }
@@ -431,9 +435,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Declaracion
         public object GetScalarWithTransaction(string query)
         {
             SqlTransaction transaction = null;
+            SqlConnection connection = null;
             try
             {
-                SqlConnection connection = new SqlConnection(ConnectionString);
+                connection = new SqlConnection(ConnectionString);
                 connection.Open();
                 transaction = connection.BeginTransaction();
                 SqlCommand commandInsert = new SqlCommand(query, connection) { Transaction = transaction };
@@ -449,6 +454,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Declaracion
             {
                 //2 Rollback
                 if (transaction != null) transaction.Rollback();
+                connection?.Close();
                 throw new Exception(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name + ": " + ex.Message + Environment.NewLine);
             }
         }

@@ -217,19 +217,25 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.AnalisisCFDI
             try
             {
                 var newTable = new DataTable();
-                var conn = new SqlConnection(ConnectionString);
-                conn.Open();
-                var cmd = new SqlCommand(query, conn);
-                if (TimeoutQuery > 0)
+                using (var conn = new SqlConnection(ConnectionString))
                 {
-                    cmd.CommandTimeout = TimeoutQuery;
+                    conn.Open();
+                    using (var cmd = new SqlCommand(query, conn))
+                    {
+                        if (TimeoutQuery > 0)
+                        {
+                            cmd.CommandTimeout = TimeoutQuery;
+                        }
+                        using (var reader = cmd.ExecuteReader())
+                        {
+                            newTable.Load(reader);
+                            cmd.Dispose();
+                            reader.Close();
+                            conn.Close();
+                            return newTable;
+                        }
+                    }
                 }
-                var reader = cmd.ExecuteReader();
-                newTable.Load(reader);
-                cmd.Dispose();
-                reader.Close();
-                conn.Close();
-                return newTable;
             }
             catch (Exception me)
             {
