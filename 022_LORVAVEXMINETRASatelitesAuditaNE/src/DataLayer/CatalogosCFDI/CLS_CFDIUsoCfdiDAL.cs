@@ -53,9 +53,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.CatalogosCFDI
                 };
                 var headerTableName = maestra.GetHeaderTableName(BookName);
                 string detailTableName = maestra.GetDetailTableName(BookName);
+                DataTable excelTable = GetSimpleHelpTableFromExcelFile();
+                if (excelTable == null)
+                {
+                    return;
+                }
                 if (!string.IsNullOrEmpty(headerTableName))
                 {
-                    // Both tables are emptied before the spreadsheet is read, so the loaded rows
+                    // Both tables are emptied after the spreadsheet is read, so the loaded rows
                     // are the only ones left once the update runs.
                     SqlHelper.ExecuteNonQuery("TRUNCATE TABLE " + headerTableName, ConnectionString);
                 }
@@ -66,11 +71,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.CatalogosCFDI
                 CLS_Book book = new CLS_Book().GetBook(BookName);
                 var bookDataset = new CLS_BookDataset(book.Id, "NUM_DOC > 0", "", true);
                 if (bookDataset == null)
-                {
-                    return;
-                }
-                DataTable excelTable = GetSimpleHelpTableFromExcelFile();
-                if (excelTable == null)
                 {
                     return;
                 }
