@@ -406,7 +406,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                                 CLS_gMaestraSATFieldNames campos = new CLS_gMaestraSATFieldNames();
 
                                 //Obtenemos el gMaestraInfo
-                                CLS_gMaestraInfo gMaestraInfo = sATBAL.GetEntityObjectsByUUID(gMaestraUUIDs[0].ToString(), campos);
+                                CLS_gMaestraInfo gMaestraInfo = sATBAL.GetEntityObjectsByUUID(gMaestraUUIDs[i].ToString(), campos);
 
                                 CLS_ReportBAL reportBAL = new CLS_ReportBAL();
                                 CLS_ReportInfo reportInfo;
