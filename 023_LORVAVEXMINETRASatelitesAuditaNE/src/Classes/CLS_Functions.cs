@@ -38,8 +38,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         /// <param name="paramList">Lista de parámetros obtenidos en la línea de comandos</param>
         public static void ChangeConfig99Connection(List<string> paramList)
         {
-            // Every exception is written to the console only, so a bad id or a failed lookup
-            // leaves the previous configuration in place without telling the user.
+            // Every exception is written to the console and shown to the user, and the process
+            // then exits instead of running with the previous configuration.
             try
             {
                 //Load connection strings from Params
@@ -120,6 +120,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                MessageBox.Show(String.Format("No fue posible cargar la configuración del proyecto especificado: {0}", ex.Message));
+                Environment.Exit(0);
             }
         }
 
