@@ -712,7 +712,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias
                 }
                 // BancPlantill, not the combo text, becomes the Banco value and selects the
                 // SetFormato branch.
-                dsComprobantes2.Tables.Add(SetFormato(dtcomprobates, BancPlantill, DOLARES));
+                AgregarTabla(dsComprobantes2, SetFormato(dtcomprobates, BancPlantill, DOLARES));
             }
             catch (Exception ex)
             {
@@ -881,7 +881,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias
                 {
                     throw new Exception("No se encuentra uno de los campos requeridos. Verifique el ejemplo.");
                 }
-                dsComprobantes2.Tables.Add(SetFormato(dtcomprobates, BancPlantill, DOLARES));
+                AgregarTabla(dsComprobantes2, SetFormato(dtcomprobates, BancPlantill, DOLARES));
             }
             catch (Exception ex)
             {
@@ -1020,7 +1020,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias
                 {
                     throw new Exception("No se encuentra uno de los campos requeridos. Verifique el ejemplo.");
                 }
-                dsComprobantes2.Tables.Add(SetFormato(dtcomprobates, BancPlantill, DOLARES));
+                AgregarTabla(dsComprobantes2, SetFormato(dtcomprobates, BancPlantill, DOLARES));
             }
             catch (Exception ex)
             {
@@ -1051,6 +1051,20 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias
             {
                 throw new Exception("No se encuentra el archivo TipoDeCambio.xlsx  en la ruta " + Ruta);
             }
+        }
+        /// <summary>
+        /// Agrega la tabla al dataset con un nombre que no se repita
+        /// </summary>
+        private static void AgregarTabla(DataSet ds, DataTable dt)
+        {
+            string nombre = dt.TableName;
+            int n = 2;
+            while (!string.IsNullOrEmpty(dt.TableName) && ds.Tables.Contains(dt.TableName))
+            {
+                dt.TableName = nombre + " (" + n + ")";
+                n++;
+            }
+            ds.Tables.Add(dt);
         }
         #endregion
 
@@ -1143,6 +1157,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Utilerias
                     {
                         OpenFileDialog.Title = "Open File Dialog";
                         OpenFileDialog.InitialDirectory = Application.StartupPath;
+                        OpenFileDialog.RestoreDirectory = true;
                         if (OpenFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
                             DirectorioDeEntradabuttonEdit.Text = OpenFileDialog.FileName;
