@@ -155,10 +155,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                             {
                                 BalComprobante = CurrentSettings.ComprobanteBAL.GetEntityObject(m_ConnectorGualdataGeneralInfo.ID);
 
-                                // BalComprobante is dereferenced here before the null test below,
-                                // so that later test never protects this line. Only records with a
-                                // non-empty SelloCFD are printed.
-                                if (!string.IsNullOrEmpty(BalComprobante.SelloCFD))
+                                // BalComprobante is tested for null before it is dereferenced. Only
+                                // records with a non-empty SelloCFD are printed.
+                                if (BalComprobante != null && !string.IsNullOrEmpty(BalComprobante.SelloCFD))
                                 {
                                     if (string.IsNullOrEmpty(enteros))
                                     {
@@ -179,7 +178,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                                         m_QRCodeBAL.BuildAndInsertQRCode(BookId, m_ConnectorGualdataGeneralInfo.ID, m_ConnectorGualdataGeneralInfo.Total, m_ConnectorGualdataGeneralInfo.TipoDeCambio, m_ConnectorGualdataGeneralInfo.VersionCFDI, BalComprobante.SelloCFD, m_ConnectorGualdataGeneralInfo.RFCEmisor, m_ConnectorGualdataGeneralInfo.RFCReceptor, m_ConnectorGualdataGeneralInfo.uuid, 2);
                                     }
                                 }
-                                else if (string.IsNullOrEmpty(BalComprobante.SelloCFD))
+                                else if (BalComprobante == null || string.IsNullOrEmpty(BalComprobante.SelloCFD))
                                 {
                                     iSinSelloXmlCount += 1;
                                 }
@@ -736,7 +735,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                                 else if (m_ConnectorGualdataGeneralInfo.ID != 0)
                                 {
                                     // A null entity here counts as a missing PDF in the else
-                                    // branch below, unlike in the print handler.
+                                    // branch below, as in the print handler.
                                     BalComprobante = CurrentSettings.ComprobanteBAL.GetEntityObject(m_ConnectorGualdataGeneralInfo.ID);
 
                                     if (BalComprobante != null)
@@ -850,7 +849,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     // finally clears the selection on every outcome, including a cancelled folder
                     // dialog and errors. That differs from the print handler, which clears only on
                     // success.
-                    TempGridCheckMarkSelection.ClearSelection();
+                    TempGridCheckMarkSelection?.ClearSelection();
                     bEnableEvents = true;
                     this.Cursor = Cursors.Default;
                     if (splashScreenManager1.IsSplashFormVisible == true)
