@@ -708,7 +708,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
         public void PerformSavePDF(String Id, String SelectedPath ,String fileName,String Origen)
         {
-            SavePDF(System.Environment.CurrentDirectory, SelectedPath, fileName, Id, Origen);
+            SavePDF(Application.StartupPath, SelectedPath, fileName, Id, Origen);
         }
 
         public void SavePDF(String StartupPath, String SelectedPath, String fileName, String Id, String Origen)

@@ -124,9 +124,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         /// <param name="Origen">Indica si es el reporte de recibos o compobantes</param>
         public void PerformSavePDF(string Id, string SelectedPath, string fileName, string Origen)
         {
-            // The report folder is resolved against the process working directory, which can
-            // differ from the executable folder.
-            SavePDF(Environment.CurrentDirectory, SelectedPath, fileName, Id, Origen);
+            // The report folder is resolved against the executable folder.
+            SavePDF(Application.StartupPath, SelectedPath, fileName, Id, Origen);
 
         }
 
