@@ -27,7 +27,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         /// </summary>
         private void performComprobantesImportadosConPagos(List<string> ParameterList)
         {
-            if (ParameterList != null)
+            if (ParameterList != null && ParameterList.Count > 0)
             {
                 xANC250010 Forma = new xANC250010();
                 // "1" selects AuditaNET and "0" selects Guardata. Any other value leaves the
@@ -83,7 +83,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
         private void performComprobantesImportadosConEstatusSIBSA(List<string> ParameterList)
         {
-            if (ParameterList != null)
+            if (ParameterList != null && ParameterList.Count > 0)
             {
                 xANC260012 Forma = new xANC260012();
                 if (ParameterList[0].ToString() == "1")
@@ -594,10 +594,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
                             string FinalPath = System.IO.Path.Combine(FilePath, FileName);
 
-                            // The path is resolved against the process's current working
-                            // directory, not the executable's folder. A changed working directory
-                            // makes the RPT lookup fail.
-                            string ReportPath = _ReportBAL.GetRPTFilePath(System.IO.Path.Combine(Environment.CurrentDirectory, "RPT")
+                            // The path is resolved against the executable's folder, not the
+                            // process's current working directory, so the save dialog does not
+                            // affect the RPT lookup.
+                            string ReportPath = _ReportBAL.GetRPTFilePath(System.IO.Path.Combine(Application.StartupPath, "RPT")
                             , ReportInfo.Id);
 
                             // A blank UsernameEstuder loads the report with its default
