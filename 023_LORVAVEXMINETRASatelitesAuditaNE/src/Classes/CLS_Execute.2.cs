@@ -433,10 +433,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
                                 string outputFilePDF = Path.Combine(savePath, fileNamePDF);
 
-                                // The report file is resolved under an RPT folder in the current
-                                // working directory, so the result depends on where the process
-                                // was started.
-                                string reportFilePath = reportBAL.GetRPTFilePath(Path.Combine(Environment.CurrentDirectory, "RPT"), reportInfo.Id);
+                                // The report file is resolved under an RPT folder in the
+                                // executable's folder, so the save dialog does not affect it.
+                                string reportFilePath = reportBAL.GetRPTFilePath(Path.Combine(Application.StartupPath, "RPT"), reportInfo.Id);
 
                                 Hashtable parameterFields = new Hashtable();
                                 parameterFields.Add("@gMaestraIds", gMaestraInfo.ID.ToString());
@@ -541,7 +540,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                                 var gMaestraInfo = m_gMaestraBAL.GetEntityObjectsByUUID(UUIDs[i], campos);
                                 string fileNamePDF = string.Format("{0}.PDF", m_gMaestraBAL.GetMaestraOutputFileName(gMaestraInfo, OutputNameFormat));
                                 string outputFilePDF = Path.Combine(savePath, fileNamePDF);
-                                string reportFilePath = reportBAL.GetRPTFilePath(Path.Combine(Environment.CurrentDirectory, "RPT"), reportObj.Id);
+                                string reportFilePath = reportBAL.GetRPTFilePath(Path.Combine(Application.StartupPath, "RPT"), reportObj.Id);
                                 Hashtable pFields = new Hashtable();
                                 pFields.Add("@gMaestraIds", gMaestraInfo.ID.ToString());
 

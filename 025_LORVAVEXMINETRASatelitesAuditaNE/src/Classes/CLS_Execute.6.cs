@@ -106,7 +106,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
                                 if (ReportInfo == null) throw new Exception("No se ha encontrado el reporte.");
 
-                                string RPTFilePath = m_ReportBAL.GetRPTFilePath(System.IO.Path.Combine(Environment.CurrentDirectory, "RPT"), ReportInfo.Id);
+                                string RPTFilePath = m_ReportBAL.GetRPTFilePath(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "RPT"), ReportInfo.Id);
                                 
                                 ReportDocument _rpt = null;
 
@@ -199,6 +199,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                     }
                     catch (Exception Ex)
                     {
+                        CloseSplash();
                         throw new Exception("PeformDescargarPDFMainTask : " + Ex.Message + System.Environment.NewLine + Ex.StackTrace);
                     }
                     finally
