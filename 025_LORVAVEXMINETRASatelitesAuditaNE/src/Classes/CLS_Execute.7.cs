@@ -450,7 +450,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
           ce.SetWaitFormDescription("Limpiando Bitácora SAT...");
 
           CLS_Bitacora_BAL BitacoraBAL = new CLS_Bitacora_BAL();
-          BitacoraBAL.CleanOldFromDate(DateTime.Now.Date.AddDays(-ConfigInfo.DiasAntiguedad));
+          BitacoraBAL.CleanOldFromDate(DateTime.Now.Date.AddDays(-Math.Abs(ConfigInfo.DiasAntiguedad)));
 
           CLS_AlertasConfigBAL AlertaBAL = new CLS_AlertasConfigBAL();
           // This title must match the one the alert is saved under in
