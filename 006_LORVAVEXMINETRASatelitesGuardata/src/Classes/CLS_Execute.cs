@@ -2240,7 +2240,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
                     throw new Exception("Haz especificado un reporte sin el parámetro '@FECHA_FINAL' de tipo fecha");
                 }
 
-                if (!_dateStart_ok && !_dateEnd_ok)
+                if (!_dateStart_ok || !_dateEnd_ok)
                 {
                     xEBR230013 _crDialog = new xEBR230013();
                     _crDialog.ReportQuestions = _rqs;
@@ -2341,6 +2341,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
             }
             catch (Exception _ex)
             {
+                SplashScreenManager.Default?.Dispose();
                 throw new Exception(string.Format("PerformRectificateCFDIbyXML: {0}", _ex.Message), _ex);
             }
         }

@@ -273,28 +273,23 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                 }
                 Enum.TryParse(_params[0], out CLS_VisoresSATDataInfo.TipoVisorEnum TipoVisor);
 
-                // Placeholders are removed and their defaults appended at the end of the list, so
-                // they do not keep their original position. Only a placeholder given as the first
-                // value in the original list keeps its meaning.
+                // Placeholders are replaced in place by their defaults, so they keep their
+                // original position.
                 if (_params.Contains("&EJERCICIO"))
                 {
-                    _params.Remove("&EJERCICIO");
-                    _params.Add(DateTime.Now.Year.ToString());
+                    _params[_params.IndexOf("&EJERCICIO")] = DateTime.Now.Year.ToString();
                 }
                 if (_params.Contains("&FACTURA_DIRECCION"))
                 {
-                    _params.Remove("&FACTURA_DIRECCION");
-                    _params.Add("Emitidas");
+                    _params[_params.IndexOf("&FACTURA_DIRECCION")] = "Emitidas";
                 }
                 if (_params.Contains("&CFDI_TIPO"))
                 {
-                    _params.Remove("&CFDI_TIPO");
-                    _params.Add("Ingreso");
+                    _params[_params.IndexOf("&CFDI_TIPO")] = "Ingreso";
                 }
                 if (_params.Contains("&REGIMEN"))
                 {
-                    _params.Remove("&REGIMEN");
-                    _params.Add("Todos");
+                    _params[_params.IndexOf("&REGIMEN")] = "Todos";
                 }
 
                 // With three values, index 3 is still read here and throws; Comprobantes
@@ -572,6 +567,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
         private void PerformRectificateCFDIbyXML(List<string> _params)
         {
+            System.Windows.Forms.Form waitOwner = null;
             try
             {
 
@@ -626,9 +622,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                     throw new Exception("Haz especificado un reporte sin el parametro '@FECHA_FINAL' de tipo fecha");
                 }
 
-                // The date dialog is shown only when neither date came in the parameters. When
-                // exactly one date is given, neither branch sets resultParams and it stays null.
-                if (!FechaInicialExist && !FechaFinalExist)
+                // The date dialog is shown unless both dates came in the parameters.
+                if (!FechaInicialExist || !FechaFinalExist)
                 {
                     var Form = new xEBR230013();
                     Form.ReportQuestions = Variables;
@@ -653,7 +648,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                     };
                 }
 
-                DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(new Form(), typeof(LORVAVEX.MINETRA.WinForms.WaitForm1), true, true, false);
+                DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(waitOwner = new Form(), typeof(LORVAVEX.MINETRA.WinForms.WaitForm1), true, true, false);
                 DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("CONSULTANDO");
                 DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Buscando CFDI mediante " + ReportName + "...");
                 // The procedure name is formed by prefixing "USP_RPT_" to ReportName, so the
@@ -755,7 +750,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             }
             catch (Exception Ex)
             {
+                DevExpress.XtraSplashScreen.SplashScreenManager.Default?.Dispose();
                 MessageBox.Show("PerformRectificateCFDIbyXML: " + Ex.Message, "Error!");
+            }
+            finally
+            {
+                waitOwner?.Dispose();
             }
         }
 
