@@ -45,7 +45,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
         /// results table. Matches get a full row with dates, status and origin. IDs that don't
         /// match get a short row marked with mensajeResultOK and are deleted from the internal
         /// list. It runs on a worker thread (hilo1), so UI updates go through Invoke, and any
-        /// exception is written to a log file instead of being shown.
+        /// exception is written to a log file and, in a manual run, shown.
         /// </summary>
         private void ValidateIndividualArticulo69()
         {
@@ -58,7 +58,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
             CLS_Articulo69BAL Articulo69bal;
             string RFCs = string.Empty;
             string tipo = "OK";
-            gridControl2.DataSource = null;
+            gridControl2.Invoke(new Action(() => { gridControl2.DataSource = null; }));
             int LastLocation = 0;
             FacturakService oWebService;
             Articulo69response oEmpleado;
@@ -69,10 +69,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
                 // Splits only on "\r\n", so a list pasted with bare "\n" line endings arrives as
                 // one entry holding every ID. Blank lines come through as empty strings and are
                 // dropped inside the loop.
-                Lista = textBoxListaEFC.Text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                Lista = ((string)textBoxListaEFC.Invoke(new Func<string>(() => textBoxListaEFC.Text))).Split(new string[] { "\r\n" }, StringSplitOptions.None);
                 oWebService = new FacturakService();
 
-                dtArticulo69B = (DataTable)gridControl2.DataSource;
+                dtArticulo69B = (DataTable)gridControl2.Invoke(new Func<object>(() => gridControl2.DataSource));
                 // Clone copies only the column schema of dtBOLETINADOS, so every run starts with
                 // an empty table. The Clear on the next lines therefore has nothing to remove.
                 dtBOLETINADOSIndividual = dtBOLETINADOS.Clone();
@@ -267,6 +267,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
             }
             catch (System.Exception ex)
             {
+                this.Invoke(new Action(() =>
+                {
+                    this.bbtnConsultar.Enabled = true;
+                    if (!(ex is ThreadAbortException) && AutoVerify == AutoStart.No)
+                        MessageBox.Show("Ocurrió un error durante la verificación: " + ex.Message, "Verificación", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+                VerificacionFinalizada = true;
                 CLS_CompaniaBAL CompaniaBAL = new CLS_CompaniaBAL();
                 CLS_CompaniaInfo gEmpresa = CompaniaBAL.GetCompaniaInfo();
                 // The log parameters repeat the full pasted list, including blank entries. The
