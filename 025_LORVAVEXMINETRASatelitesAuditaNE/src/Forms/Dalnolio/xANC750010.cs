@@ -404,7 +404,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio
             }
             catch (Exception ex)
             {
-                CallBack.FireEvent(new CLS_BackgroundResponseInfo { MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
+                CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "ERROR", MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
             }
         }
         public void LoadInfoGuardata()
@@ -455,7 +455,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio
             }
             catch (Exception ex)
             {
-                CallBack.FireEvent(new CLS_BackgroundResponseInfo { MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
+                CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "ERROR", MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
             }
         }
 
@@ -506,7 +506,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio
             }
             catch (Exception ex)
             {
-                CallBack.FireEvent(new CLS_BackgroundResponseInfo { MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
+                CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "ERROR", MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
             }
         }
 
@@ -557,7 +557,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio
             }
             catch (Exception ex)
             {
-                CallBack.FireEvent(new CLS_BackgroundResponseInfo { MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
+                CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "ERROR", MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
             }
         }
         public void LoadInfoCancelanet()
@@ -608,7 +608,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio
             }
             catch (Exception ex)
             {
-                CallBack.FireEvent(new CLS_BackgroundResponseInfo { MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
+                CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "ERROR", MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
             }
         }
 
@@ -659,7 +659,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio
             }
             catch (Exception ex)
             {
-                CallBack.FireEvent(new CLS_BackgroundResponseInfo { MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
+                CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "ERROR", MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
             }
         }
 
@@ -699,7 +699,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio
             }
             catch (Exception ex)
             {
-                CallBack.FireEvent(new CLS_BackgroundResponseInfo { MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
+                CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "ERROR", MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
             }
         }
 
@@ -739,7 +739,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio
             }
             catch (Exception ex)
             {
-                CallBack.FireEvent(new CLS_BackgroundResponseInfo { MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
+                CallBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "ERROR", MssgError = string.Format("MostrarFormulario: {0}", ex.Message) });
             }
         }
 
@@ -1236,6 +1236,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Dalnolio
                 {
                     case "ERROR":
                         bEnableEvents = true;
+                        Cursor = Cursors.Default;
                         LoadingSplash.Hide();
                         MessageBox.Show(e.Response.MssgError, "Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         break;
