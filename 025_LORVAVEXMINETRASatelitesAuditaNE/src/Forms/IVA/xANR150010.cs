@@ -474,6 +474,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
 
                     case "MSG_ERR":
                         UnlockControlsForm();
+                        bEnableEvents = true;
+                        splash.Hide();
 
                         if (!string.IsNullOrWhiteSpace(e.Response.MssgError))
                         {
@@ -630,13 +632,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
 
                     callback.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "LOADING", MssgDet = string.Format("Consultando IVA del año {0} ...", int.Parse(YearsComboBoxEdit.Text)), MssgGral = "Por favor espere..." });
 
-                    // ContinueWith does not await the Task that LoadData returns. DONE can fire
-                    // before the data has finished loading, and a failure in LoadData is not
-                    // observed here.
-                    await LoadDesign().ContinueWith(r =>
-                    {
-                        LoadData();
-                    });
+                    // LoadData starts after the design has loaded, and DONE fires only after the
+                    // data has loaded. A failure in either reaches the catch below.
+                    await LoadDesign();
+                    await LoadData();
 
                     callback.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "DONE" });
 
@@ -750,13 +749,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                // RunCalc and LoadData start at the same time, so LoadData can read the stored
-                // summary before the calculation has written it.
-                await Task.WhenAll(new List<Task>
-                {
-                    RunCalc(),
-                    LoadData()
-                });
+                // RunCalc finishes before LoadData starts, so LoadData reads the stored summary
+                // after the calculation has written it.
+                await RunCalc();
+                await LoadData();
             }
             catch (Exception ex)
             {
