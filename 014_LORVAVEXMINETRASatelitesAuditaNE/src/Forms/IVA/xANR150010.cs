@@ -372,6 +372,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                     case "MSG_ERR":
                         {
                             UnlockControlsForm();
+                            this.bEnableEvents = true;
+                            this.splash.Hide();
                             if (!String.IsNullOrWhiteSpace(e.Response.MssgError))
                             {
                                 this.SetProgramMessage(e.Response.MssgError);
@@ -453,7 +455,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
             {
                 // The combo offers five consecutive years starting at YEAR_MIN, so item index =
                 // year - YEAR_MIN.
-                YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, 5).ToArray());
+                YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, Math.Max(5, DateTime.Now.Year - YEAR_MIN + 1)).ToArray());
                 string msg_error = string.Empty;
                 // Errors on the worker thread are kept in msg_error and rethrown here on the UI
                 // thread, so the catch below shows them in a message box.

@@ -565,7 +565,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                 // This fills the list with YEAR_MIN through YEAR_MIN+4, that is 2024..2028. The
                 // SelectedIndex arithmetic below relies on the list starting at YEAR_MIN with a
                 // step of one.
-                YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, 5).ToArray());
+                YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, Math.Max(5, DateTime.Now.Year - YEAR_MIN + 1)).ToArray());
 
                 string msg_error = "";
 

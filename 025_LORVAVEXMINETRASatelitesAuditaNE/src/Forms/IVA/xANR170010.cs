@@ -110,15 +110,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                         dtCFDI = IVA_BAL.GetStoredDetailPerCFDI(new DateTime(year, 1, 1), new DateTime(year, 12, 31));
                     }
 
-                    if (!dtCFDI.Columns.Contains(fieldNameCounter)) fieldNameCounter = "UUID";
-                    if (dtCFDI.Columns.Contains(fieldNameCounter)) countUniqueID = dtCFDI.AsEnumerable().Select(r => r.Field<int>(fieldNameCounter)).Distinct().Count();
+                    countUniqueID = countAcreditablePago = countAcreditableIngreso = countAcargoPago = countAcargoIngreso = 0;
+                    string counterField = dtCFDI.Columns.Contains(fieldNameCounter) ? fieldNameCounter : "UUID";
+                    if (dtCFDI.Columns.Contains(counterField)) countUniqueID = dtCFDI.AsEnumerable().Select(r => r[counterField]).Distinct().Count();
 
-                    if (dtCFDI.Columns.Contains(fieldNameCounter) && dtCFDI.Columns.Contains("CFDI_ORIGEN") && dtCFDI.Columns.Contains("CFDI_TIPO"))
+                    if (dtCFDI.Columns.Contains(counterField) && dtCFDI.Columns.Contains("CFDI_ORIGEN") && dtCFDI.Columns.Contains("CFDI_TIPO"))
                     {
-                        countAcreditableIngreso = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "proveedores" && r.Field<string>("CFDI_TIPO").ToLower() == "ingreso").Select(r => r.Field<int>(fieldNameCounter)).Distinct().Count();
-                        countAcreditablePago = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "proveedores" && r.Field<string>("CFDI_TIPO").ToLower() == "pago").Select(r => r.Field<int>(fieldNameCounter)).Distinct().Count();
-                        countAcargoIngreso = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "clientes" && r.Field<string>("CFDI_TIPO").ToLower() == "ingreso").Select(r => r.Field<int>(fieldNameCounter)).Distinct().Count();
-                        countAcargoPago = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "clientes" && r.Field<string>("CFDI_TIPO").ToLower() == "pago").Select(r => r.Field<int>(fieldNameCounter)).Distinct().Count();
+                        countAcreditableIngreso = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "proveedores" && r.Field<string>("CFDI_TIPO").ToLower() == "ingreso").Select(r => r[counterField]).Distinct().Count();
+                        countAcreditablePago = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "proveedores" && r.Field<string>("CFDI_TIPO").ToLower() == "pago").Select(r => r[counterField]).Distinct().Count();
+                        countAcargoIngreso = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "clientes" && r.Field<string>("CFDI_TIPO").ToLower() == "ingreso").Select(r => r[counterField]).Distinct().Count();
+                        countAcargoPago = dtCFDI.AsEnumerable().Where(r => r.Field<string>("CFDI_ORIGEN").ToLower() == "clientes" && r.Field<string>("CFDI_TIPO").ToLower() == "pago").Select(r => r[counterField]).Distinct().Count();
                     }
 
                     CFDIGridControl.Invoke(new Action(() =>
@@ -377,6 +378,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                         break;
                     case "MSG_ERR":
                         UnlockControlsForm();
+                        bEnableEvents = true;
+                        splash.Hide();
 
                         if (!string.IsNullOrWhiteSpace(e.Response.MssgError)) SetProgramMessage(e.Response.MssgError);
                         MessageBox.Show(e.Response.MssgDet, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -416,7 +419,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, 5).ToArray());
+                YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, Math.Max(5, DateTime.Now.Year - YEAR_MIN + 1)).ToArray());
 
                 CLS_MesesBAL BAL = new CLS_MesesBAL();
                 MonthsComboBoxEdit.Properties.Items.Add("Todos");
@@ -502,7 +505,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                await Task.WhenAll(RunCalc(), LoadCFDIToGrid());
+                await RunCalc();
+                await LoadCFDIToGrid();
             }
             catch (Exception ex)
             {
@@ -514,11 +518,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                if (e.SummaryProcess == CustomSummaryProcess.Start)
-                {
-                    countUniqueID = countAcreditablePago = countAcreditableIngreso = countAcargoPago = countAcargoIngreso = 0;
-                }
-
                 if (e.SummaryProcess == CustomSummaryProcess.Finalize)
                 {
                     e.TotalValue = $"Total: {countUniqueID} ...{Environment.NewLine}" +
