@@ -722,17 +722,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                         string mPathInvoice = System.IO.Path.Combine(System.IO.Path.GetFullPath(CLS_SATProcess.GeneralConfig.FolderFacturasEmitidas), CLS_SATProcess.CurrentSettings.Id.ToString());
                         string mPathReceived = System.IO.Path.Combine(System.IO.Path.GetFullPath(CLS_SATProcess.GeneralConfig.FolderFacturasRecibidas), CLS_SATProcess.CurrentSettings.Id.ToString());
                         // Folders are kept while the process can still be retried.
-                        // Directory.Delete without the recursive flag removes only an empty
-                        // folder; a non-empty one throws and the empty catch leaves it in place.
+                        // Each folder is deleted with its files.
                         if (!CLS_SATProcess_DAL.CanRetryProcess(CLS_SATProcess.CurrentSettings.Id))
                         {
                             if (System.IO.Directory.Exists(mPathInvoice))
                             {
-                                System.IO.Directory.Delete(mPathInvoice);
+                                System.IO.Directory.Delete(mPathInvoice, true);
                             }
                             if (System.IO.Directory.Exists(mPathReceived))
                             {
-                                System.IO.Directory.Delete(mPathReceived);
+                                System.IO.Directory.Delete(mPathReceived, true);
                             }
                         }
                     }

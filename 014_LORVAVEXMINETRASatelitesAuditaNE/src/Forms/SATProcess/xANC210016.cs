@@ -794,11 +794,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                         {
                             if (System.IO.Directory.Exists(sem1))
                             {
-                                System.IO.Directory.Delete(sem1);
+                                System.IO.Directory.Delete(sem1, true);
                             }
                             if (System.IO.Directory.Exists(sem2))
                             {
-                                System.IO.Directory.Delete(sem2);
+                                System.IO.Directory.Delete(sem2, true);
                             }
                         }
                     }

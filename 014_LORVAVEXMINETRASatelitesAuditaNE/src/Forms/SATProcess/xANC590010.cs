@@ -230,8 +230,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
 
                 ParamsNavigationPane.Enabled = false;
 
-                // The None step is not in the closable list, so the form cannot be closed while
-                // retrying.
+                // The None step is not in the closable list; while retrying, the form can be closed
+                // until Reanudar starts the timer.
                 CLS_SATProcess.CurrentStep = CLS_SATProcess.SATStep.None;
 
                 SATProgress = new ctrlProgress(
@@ -529,7 +529,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.Quiet ||
                 CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFinished ||
                 CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFailed ||
-                CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh)
+                CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh ||
+                (RetryProcess && !ResultTimer.Enabled))
                 iscancelable = true;
 
             if (!iscancelable)
@@ -757,6 +758,25 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
         }
 
         #endregion
+
+        private void RetryBarButtonItem_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            // As in xANC210015, the import of each saved type is reset and launched again before
+            // the timer waits for it.
+            if (CLS_SATProcess.CurrentSettings.SaveInvoice)
+            {
+                CLS_SATProcess_DAL.SetStatusImport(0, CLS_SATProcess.CurrentSettings.Id, false);
+                CLS_SATProcess.LaunchImport();
+            }
+            if (CLS_SATProcess.CurrentSettings.SaveReceived)
+            {
+                CLS_SATProcess_DAL.SetStatusImport(1, CLS_SATProcess.CurrentSettings.Id, false);
+                CLS_SATProcess.LaunchImportReceived();
+            }
+            RetryBarButtonItem.Enabled = false;
+            ResultTimer.Enabled = true;
+            ResultTimer.Start();
+        }
 
         /// <summary>
         /// A UUID box can only be edited while its type is checked. Load disables both at first.
@@ -1402,6 +1422,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             superToolTip15.Items.Add(toolTipSeparatorItem15);
             superToolTip15.Items.Add(toolTipTitleItem30);
             this.RetryBarButtonItem.SuperTip = superToolTip15;
+            this.RetryBarButtonItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.RetryBarButtonItem_ItemClick);
             this.RetryBarButtonItem.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
             // 
             // panelControl3

@@ -236,9 +236,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
       if (InvoicesCheckEdit.Checked)
       {
         CLS_SATProcess.AddCFDIType(CLS_SATProcess.CFDIType.Invoice);
-        // The list is split on commas and empty pieces are dropped. Whitespace is not trimmed
-        // before the length test, so "a, b" gives " b" with a leading space. A 36-character UUID
-        // written that way has length 37 and is rejected.
+        // The list is split on commas and empty pieces are dropped. Whitespace is trimmed
+        // before the length test, so "a, b" gives " b", which is tested as "b". A 36-character
+        // UUID written that way is accepted.
         UUIDsInvoice.AddRange((from u in UUIDEmitidostextEdit.Text.Split(',').ToList().Where(delegate (string u)
         {
           return u.Length > 0;
@@ -247,10 +247,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
         // An entry is valid only with exactly 36 characters and no inner space after Trim. Entries
         // that fail either test are recorded as bad, not searched.
         BadUUIDs.AddRange(from u in UUIDsInvoice
-                          where u.Length != 36 || u.Trim().Contains(" ")
+                          where u.Trim().Length != 36 || u.Trim().Contains(" ")
                           select u);
         foreach (string TempUUID in from u in UUIDsInvoice
-                                    where u.Length == 36 && !u.Trim().Contains(" ")
+                                    where u.Trim().Length == 36 && !u.Trim().Contains(" ")
                                     select u)
         {
           CLS_SATProcess.AddUUID(TempUUID.Trim(), CLS_SATProcess.CFDIType.Invoice);
@@ -266,10 +266,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
         }).ToList()
                                 select u).ToList());
         BadUUIDs.AddRange(from u in UUIDsReceived
-                          where u.Length != 36 || u.Trim().Contains(" ")
+                          where u.Trim().Length != 36 || u.Trim().Contains(" ")
                           select u);
         foreach (string TempUUID in from u in UUIDsReceived
-                                    where u.Length == 36 && !u.Trim().Contains(" ")
+                                    where u.Trim().Length == 36 && !u.Trim().Contains(" ")
                                     select u)
         {
           CLS_SATProcess.AddUUID(TempUUID.Trim(), CLS_SATProcess.CFDIType.Received);
@@ -420,7 +420,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
       bool CanClose = false;
       // Closing is allowed only in idle or finished states. While the hidden browser is
       // mid-search, closing is refused.
-      if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.Quiet || CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFinished || CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFailed || CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh)
+      if (CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.Quiet || CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFinished || CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.SearchFailed || CLS_SATProcess.CurrentStep == CLS_SATProcess.SATStep.OnlyRefresh || (RetryProcess && !ResultTimer.Enabled))
       {
         CanClose = true;
       }
@@ -488,18 +488,18 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
             string InvoicesFolder = System.IO.Path.Combine(System.IO.Path.GetFullPath(CLS_SATProcess.GeneralConfig.FolderFacturasEmitidas), CLS_SATProcess.CurrentSettings.Id.ToString());
             string ReceivedFolder = System.IO.Path.Combine(System.IO.Path.GetFullPath(CLS_SATProcess.GeneralConfig.FolderFacturasRecibidas), CLS_SATProcess.CurrentSettings.Id.ToString());
             // The per-process folders are removed only when the process cannot be retried, because
-            // a retry needs the downloaded files. Directory.Delete without recursion removes only
-            // an empty folder. Any exception is swallowed, so the report still launches.
+            // a retry needs the downloaded files. Each folder is deleted with its files. Any
+            // exception is swallowed, so the report still launches.
             if (CLS_SATProcess_DAL.CanRetryProcess(CLS_SATProcess.CurrentSettings.Id) == false)
             {
               if (System.IO.Directory.Exists(InvoicesFolder))
               {
-                System.IO.Directory.Delete(InvoicesFolder);
+                System.IO.Directory.Delete(InvoicesFolder, true);
               }
 
               if (System.IO.Directory.Exists(ReceivedFolder))
               {
-                System.IO.Directory.Delete(ReceivedFolder);
+                System.IO.Directory.Delete(ReceivedFolder, true);
               }
             }
           }
@@ -541,6 +541,27 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
         StopBarButtonItem.Enabled = false;
         IsCancelledByUser = true;
       }
+    }
+
+    private void RetryBarButtonItem_ItemClick(object sender, ItemClickEventArgs e)
+    {
+      // As in xANC210015, the import of each saved type is reset and launched again before the
+      // timer waits for it.
+      if (CLS_SATProcess.CurrentSettings.SaveInvoice)
+      {
+        CLS_SATProcess_DAL.SetStatusImport(0, CLS_SATProcess.CurrentSettings.Id, false);
+        CLS_SATProcess.LaunchImport();
+      }
+
+      if (CLS_SATProcess.CurrentSettings.SaveReceived)
+      {
+        CLS_SATProcess_DAL.SetStatusImport(1, CLS_SATProcess.CurrentSettings.Id, false);
+        CLS_SATProcess.LaunchImportReceived();
+      }
+
+      RetryBarButtonItem.Enabled = false;
+      ResultTimer.Enabled = true;
+      ResultTimer.Start();
     }
 
     private void InvoicesCheckEdit_CheckedChanged(object sender, EventArgs e)
@@ -1319,6 +1340,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
       superToolTip15.Items.Add(toolTipSeparatorItem15);
       superToolTip15.Items.Add(toolTipTitleItem30);
       this.RetryBarButtonItem.SuperTip = superToolTip15;
+      this.RetryBarButtonItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.RetryBarButtonItem_ItemClick);
       this.RetryBarButtonItem.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
       // 
       // panelControl3
