@@ -1322,7 +1322,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             }
         }
         
-        private void DownLoadPDFbarButtonItem_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+        private async void DownLoadPDFbarButtonItem_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             if (this.bEnableEvents)
             {
@@ -1404,6 +1404,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                             reportAnswers.Add("@gMaestraIds", gMaestraInfo.ID.ToString());
                             objOptions = new DiskFileDestinationOptions();
                             objOptions.DiskFileName = string.Format("{0}\\{1}{2}.pdf", folderBrowser.SelectedPath, gMaestraInfo.Serie, gMaestraInfo.Folio);
+                            if (rpt != null)
+                            {
+                                rpt.Close();
+                                rpt.Dispose();
+                                rpt = null;
+                            }
                             rpt = CLS_Report.LoadRPT(_bal.GetRPTFilePath(String.Format("{0}\\RPT\\", Environment.CurrentDirectory), ReportInfo.Id), reportAnswers, LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString);
                             rpt.ExportOptions.ExportDestinationType = ExportDestinationType.DiskFile;
                             // Only the last format assignment counts, so the output is PDF.
@@ -1429,7 +1435,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     }
                     });
                     task.Start();
-                    task.Wait();
+                    await task;
                     HideSplash();
                     if (!string.IsNullOrEmpty(ErrorMessage.ToString()))
                     {
@@ -1670,7 +1676,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                             m_gMaestraList = m_gMaestraListAux.FindAll(x => x.Cancelado == false);
                         }
                         // replace by copy from gmaestra aux
-                        lsttogrid(false);
+                        lsttogrid();
                         return;
                     }
                 }
@@ -1764,7 +1770,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                         ContVigentes.ToString() + " comprobantes vigentes en SAT." + Environment.NewLine + ContCancelados.ToString() + " comprobantes cancelados en SAT."+ Environment.NewLine + ContNoEncontrados.ToString() + " comprobantes NO encontrados en el SAT." + Environment.NewLine +
                         "Los comprobantes han sido actualizados en base a la información del SAT, de la siguiente manera: "+ Environment.NewLine +ContCancelados.ToString() +" comprobantes cancelados en SAT." + Environment.NewLine + ContCancelados.ToString() + " comprobantes cancelados en el Sistema." + Environment.NewLine, "Información", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.TempGridCheckMarkSelection.ClearSelection();
-                    this.lsttogrid(false);
+                    this.lsttogrid();
                 }
             }
             catch (Exception ex)
