@@ -400,7 +400,7 @@ List<OrigenStruct> OrigenesConsultados, GeneralSettings CurrentSettings, int Ani
                     }
                     if (m_objConfig.MonitoreoUSR)
                     {
-                        resultado = $"con los siguientes filtros: Año = {AnioSpinEdit.EditValue} Mes = {MonthComboBoxEdit.Text} Origen = {origenes} Tipo comprobante = {TIPOCOMPROBANTE}";
+                        resultado = $"con los siguientes filtros: Año = {Anio} Mes = {Mes} Origen = {origenes} Tipo comprobante = {TIPOCOMPROBANTE}";
                         BitacoraBAL.PushBitacora(PROCNASA.GLOBAL.gUsuario, CLS_BitacoraInfo.eType.BUSCÓ, $"Se busca en {NombreReporte} {resultado}", NameForm, CLS_OptionTypeInfo.eMinetraElement.Forma, "Buscando Información de reporte", NombreReporte);
                     }
 
@@ -424,8 +424,9 @@ List<OrigenStruct> OrigenesConsultados, GeneralSettings CurrentSettings, int Ani
         }
 
         /// <summary>
-        /// Handles events from the monthly summary worker. The ERROR and FINISHED cases show no
-        /// code that clears the splash or sets bEnableEvents back.
+        /// Handles events from the monthly summary worker. The FINISHED case shows no code that
+        /// clears the splash or sets bEnableEvents back; the ERROR case hides the splash and sets
+        /// bEnableEvents back.
         /// </summary>
         private void Callback_GralCallBack(object sender, PROCNASA.BackgroundTask.CLS_BackgroundResponse e)
         {
@@ -434,7 +435,10 @@ List<OrigenStruct> OrigenesConsultados, GeneralSettings CurrentSettings, int Ani
                 switch (e.Response.StepCustom)
                 {
                     case "ERROR":
+                        LoadingSplash.Hide();
                         MessageBox.Show(string.Format("El proceso terminó con error: {0}", e.Response.MssgError), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        ctrL_GeneralAgrupacion1.pivot.Enabled = true;
+                        bEnableEvents = true;
                         break;
                     case "MESSAGE":
                         SetProgramMessage(e.Response.StrValue);
