@@ -530,7 +530,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             }
             finally
             {
-                TempGridCheckMarkSelection.ClearSelection();
+                if (TempGridCheckMarkSelection != null) { TempGridCheckMarkSelection.ClearSelection(); }
                 bEnableEvents = true;
                 this.Cursor = Cursors.Default;
             }
@@ -637,7 +637,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 			{
 				// The selection is cleared on every exit path, including an early return when
 				// nothing was selected.
-				TempGridCheckMarkSelection.ClearSelection();
+				if (TempGridCheckMarkSelection != null)
+				{
+					TempGridCheckMarkSelection.ClearSelection();
+				}
 
 				if (splashScreenManager1.IsSplashFormVisible)
 				{
