@@ -602,7 +602,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms
             finally
             {
                 // Clearing the temp grid check mark selection.
-                TempGridCheckMarkSelection.ClearSelection();
+                TempGridCheckMarkSelection?.ClearSelection();
 
                 // Habilitar eventos
                 bEnableEvents = true;

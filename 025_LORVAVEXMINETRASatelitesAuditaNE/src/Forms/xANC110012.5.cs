@@ -204,7 +204,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                 }
                 finally
                 {
-                    TempGridCheckMarkSelection.ClearSelection();
+                    TempGridCheckMarkSelection?.ClearSelection();
                     bEnableEvents = true;
                     this.Cursor = Cursors.Default;
                     if (this.splashScreenManager1.IsSplashFormVisible)
@@ -258,7 +258,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                                             // such as "<a>\n  <b/>" is saved as "<a><b/>".
                                             // Whitespace inside text nodes is left as it is.
                                             xmlFormat = Regex.Replace(xmlFormat, @">\s+<", "><");
-                                            StreamWriter writer = new StreamWriter(Path.Combine(FileLocation, string.Format("{0}.xml", CurrentSettings.m_gMaestraBAL.GetMaestraOutputFileName(objR, CurrentSettings.OutputNameFormat))));
+                                            StreamWriter writer = new StreamWriter(Path.Combine(FileLocation, string.Format("{0}.xml", CurrentSettings.m_gMaestraBAL.GetMaestraOutputFileName(objR, CurrentSettings.OutputNameFormat).Replace("/", "").Replace(@"\", ""))));
                                             writer.Write(xmlFormat);
                                             writer.Close();
 
