@@ -386,12 +386,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
         /// <summary>
         /// Payroll rows whose uuid is longer than 36 characters are grouped by the text from index
-        /// 37 onward. Each such suffix names a base document. Every payroll row must have a uuid of
-        /// at least 37 characters, or Substring throws.
+        /// 37 onward. Each such suffix names a base document. Payroll rows with a uuid of 36
+        /// characters or fewer are not grouped.
         /// </summary>
         private List<CLS_gMaestraInfo> UnionUUIDGenericos(List<CLS_gMaestraInfo> _MaestraList)
         {
-            var nominaFacturas = _MaestraList.Where(x => x.Origen == "Recibos de Nómina")
+            var nominaFacturas = _MaestraList.Where(x => x.Origen == "Recibos de Nómina" && x.uuid.Length > 36)
                 .GroupBy(x => x.uuid.Substring(37))
                 .Select(g => new { uuid = g.Key, Total = g.Sum(x => x.Total), Subtotal = g.Sum(x => x.Subtotal), Iva = g.Sum(x => x.Iva), Descuento = g.Sum(x => x.Descuento) })
                 .ToList();
@@ -425,6 +425,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                 switch (e.Response.StepCustom)
                 {
                     case "ERROR":
+                        this.LoadingSplash.Hide();
+                        this.ctrL_GeneralAgrupacion1.pivot.Enabled = true;
+                        this.SetProgramMessage("");
+                        bEnableEvents = true;
                         MessageBox.Show(string.Format("El proceso terminó con error: {0}", e.Response.MssgError), "Información", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
                     case "MESSAGE":
