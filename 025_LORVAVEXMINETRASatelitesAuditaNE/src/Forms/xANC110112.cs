@@ -280,6 +280,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
         private void reloadData()
         {
+            bool eventosPrevios = bEnableEvents;
             bEnableEvents = true;
             // Month and year are captured before the load handler runs and written back after it.
             // Any value the load handler puts in these editors is then replaced by the user's
@@ -291,9 +292,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             AnioSpinEdit.EditValue = anio;
             MonthComboBoxEdit.SelectedItem = mes;
             this.SearchSimpleButton.PerformClick();
-            // Events stay enabled through the reload and search, and are turned off again
-            // afterwards.
-            bEnableEvents = false;
+            // Events stay enabled through the reload and search, and are restored to their
+            // previous state afterwards.
+            bEnableEvents = eventosPrevios;
         }
 
         /// <summary>
