@@ -42,7 +42,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     finally
                     {
                         bStart = true;
-                        bEnableEvents = false;
+                        bEnableEvents = true;
                     }
                 }
             }
