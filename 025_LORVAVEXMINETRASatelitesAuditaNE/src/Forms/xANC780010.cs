@@ -812,8 +812,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         }
 
         /// <summary>
-        /// Prints the selected records in a single report run. The record IDs are joined into one
-        /// comma list such as "12,57,90" and passed as the only parameter. A QR code row is built
+        /// Prints the selected records in one report run per layout. The record IDs of each layout
+        /// are joined into a comma list such as "12,57,90" and passed as the only parameter. A QR code row is built
         /// for each record first, and all of them are deleted by that same list afterwards.
         /// </summary>
         private void VerFormatobarButtonItem_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
@@ -837,6 +837,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     var reportBAL = new LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.CLS_ReportBAL();
                     System.Collections.ArrayList parameter = new ArrayList();
                     string stridDocumentos = string.Empty;
+                    string stridRecibos = string.Empty;
+                    string stridComprobantes = string.Empty;
 
                     foreach (DataRow row in permanenteFilasSeleccionadas.Rows)
                     {
@@ -845,8 +847,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
 
                         // The report is chosen per row, and this.ReportInfo keeps the last one.
-                        // When the selection mixes payroll receipts with other origins, the report
-                        // of the final row is the one that prints.
+                        // Payroll receipts and other origins are printed in separate runs below.
                         if (string.Equals(maestra2.Origen.Trim(), "Recibos de Nómina".Trim()))
                         {
                             this.ReportInfo = reportBAL.GetReport(CurrentSettings.ReportNamegRecibos);
@@ -903,7 +904,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                         {
                             cfdiInfo = CurrentSettings.ComprobanteBAL.GetEntityObject(maestra2.ID);
 
-                            if (!string.IsNullOrEmpty(cfdiInfo.SelloCFD))
+                            if (cfdiInfo != null && !string.IsNullOrEmpty(cfdiInfo.SelloCFD))
                             {
                                 if (string.IsNullOrEmpty(stridDocumentos))
                                 {
@@ -914,6 +915,15 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                                     stridDocumentos = string.Format("{0},{1}", stridDocumentos, maestra2.ID.ToString());
                                 }
 
+                                if (string.Equals(maestra2.Origen.Trim(), "Recibos de Nómina".Trim()))
+                                {
+                                    stridRecibos = string.IsNullOrEmpty(stridRecibos) ? maestra2.ID.ToString() : string.Format("{0},{1}", stridRecibos, maestra2.ID.ToString());
+                                }
+                                else
+                                {
+                                    stridComprobantes = string.IsNullOrEmpty(stridComprobantes) ? maestra2.ID.ToString() : string.Format("{0},{1}", stridComprobantes, maestra2.ID.ToString());
+                                }
+
                                 if (cfdiInfo != null)
                                 {
                                     qrBAL.BuildAndInsertQRCode(BookId, maestra2.ID, maestra2.Total, maestra2.TipoDeCambio, maestra2.VersionCFDI, cfdiInfo.SelloCFD, maestra2.RFCEmisor, maestra2.RFCReceptor, maestra2.uuid, 2);
@@ -921,7 +931,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                             }
                             else
                             {
-                                if (string.IsNullOrEmpty(cfdiInfo.SelloCFD))
+                                if (cfdiInfo == null || string.IsNullOrEmpty(cfdiInfo.SelloCFD))
                                 {
                                     iNullsqlcb++;
                                     continue;
@@ -952,7 +962,15 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     if (!string.IsNullOrEmpty(stridDocumentos))
                     {
                         var companyreport = new LORVAVEX.MINETRA.WinForms.eBook.CLS_Report();
-                        companyreport.PerformReport(this.ReportInfo.Id, parameter, 0);
+                        if (!string.IsNullOrEmpty(stridRecibos))
+                        {
+                            companyreport.PerformReport(reportBAL.GetReport(CurrentSettings.ReportNamegRecibos).Id, new ArrayList { stridRecibos }, 0);
+                        }
+
+                        if (!string.IsNullOrEmpty(stridComprobantes))
+                        {
+                            companyreport.PerformReport(reportBAL.GetReport(CurrentSettings.ReportNamegComprobante).Id, new ArrayList { stridComprobantes }, 0);
+                        }
 
                         qrBAL.DeleteQRCode(BookId, stridDocumentos);
                     }
@@ -1281,7 +1299,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                         // The page's old entries are removed first, so that re-selecting the same
                         // page does not store duplicate handles.
-                        foreach (DataRow row in permanenteFilasSeleccionadas.AsEnumerable().Where(rs => (int)rs["NumPagina"] == ctrL_Paginacion1.GetPageNumber()).ToList())
+                        foreach (DataRow row in permanenteFilasSeleccionadas.AsEnumerable().Where(rs => (int)rs["NumPagina"] == ctrL_Paginacion1.GetPageNumber() && (int)rs["Agrupacion"] == AgrupacionID).ToList())
                         {
                             permanenteFilasSeleccionadas.Rows.Remove(row);
                         }
@@ -1895,7 +1913,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     PROCNASA.Classes.CLS_PERMISOS permissions = permissionsBAL.GetUserPermissionsOverAuditaNet();
                     if (permissions != null)
                     {
-                        this.searchFilters1.UpdateUserPermissions(permissions, "AuditaNET");
+                        Invoke(new Action(() => this.searchFilters1.UpdateUserPermissions(permissions, "AuditaNET")));
                     }
                 }
 
@@ -1904,7 +1922,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     PROCNASA.Classes.CLS_PERMISOS permissions = permissionsBAL.GetUserPermissionsOverGuardata();
                     if (permissions != null)
                     {
-                        this.searchFilters1.UpdateUserPermissions(permissions, "Guardata");
+                        Invoke(new Action(() => this.searchFilters1.UpdateUserPermissions(permissions, "Guardata")));
                     }
                 }
             }
