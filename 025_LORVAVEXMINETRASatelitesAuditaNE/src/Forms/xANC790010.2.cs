@@ -67,9 +67,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
             // Removal has to come after the grouping above, or the longer rows' amounts would be
             // dropped from the sums. ToList fixes the set first, because removing rows while
-            // enumerating the table would throw. This removal ignores Origen and applies to every
-            // row in the table.
-            var rowsToRemove = maestraTable.AsEnumerable().Where(x => x.Field<string>("UUIDSAT").Length > 36).ToList();
+            // enumerating the table would throw. Only rows of the current Origen that have a
+            // 36-character partner row are removed.
+            var rowsToRemove = selected.Where(x => x.Field<string>("UUIDSAT").Length > 36 && selected.Any(p => p.Field<string>("UUIDSAT") == RightStr(x.Field<string>("UUIDSAT"), 36))).ToList();
             foreach (var item in rowsToRemove)
             {
                 maestraTable.Rows.Remove(item);
@@ -136,8 +136,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             }).ToList();
 
             // Removal must stay after the grouping so the merged rows' amounts are already
-            // counted. This also ignores Origen.
-            var rowsToRemove = maestraTable.AsEnumerable().Where(x => x.Field<string>("UUIDSAT").Length > 36).ToList();
+            // counted. Only rows of the current Origen with a 36-character partner row are removed.
+            var rowsToRemove = selected.Where(x => x.Field<string>("UUIDSAT").Length > 36 && selected.Any(p => p.Field<string>("UUIDSAT") == RightStr(x.Field<string>("UUIDSAT"), 36))).ToList();
             foreach (var item in rowsToRemove)
             {
                 maestraTable.Rows.Remove(item);
