@@ -226,13 +226,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                             // Summary gets two rows appended on every completed load, vigentes
                             // then cancelados. When more than three rows exist, the entries at
-                            // index 3 and then 2 are removed, highest index first so the second
+                            // index 1 and then 0 are removed, highest index first so the second
                             // removal still hits the intended row. Example: five entries before
-                            // trimming leave indices 0, 1 and 4 after both removals.
+                            // trimming leave indices 2, 3 and 4 after both removals.
                             if (this.Summary.Count > 3)
                             {
-                                this.Summary.RemoveAt(3);
-                                this.Summary.RemoveAt(2);
+                                this.Summary.RemoveAt(1);
+                                this.Summary.RemoveAt(0);
                             }
 
                             UpdateMainGridCaption();
