@@ -171,7 +171,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 			{
 				// Clears the checkmarks even after a failure or a cancelled dialog, so the user
 				// must reselect.
-				TempGridCheckMarkSelection.ClearSelection();
+				TempGridCheckMarkSelection?.ClearSelection();
 				bEnableEvents = true;
 				base.Cursor = Cursors.Default;
 				if (splashScreenManager1.IsSplashFormVisible)
