@@ -1333,6 +1333,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                         this.LoadingSplash.Hide();
                         MessageBox.Show(String.Format("El proceso terminó con error: {0}", e.Response.MssgError), "Información", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         this.bEnableEvents = true;
+                        this.CurrentConsulted = this.VigentesList.Count > 0;
+                        this.CanceledConsulted = this.CanceladosList.Count > 0;
+                        this.UIControl(true);
                         break;
                     case "MESSAGE":
                         this.SetProgramMessage(e.Response.StrValue);
