@@ -1220,6 +1220,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                         // bEnableEvents is restored here because this error path does not reach
                         // the finally block of the "FINISHED" case.
                         bEnableEvents = true;
+                        CurrentConsulted = VigentesList.Count > 0;
+                        CanceledConsulted = CanceladosList.Count > 0;
+                        UIControl(true);
                         break;
 
                     case "MESSAGE":
