@@ -170,9 +170,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                 // The search span is rounded to whole days, hours and minutes before dividing.
                 // Example: 30.6 days becomes 31, so every rate uses that rounded span.
-                decimal Divisor = Convert.ToDecimal(_duracionBusquedad.TotalDays.ToString("###"));
-                decimal DivisorH = Convert.ToDecimal(_duracionBusquedad.TotalHours.ToString("####"));
-                decimal DivisorM = Convert.ToDecimal(_duracionBusquedad.TotalMinutes.ToString("######"));
+                decimal Divisor = Math.Max(1m, Convert.ToDecimal(_duracionBusquedad.TotalDays.ToString("0")));
+                decimal DivisorH = Math.Max(1m, Convert.ToDecimal(_duracionBusquedad.TotalHours.ToString("0")));
+                decimal DivisorM = Math.Max(1m, Convert.ToDecimal(_duracionBusquedad.TotalMinutes.ToString("0")));
 
                 CategoryRow criteriaRow = new CategoryRow("Datos de Proceso");
                 criteriaRow.ChildRows.Add(CreateRowToVGrid("Fecha inicial", Convert.ToDateTime(_dtReporteResultados.Rows[0]["FhaIni"]).ToString("yyyy-MM-dd")));
@@ -478,9 +478,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 
                 decimal comprobantes = (decimal)_dtReporteResultados.AmountFind;
 
-                decimal Divisor = Convert.ToDecimal(_duracionBusquedad.TotalDays.ToString("###"));
-                decimal DivisorH = Convert.ToDecimal(_duracionBusquedad.TotalHours.ToString("####"));
-                decimal DivisorM = Convert.ToDecimal(_duracionBusquedad.TotalMinutes.ToString("######"));
+                decimal Divisor = Math.Max(1m, Convert.ToDecimal(_duracionBusquedad.TotalDays.ToString("0")));
+                decimal DivisorH = Math.Max(1m, Convert.ToDecimal(_duracionBusquedad.TotalHours.ToString("0")));
+                decimal DivisorM = Math.Max(1m, Convert.ToDecimal(_duracionBusquedad.TotalMinutes.ToString("0")));
 
                 CategoryRow criteriaRow = new CategoryRow("Datos de Proceso");
                 criteriaRow.ChildRows.Add(CreateRowToVGrid("Fecha inicial", _dtReporteResultados.InitialDate.ToString("yyyy-MM-dd")));
