@@ -352,7 +352,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     CargarEstructuraTabla();
                 }
 
-                File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), @"[^\r]\n", "").Replace("\n", " "));
+                File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), @"(?<!\r)\n", "").Replace("\n", " "));
 
                 string[] Lineas = File.ReadAllLines(path);
                 string[] Collection;

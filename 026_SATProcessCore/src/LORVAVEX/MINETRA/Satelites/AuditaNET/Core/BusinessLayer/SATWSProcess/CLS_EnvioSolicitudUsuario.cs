@@ -864,7 +864,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
             DataTable files = new DataTable();
             if (files.Columns.Count < 1) { CargarEstructuraTabla(files); }
             //Corrección de caracteres inusuales
-            File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), @"[^\r]\n", ""));
+            File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), @"(?<!\r)\n", ""));
             StreamReader archivo = new StreamReader(path);
 
             DataRow row;
@@ -1063,9 +1063,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
 
                 //(2) Guardar datos de descarga
                 CLS_Descarga_BAL DescargaBAL = new CLS_Descarga_BAL(_ConnectionString) { ConnectionString = _ConnectionString };
-                DescargaBAL.Save(DescargaInfo);
                 if (DescargaInfo != null)
                 {
+                    DescargaBAL.Save(DescargaInfo);
                     //(3) Extraer datos del paquete
                     ExtractFiles(DescargaInfo.RutaZip, DescargaInfo.NombreZip);
                 }
@@ -1075,7 +1075,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                 }
 
                 //Retornar la ruta del paquete descargado
-                return DescargaInfo.RutaZip;
+                return DescargaInfo?.RutaZip;
             }
             catch (Exception e)
             {
@@ -1539,6 +1539,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     {
                         break;
                     }
+                    Thread.Sleep(5000);
                 }
                 catch
                 {
@@ -1980,7 +1981,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                             Files.Columns.Add("TotalXmls", typeof(int));
                         }
 
-                        File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), @"[^\r]\n", ""));
+                        string contenido = File.ReadAllText(path);
+                        if (contenido.Contains("\r\n")) { File.WriteAllText(path, Regex.Replace(contenido, @"(?<!\r)\n", "")); }
                         using (StreamReader sr = new StreamReader(path))
                         {
                             DataRow row;
