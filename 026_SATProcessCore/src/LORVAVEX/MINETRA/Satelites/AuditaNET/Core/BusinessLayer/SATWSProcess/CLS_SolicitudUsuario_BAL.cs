@@ -273,10 +273,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
 
                         // This is integer division, so the percentage is truncated. For example,
                         // 37 imported out of 40 gives 3700 / 40 = 92. A TotalComprobantes of 0
-                        // with at least one import throws DivideByZeroException, which is wrapped
-                        // below.
-                        if (registers > 0)
-                            row["Avance"] = (registers * 100) / Convert.ToInt32(row["TotalComprobantes"]);
+                        // gives 100.
+                        var TotalComprobantes = Convert.ToInt32(row["TotalComprobantes"]);
+                        if (TotalComprobantes != 0)
+                            row["Avance"] = (registers * 100) / TotalComprobantes;
                         else
                             row["Avance"] = 100;
 
