@@ -308,8 +308,18 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                         storedVerificationInfo.IdsPaquete = VerificacionInfo.IdsPaquete;
                     }
 
-                    // This runs before CanUpdateDueChanges normalises nulls, so both Paquetes
-                    // lists must already be non-null at this point.
+                    // This runs before CanUpdateDueChanges normalises nulls, so null Paquetes
+                    // lists are replaced with empty ones here first.
+                    if (storedVerificationInfo.Paquetes == null)
+                    {
+                        storedVerificationInfo.Paquetes = new System.Collections.Generic.List<ConnectorSATCore.EntityObjects.Interfaces.IPaquete>();
+                    }
+
+                    if (VerificacionInfo.Paquetes == null)
+                    {
+                        VerificacionInfo.Paquetes = new System.Collections.Generic.List<ConnectorSATCore.EntityObjects.Interfaces.IPaquete>();
+                    }
+
                     if (!storedVerificationInfo.Paquetes.Any() && VerificacionInfo.Paquetes.Any())
                     {
                         storedVerificationInfo.Paquetes = VerificacionInfo.Paquetes;
@@ -353,9 +363,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
                     Result = updResult > 0 ? storedVerificationInfo.Id : 0;
                 }
 
-                // Detail rows are renumbered using the incoming object's packages, not the merged
-                // stored list.
-                return GetNumDoc(Result, VerificacionInfo);
+                // Detail rows are renumbered using the merged stored list when a stored row
+                // exists, otherwise the incoming object's packages.
+                return GetNumDoc(Result, storedVerificationInfo ?? VerificacionInfo);
 
                 #endregion Save in table for Solicitudes Control
             }
