@@ -17,7 +17,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
         {
             lock (_SolicitudesSat)
             {
-                if (_SolicitudesSat.Find(x => x.IdSolicitud.Equals(solicitudSat.IdSolicitud, System.StringComparison.OrdinalIgnoreCase)) is null)
+                if (_SolicitudesSat.Find(x => x.IdSolicitud != null && x.IdSolicitud.Equals(solicitudSat.IdSolicitud, System.StringComparison.OrdinalIgnoreCase)) is null)
                 {
                     _SolicitudesSat.Add(solicitudSat);
                 }
