@@ -24,8 +24,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 if (_SolicitudesSat != null)
                 {
                     // The duplicate check ignores case, so "ABC" and "abc" count as one request. A
-                    // null IdSolicitud on a stored entry would throw here.
-                    if (_SolicitudesSat.Find(x => x.IdSolicitud.Equals(solicitudSat.IdSolicitud, System.StringComparison.OrdinalIgnoreCase)) is null)
+                    // stored entry with a null IdSolicitud never counts as a duplicate.
+                    if (_SolicitudesSat.Find(x => x.IdSolicitud != null && x.IdSolicitud.Equals(solicitudSat.IdSolicitud, System.StringComparison.OrdinalIgnoreCase)) is null)
                     {
                         _SolicitudesSat.Add(solicitudSat);
                     }
