@@ -214,10 +214,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                     centralUserRequest.PorcentajeDescarga = 100;
                     centralUserRequest.CheckMetadatos = true;
                     centralUserRequest.DownloadedMetadata = true;
-                    // After a fallback, the total is only what scraping downloaded in this run.
+                    // The total counts every finished request, including those downloaded by scraping.
                     // For example, two finished requests with 300 each plus one expired request
-                    // scraped with 40 report 40, not 340.
-                    centralUserRequest.TotalComprobantes = canRetry ? webScrapingDownloads : completeRequests.Sum(x => x.NumeroCFDIs);
+                    // scraped with 40 report 640.
+                    centralUserRequest.TotalComprobantes = completeRequests.Sum(x => x.NumeroCFDIs);
                     // The method value is 1 when the scraping fallback ran and 0 otherwise.
                     centralUserRequest.DownloadMethod = (GlobalEnums.DownloadMethod)(canRetry ? 1 : 0);
                     centralUserRequest.DownloadType = GlobalEnums.DownloadType.DateRange;
