@@ -450,8 +450,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
 
         /// <summary>
         /// Marks each unfinished CFDI request as finished when no UUIDs are missing for its date
-        /// range and requesting RFC. Returns true only if every CFDI request was unfinished and is
-        /// now finished.
+        /// range and requesting RFC. Returns true only if some CFDI request was unfinished and
+        /// every CFDI request is now finished.
         /// </summary>
         private bool CompleteUserRequest(CLS_SolicitudUsuario_Info userRequest, ProjectSettings project)
         {
@@ -491,12 +491,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 }
             }
             // With no CFDI requests, or none unfinished, the result is false. Requests that were
-            // already finished make the counts differ, so, for example, 3 CFDI requests with 1
-            // already finished give 2 unfinished; even if both close, 3 is not 2 and the result is
-            // false.
+            // already finished count too, so, for example, 3 CFDI requests with 1 already finished
+            // give 2 unfinished; if both close, all 3 are finished and the result is true.
             if (cfdiRequests.Any() && unfinishedRequests.Any())
             {
-                return cfdiRequests.Count == unfinishedRequests.Count(x => x.EstatusAuditaNET == SolicitudSAT.Status.Finalizado);
+                return cfdiRequests.Count == cfdiRequests.Count(x => x.EstatusAuditaNET == SolicitudSAT.Status.Finalizado);
             }
             return false;
         }
