@@ -145,10 +145,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 // done.
                 if (requests.Any() && requestsUnCompleteRequests.Any())
                 {
-                    // Counts only the incomplete ones that were just finished against all CFDI
-                    // requests, so this is true only when every CFDI request had been incomplete
-                    // and each one reconciled on this pass.
-                    return requests.Count == requestsUnCompleteRequests.Count(x => x.EstatusAuditaNET == SolicitudSAT.Status.Finalizado);
+                    // Counts every finished CFDI request, including those finished earlier and
+                    // those reconciled on this pass, against all CFDI requests.
+                    return requests.Count == requests.Count(x => x.EstatusAuditaNET == SolicitudSAT.Status.Finalizado);
                 }
             }
 
