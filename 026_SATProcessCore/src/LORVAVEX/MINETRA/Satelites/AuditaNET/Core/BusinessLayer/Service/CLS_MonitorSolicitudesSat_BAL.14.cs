@@ -307,7 +307,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 projectSettings.CentralSolicitudUsuario_BAL.Save(currentUserRequest);
 
                 //Execute the daily squaring by invoice type (if it is a scheduled document/user request)
-                ExecuteDailySquaringByInvoiceType(userRequest, projectSettings);
+                ExecuteDailySquaringByInvoiceType(currentUserRequest, projectSettings);
             }
             catch (Exception ex)
             {
