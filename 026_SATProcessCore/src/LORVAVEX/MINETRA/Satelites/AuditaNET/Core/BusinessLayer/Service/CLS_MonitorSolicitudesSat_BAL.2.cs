@@ -411,13 +411,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
             {
                 //Esto se realiza para solicitudes descartadas y volver a descargarlas por Web Scraping
                 CLS_Solicitud_BAL Solicitud_BAL = Global.CLS_ServiceSettings.ProjectsMonitored[solicitud.ProjectId].Solicitud_BAL;
-                // When the request is already queued, the stored status is re-read. If it has left
-                // EnColaDescarga, the entry is taken off the queue so it can be re-added, for
-                // example as a web-scraping download.
+                // When the request is already queued, the stored status is re-read. If it is neither
+                // EnColaDescarga nor Descargando, the entry is taken off the queue so it can be
+                // re-added, for example as a web-scraping download.
                 if (Solicitud_BAL != null)
                 {
                     CLS_SolicitudInfo s = Solicitud_BAL.GetEntityObjectId(solicitud.IdSolicitud);
-                    if (s != null && s.EstatusAuditaNET != SolicitudSAT.Status.EnColaDescarga)
+                    if (s != null && s.EstatusAuditaNET != SolicitudSAT.Status.EnColaDescarga && s.EstatusAuditaNET != SolicitudSAT.Status.Descargando)
                     {
                         _DescargasPendientes.Remove(solicitud.IdSolicitud);
                         Global.Funciones.Log($"DownloadList [{solicitud.ProjectId}]: {_DescargasPendientes.Count(solicitud.ProjectId)} of {ConfigurationInfo.ParallelDownloads} requests in the list", "InternalLists");
