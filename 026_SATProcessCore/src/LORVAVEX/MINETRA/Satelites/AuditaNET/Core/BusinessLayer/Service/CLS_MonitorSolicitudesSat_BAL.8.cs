@@ -84,7 +84,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                             // CriterioDescarga null or 0 runs the default download synchronously
                             // in this loop. A value of 1 downloads by UUID on a background task.
                             // Any other value does nothing.
-                            if (DownloadCenterTemplateFields.CriterioDescarga == null || Convert.ToInt32(DownloadCenterTemplateFields.CriterioDescarga) == 0)
+                            if (DownloadCenterTemplateFields == null || DownloadCenterTemplateFields.CriterioDescarga == null || Convert.ToInt32(DownloadCenterTemplateFields.CriterioDescarga) == 0)
                                 this.DownloadDefaultSPDocuments(iSchedulingDocument, StandardSchedulingDocumentBal);
                             else if (Convert.ToInt32(DownloadCenterTemplateFields.CriterioDescarga) == 1)
                                 Task.Factory.StartNew(() =>
