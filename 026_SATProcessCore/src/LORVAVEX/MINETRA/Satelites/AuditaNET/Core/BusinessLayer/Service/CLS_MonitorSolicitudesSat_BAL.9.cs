@@ -117,6 +117,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                                 SchedulingCompanies.VerificationStatus = ListDownloadDocumentResult.All(x => x.Result) ? SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.FINISHED : SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.DOWNLOAD_ERROR;
 
                                 StandardSchedulingDocumentBal.SchedulingCompanies.UpdateStatus(SchedulingCompanies.Id, SchedulingCompanies.Status);
+                                if (SchedulingCompanies.Status == SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.DOWNLOAD_ERROR)
+                                {
+                                    throw new Exception("Uno o más documentos no se descargaron correctamente.");
+                                }
                                 SchedulingCompanies.Result = "Ok";
                             }
                             catch (Exception ex)
@@ -227,12 +231,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
             finally
             {
 
-                // This runs even when the try above threw. If Companies is null or empty, Average
-                // throws here and replaces the original exception, so the status already saved as
-                // DOWNLOAD_ERROR stays but the rest of this block is skipped.
-                SchedulingDocument.ProgressPorcentage = SchedulingDocument.Companies.Average(x => x.ProgressPorcentage);
-                SchedulingDocument.DownloadStatus = SchedulingDocument.Companies.All(x => x.DownloadStatus == SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.FINISHED) ? SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.FINISHED : SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.DOWNLOAD_ERROR;
-                SchedulingDocument.VerificationStatus = SchedulingDocument.Companies.All(x => x.VerificationStatus == SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.FINISHED) ? SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.FINISHED : SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.DOWNLOAD_ERROR;
+                // This runs even when the try above threw. If Companies is null or empty, the
+                // company aggregates are skipped and the rest of this block still runs.
+                if (SchedulingDocument.Companies != null && SchedulingDocument.Companies.Any())
+                {
+                    SchedulingDocument.ProgressPorcentage = SchedulingDocument.Companies.Average(x => x.ProgressPorcentage);
+                    SchedulingDocument.DownloadStatus = SchedulingDocument.Companies.All(x => x.DownloadStatus == SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.FINISHED) ? SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.FINISHED : SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.DOWNLOAD_ERROR;
+                    SchedulingDocument.VerificationStatus = SchedulingDocument.Companies.All(x => x.VerificationStatus == SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.FINISHED) ? SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.FINISHED : SATProcessCore.EntityObjects.Enums.DownloadCenter.eStatus.DOWNLOAD_ERROR;
+                }
 
                 StandardSchedulingDocumentBal.SaveSchedulingDocument(SchedulingDocument);
 
