@@ -235,7 +235,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
         private void Monitoring()
         {
             Funciones.Log("Monitoring... ", "inicio de servicio");
-            while (!MonitoringTokenSource.IsCancellationRequested)
+            CancellationToken monitoringToken = MonitoringTokenSource?.Token ?? new CancellationToken(true);
+            while (!monitoringToken.IsCancellationRequested)
             {
                 try
                 {
