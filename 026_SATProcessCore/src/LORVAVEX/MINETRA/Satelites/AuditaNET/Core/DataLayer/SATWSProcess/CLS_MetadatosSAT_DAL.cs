@@ -404,9 +404,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                     default:
                         throw new Exception("Tipo de comprobante no valido.");
                 }
-                // Dates are formatted with the current culture here, unlike the fixed formats used
-                // elsewhere in this class.
-                sqlQuery += string.Format("AND M.FechaEmision BETWEEN '{0}' AND '{1}'", FechaInicial, FechaFinal);
+                // Dates are formatted with the same fixed format used elsewhere in this class.
+                sqlQuery += string.Format("AND M.FechaEmision BETWEEN '{0:yyyy-MM-dd HH:mm:ss}' AND '{1:yyyy-MM-dd HH:mm:ss}'", FechaInicial, FechaFinal);
 
                 DataTable dtMetadata = SqlHelper.ExecuteDatatable(sqlQuery, ConnectionString);
 
@@ -639,10 +638,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                 sqlQuery.AppendLine("EstatusSAT = 'Cancelado', ");
                 sqlQuery.AppendLine(string.Format("FHA_CAMBIO = '{0:yyyy-MM-dd HH:mm:ss}', ", dtChangeDate));
                 sqlQuery.AppendLine("ULTIMOUSR = @UltimoUsr ");
-                // The UUID is concatenated inside SQL with wildcards on both sides, so any UUIDSAT
-                // that contains the given text matches. An empty UUID therefore matches every row
-                // that is not yet cancelled.
-                sqlQuery.AppendLine("WHERE UUIDSAT LIKE '%' + @UUID + '%'");
+                // The UUID is matched exactly, so only rows whose UUIDSAT equals the given value
+                // change.
+                sqlQuery.AppendLine("WHERE UUIDSAT = @UUID");
                 // The CanceladoSAT filter makes the update idempotent. Rows already cancelled keep
                 // their original dates and user, and they are not counted in the result.
                 sqlQuery.AppendLine("AND CanceladoSAT != 1");
@@ -673,7 +671,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                 sqlQuery.AppendLine("Estatus = 0, ");
                 sqlQuery.AppendLine(string.Format("FHA_CAMBIO = '{0:yyyy-MM-dd HH:mm:ss}', ", dtChangeDate));
                 sqlQuery.AppendLine("ULTIMOUSR = @UltimoUsr ");
-                // Unlike the master-table update, this one is an exact UUID match.
+                // Like the master-table update, this one is an exact UUID match.
                 sqlQuery.AppendLine("WHERE UUID = @UUID");
                 sqlQuery.AppendLine("AND");
                 // Only rows whose Estatus is not already 0 change. Calling twice does not
@@ -966,9 +964,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                     StringBuilder sqlQuery = new StringBuilder();
 
                     sqlQuery.AppendLine("SELECT * FROM " + HeaderTablename + " WHERE FechaEmision >= '" + InitialDate.ToString("yyyy-MM-dd") + "'");
-                    // The upper bound is the date at midnight, so with a time-typed column only
-                    // FinalDate 00:00:00 is included from the last day.
-                    sqlQuery.AppendLine("AND FechaEmision <= '" + FinalDate.ToString("yyyy-MM-dd") + "' AND NUM_DOC > 0");
+                    // The upper bound is the day after FinalDate with <, so all of FinalDate is
+                    // included.
+                    sqlQuery.AppendLine("AND FechaEmision < '" + FinalDate.AddDays(1).ToString("yyyy-MM-dd") + "' AND NUM_DOC > 0");
                     sqlQuery.AppendLine("ORDER BY FechaEmision");
 
 
