@@ -734,7 +734,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
 					query.AppendLine("");
 					// The 's' format gives yyyy-MM-ddTHH:mm:ss, which SQL Server reads the same
 					// way under any language setting. BETWEEN includes both ends.
-					query.AppendLine(string.Format(@"SELECT UUIDSAT INTO #GMASTER FROM gMaestraSAT WHERE FECHAFACTURACIONSAT BETWEEN '{0:s}' AND '{1:s}'", FechaInicial, FechaFinal));
+					query.AppendLine(string.Format(@"SELECT UUIDSAT INTO #GMASTER FROM {2} WHERE FECHAFACTURACIONSAT BETWEEN '{0:s}' AND '{1:s}'", FechaInicial, FechaFinal, auditanetHeaderTable));
 					switch (TipoComprobante)
 					{
 						// Type 0 keeps documents issued by the company. Type 1 keeps those it
@@ -1465,7 +1465,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
 			}
 			catch (Exception)
 			{
-				return null;
+				throw;
 			}
 		}
 
