@@ -115,7 +115,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                     sb.AppendLine("set @idsolicitud='"+ EscapeSqlValue(idsolicitud) + "'");
                     // Copies the matching rows into a session temp table. It is dropped at the end
                     // of the batch so the next call on a pooled connection can create it again.
-                    sb.AppendLine("select NUM_DOC, idsolicitud,accion,estatusA,estatusN,resultado,Fecha,intentos,encola,codigo,mensaje  into #control from "+HeaderTableName+" where idsolicitud=@idsolicitud and estatusA=@estatus");
+                    sb.AppendLine("select NUM_DOC, idsolicitud,idSolicitudUsuario,accion,estatusA,estatusN,resultado,Fecha,intentos,encola,codigo,mensaje,InsertDate,UpdateDate,FHA_ALTA,FHA_CAMBIO  into #control from "+HeaderTableName+" where idsolicitud=@idsolicitud and estatusA=@estatus");
                     // With no matches, the else branch still selects from the empty temp table, so
                     // a result set with zero rows comes back and the method returns null.
                     sb.AppendLine("if(select COUNT(idsolicitud) from #control)>0");
@@ -124,7 +124,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                     sb.AppendLine("begin");
                     // A positive attempt count only advances the counter, so the loop can end
                     // without selecting anything.
-                    sb.AppendLine("if(select intentos from #control)>0");
+                    sb.AppendLine("if(select top 1 intentos from #control order by NUM_DOC)>0");
                     sb.AppendLine("begin");
                     sb.AppendLine("set @i=@i+1");
                     sb.AppendLine("end");
@@ -156,8 +156,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
 
         /// <summary>
         /// Same batch as getEntityEstatus, but it filters on the user request id
-        /// (idSolicitudUsuario) instead of the tax authority request id, and it also selects
-        /// idSolicitudUsuario.
+        /// (idSolicitudUsuario) instead of the tax authority request id.
         /// </summary>
         public CLS_controlsolicitudInfo GetControlSolicitudInfo(string idsolicitud, int estatus)
         {
@@ -172,12 +171,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                     sb.AppendLine("set @i=0");
                     sb.AppendLine(string.Format("set @estatus='{0}'", estatus));
                     sb.AppendLine("set @idsolicitud='" + EscapeSqlValue(idsolicitud) + "'");
-                    sb.AppendLine("select NUM_DOC, idsolicitud,idSolicitudUsuario,accion,estatusA,estatusN,resultado,Fecha,intentos,encola,codigo,mensaje  into #control from " + HeaderTableName + " where idSolicitudUsuario=@idsolicitud and estatusA=@estatus");
+                    sb.AppendLine("select NUM_DOC, idsolicitud,idSolicitudUsuario,accion,estatusA,estatusN,resultado,Fecha,intentos,encola,codigo,mensaje,InsertDate,UpdateDate,FHA_ALTA,FHA_CAMBIO  into #control from " + HeaderTableName + " where idSolicitudUsuario=@idsolicitud and estatusA=@estatus");
                     sb.AppendLine("if(select COUNT(idSolicitudUsuario) from #control)>0");
                     sb.AppendLine("begin");
                     sb.AppendLine("while @i<(select COUNT(idSolicitudUsuario) from #control)");
                     sb.AppendLine("begin");
-                    sb.AppendLine("if(select intentos from #control)>0");
+                    sb.AppendLine("if(select top 1 intentos from #control order by NUM_DOC)>0");
                     sb.AppendLine("begin");
                     sb.AppendLine("set @i=@i+1");
                     sb.AppendLine("end");
