@@ -443,9 +443,13 @@ namespace SATProcessCore.BusinessLayer
             // The index names are kept in a table variable before any DROP, because after the
             // drops sys.indexes no longer lists them and the second pass would have nothing to
             // rebuild.
-            m_Query.AppendLine("        DECLARE @Indexes TABLE (IndexName NVARCHAR(128));");
+            m_Query.AppendLine("        DECLARE @Indexes TABLE (IndexName NVARCHAR(128), IndexDef NVARCHAR(MAX));");
+            m_Query.AppendLine("        DECLARE @CurrentIndexDef NVARCHAR(MAX);");
             m_Query.AppendLine("        INSERT INTO @Indexes");
-            m_Query.AppendLine("        SELECT i.name");
+            m_Query.AppendLine("        SELECT i.name, 'CREATE ' + CASE WHEN i.is_unique = 1 THEN 'UNIQUE ' ELSE '' END + i.type_desc + ' INDEX ' + QUOTENAME(i.name) + ' ON ' + QUOTENAME(OBJECT_SCHEMA_NAME(i.object_id)) + '.' + QUOTENAME(OBJECT_NAME(i.object_id))");
+            m_Query.AppendLine("            + ' (' + STUFF((SELECT ', ' + QUOTENAME(c.name) + CASE WHEN k.is_descending_key = 1 THEN ' DESC' ELSE ' ASC' END FROM sys.index_columns k INNER JOIN sys.columns c ON c.object_id = k.object_id AND c.column_id = k.column_id WHERE k.object_id = i.object_id AND k.index_id = i.index_id AND k.is_included_column = 0 ORDER BY k.key_ordinal FOR XML PATH('')), 1, 2, '') + ')'");
+            m_Query.AppendLine("            + ISNULL(' INCLUDE (' + STUFF((SELECT ', ' + QUOTENAME(c.name) FROM sys.index_columns k INNER JOIN sys.columns c ON c.object_id = k.object_id AND c.column_id = k.column_id WHERE k.object_id = i.object_id AND k.index_id = i.index_id AND k.is_included_column = 1 FOR XML PATH('')), 1, 2, '') + ')', '')");
+            m_Query.AppendLine("            + ISNULL(' WHERE ' + i.filter_definition, '')");
             m_Query.AppendLine("        FROM sys.indexes i");
             m_Query.AppendLine("        INNER JOIN sys.index_columns ic ON i.object_id = ic.object_id AND i.index_id = ic.index_id");
             m_Query.AppendLine("        WHERE ic.column_id = COLUMNPROPERTY(OBJECT_ID(@tableName), 'NUM_DOC', 'ColumnId')");
@@ -470,16 +474,15 @@ namespace SATProcessCore.BusinessLayer
             //Al final CREAR los índices
             m_Query.AppendLine("        EXEC('ALTER TABLE ' + @tableName + ' ALTER COLUMN NUM_DOC numeric(18,0);');");
 
-            m_Query.AppendLine("        SET @IndexCursor = CURSOR FOR SELECT IndexName FROM @Indexes;");
+            m_Query.AppendLine("        SET @IndexCursor = CURSOR FOR SELECT IndexDef FROM @Indexes;");
             m_Query.AppendLine("        OPEN @IndexCursor;");
 
-            m_Query.AppendLine("        FETCH NEXT FROM @IndexCursor INTO @CurrentIndex;");
+            m_Query.AppendLine("        FETCH NEXT FROM @IndexCursor INTO @CurrentIndexDef;");
             m_Query.AppendLine("        WHILE @@FETCH_STATUS = 0 BEGIN");            
-            m_Query.AppendLine("            EXEC('CREATE NONCLUSTERED INDEX ' + @CurrentIndex + ' ON ' + @tableName + ' (NUM_DOC ASC);');");
-            // Every index found on NUM_DOC is recreated as a single-column nonclustered index on
-            // NUM_DOC alone, so any other key columns, included columns, uniqueness or clustering
-            // the original index had are not carried over.
-            m_Query.AppendLine("            FETCH NEXT FROM @IndexCursor INTO @CurrentIndex;");
+            m_Query.AppendLine("            EXEC(@CurrentIndexDef);");
+            // Every index found on NUM_DOC is recreated from the definition saved before the drop,
+            // keeping its key columns, included columns, filter, uniqueness and clustering.
+            m_Query.AppendLine("            FETCH NEXT FROM @IndexCursor INTO @CurrentIndexDef;");
             m_Query.AppendLine("        END");
 
             m_Query.AppendLine("        CLOSE @IndexCursor;");
