@@ -467,8 +467,8 @@ namespace SATProcessCore.BusinessLayer
 
                         // On days 1–3 the squaring covers the previous two whole months. For
                         // example, on March 2 it runs from January 1 00:00 to February 28/29
-                        // 23:59:59. Errors are swallowed here, and the message below is always the
-                        // fixed "first 3 days" text.
+                        // 23:59:59. An error is kept in the metadata result string, and the message
+                        // below is always the fixed "first 3 days" text.
                         if (currentDate.Day <= 3)
                         {
                             try
@@ -484,12 +484,12 @@ namespace SATProcessCore.BusinessLayer
                                 CLS_CFDIsFaltantesBAL cfdisFaltantesBAL = new CLS_CFDIsFaltantesBAL(ConnectionString);
                                 successfullCFDIDailySquare = cfdisFaltantesBAL.ImportarCFDIsFaltantes(metadataSquareStartDate, metadataSquareEndDate, projectRfc, ConnectionString, ProjectInfo.Id);
                             }
-                            catch
+                            catch (Exception ex)
                             {
-
+                                successfullMetadataDailySquare = ex.Message;
                             }
-                            // An empty result string means no error. If an exception occurs before
-                            // either import returns, both strings keep their empty initial value.
+                            // An empty result string means no error. If an exception occurs, its
+                            // message makes the metadata result non-empty.
                             DetailInfo.Success = string.IsNullOrWhiteSpace(successfullMetadataDailySquare) && string.IsNullOrWhiteSpace(successfullCFDIDailySquare);
                             DetailInfo.Message = "Por convención, no se puede realizar el cuadre diario de los primeros 3 dias del mes en curso.";
                             bitacoraInfo.Detalles.Add(DetailInfo);
@@ -646,6 +646,8 @@ namespace SATProcessCore.BusinessLayer
 
                     foreach (Project project in projectPermission.Projects)
                     {
+                        try
+                        {
                         var projectSettings = Global.CLS_ServiceSettings.DownloadParametersByProjectId(project.Id);
                         // A project without download parameters gets a limit of 10000.
                         int downloadLimit = projectSettings?.LimiteCfdi ?? 10000;
@@ -968,6 +970,20 @@ namespace SATProcessCore.BusinessLayer
                                     generalInfo.Detalles.Add(detailInfo);
                                 }
                             }
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            generalInfo.Detalles.Add(new CLS_Bitacora_Info()
+                            {
+                                GroupName = "Detalle",
+                                ExecutionDate = DateTime.Now,
+                                ScheduledTaskKey = scheduledTaskKey,
+                                ExecutionKey = this.CurrentExecutionKey,
+                                IdProject = project.Id,
+                                Success = false,
+                                Message = ex.Message
+                            });
                         }
                     }
                 }
