@@ -514,7 +514,7 @@ namespace SATProcessCore.BusinessLayer
 
             // The unique name is compared case-insensitively. The entry "SPOPOP0050" is removed if
             // present; it is not recreated in VerifySATProcessMenu.
-            CLS_MenuInfo subMenu = menues?.Find(x => { return x.UniqueName.Equals("SPOPOP0050", StringComparison.OrdinalIgnoreCase); });
+            CLS_MenuInfo subMenu = menues?.Find(x => { return string.Equals(x.UniqueName, "SPOPOP0050", StringComparison.OrdinalIgnoreCase); });
 
             if (subMenu != null)
             {
