@@ -48,6 +48,10 @@ namespace SATProcessCore.BusinessLayer.Configuration.InvoiceVolume.Services
                     {
                         int projectId = project.Id;
                         CLS_CompaniaInfo companyInfo = customerProjectsDal.findCustomerByProject(projectId);
+                        if (companyInfo == null)
+                        {
+                            continue;
+                        }
                         String companyRfc = companyInfo.Rfc;
                         String companyName = companyInfo.RazonSocial;
 
@@ -103,7 +107,7 @@ namespace SATProcessCore.BusinessLayer.Configuration.InvoiceVolume.Services
                     // A client is removed only if its (project, RFC, name) tuple matches no
                     // project and its RFC matches no company, compared case-insensitively.
                     var customersToRemove =  customers != null ? customers.Where(c => !projectIdentifiers.Contains((c.ProjectId, c.Rfc, c.Nombre))
-                                            && !companies.Any(company => string.Equals(company.Rfc, c.Rfc, StringComparison.OrdinalIgnoreCase)))
+                                            && !companies.Any(company => company != null && string.Equals(company.Rfc, c.Rfc, StringComparison.OrdinalIgnoreCase)))
                                             .ToList() : null;
                     
                     if (customersToRemove.Count > 0)
@@ -120,7 +124,11 @@ namespace SATProcessCore.BusinessLayer.Configuration.InvoiceVolume.Services
                         foreach ((int id, string rfc, string name) project in projectIdentifiers)
                         {
                             int projectId = project.id;
-                            CLS_CompaniaInfo customer = companies?.Find(x => x.Rfc.Equals(project.rfc, StringComparison.OrdinalIgnoreCase));
+                            CLS_CompaniaInfo customer = companies?.Find(x => x?.Rfc != null && x.Rfc.Equals(project.rfc, StringComparison.OrdinalIgnoreCase));
+                            if (customer == null)
+                            {
+                                continue;
+                            }
                             String companyRfc = customer.Rfc;
                             String companyName = customer.RazonSocial;
 
