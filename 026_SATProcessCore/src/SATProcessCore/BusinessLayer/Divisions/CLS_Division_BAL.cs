@@ -273,7 +273,7 @@ namespace SATProcessCore.BusinessLayer.Divisions
                 {
                     // The total covers every request in process for the project, so one large
                     // request can push all requests of this batch onto the web service.
-                    if (totalToDownload >= webScrapigLimit)
+                    if (totalToDownload >= webScrapigLimit || !x.ByWebScraping)
                     {
                         x.ByWebScraping = false;
                         if (!string.IsNullOrWhiteSpace(x.IdSolicitud)) { x.IdSolicitud = string.Empty; }
