@@ -58,8 +58,7 @@ namespace SATProcessCore.BusinessLayer.DownloadCenter
                 StandardSchedulingDocumentBal.SchedulingDocument.UpdateStatus(SchedulingDocument.Id, SchedulingDocument.Status);
 
                 // This throw is caught by the outer catch, but the finally block still runs; with
-                // a null Companies list, its Average call throws a NullReferenceException that
-                // leaves the method.
+                // a null or empty Companies list, it skips the recalculation and only saves the job.
                 if (SchedulingDocument.Companies == null || SchedulingDocument.Companies.Count() <= 0)
                 {
                     throw new Exception("No se seleccionaron las compañías para la descarga de documentos.");
@@ -104,8 +103,8 @@ namespace SATProcessCore.BusinessLayer.DownloadCenter
                     SchedulingCompany.Status = DownloadResult.All(x => x.Result) ? eStatus.FINISHED : eStatus.PARTIAL_FINISHED;
                     // Percentage of successful results, for example 3 of 4 gives 75.00. If no
                     // UUIDs are pending, the list is empty: All() returns true, so the status is
-                    // FINISHED, but 0/0.0 gives NaN here.
-                    SchedulingCompany.ProgressPorcentage = Math.Round(DownloadResult.Count(x => x.Result) / (double)DownloadResult.Count * 100, 2);
+                    // FINISHED, and the progress is set to 100.
+                    SchedulingCompany.ProgressPorcentage = DownloadResult.Count == 0 ? 100 : Math.Round(DownloadResult.Count(x => x.Result) / (double)DownloadResult.Count * 100, 2);
                     SchedulingCompany.DownloadStatus = DownloadResult.All(x => x.Result) ? eStatus.FINISHED : eStatus.PARTIAL_FINISHED;
                     SchedulingCompany.VerificationStatus = DownloadResult.All(x => x.Result) ? eStatus.FINISHED : eStatus.PARTIAL_FINISHED;
                     SchedulingCompany.Information = SchedulingCompany.Status == eStatus.FINISHED ? "UUIDs procesados correctamente." : $"No se pudieron procesar {DownloadResult.Count(x => !x.Result)} de {DownloadResult.Count} UUIDs.";
@@ -136,17 +135,20 @@ namespace SATProcessCore.BusinessLayer.DownloadCenter
             }
             finally
             {
-                // The job's progress is the plain average over all companies, including ones this
-                // run did not process.
-                SchedulingDocument.ProgressPorcentage = SchedulingDocument.Companies.Average(x => x.ProgressPorcentage);
-                SchedulingDocument.Status = SchedulingDocument.Companies.All(x => x.DownloadStatus == eStatus.FINISHED) ? eStatus.FINISHED : eStatus.PARTIAL_FINISHED;
-                SchedulingDocument.DownloadStatus = SchedulingDocument.Companies.All(x => x.DownloadStatus == eStatus.FINISHED) ? eStatus.FINISHED : eStatus.PARTIAL_FINISHED;
-                SchedulingDocument.VerificationStatus = SchedulingDocument.Companies.All(x => x.VerificationStatus == eStatus.FINISHED) ? eStatus.FINISHED : eStatus.PARTIAL_FINISHED;
-                // Information is only replaced when every company is FINISHED; otherwise the text
-                // set at the start of the method stays.
-                if (SchedulingDocument.Companies.All(x => x.Status == eStatus.FINISHED))
+                if (SchedulingDocument.Companies != null && SchedulingDocument.Companies.Any())
                 {
-                    SchedulingDocument.Information = "Descarga finalizada correctamente.";
+                    // The job's progress is the plain average over all companies, including ones this
+                    // run did not process.
+                    SchedulingDocument.ProgressPorcentage = SchedulingDocument.Companies.Average(x => x.ProgressPorcentage);
+                    SchedulingDocument.Status = SchedulingDocument.Companies.All(x => x.DownloadStatus == eStatus.FINISHED) ? eStatus.FINISHED : eStatus.PARTIAL_FINISHED;
+                    SchedulingDocument.DownloadStatus = SchedulingDocument.Companies.All(x => x.DownloadStatus == eStatus.FINISHED) ? eStatus.FINISHED : eStatus.PARTIAL_FINISHED;
+                    SchedulingDocument.VerificationStatus = SchedulingDocument.Companies.All(x => x.VerificationStatus == eStatus.FINISHED) ? eStatus.FINISHED : eStatus.PARTIAL_FINISHED;
+                    // Information is only replaced when every company is FINISHED; otherwise the text
+                    // set at the start of the method stays.
+                    if (SchedulingDocument.Companies.All(x => x.Status == eStatus.FINISHED))
+                    {
+                        SchedulingDocument.Information = "Descarga finalizada correctamente.";
+                    }
                 }
                 StandardSchedulingDocumentBal.SaveSchedulingDocument(SchedulingDocument);
             }
