@@ -699,7 +699,7 @@ namespace SATProcessCore.BusinessLayer.DownloadCenter
                 // Check if all request of the rescheduled document are rescheduled or completed.
                 foreach (SchedulCompany scComp in scheduledDocument.Companies)
                 {
-                    var project = Permissions.GetProjectById(userRequest.IdProject, "");
+                    var project = Permissions.GetProjectById(scComp.CompanyId, "");
 
                     if (project != null)
                     {
