@@ -184,6 +184,7 @@ namespace SATProcessCore.BusinessLayer.DownloadCenter
                         DefaultDaysOfMonth = new int[]{ 7 },
                         DefaultExecutionTime = new DateTime(2000,1,1,15,0,0),
                         DefaultData = "Dia(s)|Semana(s)|Mes(es)|Año(s)",
+                        DefaultVoucherType = "2",
                         ScheduledDocumentTaskVersion = "1.0.0.0"
                     },
                 };
