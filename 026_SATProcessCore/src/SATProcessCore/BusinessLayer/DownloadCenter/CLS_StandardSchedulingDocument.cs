@@ -1652,6 +1652,10 @@ namespace SATProcessCore.BusinessLayer.DownloadCenter
                 // Finished companies are not carried over. Every remaining company is reset, and
                 // its Id is set to 0 so it is inserted under the new document.
                 list.RemoveAll(x => x.Status == eStatus.FINISHED);
+                if (list.Count == 0)
+                {
+                    return 0;
+                }
 
                 System.Text.StringBuilder strProjects = new System.Text.StringBuilder();
                 foreach (var schedulingCompany in list)
@@ -2737,13 +2741,15 @@ namespace SATProcessCore.BusinessLayer.DownloadCenter
 
                     var processedDateRanges = SplitDateRangesByDay(splitByDay, document.Manual, dateRange);
 
+                    listado.Clear();
+
                     foreach (RequestRange dateR in processedDateRanges)
                     {
                         CLS_SolicitudUsuario_Info sol = CreateUserRequest(document, dateR, project.Id, metadataRequest);
                         sol.TipoComprobante = iTipoComprobante;
                         sol.NombreProyecto = !string.IsNullOrWhiteSpace(compania.RazonSocial) ? compania.RazonSocial : compania.NombreComercial;
-                        // The list is built up across projects and is not cleared, so requests
-                        // from earlier projects are sent again with each later project.
+                        // The list is cleared for each project, so only this project's requests
+                        // are sent.
                         listado.Add(sol);
                     }
 
