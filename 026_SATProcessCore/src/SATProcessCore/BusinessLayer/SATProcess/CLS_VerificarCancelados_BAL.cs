@@ -247,11 +247,23 @@ namespace SATProcessCore.BusinessLayer.SATProcess
 
                         // Each project runs on its own long-running task, so projects can be
                         // checked at the same time. If the token is already cancelled, the task
-                        // never starts and Executing stays saved as true.
+                        // never starts and the Executing flag is cleared again.
                         Task.Factory.StartNew(() =>
                         {
                             SolicitarMetadatosCancelados(iproject, exec_bal, exec_info);
-                        }, MonitoringTokenSource.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+                        }, MonitoringTokenSource.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default)
+                        .ContinueWith(t =>
+                        {
+                            try
+                            {
+                                exec_info.Executing = false;
+                                exec_bal.SaveFile(exec_info);
+                            }
+                            catch (Exception ex)
+                            {
+                                Funciones.Log("Verificación de cancelados: " + ex.Message, EventLogEntryType.Error);
+                            }
+                        }, TaskContinuationOptions.OnlyOnCanceled);
                     }
                     catch (Exception ex)
                     {
@@ -294,7 +306,8 @@ namespace SATProcessCore.BusinessLayer.SATProcess
                     var EndDateValue = Convert.ToDateTime(dr["EndDate"]);
                     try
                     {
-                        VerificarCancelados(project, StartDateValue, EndDateValue, CLS_SatCfdiDiarioInfo.Tipo.Emitidos);
+                        var error = VerificarCancelados(project, StartDateValue, EndDateValue, CLS_SatCfdiDiarioInfo.Tipo.Emitidos);
+                        if (!string.IsNullOrEmpty(error)) throw new Exception(error);
                     }
                     catch (Exception ex)
                     {
@@ -303,7 +316,8 @@ namespace SATProcessCore.BusinessLayer.SATProcess
 
                     try
                     {
-                        VerificarCancelados(project, StartDateValue, EndDateValue, CLS_SatCfdiDiarioInfo.Tipo.Recibidos);
+                        var error = VerificarCancelados(project, StartDateValue, EndDateValue, CLS_SatCfdiDiarioInfo.Tipo.Recibidos);
+                        if (!string.IsNullOrEmpty(error)) throw new Exception(error);
                     }
                     catch (Exception ex)
                     {
@@ -430,7 +444,8 @@ namespace SATProcessCore.BusinessLayer.SATProcess
                         try
                         {
                             callBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "SHOWLOADING", MssgGral = "Verificando emitidos cancelados", MssgDet = $"Fechas: {StartDateValue.ToShortDateString()} - {EndDateValue.ToShortDateString()}" });
-                            VerificarCancelados(ip, StartDateValue, EndDateValue, CLS_SatCfdiDiarioInfo.Tipo.Emitidos);
+                            var error = VerificarCancelados(ip, StartDateValue, EndDateValue, CLS_SatCfdiDiarioInfo.Tipo.Emitidos);
+                            if (!string.IsNullOrEmpty(error)) throw new Exception(error);
                         }
                         catch (Exception ex)
                         {
@@ -440,7 +455,8 @@ namespace SATProcessCore.BusinessLayer.SATProcess
                         try
                         {
                             callBack.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "SHOWLOADING", MssgGral = "Verificando recibidos cancelados", MssgDet = $"Fechas: {StartDateValue.ToShortDateString()} - {EndDateValue.ToShortDateString()}" });
-                            VerificarCancelados(ip, StartDateValue, EndDateValue, CLS_SatCfdiDiarioInfo.Tipo.Recibidos);
+                            var error = VerificarCancelados(ip, StartDateValue, EndDateValue, CLS_SatCfdiDiarioInfo.Tipo.Recibidos);
+                            if (!string.IsNullOrEmpty(error)) throw new Exception(error);
                         }
                         catch (Exception ex)
                         {
