@@ -534,9 +534,9 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
         }
 
         /// <summary>
-        /// The loop retries forever on any exception, not just timeouts: a timeout waits 5 seconds
-        /// first, and any other error retries at once. A failure that keeps happening therefore
-        /// blocks the calling thread indefinitely.
+        /// The loop retries forever on a timeout, waiting 5 seconds first, and any other error is
+        /// rethrown to the caller. A timeout that keeps happening therefore blocks the calling
+        /// thread indefinitely.
         /// </summary>
         public int Save(CLS_SolicitudInfo SolicitudInfo)
         {
@@ -585,8 +585,9 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                     if (SolicitudDAL.SQLFunctions.IsATimeOut(ex.Message))
                     {
                         System.Threading.Thread.Sleep(5000);
+                        continue;
                     }
-                    continue;
+                    throw;
                 }
             }
         }
@@ -1127,6 +1128,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                         {
                             iSolicitud.Sent = true;
                             iSolicitud.Verified = true;
+                            counter++;
                             continue;
                         }
                         else if (iSolicitud.NumVerificaciones >= MaxVerifications)
@@ -1141,6 +1143,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                             SolicitudUsuarioBAL.Save(solicitudUsuario);
 
                             SendAlert(iSolicitud,MaxVerifications);
+                            counter++;
                             continue;
                         }
                         // A blank CodEstatus means the request was never sent to the SAT, so it is
@@ -1298,7 +1301,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                 ExecuteVerificacionMetadatos(ListSolicitudSAT,RFC);
                 Download_Metadatos(ListSolicitudSAT, SolicitudUsuario, progreso);
 
-                foreach (CLS_SolicitudInfo requestSAT in ListSolicitudSAT)
+                foreach (CLS_SolicitudInfo requestSAT in ListSolicitudSAT.ToList())
                 {
                     if (requestSAT.Imported)
                     {
@@ -1312,9 +1315,9 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                         bool IsValid = true;
                         foreach (Diario IDiario in DiaList)
                         {
-                            // FindAll returns an empty list, never null, so this condition is
-                            // never true and every imported request is marked valid.
-                            if (satCfdiDiarioInfos != null && satCfdiDiarioInfos.FindAll(x => x.Fecha == IDiario.Fecha) == null)
+                            // A day with no daily summary row adds a new metadata request, and
+                            // this request is not marked valid.
+                            if (satCfdiDiarioInfos != null && !satCfdiDiarioInfos.Exists(x => x.Fecha == IDiario.Fecha))
                             {
                                 CLS_SolicitudInfo SolicitudSAT = new CLS_SolicitudInfo();
                                 SolicitudSAT = BuildSolicitudSAT(SolicitudUsuario, RFC, "Metadatos");
@@ -1836,14 +1839,14 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
 
                 foreach (CLS_EnvioSolicitudUsuario.Rango Rango in ListRangos)
                 {
-                    // Each range is saved with the user's full date range, not with Rango.Inicial
-                    // and Rango.Final, so every request created here covers the same period.
+                    // Each range is saved with its own Rango.Inicial and Rango.Final, so every
+                    // request created here covers one part of the period.
                     CLS_SolicitudInfo SolicitudSAT = new CLS_SolicitudInfo()
                     {
                         IdSolicitudUsuario = SolicitudUsuario.IdInterno,
                         FechaSolicitud = SolicitudUsuario.Fecha,
-                        FechaInicial = SolicitudUsuario.FechaInicial,
-                        FechaFinal = SolicitudUsuario.FechaFinal,
+                        FechaInicial = Rango.Inicial,
+                        FechaFinal = Rango.Final,
                         RFCSolicitante = RFC,
                         RFCEmisor = SolicitudUsuario.TipoComprobante == LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info.Tipo_Comprobante.Emitidos ? RFC : "",
                         RFCReceptor = SolicitudUsuario.TipoComprobante == LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info.Tipo_Comprobante.Recibidos ? RFC : "",
