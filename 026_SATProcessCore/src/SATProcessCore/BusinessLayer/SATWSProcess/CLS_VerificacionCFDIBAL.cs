@@ -271,7 +271,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                     // backup days, it ends on January 31 at 00:00.
                     if (DateTime.Now.Day < DiasRespaldo)
                     {
-                        var FechaInicialMes = new DateTime(DateTime.Now.Year, DateTime.Now.AddMonths(-1).Month, 1);
+                        var FechaInicialMes = new DateTime(DateTime.Now.AddMonths(-1).Year, DateTime.Now.AddMonths(-1).Month, 1);
                         FechaFinal = FechaInicialMes.AddDays(-1);
                     }
                     else
@@ -297,10 +297,10 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
             try
             {
                 //Validaciones
-                if (Anio > DateTime.Now.Year || Mes > DateTime.Now.Month)
+                if (Anio > DateTime.Now.Year || (Anio == DateTime.Now.Year && Mes > DateTime.Now.Month))
                     throw new Exception("El Año o Mes no puede ser mayor a la fecha actual");
 
-                if (Mes == DateTime.Now.Month)
+                if (Anio == DateTime.Now.Year && Mes == DateTime.Now.Month)
                     throw new Exception("El mes no puede ser igual al mes actual");
 
                 FechaInicial = new DateTime(Anio, Mes, 1);
@@ -694,8 +694,8 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                 }
 
                 DateTime startDate = Global.Funciones.GetDateTimeNow();
-                TimeSpan ts = CentralUserRequest.ProcessingStartDate - startDate;
-                if (ts.Hours >= 72)
+                TimeSpan ts = startDate - CentralUserRequest.ProcessingStartDate;
+                if (ts.TotalHours >= 72)
                 {
                     cancelReschedule = true;
                     throw new Exception("Tiempo máximo de verificación alcanzado (mayor o igual a 3 días).");
