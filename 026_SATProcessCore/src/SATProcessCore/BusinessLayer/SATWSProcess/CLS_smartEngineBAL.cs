@@ -1849,6 +1849,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                 if (CanStopUserRequest(solicitudInfoSAT))
                 {
                     CLS_SolicitudUsuario_Info oSolicitudUsuarioInfo = solicitudUsuarioBAL.getSolicitudUsuarioInfobyId(solicitudInfoSAT.IdSolicitudUsuario);
+                    bool yaDetenido = oSolicitudUsuarioInfo.EstatusSolicitud == LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info.Estatus_Solicitud.Detenido;
                     if (oSolicitudUsuarioInfo.EstatusSolicitud != LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info.Estatus_Solicitud.Detenido)
                     {
                         oSolicitudUsuarioInfo.EstatusSolicitud = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info.Estatus_Solicitud.Detenido;
@@ -1856,7 +1857,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                         solicitudUsuarioBAL.Save(oSolicitudUsuarioInfo);
                         SaveScheduledDocumentLog(oSolicitudUsuarioInfo);
                     }
-                    if (oSolicitudUsuarioInfo.EstatusSolicitud != LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info.Estatus_Solicitud.Detenido)
+                    if (!yaDetenido)
                     {
                         try
                         {
@@ -2123,6 +2124,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
             }
             catch (Exception ex)
             {                                
+                if (solicitudInfoSAT.CodEstatus != "1001") solicitudInfoSAT.CodEstatus = "999";
                 SAT_Message = ex.Message;
 
                 Funciones.Log("ExecuteValidarAvance fallo=" + ex.Message + " ", string.Format("Solicitud_{0}", solicitudInfoSAT.Id));
@@ -2133,9 +2135,8 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
             }
             finally
             {
-                // The stored request message replaces any exception message before routing, so a
-                // demo failure is reported with the previous text.
-                SAT_Message = solicitudInfoSAT.Mensaje;
+                // Without an exception message, the stored request message is used for routing.
+                if (string.IsNullOrWhiteSpace(SAT_Message)) SAT_Message = solicitudInfoSAT.Mensaje;
                 UpdateSATRequestAndControl(solicitudInfoSAT, currentStatus, actionToExecute, SAT_Message);
             }
         }
@@ -2202,6 +2203,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
             }
             catch (Exception ex)
             {
+                solicitudInfoSAT.CodEstatus = "999";
                 SAT_Message = ex.Message;
                 Funciones.Log("ExtractionStartProcess fallo=" + SAT_Message, "Solicitud_" + solicitudInfoSAT.IdSolicitudUsuario.ToString());
 
