@@ -229,8 +229,17 @@ namespace SATProcessCore.BusinessLayer.Service
                 {
                     // Re-verifies the request with the SAT service, which may change the status on
                     // ws. Vencida is kept, and any other result is forced back to DescargaFallida.
-                    CLS_SATWS_Peticiones WSVerification = new CLS_SATWS_Peticiones(new CLS_Certificate_BAL().GetByConnection(_ConnectionString, ws.ProjectId));
-                    WSVerification.VerifyRequestWSSATNew(ws, TipoDescargaMasivaTerceros.CFDI, Estado_Comprobante.Vigente, Complemento.NoAplica);
+                    CLS_Certificate_BAL verificationCertificateBAL = new CLS_Certificate_BAL();
+                    ICertificate verificationCertificate = verificationCertificateBAL.GetByConnection(_ConnectionString, ws.ProjectId);
+                    CLS_SATWS_Peticiones WSVerification = new CLS_SATWS_Peticiones(verificationCertificate);
+                    try
+                    {
+                        WSVerification.VerifyRequestWSSATNew(ws, TipoDescargaMasivaTerceros.CFDI, Estado_Comprobante.Vigente, Complemento.NoAplica);
+                    }
+                    finally
+                    {
+                        verificationCertificateBAL.DeleteTemporaryPFX(verificationCertificate);
+                    }
                     if (ws.EstatusAuditaNET != SolicitudSAT.Status.Vencida) { ws.EstatusAuditaNET = SolicitudSAT.Status.DescargaFallida; }
 
                     // Only a failure whose message contains this text gets the 72-hour check. Any
@@ -307,9 +316,13 @@ namespace SATProcessCore.BusinessLayer.Service
                 if (verificationInfo.Paquetes.Count == 0) { throw new Exception("No se encontraron los paquetes de la solicitud"); }
 
                 CLS_Descarga_BAL SATWSDescargaBAL = new CLS_Descarga_BAL("");
-                CLS_SATWS_Peticiones WSPeticiones = new CLS_SATWS_Peticiones(new CLS_Certificate_BAL().GetByConnection(_ConnectionString, _SolicitudInfo.ProjectId));
+                CLS_Certificate_BAL certificateBAL = new CLS_Certificate_BAL();
+                ICertificate Certificate = certificateBAL.GetByConnection(_ConnectionString, _SolicitudInfo.ProjectId);
+                CLS_SATWS_Peticiones WSPeticiones = new CLS_SATWS_Peticiones(Certificate);
                 int Downloaded = 0;
 
+                try
+                {
                 foreach (CLS_PaqueteInfo iPaquete in verificationInfo.Paquetes)
                 {
                     CLS_DescargaInfo descarga = new CLS_DescargaInfo();
@@ -331,6 +344,11 @@ namespace SATProcessCore.BusinessLayer.Service
                     // 100.
                     int PercentProcess = (Downloaded * 100) / verificationInfo.Paquetes.Count;
                     ChangeStatusProgress(StepIndex, PercentProcess, "En Proceso", "Descargando...");
+                }
+                }
+                finally
+                {
+                    certificateBAL?.DeleteTemporaryPFX(Certificate);
                 }
 
                 ChangeStatusProgress(StepIndex, 100, "Completo", downloadPathWithoutExtension);
