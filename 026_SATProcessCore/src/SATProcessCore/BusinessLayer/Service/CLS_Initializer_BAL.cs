@@ -47,9 +47,9 @@ namespace SATProcessCore.BusinessLayer.Service
 
             if (m_LoadSettings || LastSettingsLoadSpan.TotalMinutes >= 10)
             {
-                // Once loaded, settings are not reread even when the file changes, because the
-                // flag is never reset to false here.
-                if (!SettingsLoaded)
+                // Settings are read when not yet loaded, and reread when the watcher flags a
+                // change to the file.
+                if (!SettingsLoaded || m_LoadSettings)
                 {
                     LoadSettings();
                 }
