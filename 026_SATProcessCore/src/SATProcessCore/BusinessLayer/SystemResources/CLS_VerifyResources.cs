@@ -669,13 +669,20 @@ using SATProcessCore.BusinessLayer.Monitoring.WebServices;
 
         protected void VerifyDataBaseConnection(string server, string username, string password, string database)
         {
+            bool database_connection_is_ok = false;
+
             if (string.IsNullOrWhiteSpace(password))
             {
-                LORVAVEX.PROCNASA.DataAccess.SqlHelper.VerifyDatabaseConnectionWithWindowsAuth(server, database);
+                database_connection_is_ok = LORVAVEX.PROCNASA.DataAccess.SqlHelper.VerifyDatabaseConnectionWithWindowsAuth(server, database);
             }
             else
             {
-                LORVAVEX.PROCNASA.DataAccess.SqlHelper.VerifyDatabaseConnection(server, username, password, database);
+                database_connection_is_ok = LORVAVEX.PROCNASA.DataAccess.SqlHelper.VerifyDatabaseConnection(server, username, password, database);
+            }
+
+            if (!database_connection_is_ok)
+            {
+                throw new Exception($"Failed To Connect To The Database: {database}");
             }
         }
 
