@@ -129,9 +129,10 @@ namespace SATProcessCore.BusinessLayer.WebService
                     List<CLS_SolicitudInfo> withoutExpirationSolicitudes = new List<CLS_SolicitudInfo>();
                     foreach (CLS_SolicitudInfo satRequest in satRequests)
                     {
-                        // Finalizado and Vencida requests are returned as they are. Any other
-                        // status is verified again and may expand into child requests.
-                        if (satRequest.EstatusAuditaNET == SolicitudSAT.Status.Finalizado || satRequest.EstatusAuditaNET == SolicitudSAT.Status.Vencida)
+                        // Finalizado and Vencida requests, and Dividida parents that already have
+                        // children, are returned as they are. Any other status is verified again
+                        // and may expand into child requests.
+                        if (satRequest.EstatusAuditaNET == SolicitudSAT.Status.Finalizado || satRequest.EstatusAuditaNET == SolicitudSAT.Status.Vencida || (satRequest.EstatusAuditaNET == SolicitudSAT.Status.Dividida && SATRequestBAL.GetSATRequestsByParentID(satRequest).Any()))
                         {
                             withoutExpirationSolicitudes.Add(satRequest);
                         }
@@ -229,6 +230,7 @@ namespace SATProcessCore.BusinessLayer.WebService
                         satRequest.NumeroCFDIs = -1;
                         satRequest.EstatusAuditaNET = SolicitudSAT.Status.DivisionMaximaAlcanzada;
                         satRequest.Id = SATRequestBAL.Save(satRequest);
+                        satDividedRequests.Add(satRequest);
                     }
 
                     // Code 1015 works as the marker that stops the split. Any other code lets the
@@ -236,6 +238,10 @@ namespace SATProcessCore.BusinessLayer.WebService
                     if (satRequest.CodEstatus != "1015")
                     {
                         List<DateRange> divisionFechasRango = RecalculateDates(satRequest, verification);
+
+                        satRequest.EstatusAuditaNET = SolicitudSAT.Status.Dividida;
+                        satRequest.Id = SATRequestBAL.Save(satRequest);
+
                         foreach (DateRange dr in divisionFechasRango)
                         {
                             // Each sub-range gets a cloned user request with Id reset and a fresh
@@ -616,7 +622,7 @@ namespace SATProcessCore.BusinessLayer.WebService
                         List<CLS_SolicitudInfo> newListSatRequests = satRequests.FindAll(x => x.EstatusAuditaNET == SolicitudSAT.Status.Aceptada || x.EstatusAuditaNET == SolicitudSAT.Status.EnProceso || x.EstatusAuditaNET == SolicitudSAT.Status.Terminada || x.EstatusAuditaNET == SolicitudSAT.Status.Dividida);
 
                         // FindAll returns an empty list rather than null.
-                        if (newListSatRequests == null)
+                        if (newListSatRequests.Count == 0)
                         {
                             newListSatRequests = new List<CLS_SolicitudInfo>();
                             newListSatRequests.Add(BuildSATRequest(userRequest, companyInfo.Rfc));
@@ -711,7 +717,7 @@ namespace SATProcessCore.BusinessLayer.WebService
                     // When the attempt limit is reached with an unknown count (-1), the poll ends
                     // with -1 and a timeout reason, but only for scheduled requests. The two
                     // blocks differ only in the IsACheck condition.
-                    if (satRequest.NumVerificaciones == MaxIntentsCFDI)
+                    if (satRequest.NumVerificaciones >= MaxIntentsCFDI)
                     {
                         if (verification.NumeroCFDIs.Equals(-1) && userRequest.IsScheduled && !userRequest.IsACheck)
                         {
@@ -721,7 +727,7 @@ namespace SATProcessCore.BusinessLayer.WebService
                         }
                     }
 
-                    if (satRequest.NumVerificaciones == MaxIntentsCFDI)
+                    if (satRequest.NumVerificaciones >= MaxIntentsCFDI)
                     {
                         if (verification.NumeroCFDIs.Equals(-1) && userRequest.IsScheduled && userRequest.IsACheck)
                         {
