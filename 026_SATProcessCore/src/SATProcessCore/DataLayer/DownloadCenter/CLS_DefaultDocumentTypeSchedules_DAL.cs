@@ -766,9 +766,9 @@ namespace SATProcessCore.DataLayer.DownloadCenter
                         command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@DefaultRule", SqlDbType.NVarChar, 200)).Value = DefaultRule;
                         command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@DefaultUnitOfTime", SqlDbType.NVarChar, 200)).Value = DefaultUnitOfTime;
                         command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@ScheduledName", SqlDbType.NVarChar, 200)).Value = ScheduledName;
-                        command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@DefaultMonthRule", SqlDbType.Int)).Value = DefaultMonthRule;
-                        command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@DefaultDaysOfWeek", SqlDbType.Int)).Value = DefaultDaysOfWeek;
-                        command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@DefaultDaysOfMonth", SqlDbType.Int)).Value = DefaultDaysOfMonth;
+                        command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@DefaultMonthRule", SqlDbType.Int)).Value = (object)DefaultMonthRule ?? DBNull.Value;
+                        command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@DefaultDaysOfWeek", SqlDbType.Int)).Value = (object)DefaultDaysOfWeek ?? DBNull.Value;
+                        command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@DefaultDaysOfMonth", SqlDbType.Int)).Value = (object)DefaultDaysOfMonth ?? DBNull.Value;
                         command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@IsDefault", SqlDbType.Int)).Value = IsDefault;
                         command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@DefaultVoucherType", SqlDbType.Int)).Value = DefaultVoucherType;
                         using (var adapter = new System.Data.SqlClient.SqlDataAdapter(command))
