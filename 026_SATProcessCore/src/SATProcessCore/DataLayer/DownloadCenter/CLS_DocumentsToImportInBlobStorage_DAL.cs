@@ -187,7 +187,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
                                 // Crear el placeholder de valores para la fila actual
                                 valuePlaceholders.Add(
                                     $"({CVE_BLOQ}, " + FOL_ACT + ", GETDATE(), @Usuario, " +
-                                    $"'{EscapeSql(key.FileName)}', {key.BookId}, '{EscapeSql(key.FieldName)}', {key.DocumentId}, {value}, GETDATE(), '.xml', @ConnectionType," +
+                                    $"'{EscapeSql(key.FileName)}', {key.BookId}, '{EscapeSql(key.FieldName)}', {key.DocumentId}, {value.ToString(System.Globalization.CultureInfo.InvariantCulture)}, GETDATE(), '.xml', @ConnectionType," +
                                     $"@ConnectionString, '{EscapeSql(key.UserName)}', '{EscapeSql(key.BookSection)}', @ContainerName, 0, '{Guid.NewGuid()}')"
                                 );
 
@@ -294,7 +294,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
                                 command.ExecuteNonQuery();
 
                                 sqlSentence.Clear();
-                                sqlSentence.AppendLine($"DECLARE @StartDate AS DATETIME = '{Funciones.GetDateTimeNow():yyyy-MM-dd HH:mm:ss}'");
+                                sqlSentence.AppendLine($"DECLARE @StartDate AS DATETIME = '{Funciones.GetDateTimeNow().ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}'");
                                 // The selected rows are copied to a temp table so the marking
                                 // update, the returned rows and the file lookup all use exactly
                                 // the same set.
