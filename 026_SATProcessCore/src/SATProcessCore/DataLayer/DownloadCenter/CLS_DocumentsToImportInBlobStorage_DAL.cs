@@ -140,7 +140,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
                     try
                     {
                         // Obtener datos de CVE_BLOQ y FOL_ACT
-                        using (SqlCommand cmd = new SqlCommand("SELECT CVE_BLOQ, FOL_ACT from dbCONF_BLOQ where CVE_BLOQ = (SELECT TOP 1 CVE_BLOQ FROM dbMAESTRA where TAB_ENC = @LogTableName)", con, transaction))
+                        using (SqlCommand cmd = new SqlCommand("SELECT CVE_BLOQ, FOL_ACT from dbCONF_BLOQ WITH (UPDLOCK, HOLDLOCK) where CVE_BLOQ = (SELECT TOP 1 CVE_BLOQ FROM dbMAESTRA where TAB_ENC = @LogTableName)", con, transaction))
                         {
                             cmd.Parameters.AddWithValue("@LogTableName", LogTableName ?? string.Empty);
                             using (SqlDataReader rdr = cmd.ExecuteReader())

@@ -289,7 +289,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
                     {
                         // The counter row is found by DES_BLOQ equal to the table name. If no such
                         // row exists, nothing is inserted and the method throws.
-                        using (SqlCommand GetUUIDTableDataCmd = new SqlCommand("SELECT CVE_BLOQ, FOL_ACT FROM dbCONF_BLOQ WHERE DES_BLOQ = '" + HeaderTableName + "'", conn, transaction))
+                        using (SqlCommand GetUUIDTableDataCmd = new SqlCommand("SELECT CVE_BLOQ, FOL_ACT FROM dbCONF_BLOQ WITH (UPDLOCK, HOLDLOCK) WHERE DES_BLOQ = '" + HeaderTableName + "'", conn, transaction))
                         {
                             using (var reader = GetUUIDTableDataCmd.ExecuteReader())
                             {
