@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using CFDLib.Entities.Complementos.Nomina12;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Importacion;
 using LORVAVEX.PROCNASA;
@@ -41,6 +42,21 @@ namespace AuditaNET.Core.Tests
             Assert.Equal("P202W", nomina.Receptor.Antigüedad);
             Assert.Equal(2, nomina.Percepciones.Percepciones.Count);
             Assert.Equal(4, nomina.Percepciones.Percepciones[1].HorasExtra[0].HorasExtra);
+        }
+
+        [Fact]
+        public void Nomina12_EachOtherPaymentKeepsItsOwnSubsidy()
+        {
+            string xml = Xml("nomina12.xml").Replace("</nomina12:Nomina>", "<nomina12:OtrosPagos>"
+                + "<nomina12:OtroPago TipoOtroPago=\"002\" Clave=\"002\" Concepto=\"Subsidio\" Importe=\"100.00\"><nomina12:SubsidioAlEmpleo SubsidioCausado=\"100.00\" /></nomina12:OtroPago>"
+                + "<nomina12:OtroPago TipoOtroPago=\"002\" Clave=\"002\" Concepto=\"Subsidio\" Importe=\"200.00\"><nomina12:SubsidioAlEmpleo SubsidioCausado=\"200.00\" /></nomina12:OtroPago>"
+                + "</nomina12:OtrosPagos></nomina12:Nomina>");
+            DataSet ds = new DataSet();
+            ds.ReadXml(new StringReader(xml));
+
+            NominaEntity nomina = new CLS_LoaderDataSet().CreateNomina12Object3_3(ds, CFDlibSerializer.Entities.Cfd33.Comprobante.Deserialize(xml));
+
+            Assert.Equal(new[] { 100m, 200m }, nomina.OtrosPagos.Select(x => x.SubsidioAlEmpleo.SubsidioCausado));
         }
 
         [Theory]
