@@ -154,18 +154,20 @@ namespace WinForms.Tests
         /// <summary>
         /// GJM (the migration from a database) imports the XML of the unprocessed rows of the
         /// first table of ExternalTable.xml, written to Temp in the working folder, and marks the
-        /// rows imported.
+        /// rows imported; with a period, a row stamped during its final day too.
         /// </summary>
-        [Fact]
-        public void GjmMigratesTheXmlOfAnExternalTable()
+        [Theory]
+        [InlineData(null, "AAAAAAAA-0000-4000-8000-000000000027", "XmlPorMigrar")]
+        [InlineData("2022-03-20", "AAAAAAAA-0000-4000-8000-000000000028", "XmlPorMigrarPeriodo")]
+        public void GjmMigratesTheXmlOfAnExternalTable(string Day, string Uuid, string Table)
         {
             Ready();
             string estuder = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder), directory = Environment.CurrentDirectory;
-            string xml = File.ReadAllText(Path.Combine(Variant("cfdi33_factura.xml", Factura, "AAAAAAAA-0000-4000-8000-000000000027", Folder()), "cfdi33_factura.xml"));
-            SqlHelper.ExecuteDatatableWithParameters("CREATE TABLE XmlPorMigrar (Nombre NVARCHAR(200), Xml NVARCHAR(MAX), Pdf VARBINARY(MAX), NombrePdf NVARCHAR(200), Fecha DATETIME, Procesado INT); INSERT INTO XmlPorMigrar VALUES (@Nombre, @Xml, NULL, NULL, '2022-03-20', NULL)",
+            string xml = File.ReadAllText(Path.Combine(Variant("cfdi33_factura.xml", Factura, Uuid, Folder()), "cfdi33_factura.xml"));
+            SqlHelper.ExecuteDatatableWithParameters("CREATE TABLE " + Table + " (Nombre NVARCHAR(200), Xml NVARCHAR(MAX), Pdf VARBINARY(MAX), NombrePdf NVARCHAR(200), Fecha DATETIME, Procesado INT); INSERT INTO " + Table + " VALUES (@Nombre, @Xml, NULL, NULL, '2022-03-20 10:00', NULL)",
                 estuder, new System.Data.SqlClient.SqlParameter("@Nombre", "f27.xml"), new System.Data.SqlClient.SqlParameter("@Xml", xml));
             CLS_ExternalTable_Info config = new CLS_ExternalTable_Info();
-            config.ServerConfig.Add(new CLS_ExternalTable_InfoServerConfig { Id = 1, Key = "MIGRACION", Server = "127.0.0.1," + Sql.Port, UserName = "sa", Password = "", DataBaseName = CLS_SqlServerFixture.DbEstuder, TableName = "XmlPorMigrar" });
+            config.ServerConfig.Add(new CLS_ExternalTable_InfoServerConfig { Id = 1, Key = "MIGRACION", Server = "127.0.0.1," + Sql.Port, UserName = "sa", Password = "", DataBaseName = CLS_SqlServerFixture.DbEstuder, TableName = Table });
             config.BindingFields.Add(new CLS_ExternalTable_InfoBindingFields { ConfigId = 1, ConfigKey = "MIGRACION" });
             foreach (string[] field in new[] { new[] { "XML", "Xml" }, new[] { "XMLName", "Nombre" }, new[] { "PDF", "Pdf" }, new[] { "PDFName", "NombrePdf" }, new[] { "Fecha", "Fecha" }, new[] { "Procesado", "Procesado" } })
                 config.BindingFields[0].Field.Add(new CLS_ExternalTable_InfoBindingFieldsField { FieldName = field[0], BindingFieldName = field[1] });
@@ -176,6 +178,7 @@ namespace WinForms.Tests
             {
                 shown = Run("GJM", form =>
                 {
+                    if (Day != null) { Set(form, "FInicialDateEdit", "2022-03-01"); Set(form, "FFinalDateEdit", Day); }
                     Click(form, "SearchBarButtonItem");
                     Thread import = Get<LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack>(form, "CallBack").ThreadToRun;
                     while (import.IsAlive) Application.DoEvents();
@@ -188,8 +191,8 @@ namespace WinForms.Tests
                 File.Delete(CLS_ExternalTable_Info.DefaultPath);
             }
             Assert.Contains("Información|Proceso finalizado correctamente", shown);
-            Assert.Equal(1102m, Book("gMaestra", "UUID", "AAAAAAAA-0000-4000-8000-000000000027").Single()["Total"]);
-            Assert.Equal(1, Convert.ToInt32(SqlHelper.ExecuteScalar("SELECT Procesado FROM XmlPorMigrar", estuder)));
+            Assert.Equal(1102m, Book("gMaestra", "UUID", Uuid).Single()["Total"]);
+            Assert.Equal(1, Convert.ToInt32(SqlHelper.ExecuteScalar("SELECT Procesado FROM " + Table, estuder)));
         }
 
         /// <summary>
