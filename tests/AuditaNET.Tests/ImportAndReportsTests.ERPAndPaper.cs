@@ -46,6 +46,7 @@ namespace AuditaNET.Tests
         /// <summary>
         /// ANDC AUTOSTART reads the layouts of the folder of the ERP configuration (a book the
         /// install makes) and keeps each payment line in the book PagosERP, which ANFE then reconciles.
+        /// A file with an incomplete line goes to the errors folder, though its last line is valid.
         /// </summary>
         [Fact]
         public void ErpPaymentLayoutIsImportedIntoItsBook()
@@ -57,9 +58,11 @@ namespace AuditaNET.Tests
                 string input = Directory.CreateDirectory(Path.Combine(root, "in")).FullName;
                 Functions.InsertinBook("ConfiguracionERP", new List<CLS_FieldValues> { new CLS_FieldValues("TxtPath", input), new CLS_FieldValues("ExitososPath", Path.Combine(root, "ok")),
                     new CLS_FieldValues("ErroresPath", Path.Combine(root, "err")) }, null, ebook);
-                File.WriteAllLines(Path.Combine(input, "pagos.txt"), new[] { "2.0|" + Rfc + "|C|P|DOC1|A|1||CLI1|XAXX010101000|PUBLICO EN GENERAL|2024-04-01|03|MXN|1|1160.00|2024-04-02|A|101|" +
+                File.WriteAllLines(Path.Combine(input, "pagos.txt"), new[] { "2.0|" + Rfc + "|C|P|DOC0", "2.0|" + Rfc + "|C|P|DOC1|A|1||CLI1|XAXX010101000|PUBLICO EN GENERAL|2024-04-01|03|MXN|1|1160.00|2024-04-02|A|101|" +
                     "AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|2024-03-15|MXN|1|1|2320.00|1160.00|1160.00|Ventas|REF|PPD|Nota" });
                 Start("ANDC", new[] { "0", "0", "0", "AUTOSTART" });
+                string moved = "TXT_" + System.DateTime.Today.ToString("yyyyMMdd");
+                Assert.Equal(new[] { true, false }, new[] { Directory.Exists(Path.Combine(root, "err", moved)), Directory.Exists(Path.Combine(root, "ok", moved)) });
                 Assert.Equal(new[] { "DOC1|AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|1160|OK" }, Query("SELECT NoDocumentoPago, UUIDFactura, ImportePagado, Observaciones FROM [" +
                     new CLS_MAESTRA { ConnectionString = ebook }.GetHeaderTableName("PagosERP") + "] WHERE NUM_DOC > 0").Rows.Cast<DataRow>()
                     .Select(r => string.Join("|", r[0], r[1], System.Convert.ToDecimal(r[2]).ToString("0.##"), r[3])));
