@@ -78,10 +78,11 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
-        /// The payments screen without its satellite says it lacks parameters and opens no screen.
+        /// The payments screens without their satellite say they lack parameters and open no screen.
         /// </summary>
         [Theory]
         [InlineData("ANBR", "No se recibieron todos los parámetros necesarios")]
+        [InlineData("ANBRSIBSA", "No se recibieron todos los parámetros necesarios")]
         public void OptionSaysWhyItOpensNoScreen(string Option, string Message, params string[] Parameters)
         {
             List<string> closed = new List<string>();
