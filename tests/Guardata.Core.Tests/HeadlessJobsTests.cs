@@ -53,6 +53,25 @@ namespace Guardata.Core.Tests
         }
 
         /// <summary>
+        /// A second call of the same entry takes its own parameters: GAV 6 after GAV 5 imports
+        /// branch 6.
+        /// </summary>
+        [Fact]
+        public void SecondCallOfTheSameEntryImportsItsOwnBranch()
+        {
+            Layout("5", "HEADLESS-0000-4000-8000-000000000051|L|51|2023-04-05|EKU9003173C9|ESCUELA KEMPER URGATE|CLI010101AB1|CLIENTE UNO|100.00|16.00|116.00|MXN|I|Clientes");
+            Layout("6", "HEADLESS-0000-4000-8000-000000000061|L|61|2023-04-05|EKU9003173C9|ESCUELA KEMPER URGATE|CLI010101AB1|CLIENTE UNO|200.00|32.00|232.00|MXN|I|Clientes");
+            CLS_Execute execute = new CLS_Execute();
+            using (Sql.UseConfig())
+            {
+                Assert.True(execute.ExecuteOption(Guid.NewGuid().ToString(), "headless Clave.16 GAV 5", Sql.Folder).OK);
+                Assert.True(execute.ExecuteOption(Guid.NewGuid().ToString(), "headless Clave.16 GAV 6", Sql.Folder).OK);
+            }
+
+            Assert.Equal("6", Maestra("HEADLESS-0000-4000-8000-000000000061").Single()["Sucursal"]);
+        }
+
+        /// <summary>
         /// ZSU asks SAT's status service (its stand-in) for the CFDI of the months asked, writes
         /// each answer into the master book and the CSV of the folder given.
         /// </summary>
