@@ -62,6 +62,19 @@ namespace AuditaNET.Tests
         }
 
         /// <summary>
+        /// A placeholder keeps its place: the year's (&EJERCICIO) becomes this year and the values
+        /// after it stay where they were.
+        /// </summary>
+        [Fact]
+        public void ComprobantesViewerTakesThePlaceholderInItsPlace()
+        {
+            xANC140010 viewer = Run("ANRU", "Comprobantes", "|", "&EJERCICIO", "|", "Recibidas", "|", "Egreso", "|", "Todos", "|").OfType<xANC140010>().Single();
+            Assert.Equal(System.DateTime.Now.Year, viewer.Ejercicio);
+            Assert.Equal(CLS_VisoresSATDataInfo.FacturaDireccionEnum.Recibidas, viewer.FacturaDireccion);
+            Assert.Equal(CLS_VisoresSATDataInfo.CFDITipoEnum.Egreso, viewer.CFDITipo);
+        }
+
+        /// <summary>
         /// A viewer, direction or parameter count the option does not take is said in a message and
         /// no screen opens.
         /// </summary>
