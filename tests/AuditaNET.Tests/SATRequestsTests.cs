@@ -242,6 +242,8 @@ namespace AuditaNET.Tests
             {
                 Install();
                 Start("ANFA", null, "2024-04-01", "2024-04-30");
+                // The issued request expects 5 CFDI and none is imported yet.
+                Query("UPDATE SolicitudUsuario SET TotalComprobantes = 5 WHERE FechaInicial = '2024-04-01' AND TipoComprobante = 0");
                 Query("DELETE FROM dbtabpermit WHERE cvesist = 2 AND permiso = 6", GLOBAL.CONFIG.PassConnectionString);
                 Assert.Equal(new[] { "Información|Este usuario no tiene permisos para ejecutar el Monitor de Solicitudes SAT" }, Start("ANFB", null, "0", "0").Select(c => c.Item2));
 
@@ -249,6 +251,8 @@ namespace AuditaNET.Tests
                 Form monitor = Start("ANFB", null, "0", "0").Single().Item1;
                 Assert.Equal("Monitor Solicitudes SAT (WS) - 1", monitor.Text);
                 Assert.Equal(2, Grid(monitor, "SolicitudesGridControl").Rows.Cast<DataRow>().Count(r => (DateTime)r["FechaInicial"] == new DateTime(2024, 4, 1)));
+                Assert.Equal(0.0, Grid(monitor, "SolicitudesGridControl").Rows.Cast<DataRow>().Single(r => (DateTime)r["FechaInicial"] == new DateTime(2024, 4, 1) && Convert.ToInt32(r["TipoComprobante"]) == 0)["Avance"]);
+                Assert.Equal(3, Convert.ToInt32(Query("SELECT EstatusSolicitud FROM SolicitudUsuario WHERE FechaInicial = '2024-04-01' AND TipoComprobante = 0").Rows[0][0]));
             }
         }
 
