@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
+using LORVAVEX.PROCNASA;
 using SATProcessCore.BusinessLayer;
 using SATProcessCore.BusinessLayer.Configuration.Service;
 using SATProcessCore.EntityObjects.Configuration.Service;
@@ -32,6 +33,31 @@ namespace SATProcessCore.Tests
                 Assert.True(stored > 0);
                 new ChkSATProcess().ExecuteAssemblyBookStructure();
                 Assert.Equal(stored, Convert.ToInt32(Query(schedules).Rows[0][0]));
+            });
+        }
+
+        /// <summary>
+        /// CHKAuditaNET's install widens a book's NUM_DOC of precision 9 and builds the indexes on it
+        /// again as they were (here one unique index of two columns).
+        /// </summary>
+        [Fact]
+        public void AuditaNETInstall_WidensNumDocKeepingItsIndexes()
+        {
+            Run(() =>
+            {
+                Query("CREATE TABLE NumDocPrueba (CVE_ENC numeric(18,0) PRIMARY KEY, NUM_DOC numeric(9,0), RFC nvarchar(13)); CREATE UNIQUE INDEX IX_NumDocPrueba ON NumDocPrueba (NUM_DOC, RFC);");
+                try
+                {
+                    typeof(CHKAuditaNET).GetMethod("AlterFieldSizeNumDocAndCveEnc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new CHKAuditaNET(), new object[] { "NumDocPrueba", "", GLOBAL.CONFIG.SystemConnectionString });
+
+                    Assert.Equal(18, Convert.ToInt32(Query("SELECT NUMERIC_PRECISION FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'NumDocPrueba' AND COLUMN_NAME = 'NUM_DOC'").Rows[0][0]));
+                    DataRow index = Query("SELECT i.is_unique, COUNT(*) FROM sys.indexes i INNER JOIN sys.index_columns k ON k.object_id = i.object_id AND k.index_id = i.index_id WHERE i.object_id = OBJECT_ID('NumDocPrueba') AND i.name = 'IX_NumDocPrueba' GROUP BY i.is_unique").Rows[0];
+                    Assert.Equal("True|2", Convert.ToBoolean(index[0]) + "|" + Convert.ToInt32(index[1]));
+                }
+                finally
+                {
+                    Query("DROP TABLE NumDocPrueba");
+                }
             });
         }
 
