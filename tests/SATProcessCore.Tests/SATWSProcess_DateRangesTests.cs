@@ -81,6 +81,19 @@ namespace SATProcessCore.Tests
             for (int i = 1; i < Ranges.Count; i++) Assert.Equal(Ranges[i - 1].FechaFinal.AddSeconds(1), Ranges[i].FechaInicial);
         }
 
+        /// <summary>
+        /// A month of last year is a past month, whatever today's month.
+        /// </summary>
+        [Fact]
+        public void CalcularFechaByMesAnio_TakesThisMonthOfLastYear()
+        {
+            CLS_VerificacionCFDIBAL Dates = new CLS_VerificacionCFDIBAL();
+
+            Dates.CalcularFechaByMesAnio(DateTime.Now.Year - 1, DateTime.Now.Month, 0);
+
+            Assert.Equal(new DateTime(DateTime.Now.Year - 1, DateTime.Now.Month, 1), Dates.FechaInicial);
+        }
+
         private const string Cfdi = "<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/4\" xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" Version=\"4.0\" Fecha=\"2024-03-10T09:15:00\" SubTotal=\"100.00\" Total=\"116.00\" TipoDeComprobante=\"I\" Moneda=\"MXN\">"
             + "<cfdi:Emisor Rfc=\"aaa010101aaa\" Nombre=\"EMISORA\"/><cfdi:Receptor Rfc=\"BBB010101BBB\" Nombre=\"RECEPTORA\"/>"
             + "<cfdi:Complemento><tfd:TimbreFiscalDigital UUID=\"5f0d8a3e-1c2b-4d5e-9f00-123456789abc\" FechaTimbrado=\"2024-03-10T09:16:00\"/></cfdi:Complemento></cfdi:Comprobante>";
