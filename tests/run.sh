@@ -17,11 +17,13 @@ fi
 for ASSEMBLY in tests/*/bin/Release/*.Tests.dll; do
     NAME=$(basename "$ASSEMBLY" .dll)
     # Mono now and then hangs while it unloads a test domain whose timers are still alive, after
-    # the tests have run: such a run is stopped and made once more.
+    # the tests have run, or aborts in its X11 driver (the splash screen's own UI thread): such a
+    # run is stopped and made once more.
     for ATTEMPT in 1 2; do
         timeout 900 xvfb-run -a mono "$RUNNER" "$ASSEMBLY" -noshadow -xml "$RESULTS/$NAME.xml" && break
-        [ $? -eq 124 ] || break
-        echo "$NAME: no answer after 15 minutes, run again"
+        STATUS=$?
+        [ $STATUS -eq 124 ] || [ $STATUS -eq 134 ] || break
+        echo "$NAME: no answer after 15 minutes or Mono aborted ($STATUS), run again"
     done
 done
 python3 - "$RESULTS" tests/*/bin/Release/*.Tests.dll <<'PY'
