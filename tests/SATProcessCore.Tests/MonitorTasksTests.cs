@@ -97,7 +97,11 @@ namespace SATProcessCore.Tests
             }
             finally
             {
-                File.WriteAllBytes(permissions, shipped);
+                // A task the job started may still be reading the file (the daily squares' fill of
+                // missing periods runs after their log): the write waits for it a few seconds.
+                for (int i = 0; ; i++)
+                    try { File.WriteAllBytes(permissions, shipped); break; }
+                    catch (IOException) when (i < 20) { Thread.Sleep(500); }
             }
         }
 
