@@ -864,7 +864,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess
             DataTable files = new DataTable();
             if (files.Columns.Count < 1) { CargarEstructuraTabla(files); }
             //Corrección de caracteres inusuales
-            File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), @"(?<!\r)\n", ""));
+            string contenido = File.ReadAllText(path);
+            if (contenido.Contains("\r\n")) { File.WriteAllText(path, Regex.Replace(contenido, @"(?<!\r)\n", "")); }
             StreamReader archivo = new StreamReader(path);
 
             DataRow row;
