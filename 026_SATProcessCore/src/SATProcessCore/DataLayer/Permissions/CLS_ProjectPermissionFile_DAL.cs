@@ -121,6 +121,7 @@ namespace SATProcessCore.DataLayer.Permissions
                     try
                     {
                         conecto = SqlHelper.VerifyDatabaseConnection(p.EbookConnectionString, 999);
+                        if (!conecto) break;
                     }
                     catch (Exception)
                     {
