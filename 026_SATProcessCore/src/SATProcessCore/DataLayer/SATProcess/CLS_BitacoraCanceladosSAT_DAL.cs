@@ -268,9 +268,9 @@ namespace SATProcessCore.DataLayer.SATProcess
             try
             {
                 string sp = SATProcessCore.Properties.Resources.SP_INSERTINTO_BITACORACANCELADOS;
-                // This instance is built without a connection string, so the table names come from
-                // its default connection, not from connection_string.
-                CLS_MAESTRA objMaster = new CLS_MAESTRA();
+                // This instance is built with connection_string, so the table names come from
+                // the target database.
+                CLS_MAESTRA objMaster = new CLS_MAESTRA() { ConnectionString = connection_string };
                 string stringSATtableName = objMaster.GetHeaderTableName("gMaestraSAT");
                 string metadataTableName = objMaster.GetHeaderTableName("gMetadatosSAT");
 
@@ -280,9 +280,8 @@ namespace SATProcessCore.DataLayer.SATProcess
                 sp = sp.Replace("$gMaestraSAT$", stringSATtableName);
                 sp = sp.Replace("$gMetadatosSAT$", metadataTableName);
 
-                // The existence check runs through SqlHelper's default connection, while the
-                // create or alter runs against connection_string.
-                if (SqlHelper.StoreProcedureExists("SP_INSERTINTO_BITACORACANCELADOS"))
+                // The existence check and the create or alter both run against connection_string.
+                if (SqlHelper.StoreProcedureExists("SP_INSERTINTO_BITACORACANCELADOS", connection_string))
                 {
                     // An existing procedure is replaced only when its definition differs from the
                     // template. It is rewritten as ALTER so that existing permissions survive.
