@@ -475,7 +475,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.GetDateRange;
 
-                if (SqlHelper.StoreProcedureExists("GetDateRange"))
+                if (SqlHelper.StoreProcedureExists("GetDateRange", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("GetDateRange", fileText, ConnectionString))
                     {
@@ -504,7 +504,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.GetDownloadCenterTemplateFields;
 
-                if (SqlHelper.StoreProcedureExists("GetDownloadCenterTemplateFields"))
+                if (SqlHelper.StoreProcedureExists("GetDownloadCenterTemplateFields", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("GetDownloadCenterTemplateFields", fileText, ConnectionString))
                     {
@@ -529,7 +529,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.GetEnumProcessAs;
 
-                if (SqlHelper.StoreProcedureExists("GetEnumProcessAs"))
+                if (SqlHelper.StoreProcedureExists("GetEnumProcessAs", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("GetEnumProcessAs", fileText, ConnectionString))
                     {
@@ -554,7 +554,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.GetStartDateByFiscalYear;
 
-                if (SqlHelper.StoreProcedureExists("GetStartDateByFiscalYear"))
+                if (SqlHelper.StoreProcedureExists("GetStartDateByFiscalYear", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("GetStartDateByFiscalYear", fileText, ConnectionString))
                     {
@@ -579,7 +579,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.SplitString;
 
-                if (SqlHelper.StoreProcedureExists("SplitString"))
+                if (SqlHelper.StoreProcedureExists("SplitString", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SplitString", fileText, ConnectionString))
                     {
@@ -601,7 +601,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.SP_GetDocumentsRecurringDefaultOrManual;
 
-                if (SqlHelper.StoreProcedureExists("SP_GetDocumentsRecurringDefaultOrManual"))
+                if (SqlHelper.StoreProcedureExists("SP_GetDocumentsRecurringDefaultOrManual", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SP_GetDocumentsRecurringDefaultOrManual", fileText, ConnectionString))
                     {
@@ -626,7 +626,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.SP_GetDocumentsRecurringDefaultOrManualBySchedulingKey;
 
-                if (SqlHelper.StoreProcedureExists("SP_GetDocumentsRecurringDefaultOrManualBySchedulingKey"))
+                if (SqlHelper.StoreProcedureExists("SP_GetDocumentsRecurringDefaultOrManualBySchedulingKey", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SP_GetDocumentsRecurringDefaultOrManualBySchedulingKey", fileText, ConnectionString))
                     {
@@ -651,7 +651,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.SP_UpdateRecurrentDocuments;
 
-                if (SqlHelper.StoreProcedureExists("SP_UpdateRecurrentDocuments"))
+                if (SqlHelper.StoreProcedureExists("SP_UpdateRecurrentDocuments", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SP_UpdateRecurrentDocuments", fileText, ConnectionString))
                     {
@@ -676,7 +676,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.SP_SaveSchedulingDocumentRecurrente;
 
-                if (SqlHelper.StoreProcedureExists("SP_SaveSchedulingDocumentRecurrente"))
+                if (SqlHelper.StoreProcedureExists("SP_SaveSchedulingDocumentRecurrente", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SP_SaveSchedulingDocumentRecurrente", fileText, ConnectionString))
                     {
@@ -701,7 +701,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.SP_UpdateUniqueDocuments;
 
-                if (SqlHelper.StoreProcedureExists("SP_UpdateUniqueDocuments"))
+                if (SqlHelper.StoreProcedureExists("SP_UpdateUniqueDocuments", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SP_UpdateUniqueDocuments", fileText, ConnectionString))
                     {
@@ -723,7 +723,7 @@ namespace SATProcessCore.DataLayer.DownloadCenter
             {
                 string fileText = Resources.SP_RecurringScheduledDocumentsDefaultOrManual;
 
-                if (SqlHelper.StoreProcedureExists("SP_RecurringScheduledDocumentsDefaultOrManual"))
+                if (SqlHelper.StoreProcedureExists("SP_RecurringScheduledDocumentsDefaultOrManual", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SP_RecurringScheduledDocumentsDefaultOrManual", fileText, ConnectionString))
                     {

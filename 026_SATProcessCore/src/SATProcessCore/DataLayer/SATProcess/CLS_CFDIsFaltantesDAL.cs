@@ -52,9 +52,9 @@ namespace SATProcessCore.DataLayer.SATProcess
                 sql = sql.Replace("$gMetadatosSAT$", nombreLibro_gMetadatosSAT);
                 sql = sql.Replace("$CFDIsFaltantes$", nombreLibro_CFDIsFaltantes);
 
-                // The existence check uses the helper's own connection, while create and alter use
-                // connection_string; both must point at the same database.
-                if (SqlHelper.StoreProcedureExists("usp_CFDIsFaltantes"))
+                // The existence check, create and alter all use connection_string, so they act on
+                // the same database.
+                if (SqlHelper.StoreProcedureExists("usp_CFDIsFaltantes", connection_string))
                 {
                     // The procedure is only altered when its stored text differs from the prepared
                     // script, so repeat calls do no work.
@@ -93,7 +93,7 @@ namespace SATProcessCore.DataLayer.SATProcess
                 sql = sql.Replace("$gMetadatosSAT$", nombreLibro_gMetadatosSAT);
                 sql = sql.Replace("$CFDIsFaltantes$", nombreLibro_CFDIsFaltantes);
 
-                if (SqlHelper.StoreProcedureExists("SP_MissingCFDIsByTypeOfReceipt"))
+                if (SqlHelper.StoreProcedureExists("SP_MissingCFDIsByTypeOfReceipt", connection_string))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SP_MissingCFDIsByTypeOfReceipt", sql, connection_string))
                     {

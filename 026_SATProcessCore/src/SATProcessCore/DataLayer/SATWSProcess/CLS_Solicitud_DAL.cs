@@ -2042,7 +2042,7 @@ namespace SATProcessCore.DataLayer.SATWSProcess
             try
             {
                 var strQuerySP_GetPermisionList = SATProcessCore.Properties.Resources.SP_GetSolicitudMultiEmpresabyIdsGenerico;
-                if (SqlHelper.StoreProcedureExists("SP_GetSolicitudMultiEmpresabyIdsGenerico"))
+                if (SqlHelper.StoreProcedureExists("SP_GetSolicitudMultiEmpresabyIdsGenerico", connection_string))
                 {
                     if (Global.Funciones.StoredProcedureRequiresUpdate("SP_GetSolicitudMultiEmpresabyIdsGenerico", strQuerySP_GetPermisionList, connection_string))
                     {

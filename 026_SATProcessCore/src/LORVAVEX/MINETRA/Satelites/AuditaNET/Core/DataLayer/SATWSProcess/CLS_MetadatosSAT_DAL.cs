@@ -1461,7 +1461,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                 string spQuery = Resources.usp_GetMissingCfdis;
                 spQuery = spQuery.Replace("$gMetadatosSAT$", HeaderTableName);
 
-                if (SqlHelper.StoreProcedureExists("usp_GetMissingCfdis"))
+                if (SqlHelper.StoreProcedureExists("usp_GetMissingCfdis", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("usp_GetMissingCfdis", spQuery, ConnectionString))
                     {
@@ -1487,7 +1487,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
             {
                 string spQuery = Resources.BulkUpdateForTables;
 
-                if (SqlHelper.StoreProcedureExists("SP_BULKUPDATEFORTABLETS"))
+                if (SqlHelper.StoreProcedureExists("SP_BULKUPDATEFORTABLETS", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SP_BULKUPDATEFORTABLETS", spQuery, ConnectionString))
                     {
@@ -1514,7 +1514,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                 string DailyCfdiHeader = MaestraDal.GetHeaderTableName("SAT_CFDI_Diario");
                 string spQuery = SATProcessCore.Properties.Resources.usp_SatMetadataVsCfidsGmaestra.Replace("$DailyCfdiHeader$", DailyCfdiHeader);
 
-                if (SqlHelper.StoreProcedureExists("usp_SatMetadataVsCfidsGmaestra"))
+                if (SqlHelper.StoreProcedureExists("usp_SatMetadataVsCfidsGmaestra", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("usp_SatMetadataVsCfidsGmaestra", spQuery, ConnectionString))
                     {
@@ -1538,7 +1538,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
             {
                 string spQuery = SATProcessCore.Properties.Resources.SP_ChangeFieldSize;
 
-                if (SqlHelper.StoreProcedureExists("SP_ChangeFieldSize"))
+                if (SqlHelper.StoreProcedureExists("SP_ChangeFieldSize", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("SP_ChangeFieldSize", spQuery, ConnectionString))
                     {
@@ -1613,7 +1613,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                 spQuery = spQuery.Replace("@HEADERTABLE", metadataHeaderName);
                 spQuery = spQuery.Replace("@TEMPTABLENAME", $"#TEMP_{BookName}_{ProjectID}");
 
-                if (SqlHelper.StoreProcedureExists("SP_BulkInsertMetadata"))
+                if (SqlHelper.StoreProcedureExists("SP_BulkInsertMetadata", ConnectionString))
                 {
                     spQuery = spQuery.Replace("CREATE PROCEDURE", "ALTER PROCEDURE");
                 }
@@ -1636,7 +1636,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                 string spQuery = Resources.usp_GetDBMissingInvoicesByDates;
                 spQuery = spQuery.Replace("$gMetadatosSATENC$", HeaderTableName);
 
-                if (SqlHelper.StoreProcedureExists("usp_GetDBMissingInvoicesByDates"))
+                if (SqlHelper.StoreProcedureExists("usp_GetDBMissingInvoicesByDates", ConnectionString))
                 {
                     if (Funciones.StoredProcedureRequiresUpdate("usp_GetDBMissingInvoicesByDates", spQuery, ConnectionString))
                     {
@@ -1972,7 +1972,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                 string procedureName = "SP_InsertCanceledInvoicesTogMasterSAT";
                 string spQuery = Resources.SP_InsertCanceledInvoicesTogMasterSAT;
                 spQuery = spQuery.Replace("$gMetadatosSATENC$", HeaderTableName);
-                if (SqlHelper.StoreProcedureExists(procedureName))
+                if (SqlHelper.StoreProcedureExists(procedureName, ConnectionString))
                 {
                     if (!Funciones.StoredProcedureRequiresUpdate(procedureName, spQuery, ConnectionString)) return false;
                     spQuery = spQuery.Replace("CREATE PROCEDURE", "ALTER PROCEDURE");

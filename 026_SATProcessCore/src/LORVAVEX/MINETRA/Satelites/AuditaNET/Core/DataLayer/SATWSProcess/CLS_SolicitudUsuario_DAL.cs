@@ -1677,7 +1677,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
 			try
 			{
 				var spQuery = SATProcessCore.Properties.Resources.SP_GetUserRequestsBySheduledDocumentId;
-				if (SqlHelper.StoreProcedureExists("SP_GetUserRequestsBySheduledDocumentId"))
+				if (SqlHelper.StoreProcedureExists("SP_GetUserRequestsBySheduledDocumentId", ConnectionString))
 				{
 					if (Funciones.StoredProcedureRequiresUpdate("SP_GetUserRequestsBySheduledDocumentId", spQuery, ConnectionString))
 					{
@@ -1707,7 +1707,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
 			try
 			{
 				var spQuery = SATProcessCore.Properties.Resources.SP_GetUserRequestsBySheduledDocumentIdAndIdProject;
-				if (SqlHelper.StoreProcedureExists("SP_GetUserRequestsBySheduledDocumentIdAndIdProject"))
+				if (SqlHelper.StoreProcedureExists("SP_GetUserRequestsBySheduledDocumentIdAndIdProject", ConnectionString))
 				{
 					if (Funciones.StoredProcedureRequiresUpdate("SP_GetUserRequestsBySheduledDocumentIdAndIdProject", spQuery, ConnectionString))
 					{
