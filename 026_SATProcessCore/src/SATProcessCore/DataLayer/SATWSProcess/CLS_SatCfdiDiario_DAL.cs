@@ -1097,12 +1097,12 @@ namespace SATProcessCore.DataLayer.SATWSProcess
                 int Dias = 0;
                 DateTime _fecha;
 
-                // With aux the list starts on 1 October of the previous year. The day count below
-                // still runs from January of anioinicio through mesfinal of aniofin, so the list
-                // has the same length either way.
+                // With aux the list starts on 1 October of the previous year, and the days of
+                // October through December of that year are added to the day count.
                 if (aux)
                 {
                     _fecha = new DateTime(anioinicio - 1, 10, 1);
+                    Dias += DateTime.DaysInMonth(anioinicio - 1, 10) + DateTime.DaysInMonth(anioinicio - 1, 11) + DateTime.DaysInMonth(anioinicio - 1, 12);
                 }
                 else
                 {
