@@ -54,13 +54,13 @@ namespace SATProcessCore.EntityObjects.DownloadCenter
 
         /// <summary>
         /// Clones each company as well, so editing a copied run does not change the original's
-        /// companies; a null or empty list is kept as it is.
+        /// companies; a null list is kept as it is.
         /// </summary>
         public object Clone()
         {
             CLS_SchedulingDocument_Info temp = this.MemberwiseClone() as CLS_SchedulingDocument_Info;
 
-            if (temp.Companies != null && temp.Companies.Any())
+            if (temp.Companies != null)
             {
                 List<CLS_SchedulingCompanies_Info> temp2 = new List<CLS_SchedulingCompanies_Info>();
 
