@@ -326,6 +326,13 @@ namespace SATProcessCore.Global
                 return false;
             }
 
+            //compara ambas versiones numericamente cuando ambas son validas
+            Version currentParsed, newParsed;
+            if (Version.TryParse(current_version.Trim(), out currentParsed) && Version.TryParse(new_version.Trim(), out newParsed))
+            {
+                return newParsed > currentParsed;
+            }
+
             //compara ambas versiones como texto
             using (var table = new System.Data.DataTable())
             {
