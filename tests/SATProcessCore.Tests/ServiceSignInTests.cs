@@ -2,10 +2,13 @@ using System;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.Classes;
 using LORVAVEX.PROCNASA.DataAccess;
+using SATProcessCore.BusinessLayer.Permissions;
 using SATProcessCore.BusinessLayer.Service;
 using SATProcessCore.DataLayer.Permissions;
 using SATProcessCore.EntityObjects.Permissions;
@@ -52,6 +55,37 @@ namespace SATProcessCore.Tests
             DateTime today = SATProcessCore.Global.Funciones.GetDateTimeNow();
             string log = Path.Combine(SATProcessCore.Global.Funciones.ExecPath, "ServiceLog", today.ToString("yyyy-MM-dd"), today.ToString("yyyyMMdd") + ".txt");
             Assert.Contains("Login: Error al tratar de cargar la configuración del proyecto. Corrija y renicie el servicio: Login: El usuario especificado no existe, favor de verificar los datos.", File.ReadAllText(log));
+        }
+
+        /// <summary>
+        /// A project of Permisos.cfg whose book can't be opened (its database isn't on the server) is
+        /// left out of the service's projects at once; the one that opens stays.
+        /// </summary>
+        [Fact]
+        public void ProjectWithoutConnectionIsLeftOut()
+        {
+            Sql.AddUser("SVP", "servicio3", "Clave.8", "Usuario de dos proyectos");
+            SetEncryptionKey();
+            string permissions = Path.Combine(CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
+            byte[] shipped = File.ReadAllBytes(permissions);
+            try
+            {
+                using (Sql.UseConfig())
+                {
+                    string unreachable = Sql.ConnectionString("SinLibros");
+                    Assert.True(new CLS_ProjectPermissionFile_DAL().Save(new ProjectPermission { UserInitials = "SVP", Projects = {
+                        new Project { Id = 1, Name = "Pruebas", EbookConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem),
+                            PasswordConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbPass), EstuderConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder) },
+                        new Project { Id = 2, Name = "Sin libros", EbookConnectionString = unreachable, PasswordConnectionString = unreachable, EstuderConnectionString = unreachable } } }));
+                    Task<ProjectPermission> read = Task.Run(() => CLS_ProjectPermissionFactory_BAL.GetPermissionsInstance(CLS_ProjectPermissionFactory_BAL.eSourceData.File).GetByUserInitials("SVP", ""));
+                    Assert.True(read.Wait(TimeSpan.FromMinutes(1)));
+                    Assert.Equal(new[] { 1 }, read.Result.Projects.Select(x => x.Id));
+                }
+            }
+            finally
+            {
+                File.WriteAllBytes(permissions, shipped);
+            }
         }
 
         /// <summary>
