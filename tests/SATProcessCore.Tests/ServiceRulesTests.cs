@@ -55,6 +55,7 @@ namespace SATProcessCore.Tests
         [InlineData("-- [VERSION=1.0.0.0]", "-- [VERSION=1.0.0.1]", true)]
         [InlineData("-- [VERSION=1.0.0.1]", "-- [VERSION=1.0.0.1]", false)]
         [InlineData("-- [VERSION=1.2.0.0]", "-- [VERSION=1.1.9.9]", false)]
+        [InlineData("-- [VERSION=5.9.0.0]", "-- [VERSION=5.10.0.0]", true)]
         [InlineData("CREATE PROCEDURE dbo.X AS SELECT 1", "-- [VERSION=1.0.0.0]", true)]
         [InlineData("-- [VERSION=1.0.0.0]", "CREATE PROCEDURE dbo.X AS SELECT 1", false)]
         public void StoredProcedure_IsReplacedOnlyByANewerVersion(string Installed, string Script, bool Expected)
