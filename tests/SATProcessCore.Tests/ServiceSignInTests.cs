@@ -65,34 +65,43 @@ namespace SATProcessCore.Tests
         public void ProjectWithoutConnectionIsLeftOut()
         {
             Sql.AddUser("SVP", "servicio3", "Clave.8", "Usuario de dos proyectos");
-            SetEncryptionKey();
-            string permissions = Path.Combine(CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
-            byte[] shipped = File.ReadAllBytes(permissions);
-            try
+            string unreachable = Sql.ConnectionString("SinLibros");
+            ProjectPermission read = WithPermissions(new ProjectPermission { UserInitials = "SVP", Projects = {
+                new Project { Id = 1, Name = "Pruebas", EbookConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem),
+                    PasswordConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbPass), EstuderConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder) },
+                new Project { Id = 2, Name = "Sin libros", EbookConnectionString = unreachable, PasswordConnectionString = unreachable, EstuderConnectionString = unreachable } } }, () =>
             {
-                using (Sql.UseConfig())
-                {
-                    string unreachable = Sql.ConnectionString("SinLibros");
-                    Assert.True(new CLS_ProjectPermissionFile_DAL().Save(new ProjectPermission { UserInitials = "SVP", Projects = {
-                        new Project { Id = 1, Name = "Pruebas", EbookConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbSystem),
-                            PasswordConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbPass), EstuderConnectionString = Sql.ConnectionString(CLS_SqlServerFixture.DbEstuder) },
-                        new Project { Id = 2, Name = "Sin libros", EbookConnectionString = unreachable, PasswordConnectionString = unreachable, EstuderConnectionString = unreachable } } }));
-                    Task<ProjectPermission> read = Task.Run(() => CLS_ProjectPermissionFactory_BAL.GetPermissionsInstance(CLS_ProjectPermissionFactory_BAL.eSourceData.File).GetByUserInitials("SVP", ""));
-                    Assert.True(read.Wait(TimeSpan.FromMinutes(1)));
-                    Assert.Equal(new[] { 1 }, read.Result.Projects.Select(x => x.Id));
-                }
-            }
-            finally
-            {
-                File.WriteAllBytes(permissions, shipped);
-            }
+                Task<ProjectPermission> reading = Task.Run(() => CLS_ProjectPermissionFactory_BAL.GetPermissionsInstance(CLS_ProjectPermissionFactory_BAL.eSourceData.File).GetByUserInitials("SVP", ""));
+                Assert.True(reading.Wait(TimeSpan.FromMinutes(1)));
+                return reading.Result;
+            });
+            Assert.Equal(new[] { 1 }, read.Projects.Select(x => x.Id));
         }
 
         /// <summary>
-        /// Writes Permisos.cfg for the user of those initials, gives the user NewPassword when one
-        /// is given, and starts the service's initializer; Permisos.cfg is put back afterwards.
+        /// Gives the user of those initials NewPassword when one is given, and starts the service's
+        /// initializer with Permisos.cfg written for that user.
         /// </summary>
         private bool Start(string Initials, string NewPassword)
+        {
+            return WithPermissions(new ProjectPermission { UserInitials = Initials }, () =>
+            {
+                if (NewPassword != null)
+                {
+                    SqlHelper.ExecuteDatatableWithParameters("UPDATE " + CLS_USUARIO.TableName + " SET PASSPW = @Password WHERE INICPW = @Initials",
+                        GLOBAL.CONFIG.PassConnectionString, new SqlParameter("@Password", NewPassword), new SqlParameter("@Initials", Initials));
+                }
+                CLS_Initializer_BAL initializer = new CLS_Initializer_BAL(Resources.ConfigMonitorSatFileName);
+                initializer.OnSATProcessPortChange += (sender, e) => { };
+                return initializer.Verify();
+            });
+        }
+
+        /// <summary>
+        /// Writes Permisos.cfg as the service writes it (CLS_ProjectPermissionFile_DAL.Save) and runs
+        /// Job on the replacement's configuration; Permisos.cfg is put back afterwards.
+        /// </summary>
+        private T WithPermissions<T>(ProjectPermission Permission, Func<T> Job)
         {
             SetEncryptionKey();
             string permissions = Path.Combine(CLS_ProjectPermissionFile_DAL.Directory, "Permisos.cfg");
@@ -101,15 +110,8 @@ namespace SATProcessCore.Tests
             {
                 using (Sql.UseConfig())
                 {
-                    Assert.True(new CLS_ProjectPermissionFile_DAL().Save(new ProjectPermission { UserInitials = Initials }));
-                    if (NewPassword != null)
-                    {
-                        SqlHelper.ExecuteDatatableWithParameters("UPDATE " + CLS_USUARIO.TableName + " SET PASSPW = @Password WHERE INICPW = @Initials",
-                            GLOBAL.CONFIG.PassConnectionString, new SqlParameter("@Password", NewPassword), new SqlParameter("@Initials", Initials));
-                    }
-                    CLS_Initializer_BAL initializer = new CLS_Initializer_BAL(Resources.ConfigMonitorSatFileName);
-                    initializer.OnSATProcessPortChange += (sender, e) => { };
-                    return initializer.Verify();
+                    Assert.True(new CLS_ProjectPermissionFile_DAL().Save(Permission));
+                    return Job();
                 }
             }
             finally
