@@ -7,7 +7,7 @@ namespace AuditaNET.Tests
 {
     /// <summary>
     /// The report and summary screens opened from their option codes through CLS_Execute.Options:
-    /// each runs the first commit's query or report for the values it is handed and, with no SQL
+    /// each runs the program's own query or report for the values it is handed and, with no SQL
     /// Server here, shows that query's error before it closes.
     /// </summary>
     public class ReportScreensTests

@@ -10,7 +10,7 @@ namespace AuditaNET.Tests
     /// <summary>
     /// The SAT request screens (send, download, import, metadata, missing UUID, metadata vs CFDI,
     /// cancelled, automatic requests, e.firma) opened from their option
-    /// codes through CLS_Execute.Options: each runs the first commit's request classes, which ask
+    /// codes through CLS_Execute.Options: each runs the program's own request classes, which ask
     /// SQL Server (absent here) first, and shows their error.
     /// Each run reads the project's configuration (Lorvavex.sys: a SQL Server on this machine) as
     /// the program does at its start, into a CONFIG of its own, so the other tests keep theirs.

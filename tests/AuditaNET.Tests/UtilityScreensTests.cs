@@ -5,7 +5,7 @@ namespace AuditaNET.Tests
 {
     /// <summary>
     /// The utility screens opened from their option codes through CLS_Execute.Options: their Load
-    /// asks SQL Server through the first commit's methods; without it they show that error.
+    /// asks SQL Server through the program's own methods; without it they show that error.
     /// </summary>
     public class UtilityScreensTests
     {
