@@ -11,7 +11,7 @@ using Xunit;
 namespace AuditaNET.Core.Tests
 {
     /// <summary>
-    /// The SAT's UsoCFDI catalogue workbook (022 CLS_CFDIUsoCfdiDAL): downloaded from the catalogue
+    /// The SAT's UsoCFDI catalogue workbook (CLS_CFDIUsoCfdiDAL): downloaded from the catalogue
     /// folder of the settings (127.0.0.1:18722 in app.config), or the copy built into the assembly.
     /// </summary>
     public class CatalogosCFDITests

@@ -14,8 +14,8 @@ using Xunit;
 namespace AuditaNET.Core.Tests
 {
     /// <summary>
-    /// Currency complement (010 Divisas), local taxes (010 ImpLocal), payments report (010 Pagos)
-    /// and the date range of the summaries (005), as far as they run without SQL Server: reading
+    /// Currency complement (CLS_Divisas_BAL), local taxes (ImpLocal), payments report (CLS_RecepcionPagosDAO)
+    /// and the date range of the summaries (CLS_gMaestraSAT_DAL), as far as they run without SQL Server: reading
     /// and saving the complements, the summaries and the report themselves need it.
     /// </summary>
     public class DivisasImpLocalResumenTests

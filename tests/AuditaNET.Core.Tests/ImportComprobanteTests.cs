@@ -21,7 +21,7 @@ using cfdv3_3 = LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3;
 namespace AuditaNET.Core.Tests
 {
     /// <summary>
-    /// Import of CFDI into AuditaNET's books (007 CLS_gMaestraSAT_BAL): the reading and checking of
+    /// Import of CFDI into AuditaNET's books (CLS_gMaestraSAT_BAL): the reading and checking of
     /// the file, the rows built for the books, and the report scripts; the database steps themselves
     /// need SQL Server.
     /// </summary>

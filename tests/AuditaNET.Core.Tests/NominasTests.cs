@@ -9,7 +9,7 @@ using Xunit;
 namespace AuditaNET.Core.Tests
 {
     /// <summary>
-    /// Payroll lists (022 CLS_Nominas_DAL / CLS_Nominas_BAL): a row of the SAT master book mapped to
+    /// Payroll lists (CLS_Nominas_DAL / CLS_Nominas_BAL): a row of the SAT master book mapped to
     /// the list entry, and the name of an exported XML.
     /// </summary>
     public class NominasTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace AuditaNET.Core.Tests
 {
     /// <summary>
-    /// The T-SQL that 022 CLS_Reports_BAL and CLS_AnalisisCFDI_DAL send to SQL Server (SQL Server
+    /// The T-SQL that CLS_Reports_BAL and CLS_AnalisisCFDI_DAL send to SQL Server (SQL Server
     /// 2008 syntax), as their readers fill it in.
     /// </summary>
     public class ReportScriptsTests
