@@ -309,7 +309,7 @@ namespace ConnectorSATCore.BusinessLayer {
             response.CustomHttpRequest.Method = "POST";
             response.CustomHttpRequest.Headers.Add("SOAPAction", "http://DescargaMasivaTerceros.sat.gob.mx/ISolicitaDescargaService/SolicitaDescarga" + typePackage);
             // The token goes in a WRAP Authorization header, not in the SOAP body.
-            response.CustomHttpRequest.Headers.Add("Authorization", string.Format("WRAP access_token=\"{0}\"", (object)token));
+            response.CustomHttpRequest.Headers.Add("Authorization", string.Format("WRAP access_token=\"{0}\"", token));
             response.CustomHttpRequest.ContentType = "text/xml;charset=\"utf-8\"";
             response.CustomHttpRequest.Accept = "text/xml";
             // 3,600,000 ms = 60 minutes.
@@ -895,7 +895,7 @@ namespace ConnectorSATCore.BusinessLayer {
             response.CustomHttpRequest.UserAgent = "RalleNia";
             response.CustomHttpRequest.Method = "POST";
             response.CustomHttpRequest.Headers.Add("SOAPAction", "http://DescargaMasivaTerceros.sat.gob.mx/IVerificaSolicitudDescargaService/VerificaSolicitudDescarga");
-            response.CustomHttpRequest.Headers.Add("Authorization", string.Format("WRAP access_token=\"{0}\"", (object)token));
+            response.CustomHttpRequest.Headers.Add("Authorization", string.Format("WRAP access_token=\"{0}\"", token));
             response.CustomHttpRequest.ContentType = "text/xml;charset=\"utf-8\"";
 
             response.CustomHttpRequest.Accept = "text/xml";
@@ -1162,7 +1162,7 @@ namespace ConnectorSATCore.BusinessLayer {
             response.CustomHttpRequest.UserAgent = "RalleNia";
             response.CustomHttpRequest.Method = "POST";
             response.CustomHttpRequest.Headers.Add("SOAPAction", "http://DescargaMasivaTerceros.sat.gob.mx/IDescargaMasivaTercerosService/Descargar");
-            response.CustomHttpRequest.Headers.Add("Authorization", string.Format("WRAP access_token=\"{0}\"", (object)token));
+            response.CustomHttpRequest.Headers.Add("Authorization", string.Format("WRAP access_token=\"{0}\"", token));
             response.CustomHttpRequest.ContentType = "text/xml;charset=\"utf-8\"";
             response.CustomHttpRequest.Accept = "text/xml";
             response.CustomHttpRequest.Timeout = 3600000;  // 1 hora
