@@ -317,22 +317,22 @@ namespace ConnectorSATCore.BusinessLayer {
 
             // Iniciamos el envelope
             StringBuilder spWs = new StringBuilder();
-            spWs.AppendLine(string.Format("<?xml version=\"1.0\" encoding=\"utf - 8\"?>"));
-            spWs.AppendLine(string.Format("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\">"));
-            spWs.AppendLine(string.Format("<soap:Body>"));
+            spWs.AppendLine("<?xml version=\"1.0\" encoding=\"utf - 8\"?>");
+            spWs.AppendLine("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\">");
+            spWs.AppendLine("<soap:Body>");
             spWs.AppendLine(string.Format("<SolicitaDescarga" + typePackage + " xmlns=\"http://DescargaMasivaTerceros.sat.gob.mx\">"));
             // The start tag is left open. AppendSolicitudToBodyNew writes the attributes and
             // closes the tag.
-            spWs.AppendLine(string.Format("<solicitud "));
+            spWs.AppendLine("<solicitud ");
 
             // The order matters: the attributes and the closing ">" must be written before the
             // Signature element, which becomes a child of solicitud.
             AppendSolicitudToBodyNew(ref spWs, emitedRequest, receivedRequest);
             AppendSignatureToBodyNew(ref spWs, emitedRequest, receivedRequest);
-            spWs.AppendLine(string.Format("</solicitud>"));
+            spWs.AppendLine("</solicitud>");
             spWs.AppendLine(string.Format("</SolicitaDescarga" + typePackage + ">"));
-            spWs.AppendLine(string.Format("</soap:Body>"));
-            spWs.AppendLine(string.Format("</soap:Envelope>"));
+            spWs.AppendLine("</soap:Body>");
+            spWs.AppendLine("</soap:Envelope>");
 
             var strCustomBody = spWs.ToString();
             response.CustomSoapRequestString = strCustomBody;
@@ -364,18 +364,18 @@ namespace ConnectorSATCore.BusinessLayer {
                 // The enum is written by name, not by number.
                 spWs.AppendLine(string.Format("TipoSolicitud=\"{0}\"", emitedRequest.TipoSolicitud));
                 spWs.AppendLine(string.Format("RfcACuentaTerceros=\"{0}\">", string.Empty));
-                spWs.AppendLine(string.Format("<RfcReceptores>"));
+                spWs.AppendLine("<RfcReceptores>");
                 // Only the first receptor is ever written. A null, empty or blank first entry
                 // becomes an empty <RfcReceptor/>.
                 if(emitedRequest.RfcReceptores != null && emitedRequest.RfcReceptores.Count() > 0) {
                     if(!string.IsNullOrWhiteSpace(emitedRequest.RfcReceptores[0]?.ToString()))
                         spWs.AppendLine(string.Format("<RfcReceptor>{0}</RfcReceptor>", emitedRequest.RfcReceptores[0].ToString()).Replace("&", "&amp;"));
                     else
-                        spWs.AppendLine(string.Format("<RfcReceptor/>"));
+                        spWs.AppendLine("<RfcReceptor/>");
                 } else {
-                    spWs.AppendLine(string.Format("<RfcReceptor/>"));
+                    spWs.AppendLine("<RfcReceptor/>");
                 }
-                spWs.AppendLine(string.Format("</RfcReceptores>"));
+                spWs.AppendLine("</RfcReceptores>");
             } else {
                 // receivedRequest must be non-null here. This branch runs whenever emitedRequest
                 // is null.
@@ -417,29 +417,29 @@ namespace ConnectorSATCore.BusinessLayer {
                 X509Ceritificate = Convert.ToBase64String(receivedRequest.Signature.KeyInfo.X509Data.X509Certificate, 0, receivedRequest.Signature.KeyInfo.X509Data.X509Certificate.Length);
             }
 
-            spWs.AppendLine(string.Format("<Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\">"));
-            spWs.AppendLine(string.Format("<SignedInfo>"));
-            spWs.AppendLine(string.Format("<CanonicalizationMethod Algorithm=\"http://www.w3.org/TR/2001/REC-xml-c14n20010315\"/>"));
-            spWs.AppendLine(string.Format("<SignatureMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#rsa-sha1\"/>"));
-            spWs.AppendLine(string.Format("<Reference URI=\"\">"));
-            spWs.AppendLine(string.Format("<Transforms>"));
-            spWs.AppendLine(string.Format("<Transform Algorithm=\"http://www.w3.org/2000/09/xmldsig#envelopedsignature\"/>"));
-            spWs.AppendLine(string.Format("</Transforms>"));
-            spWs.AppendLine(string.Format("<DigestMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#sha1\"/>"));
+            spWs.AppendLine("<Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\">");
+            spWs.AppendLine("<SignedInfo>");
+            spWs.AppendLine("<CanonicalizationMethod Algorithm=\"http://www.w3.org/TR/2001/REC-xml-c14n20010315\"/>");
+            spWs.AppendLine("<SignatureMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#rsa-sha1\"/>");
+            spWs.AppendLine("<Reference URI=\"\">");
+            spWs.AppendLine("<Transforms>");
+            spWs.AppendLine("<Transform Algorithm=\"http://www.w3.org/2000/09/xmldsig#envelopedsignature\"/>");
+            spWs.AppendLine("</Transforms>");
+            spWs.AppendLine("<DigestMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#sha1\"/>");
             spWs.AppendLine(string.Format("<DigestValue>{0}</DigestValue>", DigestValue));
-            spWs.AppendLine(string.Format("</Reference>"));
-            spWs.AppendLine(string.Format("</SignedInfo>"));
+            spWs.AppendLine("</Reference>");
+            spWs.AppendLine("</SignedInfo>");
             spWs.AppendLine(string.Format("<SignatureValue>{0}</SignatureValue>", SignatureValue));
-            spWs.AppendLine(string.Format("<KeyInfo>"));
-            spWs.AppendLine(string.Format("<X509Data>"));
-            spWs.AppendLine(string.Format("<X509IssuerSerial>"));
+            spWs.AppendLine("<KeyInfo>");
+            spWs.AppendLine("<X509Data>");
+            spWs.AppendLine("<X509IssuerSerial>");
             spWs.AppendLine(string.Format("<X509IssuerName>{0}</X509IssuerName>", IssuerName));
             spWs.AppendLine(string.Format("<X509SerialNumber>{0}</X509SerialNumber>", SerialNumber));
-            spWs.AppendLine(string.Format("</X509IssuerSerial>"));
+            spWs.AppendLine("</X509IssuerSerial>");
             spWs.AppendLine(string.Format("<X509Certificate>{0}</X509Certificate>", X509Ceritificate));
-            spWs.AppendLine(string.Format("</X509Data>"));
-            spWs.AppendLine(string.Format("</KeyInfo>"));
-            spWs.AppendLine(string.Format("</Signature>"));
+            spWs.AppendLine("</X509Data>");
+            spWs.AppendLine("</KeyInfo>");
+            spWs.AppendLine("</Signature>");
         }
 
         /// <summary>
@@ -902,20 +902,20 @@ namespace ConnectorSATCore.BusinessLayer {
             response.CustomHttpRequest.Timeout = 3600000;  // 1 hora
 
             StringBuilder spWs = new StringBuilder();
-            spWs.AppendLine(string.Format("<?xml version=\"1.0\" encoding=\"utf - 8\"?>"));
-            spWs.AppendLine(string.Format("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:des=\"http://DescargaMasivaTerceros.sat.gob.mx\" xmlns:xd=\"http://www.w3.org/2000/09/xmldsig#\">"));
-            spWs.AppendLine(string.Format("<soap:Body>"));
-            spWs.AppendLine(string.Format("<des:VerificaSolicitudDescarga>"));
+            spWs.AppendLine("<?xml version=\"1.0\" encoding=\"utf - 8\"?>");
+            spWs.AppendLine("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:des=\"http://DescargaMasivaTerceros.sat.gob.mx\" xmlns:xd=\"http://www.w3.org/2000/09/xmldsig#\">");
+            spWs.AppendLine("<soap:Body>");
+            spWs.AppendLine("<des:VerificaSolicitudDescarga>");
             // Only RfcSolicitante gets '&' escaping. IdSolicitud is inserted as it is.
             spWs.AppendLine(string.Format("<des:solicitud IdSolicitud=\"{0}\" RfcSolicitante=\"{1}\">", request.IdSolicitud, request.RfcSolicitante.Replace("&", "&amp;")));
 
             // Appended inside des:solicitud, after its start tag is closed, so the signature is a
             // child of the request element.
             AppendSignatureToBodyVerify(ref spWs, request);
-            spWs.AppendLine(string.Format("</des:solicitud>"));
-            spWs.AppendLine(string.Format("</des:VerificaSolicitudDescarga>"));
-            spWs.AppendLine(string.Format("</soap:Body>"));
-            spWs.AppendLine(string.Format("</soap:Envelope>"));
+            spWs.AppendLine("</des:solicitud>");
+            spWs.AppendLine("</des:VerificaSolicitudDescarga>");
+            spWs.AppendLine("</soap:Body>");
+            spWs.AppendLine("</soap:Envelope>");
             var strCustomBody = spWs.ToString();
             response.CustomSoapRequestString = strCustomBody;
 
@@ -931,29 +931,29 @@ namespace ConnectorSATCore.BusinessLayer {
             var IssuerName = request.Signature.KeyInfo.X509Data.X509IssuerSerial.X509IssuerName;
             var SerialNumber = request.Signature.KeyInfo.X509Data.X509IssuerSerial.X509SerialNumber;
             var X509Ceritificate = Convert.ToBase64String(request.Signature.KeyInfo.X509Data.X509Certificate, 0, request.Signature.KeyInfo.X509Data.X509Certificate.Length);
-            spWs.AppendLine(string.Format("<Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\">"));
-            spWs.AppendLine(string.Format("<SignedInfo>"));
-            spWs.AppendLine(string.Format("<CanonicalizationMethod Algorithm=\"http://www.w3.org/TR/2001/REC-xml-c14n20010315\"/>"));
-            spWs.AppendLine(string.Format("<SignatureMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#rsa-sha1\"/>"));
-            spWs.AppendLine(string.Format("<Reference URI=\"\">"));
-            spWs.AppendLine(string.Format("<Transforms>"));
-            spWs.AppendLine(string.Format("<Transform Algorithm=\"http://www.w3.org/2000/09/xmldsig#envelopedsignature\"/>"));
-            spWs.AppendLine(string.Format("</Transforms>"));
-            spWs.AppendLine(string.Format("<DigestMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#sha1\"/>"));
+            spWs.AppendLine("<Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\">");
+            spWs.AppendLine("<SignedInfo>");
+            spWs.AppendLine("<CanonicalizationMethod Algorithm=\"http://www.w3.org/TR/2001/REC-xml-c14n20010315\"/>");
+            spWs.AppendLine("<SignatureMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#rsa-sha1\"/>");
+            spWs.AppendLine("<Reference URI=\"\">");
+            spWs.AppendLine("<Transforms>");
+            spWs.AppendLine("<Transform Algorithm=\"http://www.w3.org/2000/09/xmldsig#envelopedsignature\"/>");
+            spWs.AppendLine("</Transforms>");
+            spWs.AppendLine("<DigestMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#sha1\"/>");
             spWs.AppendLine(string.Format("<DigestValue>{0}</DigestValue>", DigestValue));
-            spWs.AppendLine(string.Format("</Reference>"));
-            spWs.AppendLine(string.Format("</SignedInfo>"));
+            spWs.AppendLine("</Reference>");
+            spWs.AppendLine("</SignedInfo>");
             spWs.AppendLine(string.Format("<SignatureValue>{0}</SignatureValue>", SignatureValue));
-            spWs.AppendLine(string.Format("<KeyInfo>"));
-            spWs.AppendLine(string.Format("<X509Data>"));
-            spWs.AppendLine(string.Format("<X509IssuerSerial>"));
+            spWs.AppendLine("<KeyInfo>");
+            spWs.AppendLine("<X509Data>");
+            spWs.AppendLine("<X509IssuerSerial>");
             spWs.AppendLine(string.Format("<X509IssuerName>{0}</X509IssuerName>", IssuerName));
             spWs.AppendLine(string.Format("<X509SerialNumber>{0}</X509SerialNumber>", SerialNumber));
-            spWs.AppendLine(string.Format("</X509IssuerSerial>"));
+            spWs.AppendLine("</X509IssuerSerial>");
             spWs.AppendLine(string.Format("<X509Certificate>{0}</X509Certificate>", X509Ceritificate));
-            spWs.AppendLine(string.Format("</X509Data>"));
-            spWs.AppendLine(string.Format("</KeyInfo>"));
-            spWs.AppendLine(string.Format("</Signature>"));
+            spWs.AppendLine("</X509Data>");
+            spWs.AppendLine("</KeyInfo>");
+            spWs.AppendLine("</Signature>");
         }
 
         /// <summary>
@@ -1168,17 +1168,17 @@ namespace ConnectorSATCore.BusinessLayer {
             response.CustomHttpRequest.Timeout = 3600000;  // 1 hora
 
             StringBuilder spWs = new StringBuilder();
-            spWs.AppendLine(string.Format("<?xml version=\"1.0\" encoding=\"utf - 8\"?>"));
-            spWs.AppendLine(string.Format("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:des=\"http://DescargaMasivaTerceros.sat.gob.mx\" xmlns:xd=\"http://www.w3.org/2000/09/xmldsig#\">"));
-            spWs.AppendLine(string.Format("<soap:Body>"));
-            spWs.AppendLine(string.Format("<des:PeticionDescargaMasivaTercerosEntrada>"));
+            spWs.AppendLine("<?xml version=\"1.0\" encoding=\"utf - 8\"?>");
+            spWs.AppendLine("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:des=\"http://DescargaMasivaTerceros.sat.gob.mx\" xmlns:xd=\"http://www.w3.org/2000/09/xmldsig#\">");
+            spWs.AppendLine("<soap:Body>");
+            spWs.AppendLine("<des:PeticionDescargaMasivaTercerosEntrada>");
             spWs.AppendLine(string.Format("<des:peticionDescarga IdPaquete=\"{0}\" RfcSolicitante=\"{1}\">", request.IdPaquete, request.RfcSolicitante.Replace("&", "&amp;")));
 
             AppendSignatureToBodyDownload(ref spWs, request);
-            spWs.AppendLine(string.Format("</des:peticionDescarga>"));
-            spWs.AppendLine(string.Format("</des:PeticionDescargaMasivaTercerosEntrada>"));
-            spWs.AppendLine(string.Format("</soap:Body>"));
-            spWs.AppendLine(string.Format("</soap:Envelope>"));
+            spWs.AppendLine("</des:peticionDescarga>");
+            spWs.AppendLine("</des:PeticionDescargaMasivaTercerosEntrada>");
+            spWs.AppendLine("</soap:Body>");
+            spWs.AppendLine("</soap:Envelope>");
             var strCustomBody = spWs.ToString();
             response.CustomSoapRequestString = strCustomBody;
 
@@ -1195,29 +1195,29 @@ namespace ConnectorSATCore.BusinessLayer {
             var SerialNumber = request.Signature.KeyInfo.X509Data.X509IssuerSerial.X509SerialNumber;
             var X509Ceritificate = Convert.ToBase64String(request.Signature.KeyInfo.X509Data.X509Certificate, 0, request.Signature.KeyInfo.X509Data.X509Certificate.Length);
 
-            spWs.AppendLine(string.Format("<Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\">"));
-            spWs.AppendLine(string.Format("<SignedInfo>"));
-            spWs.AppendLine(string.Format("<CanonicalizationMethod Algorithm=\"http://www.w3.org/TR/2001/REC-xml-c14n20010315\"/>"));
-            spWs.AppendLine(string.Format("<SignatureMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#rsa-sha1\"/>"));
-            spWs.AppendLine(string.Format("<Reference URI=\"\">"));
-            spWs.AppendLine(string.Format("<Transforms>"));
-            spWs.AppendLine(string.Format("<Transform Algorithm=\"http://www.w3.org/2000/09/xmldsig#envelopedsignature\"/>"));
-            spWs.AppendLine(string.Format("</Transforms>"));
-            spWs.AppendLine(string.Format("<DigestMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#sha1\"/>"));
+            spWs.AppendLine("<Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\">");
+            spWs.AppendLine("<SignedInfo>");
+            spWs.AppendLine("<CanonicalizationMethod Algorithm=\"http://www.w3.org/TR/2001/REC-xml-c14n20010315\"/>");
+            spWs.AppendLine("<SignatureMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#rsa-sha1\"/>");
+            spWs.AppendLine("<Reference URI=\"\">");
+            spWs.AppendLine("<Transforms>");
+            spWs.AppendLine("<Transform Algorithm=\"http://www.w3.org/2000/09/xmldsig#envelopedsignature\"/>");
+            spWs.AppendLine("</Transforms>");
+            spWs.AppendLine("<DigestMethod Algorithm=\"http://www.w3.org/2000/09/xmldsig#sha1\"/>");
             spWs.AppendLine(string.Format("<DigestValue>{0}</DigestValue>", DigestValue));
-            spWs.AppendLine(string.Format("</Reference>"));
-            spWs.AppendLine(string.Format("</SignedInfo>"));
+            spWs.AppendLine("</Reference>");
+            spWs.AppendLine("</SignedInfo>");
             spWs.AppendLine(string.Format("<SignatureValue>{0}</SignatureValue>", SignatureValue));
-            spWs.AppendLine(string.Format("<KeyInfo>"));
-            spWs.AppendLine(string.Format("<X509Data>"));
-            spWs.AppendLine(string.Format("<X509IssuerSerial>"));
+            spWs.AppendLine("<KeyInfo>");
+            spWs.AppendLine("<X509Data>");
+            spWs.AppendLine("<X509IssuerSerial>");
             spWs.AppendLine(string.Format("<X509IssuerName>{0}</X509IssuerName>", IssuerName));
             spWs.AppendLine(string.Format("<X509SerialNumber>{0}</X509SerialNumber>", SerialNumber));
-            spWs.AppendLine(string.Format("</X509IssuerSerial>"));
+            spWs.AppendLine("</X509IssuerSerial>");
             spWs.AppendLine(string.Format("<X509Certificate>{0}</X509Certificate>", X509Ceritificate));
-            spWs.AppendLine(string.Format("</X509Data>"));
-            spWs.AppendLine(string.Format("</KeyInfo>"));
-            spWs.AppendLine(string.Format("</Signature>"));
+            spWs.AppendLine("</X509Data>");
+            spWs.AppendLine("</KeyInfo>");
+            spWs.AppendLine("</Signature>");
         }
 
         /// <summary>

@@ -584,7 +584,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
             {
                 LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.CLS_HELP HELP_DAL = new LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.CLS_HELP();
                 CLS_TabEstInfo TabEstInfoWhere = new CLS_TabEstInfo();
-                TabEstInfoWhere.Description = string.Format("AYUDA-OrigenComprobante");
+                TabEstInfoWhere.Description = "AYUDA-OrigenComprobante";
                 List<CLS_TabEstInfo> TabEstLst = HELP_DAL.FindBy(TabEstInfoWhere);
 
                 if (TabEstLst != null && TabEstLst.Count > 0)
