@@ -252,7 +252,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             else
                 cancel = "0";
 
-            return LORVAVEX.PROCNASA.DataAccess.SqlHelper.ExecuteDatatable(Resources.usp_RPT_AUDITANET_RANGOFECHA.Replace("Fini", FechaInicial).Replace("Ffin", FechaFinal).Replace("cancel", cancel).Replace("tiporig", Origen).ToString(), ConnectionString, 1800);
+            return LORVAVEX.PROCNASA.DataAccess.SqlHelper.ExecuteDatatable(Resources.usp_RPT_AUDITANET_RANGOFECHA.Replace("Fini", FechaInicial).Replace("Ffin", FechaFinal).Replace("cancel", cancel).Replace("tiporig", Origen), ConnectionString, 1800);
         }
         
         public DataTable GetResumenMensualCancelados(int Anio, int Mes, string Origen, string NombreReporte)

@@ -766,7 +766,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATProcess.Imp
                 {
                     // Spaces are stripped from the type so the same type written with or without
                     // spaces gives one key.
-                    TipoNomina = TipoNomina.ToString().Replace(" ", "");
+                    TipoNomina = TipoNomina.Replace(" ", "");
                 }
                 else
                 {
