@@ -322,8 +322,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
             }
             catch (Exception ex)
             {
-                var _Exception = ex;
-                throw new Exception(string.Format("importar_comprobante3_3: {0}", _Exception.Message));
+                throw new Exception(string.Format("importar_comprobante3_3: {0}", ex.Message));
             }
         }
 
@@ -339,8 +338,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
             }
             catch (Exception ex)
             {
-                var _with1 = ex;
-                MessageBox.Show(_with1.Message + "\r\n" + _with1.StackTrace, "Informacion", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "Informacion", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
@@ -356,8 +354,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
             }
             catch (Exception ex)
             {
-                var _with2 = ex;
-                MessageBox.Show(_with2.Message + "\r\n" + _with2.StackTrace, "Informacion", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "Informacion", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
