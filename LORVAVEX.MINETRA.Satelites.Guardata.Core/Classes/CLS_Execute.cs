@@ -74,13 +74,12 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                var value = ex;
                 if (m_Response == null)
                 {
                     m_Response = new CLS_ServerZeroClient.Response();
                 }
                 m_Response.OK = false;
-                m_Response.Description = value.Message;
+                m_Response.Description = ex.Message;
                 ProjectData.ClearProjectError();
             }
             finally
@@ -141,8 +140,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                var value = ex;
-                throw new Exception(string.Format("VerifyParameters: {0}", value.Message));
+                throw new Exception(string.Format("VerifyParameters: {0}", ex.Message));
             }
             return result;
         }
@@ -169,8 +167,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                var value = ex;
-                throw new Exception(string.Format("LoadConfig: {0}", value.Message));
+                throw new Exception(string.Format("LoadConfig: {0}", ex.Message));
             }
         }
 
@@ -198,8 +195,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                var value = ex;
-                throw new Exception(string.Format("Login: {0}", value.Message));
+                throw new Exception(string.Format("Login: {0}", ex.Message));
             }
         }
 
@@ -228,8 +224,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                var value = ex;
-                throw new Exception(string.Format("PerformImportacionLayoutTxt: {0}", value.Message));
+                throw new Exception(string.Format("PerformImportacionLayoutTxt: {0}", ex.Message));
             }
         }
 
@@ -273,9 +268,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                var value = ex;
-                Funciones.WriteLog("LogDeSeguimiento_SZ", string.Format("ZSUpdateStatusCfdisGuardata: {0}", value.Message));
-                throw new Exception(string.Format("ZSUpdateStatusCfdisGuardata: {0}", value.Message));
+                Funciones.WriteLog("LogDeSeguimiento_SZ", string.Format("ZSUpdateStatusCfdisGuardata: {0}", ex.Message));
+                throw new Exception(string.Format("ZSUpdateStatusCfdisGuardata: {0}", ex.Message));
             }
         }
 
@@ -312,8 +306,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                var value = ex;
-                Funciones.WriteLog("Save2CsvFile", string.Format("Save2CsvFile exeption: {0}", value.Message));
+                Funciones.WriteLog("Save2CsvFile", string.Format("Save2CsvFile exeption: {0}", ex.Message));
                 throw;
             }
             return -1;
@@ -361,8 +354,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.Classes
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                var ex2 = ex;
-                Funciones.WriteLog("Save2ExcelFile", string.Format("Save2ExcelFile exeption: {0}", ex2.Message));
+                Funciones.WriteLog("Save2ExcelFile", string.Format("Save2ExcelFile exeption: {0}", ex.Message));
                 throw;
             }
             return 0;
