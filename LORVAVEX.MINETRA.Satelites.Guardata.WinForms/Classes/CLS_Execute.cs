@@ -89,7 +89,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -107,7 +106,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception exception = ex;
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -610,8 +608,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                throw new Exception(string.Format("Options: {0}", ex2.Message), ex2);
+                throw new Exception(string.Format("Options: {0}", ex.Message), ex);
             }
         }
 
@@ -628,8 +625,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				this.SendMessage(string.Format("[ERROR]:{0}", ex.Message));
+				this.SendMessage(string.Format("[ERROR]:{0}", exception.Message));
 				ProjectData.ClearProjectError();
 			}
 			finally
@@ -704,8 +700,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				throw new Exception(ex.Message);
+				throw new Exception(exception.Message);
 			}
 			finally
 			{
@@ -1017,7 +1012,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				throw;
 			}
 		}
@@ -1075,8 +1069,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				throw ex;
+				throw exception;
 			}
 		}
 
@@ -1113,8 +1106,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				throw ex;
+				throw exception;
 			}
 		}
 
@@ -1188,8 +1180,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				throw ex;
+				throw exception;
 			}
 		}
 
@@ -1202,8 +1193,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				throw ex;
+				throw exception;
 			}
 		}
 
@@ -1265,8 +1255,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				throw new Exception(ex.Message);
+				throw new Exception(exception.Message);
 			}
 		}
 
@@ -1314,8 +1303,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				throw new Exception(string.Format("PerformRecibosNomina: {0}", ex.Message));
+				throw new Exception(string.Format("PerformRecibosNomina: {0}", exception.Message));
 			}
 		}
 
@@ -1331,8 +1319,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				throw new Exception(string.Format("PerformReport: {0}", ex.Message));
+				throw new Exception(string.Format("PerformReport: {0}", exception.Message));
 			}
 		}
 
@@ -1352,7 +1339,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -1414,7 +1400,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				ProjectData.ClearProjectError();
 			}
 			return dataTable;
@@ -1506,8 +1491,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
-				MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "Informacion", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show(exception.Message + "\r\n" + exception.StackTrace, "Informacion", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -1582,12 +1566,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Concat(new string[]
 				{
-					ex.Message,
+					exception.Message,
 					"\r\n",
-					ex.StackTrace
+					exception.StackTrace
 				}), "Informacion", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				ProjectData.ClearProjectError();
 			}
@@ -1677,12 +1660,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Concat(new string[]
 				{
-					ex.Message,
+					exception.Message,
 					"\r\n",
-					ex.StackTrace
+					exception.StackTrace
 				}), "Informacion", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				ProjectData.ClearProjectError();
 			}
@@ -1816,10 +1798,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Format(string.Format("PerformServerConfig: {0}", new object[]
 				{
-					ex.Message
+					exception.Message
 				}), new object[0]), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ProjectData.ClearProjectError();
 			}
@@ -1849,10 +1830,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Format(string.Format("PerformBDtoBDImport: {0}", new object[]
 				{
-					ex.Message
+					exception.Message
 				}), new object[0]), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ProjectData.ClearProjectError();
 			}
@@ -1867,10 +1847,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Format(string.Format("PerformServerConfigXml: {0}", new object[]
 				{
-					ex.Message
+					exception.Message
 				}), new object[0]), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ProjectData.ClearProjectError();
 			}
@@ -1897,10 +1876,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Format(string.Format("PerformBDtoBDImport: {0}", new object[]
 				{
-					ex.Message
+					exception.Message
 				}), new object[0]), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ProjectData.ClearProjectError();
 			}
@@ -1915,10 +1893,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Format(string.Format("PerformImportFail: {0}", new object[]
 				{
-					ex.Message
+					exception.Message
 				}), new object[0]), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ProjectData.ClearProjectError();
 			}
@@ -2038,10 +2015,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Format(string.Format("PerformImportScript: {0}", new object[]
 				{
-					ex.Message
+					exception.Message
 				}), new object[0]), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ProjectData.ClearProjectError();
 			}
@@ -2056,10 +2032,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Format(string.Format("PerformServerConfigXml: {0}", new object[]
 				{
-					ex.Message
+					exception.Message
 				}), new object[0]), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ProjectData.ClearProjectError();
 			}
@@ -2123,10 +2098,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
             catch (Exception exception)
             {
                 ProjectData.SetProjectError(exception);
-                Exception ex = exception;
                 MessageBox.Show(string.Format("ImportarArchivoCSV: {0}", new object[]
                 {
-                    ex.Message
+                    exception.Message
                 }), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 ProjectData.ClearProjectError();
             }
@@ -2183,10 +2157,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			catch (Exception exception)
 			{
 				ProjectData.SetProjectError(exception);
-				Exception ex = exception;
 				MessageBox.Show(string.Format("ImportarCatalogosCodigoPostal: {0}", new object[]
 				{
-					ex.Message
+					exception.Message
 				}), "Información", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ProjectData.ClearProjectError();
 			}
