@@ -415,9 +415,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception MyControlledException = ex;
 				// Rethrowing the caught variable resets the exception's stack trace to this line.
-				throw MyControlledException;
+				throw ex;
 			}
 
 			return gComprobanteObject;
@@ -502,8 +501,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception MyControlledException = ex;
-				throw MyControlledException;
+				throw ex;
 			}
 
 			return gComprobanteObject;
