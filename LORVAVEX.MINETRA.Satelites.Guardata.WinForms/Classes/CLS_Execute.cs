@@ -619,7 +619,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 				this.namedPipeClientStream = new NamedPipeClientStream("ConnectionServer");
 				CLS_Guardata clsGuardata = new CLS_Guardata();
 				this.namedPipeClientStream.Connect();
-				clsGuardata.ProgressPercent += new CLS_AssemblyStructure.ProgressPercentEventHandler(this.ProgressPerce);
+				clsGuardata.ProgressPercent += new CLS_AssemblyStructure.ProgressPercentEventHandler(this.SendProgressPercent);
 				clsGuardata.ExecuteAssemblyBookStructure();
 			}
 			catch (Exception exception)
@@ -634,7 +634,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			}
 		}
 
-		private void ProgressPerce(int porcentaje)
+		private void SendProgressPercent(int porcentaje)
 		{
 			this.SendMessage("[PROGRESS]" + porcentaje.ToString());
 		}
