@@ -179,7 +179,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
         /// keeps its 12-character last group, which never parses as an int (too many digits, or hex
         /// letters), so it is returned unchanged.
         /// </summary>
-        internal static string rg(string uuid)
+        internal static string QuitarSufijoNumerico(string uuid)
         {
             var parts = uuid.Split('-');
             int lastPart;
@@ -275,7 +275,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             // take part in the sums.
             var uuidSums = _MaestraList
         .Where(x => x.Origen == "Recibos de Nómina")
-        .GroupBy(x => rg(x.uuid))
+        .GroupBy(x => QuitarSufijoNumerico(x.uuid))
         .Select(g => new
         {
             uuid = g.Key,
