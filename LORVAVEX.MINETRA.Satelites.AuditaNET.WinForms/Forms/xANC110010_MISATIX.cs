@@ -2,7 +2,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
     /// <summary>
     /// Los comprobantes importados de MISATIX (opción COMP_IMP_MISATIX), del satélite que se indica;
-    /// 025's piece of the form holds its nested types.
+    /// xANC110010_MISATIX.Types.cs holds its nested types.
     /// </summary>
     public partial class xANC110010_MISATIX
     {

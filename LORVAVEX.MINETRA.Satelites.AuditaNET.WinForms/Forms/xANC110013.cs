@@ -2,7 +2,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 {
     /// <summary>
     /// Los comprobantes importados, con sus impuestos (opción ANAB3), del satélite que se indica;
-    /// 014's piece of the form holds its nested types.
+    /// xANC110013.Types.cs holds its nested types.
     /// </summary>
     public partial class xANC110013
     {

@@ -18,7 +18,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
     /// <summary>
     /// Ver comprobantes, búsqueda avanzada (CLS_Execute.ComprobantesImportadosBusquedaAvanzada): the
     /// CFDI of the satellite it is handed, of the origin chosen in "Búsqueda por" and of the current
-    /// year, with 023's buttons to print, see the PDF and download the XML and PDF of those checked.
+    /// year, with the buttons (xANC110312.Buttons.cs) to print, see the PDF and download the XML
+    /// and PDF of those checked.
     /// </summary>
     public partial class xANC110312
     {

@@ -1,7 +1,7 @@
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {
     /// <summary>
-    /// The controls of the article 69 / 69-B check that 014's and 025's halves of the form use:
+    /// The controls of the article 69 / 69-B check that the form's other pieces use:
     /// the tool bar, the tab of the company's clients and suppliers (general check) and the tab
     /// of the RFCs typed by the user (individual check), each with its result grid and the
     /// related invoices as detail.

@@ -18,7 +18,7 @@ using static LORVAVEX.PROCNASA.GLOBAL;
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {
     /// <summary>
-    /// The state 014's and 025's halves of the check share, its start (the loading thread and the
+    /// The state the form's other pieces share, its start (the loading thread and the
     /// steps it reports), the run of a check on hilo1 and the helpers they call.
     /// </summary>
     public partial class xANP200111

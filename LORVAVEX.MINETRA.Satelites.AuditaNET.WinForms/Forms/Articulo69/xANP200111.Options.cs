@@ -2,7 +2,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {
     /// <summary>
     /// How the personalised article 69 / 69-B check is started (performArticulo69Persolizado sets
-    /// these before showing the form); 014's and 025's halves of the form read them.
+    /// these before showing the form); the form's other pieces read them.
     /// </summary>
     public partial class xANP200111
     {

@@ -2,7 +2,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {
     /// <summary>
     /// La verificación personalizada de los artículos 69 y 69-B (opciones ANCJ2 y DownloadLN);
-    /// 014's piece of the form holds its nested enums.
+    /// xANP200211.Types.cs holds its nested enums.
     /// </summary>
     public partial class xANP200211
     {

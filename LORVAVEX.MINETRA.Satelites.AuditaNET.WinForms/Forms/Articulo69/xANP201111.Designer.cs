@@ -1,7 +1,7 @@
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69
 {
     /// <summary>
-    /// The layout of the controls 014's xANP201111.cs declares: the tool bar, the tab of the
+    /// The layout of the controls xANP201111.cs declares: the tool bar, the tab of the
     /// company's clients and suppliers with its filters, and the tab of the RFCs typed by the
     /// user; the result views show only the columns CargarCamposArticulo69AND69B names, with the
     /// related invoices as detail.
