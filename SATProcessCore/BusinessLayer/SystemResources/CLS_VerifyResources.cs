@@ -236,8 +236,6 @@ using SATProcessCore.BusinessLayer.Monitoring.WebServices;
 
                     try
                     {
-                        bool c2 = this.PreviousResourcesStatus != null ? this.PreviousResourcesStatus.Count > 0 : false;
-
                         // Snapshot via Clone so the comparison works on values frozen at this
                         // moment; the live ResourceInfo objects keep being written by the
                         // verification tasks, and MemberwiseClone copies Success and ErrorMessage,
