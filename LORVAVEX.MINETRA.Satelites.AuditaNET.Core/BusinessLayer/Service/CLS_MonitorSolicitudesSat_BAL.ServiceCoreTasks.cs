@@ -455,7 +455,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
         /// </summary>
         private bool CompleteUserRequest(CLS_SolicitudUsuario_Info userRequest, ProjectSettings project)
         {
-            var tmp = new CLS_MetadatosSAT_BAL(project.EbookConnectionString);
+            var metadataBal = new CLS_MetadatosSAT_BAL(project.EbookConnectionString);
             // Matching is case-insensitive on the request type; requests of any other type are
             // ignored.
             var cfdiRequests = project.Solicitud_BAL.GetRequestsInfoByIDRequest(userRequest.IdInterno).FindAll(x => x.TipoSolicitud.ToUpper() == "CFDI");
@@ -476,11 +476,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service
                 // type uses the received list.
                 if (req.InvoiceType == SolicitudSAT.InvoiceType.Emited)
                 {
-                    rowCount = tmp.GetMissingEmitedUUIDs(req.FechaInicial, req.FechaFinal, req.RFCSolicitante).Rows.Count;
+                    rowCount = metadataBal.GetMissingEmitedUUIDs(req.FechaInicial, req.FechaFinal, req.RFCSolicitante).Rows.Count;
                 }
                 else
                 {
-                    rowCount = tmp.GetMissingReceivedUUIDs(req.FechaInicial, req.FechaFinal, req.RFCSolicitante).Rows.Count;
+                    rowCount = metadataBal.GetMissingReceivedUUIDs(req.FechaInicial, req.FechaFinal, req.RFCSolicitante).Rows.Count;
                 }
                 // Zero missing rows means all expected UUIDs are present, so the request is closed
                 // and saved immediately, one request at a time.
