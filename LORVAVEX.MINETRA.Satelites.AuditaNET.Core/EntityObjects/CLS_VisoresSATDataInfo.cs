@@ -12,8 +12,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects
             General,
             EmisorReceptor,
             /// <summary>
-            /// The same viewer as EmisorReceptor (the issuer/receiver CFDI viewer): 025's CLS_Execute
-            /// names it Comprobantes, 014's xANC140010 EmisorReceptor.
+            /// The same viewer as EmisorReceptor (the issuer/receiver CFDI viewer): CLS_Execute
+            /// names it Comprobantes, xANC140010 EmisorReceptor.
             /// </summary>
             Comprobantes = EmisorReceptor
         }

@@ -197,7 +197,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
         /// <summary>
         /// The CFDI of that year and month (its name) in the groupings given (all when none). A
         /// grouping takes the CFDI of its origin and type, as the screens of imported CFDI read it
-        /// (025 xANC110012); one that names neither takes them all.
+        /// (xANC110012); one that names neither takes them all.
         /// </summary>
         public virtual List<CLS_gMaestraInfo> GetEntityObjects(int Anio, string Mes, List<int> AgrupacionIds)
         {

@@ -6,8 +6,8 @@ using Xunit;
 namespace Guardata.Core.Tests
 {
     /// <summary>
-    /// Related-CFDI records (012 CLS_gCFDIRelacionadoDAL) and fuel-statement concepts (012
-    /// CLS_ConceptoEdoDeCtaCombustibleDAL), as far as they run without SQL Server.
+    /// Related-CFDI records (CLS_gCFDIRelacionadoDAL) and fuel-statement concepts
+    /// (CLS_ConceptoEdoDeCtaCombustibleDAL), as far as they run without SQL Server.
     /// </summary>
     public class CfdiRelacionadoCombustibleTests
     {

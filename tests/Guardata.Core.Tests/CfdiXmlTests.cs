@@ -10,7 +10,7 @@ using Xunit;
 namespace Guardata.Core.Tests
 {
     /// <summary>
-    /// Reading CFDI 3.3 files (003 CLS_IoXMLBAL, CLS_gMaestraDAL.GetPagosG) from the samples in Data/.
+    /// Reading CFDI 3.3 files (CLS_IoXMLBAL, CLS_gMaestraDAL.GetPagosG) from the samples in Data/.
     /// </summary>
     public class CfdiXmlTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace Guardata.Core.Tests
 {
     /// <summary>
-    /// The module's install (012 CLS_Guardata.ExecuteAssemblyBookStructure) as far as it runs
+    /// The module's install (CLS_Guardata.ExecuteAssemblyBookStructure) as far as it runs
     /// without SQL Server: the books it hands the book installer, the lookups that keep its menu
     /// and ribbon from being written twice, and its stop when no database is configured.
     /// </summary>

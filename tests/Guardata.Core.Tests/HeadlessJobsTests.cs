@@ -20,7 +20,7 @@ using Xunit;
 namespace Guardata.Core.Tests
 {
     /// <summary>
-    /// The jobs of Guardata's headless entry (016 CLS_Execute.ExecuteOption, as ServerZero calls it
+    /// The jobs of Guardata's headless entry (CLS_Execute.ExecuteOption, as ServerZero calls it
     /// with "USER PASS CODE params" and the folder of Lorvavex.sys) on SQL Server's replacement,
     /// in a project where the module's install (CLS_Guardata) made the books: the layout import
     /// (GAV) and the SAT status update (ZSU).

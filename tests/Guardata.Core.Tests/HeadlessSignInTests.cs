@@ -7,7 +7,7 @@ using Xunit;
 namespace Guardata.Core.Tests
 {
     /// <summary>
-    /// Guardata's headless entry (016 CLS_Execute.ExecuteOption, as ServerZero calls it with
+    /// Guardata's headless entry (CLS_Execute.ExecuteOption, as ServerZero calls it with
     /// "USER PASS CODE params" and the folder of Lorvavex.sys) against SQL Server's replacement: a
     /// wrong password is refused (HeadlessJobsTests signs in and runs the options).
     /// </summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace Guardata.Core.Tests
 {
     /// <summary>
-    /// The module install's SQL functions (013 CLS_FixesBAL over 012 CLS_FixesDAL) and its menu
+    /// The module install's SQL functions (CLS_FixesBAL over CLS_FixesDAL) and its menu
     /// fixes, as far as they run without SQL Server.
     /// </summary>
     public class ModuleInstallTests

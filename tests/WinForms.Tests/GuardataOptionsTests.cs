@@ -7,7 +7,7 @@ using Xunit;
 namespace WinForms.Tests
 {
     /// <summary>
-    /// Guardata.exe's option codes run through 006 CLS_Execute, as Start hands them the option and
+    /// Guardata.exe's option codes run through CLS_Execute, as Start hands them the option and
     /// its parameters: each opens its screen (closed once it shows, with any message before it).
     /// </summary>
     public class GuardataOptionsTests

@@ -17,7 +17,7 @@ using Xunit;
 namespace WinForms.Tests
 {
     /// <summary>
-    /// Rules of Guardata.exe's screens of folders 015 and 020 (GJR's status update, SINF's documents).
+    /// Rules of Guardata.exe's screens xGDP100010 and EspiritImportForm (GJR's status update, SINF's documents).
     /// </summary>
     public class GuardataScreensTests
     {
