@@ -20,7 +20,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
     /// Importación de xml multiempresa (option GIM of Guardata.exe): imports the CFDI of the folders
     /// of received invoices and of payroll receipts created in the period, each into the database
     /// of the company (issuer or receiver) it belongs to, and shows each file's result. Its
-    /// controls and the start of the import; the import itself is in the designer pieces.
+    /// controls and the start of the import; the import itself is in ComprobanteImportForm2.Importacion.cs and ComprobanteImportForm2.Cfdi33.cs.
     /// </summary>
     public partial class ComprobanteImportForm2
     {
