@@ -1,4 +1,4 @@
-// The designer part of xANC110112 (the screen of option ANSG), which the first commit lacks: the same controls,
+// The designer part of xANC110112 (the screen of option ANSG): the same controls,
 // captions and layout as xANC110012's, the screen it is a copy of; only the handlers this copy has
 // are hooked up.
 using DevExpress.Data;
