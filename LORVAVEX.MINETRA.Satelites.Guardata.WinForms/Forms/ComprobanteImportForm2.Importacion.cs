@@ -129,7 +129,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Forms
                     CONFIG.SystemConnectionString = issuerConnection;
                     Import(Row, Counter, BitacoraInfo, ProcessedPath, ErrorPath);
                 }
-                if (!string.IsNullOrEmpty(receiverConnection))
+                if (!string.IsNullOrEmpty(receiverConnection) && receiverConnection != issuerConnection)
                 {
                     CONFIG.SystemConnectionString = receiverConnection;
                     Import(Row, Counter, BitacoraInfo, ProcessedPath, ErrorPath);
