@@ -109,6 +109,35 @@ namespace WinForms.Tests
             Assert.Single(Book("gRecibos", "UUID", "AAAAAAAA-0000-4000-8000-000000000022"));
         }
 
+        /// <summary>
+        /// GIM imports a CFDI whose issuer and receiver are companies of the multi-company import
+        /// (gComCon) kept in the same database once, and shows it imported.
+        /// </summary>
+        [Fact]
+        public void GimImportsOnceTheCfdiOfTwoCompaniesOfOneDatabase()
+        {
+            Ready();
+            string folder = Variant("cfdi33_factura.xml", Factura, "AAAAAAAA-0000-4000-8000-000000000029", Folder());
+            string connections = Table("gComCon");
+            foreach (string rfc in new[] { "EKU9003173C9", "XAXX010101000" })
+                LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook("gComCon", new List<LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues> {
+                    new LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("RFC", rfc), new LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Servidor", "127.0.0.1," + Sql.Port),
+                    new LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("BaseDatos", CLS_SqlServerFixture.DbSystem) }, null, Sql.ConnectionString(CLS_SqlServerFixture.DbSystem));
+            // The book's Usuario is its documents' USUARIO column, which the insert fills with the user signed in.
+            SqlHelper.ExecuteDatatable(string.Format("UPDATE [{0}] SET USUARIO = 'sa' WHERE NUM_DOC > 0", connections), Sql.ConnectionString(CLS_SqlServerFixture.DbSystem));
+            DataTable result = null;
+            try
+            {
+                Run("GIM", form => { Set(form, "ImportXMLRecibidasEdit", folder); Click(form, "ImportBarButtonItem"); result = (DataTable)Get<GridControl>(form, "ValidatedFilesGridControl").DataSource; });
+            }
+            finally
+            {
+                SqlHelper.ExecuteDatatable(string.Format("UPDATE [{0}] SET NUM_DOC = -NUM_DOC WHERE NUM_DOC > 0", connections), Sql.ConnectionString(CLS_SqlServerFixture.DbSystem));
+            }
+            Assert.Equal("Importado ok", result.Select("UUID = 'AAAAAAAA-0000-4000-8000-000000000029'").Single()["ResultMessage"]);
+            Assert.Single(Book("gMaestra", "UUID", "AAAAAAAA-0000-4000-8000-000000000029"));
+        }
+
         [Fact]
         public void GbdImportsTheFolderOfTheBranch()
         {
