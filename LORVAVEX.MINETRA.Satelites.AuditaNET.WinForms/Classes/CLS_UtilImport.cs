@@ -576,18 +576,28 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
                     if (origen == "Clientes")
                     {
-                        // Product, supplier product, payroll concept and tax steps only tell 3.3
-                        // from the rest. A 4.0 document takes the 3.2 branch with an empty
-                        // comprobante32.
+                        // Product, supplier product and tax steps tell 3.3 and 4.0 from the
+                        // rest. The payroll concept step only tells 3.3 from the rest, so a 4.0
+                        // document takes its 3.2 branch with an empty comprobante32.
                         if (IsCFDIVersion33)
                         {
                             foreach (var item in comprobante33.Conceptos)
                             {
                                 // Concepts whose ClaveProdServ is exactly "01010101" are skipped
-                                // for product catalogs and only on 3.3 documents.
+                                // for product catalogs, on 3.3 and 4.0 documents.
                                 if (item.ClaveProdServ != "01010101")
                                 {
                                     dtProduct.Rows.Add(FillRowProductFrom33(dtProduct.NewRow(), item));
+                                }
+                            }
+                        }
+                        else if (versionComprobante == "4.0")
+                        {
+                            foreach (var item in comprobante40.Conceptos)
+                            {
+                                if (item.ClaveProdServ != "01010101")
+                                {
+                                    dtProduct.Rows.Add(FillRowProductFrom40(dtProduct.NewRow(), item));
                                 }
                             }
                         }
@@ -622,6 +632,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                                 if (item.ClaveProdServ != "01010101")
                                 {
                                     dtSupplierProduct.Rows.Add(FillRowProductSupplierFrom33(dtSupplierProduct.NewRow(), item, comprobante33));
+                                }
+                            }
+                        }
+                        else if (versionComprobante == "4.0")
+                        {
+                            foreach (var item in comprobante40.Conceptos)
+                            {
+                                if (item.ClaveProdServ != "01010101")
+                                {
+                                    dtSupplierProduct.Rows.Add(FillRowProductSupplierFrom40(dtSupplierProduct.NewRow(), item, comprobante40));
                                 }
                             }
                         }
@@ -701,6 +721,24 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
                             foreach (var retencion in comprobante33.Impuestos.Retenciones)
                             {
                                 dtTaxesRet.Rows.Add(FillRowRetencionFrom33(dtTaxesRet.NewRow(), retencion, Num_Doc));
+                            }
+                        }
+                    }
+                    else if (versionComprobante == "4.0")
+                    {
+                        if (comprobante40.Impuestos != null && comprobante40.Impuestos.Traslados != null)
+                        {
+                            foreach (var traslado in comprobante40.Impuestos.Traslados)
+                            {
+                                dtTaxesTras.Rows.Add(FillRowTrasladoFrom40(dtTaxesTras.NewRow(), traslado, Num_Doc));
+                            }
+                        }
+
+                        if (comprobante40.Impuestos != null && comprobante40.Impuestos.Retenciones != null)
+                        {
+                            foreach (var retencion in comprobante40.Impuestos.Retenciones)
+                            {
+                                dtTaxesRet.Rows.Add(FillRowRetencionFrom40(dtTaxesRet.NewRow(), retencion, Num_Doc));
                             }
                         }
                     }
@@ -1027,6 +1065,29 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         }
 
         /// <summary>
+        /// The same product rows as FillRowProductFrom33, for a 4.0 concept.
+        /// </summary>
+        public DataRow FillRowProductFrom40(DataRow rw, CFDlibSerializer.Entities.Cfd40.ComprobanteConcepto concepto)
+        {
+            rw["Clave"] = !string.IsNullOrWhiteSpace(concepto.NoIdentificacion) ? concepto.NoIdentificacion.Trim().ToLower() : "Sin clasificar";
+            rw["Descripcion"] = concepto.Descripcion;
+            rw["Medida"] = concepto.Unidad;
+            rw["ValorUnitario"] = concepto.ValorUnitario;
+            return rw;
+        }
+
+        public DataRow FillRowProductSupplierFrom40(DataRow rw, CFDlibSerializer.Entities.Cfd40.ComprobanteConcepto concepto, CFDlibSerializer.Entities.Cfd40.Comprobante comprobante)
+        {
+            rw["Clave"] = !string.IsNullOrWhiteSpace(concepto.NoIdentificacion) ? concepto.NoIdentificacion : "Sin clasificar";
+            rw["Descripcion"] = concepto.Descripcion;
+            rw["Medida"] = concepto.Unidad;
+            rw["ValorUnitario"] = concepto.ValorUnitario;
+            rw["RFCProveedor"] = comprobante.Emisor.Rfc;
+            rw["RazonSocialProveedor"] = comprobante.Emisor.Nombre;
+            return rw;
+        }
+
+        /// <summary>
         /// Adds one catalog row for each perception (P), overtime type (H), deduction (D) and
         /// disability (I) of every payroll complement. Duplicates across documents are removed
         /// later by Clave plus CodigoProducto. The unit value is always 0 because only the catalog
@@ -1171,6 +1232,52 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         }
 
         public DataRow FillRowRetencionFrom33(DataRow rw, CFDlibSerializer.Entities.Cfd33.ComprobanteImpuestosRetencion retencion, int Num_doc)
+        {
+            switch (retencion.Impuesto)
+            {
+                case "001":
+                    rw["impuesto"] = "ISR";
+                    break;
+                case "002":
+                    rw["impuesto"] = "IVA";
+                    break;
+                case "003":
+                    rw["impuesto"] = "IEPS";
+                    break;
+            }
+            rw["IdComprobante"] = Num_doc;
+            rw["importe"] = float.Parse(retencion.Importe.ToString());
+
+            return rw;
+        }
+
+        /// <summary>
+        /// The same tax rows as FillRowTrasladoFrom33 and FillRowRetencionFrom33, for the taxes of
+        /// a 4.0 document.
+        /// </summary>
+        public DataRow FillRowTrasladoFrom40(DataRow rw, CFDlibSerializer.Entities.Cfd40.ComprobanteImpuestosTraslado traslado, int Num_doc)
+        {
+            switch (traslado.Impuesto)
+            {
+                case "001":
+                    rw["impuesto"] = "ISR";
+                    break;
+                case "002":
+                    rw["impuesto"] = "IVA";
+                    break;
+                case "003":
+                    rw["impuesto"] = "IEPS";
+                    break;
+            }
+            rw["IdComprobante"] = Num_doc;
+            rw["tipoFactor"] = traslado.TipoFactor.ToString();
+            rw["tasa"] = traslado.TipoFactor.ToString() == "EXENTO" ? 0 : float.Parse(traslado.TasaOCuota.ToString());
+            rw["importe"] = float.Parse(traslado.Importe.ToString());
+
+            return rw;
+        }
+
+        public DataRow FillRowRetencionFrom40(DataRow rw, CFDlibSerializer.Entities.Cfd40.ComprobanteImpuestosRetencion retencion, int Num_doc)
         {
             switch (retencion.Impuesto)
             {
