@@ -250,10 +250,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
                     if (TempGridCheckMarkSelection.SelectedCount != 1)
                         throw new Exception("Solamente se puede seleccionar un comprobante");
 
-                    // The selected row is cast with "as" to CLS_gMaestraInfo, while the other
-                    // handlers treat selected rows as DataRowView. If the row is not that type,
-                    // info is null and the "does not exist" message is raised.
-                    CLS_gMaestraInfo info = TempGridCheckMarkSelection.GetSelectedRow(0) as CLS_gMaestraInfo;
+                    // The selected row is a DataRowView of the grid's table, as in the other
+                    // handlers. The document is read from the book by its number; if it is no
+                    // longer there, info is null and the "does not exist" message is raised.
+                    CLS_gMaestraInfo info = CurrentSettings.m_gMaestraBAL.GetEntityObjects(Convert.ToInt32(((System.Data.DataRowView)(TempGridCheckMarkSelection.GetSelectedRow(0))).Row[CurrentSettings.FieldsMaestra.ID]));
 
                     if (info == null)
                         throw new Exception("El comprobante no existe");
