@@ -281,7 +281,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
             String xmlReciboEgreso = System.IO.Path.Combine(AssemblyFolder, String.Format("Recibo{0}.xml", 1));
             String xmlFacturaEgreso = System.IO.Path.Combine(AssemblyFolder, String.Format("Factura{0}.xml", 11));
 			String xmlReciboIngreso = System.IO.Path.Combine(AssemblyFolder, String.Format("Recibo{0}.xml", 1));
-            String xmlFacturaIngreso = System.IO.Path.Combine(AssemblyFolder, String.Format("Factura{0}.xml", 11));
+            String xmlFacturaIngreso = System.IO.Path.Combine(AssemblyFolder, String.Format("Factura{0}.xml", 1));
             XmlDocument doc = new XmlDocument();
 
 			// Origin strings must match the labels built in LoadUserPermissions exactly, including
@@ -311,14 +311,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 				ExportarEspiritbarButtonItem.Enabled = false;
 				if (String.Equals(tipoComprobante, "INGRESO")) {
 					if (!System.IO.File.Exists(xmlFacturaIngreso)) {
-						doc.LoadXml(Resources.FacturaEgreso);
+						doc.LoadXml(Resources.FacturaIngreso);
 						doc.Save(xmlFacturaIngreso);
 					}
 					ImportGrid1View.RestoreLayoutFromXml(xmlFacturaIngreso);
 				}
 				else {
 					if (!System.IO.File.Exists(xmlFacturaEgreso)) {
-						doc.LoadXml(Resources.FacturaIngreso);
+						doc.LoadXml(Resources.FacturaEgreso);
 						doc.Save(xmlFacturaEgreso);
 					}
 					ImportGrid1View.RestoreLayoutFromXml(xmlFacturaEgreso);
