@@ -134,7 +134,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 			string xmlFilePathFacturaI = System.IO.Path.Combine(path, "Factura1.xml");
 
 			string xmlFilePathRecibo2 = System.IO.Path.Combine(path, "Recibo11.xml");
-			string xmlFilePathFacturaI2 = System.IO.Path.Combine(path, "Factura11.xml");
+			string xmlFilePathFacturaI2 = System.IO.Path.Combine(path, "Factura1.xml");
 
 			string xmlFilePathRecibo3 = System.IO.Path.Combine(path, "Recibo11.xml");
 			string xmlFilePathFacturaI3 = System.IO.Path.Combine(path, "Factura11.xml");
@@ -173,7 +173,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 				{
 					if (!File.Exists(xmlFilePathFacturaI2))
 					{
-						xmldoc.LoadXml(Properties.Resources.FacturaEgreso);
+						xmldoc.LoadXml(Properties.Resources.FacturaIngreso);
 						xmldoc.Save(xmlFilePathFacturaI2);
 					}
 					ImportGrid1View.RestoreLayoutFromXml(xmlFilePathFacturaI2);
@@ -182,7 +182,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms
 				{
 					if (!File.Exists(xmlFilePathFacturaI3))
 					{
-						xmldoc.LoadXml(Properties.Resources.FacturaIngreso);
+						xmldoc.LoadXml(Properties.Resources.FacturaEgreso);
 						xmldoc.Save(xmlFilePathFacturaI3);
 					}
 					ImportGrid1View.RestoreLayoutFromXml(xmlFilePathFacturaI3);
