@@ -94,8 +94,13 @@ namespace SATProcessCore.BusinessLayer.Configuration.InvoiceVolume
 
                 foreach(var projectId in projectIds)
                 {
-                    // Each element of projectIds goes in as the id argument of the update.
-                    customersService.update(projectId, average);
+                    // The update takes the client's id: the client of each project is looked up,
+                    // and a project without a client is skipped.
+                    ICustomerWithAverage customer = customersService.findByProject(projectId);
+                    if (customer != null)
+                    {
+                        customersService.update(customer.Id, average);
+                    }
                 }
                 Logger.Info("Finalizando");
             }catch(Exception e) {
