@@ -243,13 +243,13 @@ namespace SATProcessCore.BusinessLayer.SATProcess
         public async void ExportDocuments(bool FileExistsByAzure)
         {
             List<CLS_DocumentsToImportInBlobStorage_Info> ListDocuments = null;
+            // Checked before the try, so a run that finds another run's lock leaves it in place.
+            if (File.Exists(LockFile))
+            {
+                return;
+            }
             try
             {
-                if (File.Exists(LockFile))
-                {
-                    return;
-                }
-
                 // The lock is taken before anything else, and the finally block always releases
                 // it, even on early returns.
                 ImportCFDI.ImportLock();
