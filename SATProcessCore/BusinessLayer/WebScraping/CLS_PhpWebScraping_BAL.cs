@@ -1333,8 +1333,9 @@ namespace SATProcessCore.BusinessLayer.WebScraping
             {
                 ConnectionString = ConnectionString
             };
-            // Retries without limit or delay while the failure message contains "TIMEOUT"; any
-            // other error is rethrown unchanged.
+            // Up to 10 attempts while the failure message contains "TIMEOUT"; the last timeout,
+            // like any other error, is rethrown unchanged.
+            int retryCount = 10;
             while (true)
             {
                 try
@@ -1346,7 +1347,7 @@ namespace SATProcessCore.BusinessLayer.WebScraping
                 {
                     // The check is on message text only, so a timeout reported with different
                     // wording is not retried.
-                    if (ex.Message.ToUpper().Contains("TIMEOUT"))
+                    if (ex.Message.ToUpper().Contains("TIMEOUT") && --retryCount > 0)
                         continue;
 
                     throw;
