@@ -61,8 +61,8 @@ namespace SATProcessCore.BusinessLayer.Configuration.InvoiceVolume.Services
                         {
                             ICustomerWithAverage customer = customerDal.FindByRemovedProject(projectId);
 
-                            // If a record exists for a removed project, it is deleted and nothing
-                            // is created in this pass.
+                            // If a record exists for a removed project, delete on its negated id
+                            // restores it, and nothing is created in this pass.
                             if (customer != null)
                             {
                                 Logger.Info("agregar cliente configurado: " + companyRfc + ", " + companyName);
