@@ -20,6 +20,13 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms
         public List<string> ParameterList { get; set; } = new List<string>();
 
         /// <summary>
+        /// The environment variable through which a program of the suite hands the user's password
+        /// to the program it starts, with "" in PASS's place, off the command line: it sets it in
+        /// its own environment, which the started program inherits.
+        /// </summary>
+        public const string PasswordVariable = "MINETRA_PASSWORD";
+
+        /// <summary>
         /// The system's key in the configuration (CLAVE_SISTEMA) and in messages; the running
         /// product unless the program names its own.
         /// </summary>
@@ -37,7 +44,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms
         }
 
         /// <summary>
-        /// Starts the program with its command line: USER PASS OPTIONKEY [parameters].
+        /// Starts the program with its command line: USER PASS OPTIONKEY [parameters]; an empty PASS
+        /// takes the password from the PasswordVariable environment variable.
         /// </summary>
         public void Start(string[] Args)
         {
@@ -46,7 +54,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms
                 throw new Exception("No se recibieron los parámetros necesarios: USUARIO CONTRASEÑA OPCION [PARAMETROS].");
             }
             LoadConfig();
-            Login(Args[0], Args[1]);
+            Login(Args[0], Args[1] == "" ? Environment.GetEnvironmentVariable(PasswordVariable) : Args[1]);
             OptionKey = Args[2];
             ParameterList = Args.Skip(3).ToList();
             Options(OptionKey);
