@@ -593,15 +593,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         {
             Process proc = new Process();
             proc.StartInfo.FileName = Application.StartupPath + @"\Guardata.exe";
-            // The arguments are login, password and then the mode code GAB, each separated by one
-            // space. The trailing space lets the branch (Sucursal) be appended directly as a
-            // fourth argument.
-            proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument(gUsuario.Password) + " GAB ";
+            // The arguments are login, an empty password (the password goes through the child's
+            // environment) and then the mode code GAB, each separated by one space. The trailing
+            // space lets the branch (Sucursal) be appended directly as a fourth argument.
+            proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument("") + " GAB ";
             // The branch is only passed when it is given. Otherwise the command line ends with the
             // mode code and its trailing space.
             if (!string.IsNullOrEmpty(Sucursal)) proc.StartInfo.Arguments += QuoteArgument(Sucursal);
             proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             proc.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
+            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             // WaitForExit blocks the calling UI thread until Guardata.exe ends, so this screen
             // stays unresponsive while the external tool runs.
             proc.Start();
@@ -617,10 +618,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             proc.StartInfo.FileName = Application.StartupPath + @"\Guardata.exe";
             // This is the same call as performImportXML, but with mode code GAV instead of GAB.
             // The two methods differ only in this code.
-            proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument(gUsuario.Password) + " GAV ";
+            proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument("") + " GAV ";
             if (!string.IsNullOrEmpty(Sucursal)) proc.StartInfo.Arguments += QuoteArgument(Sucursal);
             proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             proc.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
+            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             proc.Start();
             proc.WaitForExit();
         }
