@@ -373,7 +373,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
             Proceso.StartInfo.FileName = Application.StartupPath + "\\Guardata.exe";
             Proceso.StartInfo.Arguments = LORVAVEX.PROCNASA.GLOBAL.gUsuario.Login + " "
-                                            + LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password + " "
+                                            + "\"\" "
                                             + "GAB ";
             if (Sucursal != null)
             {
@@ -382,6 +382,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
             Proceso.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             Proceso.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
+            Environment.SetEnvironmentVariable(PasswordVariable, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password);
             Proceso.Start();
             Proceso.WaitForExit();
         }
@@ -391,7 +392,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             System.Diagnostics.Process Proceso = new System.Diagnostics.Process();
             Proceso.StartInfo.FileName = Application.StartupPath + "\\Guardata.exe";
             Proceso.StartInfo.Arguments = LORVAVEX.PROCNASA.GLOBAL.gUsuario.Login + " "
-                                            + LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password + " "
+                                            + "\"\" "
                                             + "GAV ";
 
 
@@ -401,6 +402,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             }
             Proceso.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             Proceso.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
+            Environment.SetEnvironmentVariable(PasswordVariable, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password);
             Proceso.Start();
             Proceso.WaitForExit();
         }
