@@ -38,9 +38,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
     {
       var process = new Process();
       process.StartInfo.FileName = Application.StartupPath + "\\Guardata.exe";
-      // Login and password are passed to the companion executable as quoted command-line
-      // arguments, followed by the "GBA" mode token. This call blocks until that program exits.
-      process.StartInfo.Arguments = "\"" + GLOBAL.gUsuario.Login + "\" \"" + GLOBAL.gUsuario.Password + "\" GBA";
+      // The login is passed to the companion executable as a quoted command-line argument, the
+      // password through its environment (an empty argument in its place), followed by the "GBA"
+      // mode token. This call blocks until that program exits.
+      process.StartInfo.Arguments = "\"" + GLOBAL.gUsuario.Login + "\" \"\" GBA";
+      Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
       // The working directory is the current directory, which may differ from the startup folder
       // that the executable path comes from.
       process.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
