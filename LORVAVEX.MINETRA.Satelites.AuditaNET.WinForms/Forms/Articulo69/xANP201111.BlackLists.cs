@@ -41,10 +41,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69 {
                 Process proc;
 
                 // Order is login, password, then the DownloadLN command; each value is quoted so
-                // spaces or quotes keep it as one argument.
+                // spaces or quotes keep it as one argument. The password goes empty here and
+                // through the child's environment, off the command line.
                 args = string.Format(@"{0} {1} {2}", 
                                             QuoteArgument(GLOBAL.gUsuario.Login),
-                                            QuoteArgument(GLOBAL.gUsuario.Password),
+                                            QuoteArgument(""),
                                             "DownloadLN");
                 proc = new Process()
                 {
@@ -57,6 +58,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69 {
                     }
                 };
 
+                Environment.SetEnvironmentVariable(Guardata.WinForms.CLS_BaseWinFormsExecute.PasswordVariable, GLOBAL.gUsuario.Password);
                 proc.Start();
                 // Blocks until the child exits, so the lists are updated before this method
                 // returns.
