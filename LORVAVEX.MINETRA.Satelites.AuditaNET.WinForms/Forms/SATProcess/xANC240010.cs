@@ -560,8 +560,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
 
         /// <summary>
         /// Runs only for a positive request number. It starts AuditaNET.exe from the startup folder
-        /// with the quoted user login and password, the "ANCP" mode and the number, then closes
-        /// this form.
+        /// with the quoted user login, an empty password (the password goes through its
+        /// environment), the "ANCP" mode and the number, then closes this form.
         /// </summary>
         private void ShowResultsByDownload(int num_doc)
         {
@@ -570,8 +570,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 System.Diagnostics.Process p = new System.Diagnostics.Process();
                 p.StartInfo.FileName = System.IO.Path.Combine(Application.StartupPath, "AuditaNET.exe");
                 string sFormat = "{0} {1} {2} {3}";
-                string args = string.Format(sFormat, QuoteArgument(PROCNASA.GLOBAL.gUsuario.Login), QuoteArgument(PROCNASA.GLOBAL.gUsuario.Password), "ANCP", num_doc);
+                string args = string.Format(sFormat, QuoteArgument(PROCNASA.GLOBAL.gUsuario.Login), QuoteArgument(""), "ANCP", num_doc);
                 p.StartInfo.Arguments = args;
+                Environment.SetEnvironmentVariable(CLS_Execute.PasswordVariable, PROCNASA.GLOBAL.gUsuario.Password);
                 p.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
                 p.Start();
                 this.Close();
