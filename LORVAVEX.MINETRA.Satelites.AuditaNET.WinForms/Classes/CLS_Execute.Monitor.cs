@@ -323,13 +323,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         /// <summary>Realiza la carga del Guardata 'Pagos Emitidos'</summary>
         private void performPagosEmitidosGuardata()
         {
-            // Guardata.exe runs from the application folder, receives the user's login and
-            // password as quoted arguments, and gets "GBB" as the load code for issued payments.
+            // Guardata.exe runs from the application folder, receives the user's login as a quoted
+            // argument and the password through its environment (an empty argument in its place),
+            // and gets "GBB" as the load code for issued payments.
             // The caller blocks until the process exits.
             System.Diagnostics.Process ProcesoGuardata = new System.Diagnostics.Process();
             ProcesoGuardata.StartInfo.FileName = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Guardata.exe");
-            ProcesoGuardata.StartInfo.Arguments = "\"" + gUsuario.Login + "\" \""
-                                                                     + gUsuario.Password + "\" GBB";
+            ProcesoGuardata.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " \"\" GBB";
+            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             ProcesoGuardata.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             ProcesoGuardata.StartInfo.WorkingDirectory = System.Environment.CurrentDirectory;
             ProcesoGuardata.Start();
@@ -343,8 +344,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             // payments.
             System.Diagnostics.Process ProcesoGuardata = new System.Diagnostics.Process();
             ProcesoGuardata.StartInfo.FileName = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Guardata.exe");
-            ProcesoGuardata.StartInfo.Arguments = "\"" + gUsuario.Login + "\" \""
-                                                                     + gUsuario.Password + "\" GBA";
+            ProcesoGuardata.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " \"\" GBA";
+            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             ProcesoGuardata.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             ProcesoGuardata.StartInfo.WorkingDirectory = System.Environment.CurrentDirectory;
             ProcesoGuardata.Start();
