@@ -392,7 +392,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                     path = Environment.CurrentDirectory + "\\";
                 }
 
-                option = GLOBAL.gUsuario.Login + " " + GLOBAL.gUsuario.Password + " " + option;
+                option = GLOBAL.gUsuario.Login + " \"\" " + option;
 
                 new CLS_Execute().ExecuteOption(null, option, path);
             }
