@@ -280,8 +280,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
             {
                 if (string.IsNullOrEmpty(path)) path = Environment.CurrentDirectory + @"\";
 
-                // Antes de iniciar agregamos credenciales del sistema
-                option = gUsuario.Login + " " + gUsuario.Password + " " + option;
+                // Antes de iniciar agregamos el usuario del sistema; la contraseña va vacía
+                // (ExecuteOption la pasa por el entorno del proceso)
+                option = gUsuario.Login + " \"\" " + option;
 
                 new CLS_Execute().ExecuteOption(option: option, path: path);
             }
