@@ -671,11 +671,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         {
             Process proc = new Process();
             proc.StartInfo.FileName = Path.Combine(Application.StartupPath, "Guardata.exe");
-            // Login and password are quoted separately because either may hold spaces or quotes.
+            // Login and password are quoted separately because either may hold spaces or quotes;
+            // the password goes empty here and through the child's environment.
             // The third argument is a fixed token that tells the child process which mode to open,
             // and it is passed unquoted.
-            proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument(gUsuario.Password) + " GBB";
+            proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument("") + " GBB";
             proc.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
+            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             proc.Start();
             // Blocks the calling thread until the child process exits, so this form stays
             // unresponsive while the archive tool is open.
@@ -687,8 +689,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             proc.StartInfo.FileName = Path.Combine(Application.StartupPath, "Guardata.exe");
             // Same launch as the emitted-payments entry point; only the trailing mode token
             // differs.
-            proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument(gUsuario.Password) + " GBA";
+            proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument("") + " GBA";
             proc.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
+            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             proc.Start();
             proc.WaitForExit();
         }
