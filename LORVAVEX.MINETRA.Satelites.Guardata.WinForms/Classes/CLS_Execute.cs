@@ -234,9 +234,10 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
                             {
                                 Process process = new Process();
                                 process.StartInfo.FileName = auditaPath;
-                                process.StartInfo.Arguments = GLOBAL.gUsuario.Login + " " + GLOBAL.gUsuario.Password + " ANFD 0";
+                                process.StartInfo.Arguments = GLOBAL.gUsuario.Login + " \"\" ANFD 0";
                                 process.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
                                 process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                                Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
                                 process.Start();
                                 process.WaitForExit();
                                 return;
@@ -671,7 +672,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 
 		private void PerformMenuRestricciones()
 		{
-			string commandLine = Path.Combine(Application.StartupPath, "AuditaNET.exe") + " " + GLOBAL.gUsuario.Login + " " + GLOBAL.gUsuario.Password + " xANC220010 ";
+			string commandLine = Path.Combine(Application.StartupPath, "AuditaNET.exe") + " " + GLOBAL.gUsuario.Login + " \"\" xANC220010 ";
+			Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
 			Interaction.Shell(commandLine, AppWinStyle.Hide, true, -1);
 		}
 
@@ -1020,9 +1022,10 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 		{
 			Process process = new Process();
 			process.StartInfo.FileName = Path.Combine(Application.StartupPath, "AuditaNET.exe");
-			process.StartInfo.Arguments = GLOBAL.gUsuario.Login + " " + GLOBAL.gUsuario.Password + " COMP_IMP_MISATIX 0";
+			process.StartInfo.Arguments = GLOBAL.gUsuario.Login + " \"\" COMP_IMP_MISATIX 0";
 			process.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
 			process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+			Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
 			process.Start();
 			process.WaitForExit();
 		}
@@ -1994,11 +1997,12 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			process.StartInfo.Arguments = string.Format("{0} {1} VERFACTURA {2} {3}", new object[]
 			{
 				LORVAVEX.PROCNASA.GLOBAL.gUsuario.Login,
-				LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password,
+				"\"\"",
 				CLS_Execute.QuoteArgument(UUID),
 				satellite
 			});
 			process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+			Environment.SetEnvironmentVariable(PasswordVariable, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password);
 			process.Start();
 			process.WaitForExit();
 		}
@@ -2044,8 +2048,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 		{
 			Process process = new Process();
 			process.StartInfo.FileName = "AuditaNET.exe";
-			process.StartInfo.Arguments = string.Format("{0} {1} EXPORTARXMLPAGOS {2}", GLOBAL.gUsuario.Login, GLOBAL.gUsuario.Password, CLS_Execute.QuoteArgument(UUID));
+			process.StartInfo.Arguments = string.Format("{0} \"\" EXPORTARXMLPAGOS {1}", GLOBAL.gUsuario.Login, CLS_Execute.QuoteArgument(UUID));
 			process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+			Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
 			process.Start();
 			process.WaitForExit();
 		}
@@ -2054,8 +2059,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 		{
 			Process process = new Process();
 			process.StartInfo.FileName = "AuditaNET.exe";
-			process.StartInfo.Arguments = string.Format("{0} {1} EXPORTARPDFPAGOS {2}", GLOBAL.gUsuario.Login, GLOBAL.gUsuario.Password, CLS_Execute.QuoteArgument(UUID));
+			process.StartInfo.Arguments = string.Format("{0} \"\" EXPORTARPDFPAGOS {1}", GLOBAL.gUsuario.Login, CLS_Execute.QuoteArgument(UUID));
 			process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+			Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
 			process.Start();
 			process.WaitForExit();
 		}
