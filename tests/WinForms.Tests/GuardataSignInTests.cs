@@ -35,6 +35,30 @@ namespace WinForms.Tests
             }
         }
 
+        /// <summary>
+        /// A program of the suite that starts Guardata.exe hands it the password through its
+        /// environment, with "" in its place on the command line.
+        /// </summary>
+        [Fact]
+        public void PasswordFromTheEnvironmentSignsIn()
+        {
+            Sql.AddUser("GDE", "guardata3", "Clave.3", "Usuario de Guardata por otro programa");
+            using (Sql.UseConfig())
+            {
+                Environment.SetEnvironmentVariable(CLS_Execute.PasswordVariable, "Clave.3");
+                try
+                {
+                    List<string> closed = GuardataScreensTests.WhileClosingForms(() => new CLS_Execute().Start(new[] { "guardata3", "", "GJR" }));
+                    Assert.Equal("Usuario de Guardata por otro programa", GLOBAL.gUsuario.Nombre);
+                    Assert.Contains(closed, text => text.StartsWith("Actualización de estatus de CFDIs"));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable(CLS_Execute.PasswordVariable, null);
+                }
+            }
+        }
+
         [Fact]
         public void WrongPasswordIsRefused()
         {
