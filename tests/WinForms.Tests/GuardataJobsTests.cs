@@ -481,20 +481,23 @@ namespace WinForms.Tests
 
         /// <summary>
         /// Guardata.exe, started in the folder the build puts it in (bin/CONFIGURATION at the root), hands
-        /// off (EXPORTARXML by a process, XANC220010 by the shell's command line) to the AuditaNET.exe
-        /// beside it with the user and its option, and AuditaNET.exe signs in on the same database
-        /// (it holds a connection to the same server).
+        /// off (EXPORTARXML, XANC220010) to the AuditaNET.exe beside it with the user and its option,
+        /// and AuditaNET.exe signs in on the same database (it holds a connection to the same
+        /// server); so does AuditaNET.exe's payments load (ANCD) to Guardata.exe. The password goes
+        /// through the started program's environment, "" in its place on the command line.
         /// </summary>
         [Theory]
         [InlineData("EXPORTARXML", Factura, "EXPORTARXMLPAGOS " + Factura)]
         [InlineData("XANC220010", null, "xANC220010")]
-        public void HandOffStartsAuditaNETOnTheSameDatabase(string Code, string Parameter, string Option)
+        [InlineData("ANCD", null, "GBB", "AuditaNET.exe")]
+        public void HandOffStartsTheOtherProgramOnTheSameDatabase(string Code, string Parameter, string Option, string Program = "Guardata.exe")
         {
             Ready();
             string root = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             while (!File.Exists(Path.Combine(root, "Suite.slnx"))) root = Path.GetDirectoryName(root);
             string folder = Path.Combine(root, "bin", Path.GetFileName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')));
             string sys = Path.Combine(folder, "Lorvavex.sys"), original = File.ReadAllText(sys), started = null;
+            string[] environment = null;
             bool connected = false;
             File.Copy(Path.Combine(Sql.Folder, "Lorvavex.sys"), sys, true);
             Task watcher = Task.Run(() =>
@@ -505,6 +508,7 @@ namespace WinForms.Tests
                         string line = "";
                         try { line = File.ReadAllText(Path.Combine(process, "cmdline")).Replace('\0', ' ').Trim(); } catch (IOException) { }
                         if (!line.EndsWith(" " + Option)) continue;
+                        environment = File.ReadAllText(Path.Combine(process, "environ")).Split('\0');
                         started = line;
                         for (int j = 0; j < 600 && !connected; j++, Thread.Sleep(100)) connected = ConnectedTo(process, Sql.Port);
                         Process.GetProcessById(int.Parse(Path.GetFileName(process))).Kill();
@@ -512,7 +516,7 @@ namespace WinForms.Tests
             });
             try
             {
-                using (Process guardata = Process.Start(new ProcessStartInfo("mono", string.Join(" ", new[] { "Guardata.exe", Login, Password, Code, Parameter }.Where(x => x != null))) { WorkingDirectory = folder, UseShellExecute = false }))
+                using (Process guardata = Process.Start(new ProcessStartInfo("mono", string.Join(" ", new[] { Program, Login, Password, Code, Parameter }.Where(x => x != null))) { WorkingDirectory = folder, UseShellExecute = false }))
                 {
                     watcher.Wait();
                     if (!guardata.WaitForExit(60000)) guardata.Kill();
@@ -522,7 +526,8 @@ namespace WinForms.Tests
             {
                 File.WriteAllText(sys, original);
             }
-            Assert.EndsWith(string.Format("AuditaNET.exe {0} {1} {2}", Login, Password, Option), started);
+            Assert.EndsWith(string.Format("{0} {1}  {2}", Program == "Guardata.exe" ? "AuditaNET.exe" : "Guardata.exe", Login, Option), started);
+            Assert.Contains(LORVAVEX.MINETRA.Satelites.Guardata.WinForms.CLS_BaseWinFormsExecute.PasswordVariable + "=" + Password, environment);
             Assert.True(connected);
         }
 
