@@ -1436,13 +1436,13 @@ namespace SATProcessCore.DataLayer.SATWSProcess
                 lock (LockObject)
                 {
                     CLS_MAESTRA dal = new CLS_MAESTRA { ConnectionString = ConnectionString };
-                    HeaderTableName = dal.GetHeaderTableName(BookName);
+                    string tableName = dal.GetHeaderTableName(BookName);
                     string SolicitudUsuarioTableName = dal.GetHeaderTableName("SolicitudUsuario");
 
                     List<CLS_SolicitudInfo> ret = new List<CLS_SolicitudInfo>();
                     StringBuilder builder = new StringBuilder();
 
-					builder.AppendFormat(@"SELECT * FROM {0} swss left outer join {1} su on swss.idsolicitudusuario = su.idinterno where swss.NUM_DOC > 0 and su.num_doc > 0 AND swss.EstatusAuditaNET != 29 AND swss.IdSolicitudUsuario IS NOT NULL AND swss.TipoSolicitud = 'CFDI'", HeaderTableName, SolicitudUsuarioTableName);
+					builder.AppendFormat(@"SELECT * FROM {0} swss left outer join {1} su on swss.idsolicitudusuario = su.idinterno where swss.NUM_DOC > 0 and su.num_doc > 0 AND swss.EstatusAuditaNET != 29 AND swss.IdSolicitudUsuario IS NOT NULL AND swss.TipoSolicitud = 'CFDI'", tableName, SolicitudUsuarioTableName);
 					var Datatable = SqlHelper.ExecuteDatatable(builder.ToString(), ConnectionString, CommandTimeOut999);
 
 					if (Datatable.Rows.Count > 0)
@@ -1693,7 +1693,7 @@ namespace SATProcessCore.DataLayer.SATWSProcess
                         throw new Exception("No se encontro el encabezado del Book");
                     }
 
-                    var Datatable = SqlHelper.ExecuteDatatable("SELECT * FROM " + HeaderTableName + " WHERE NUM_DOC > 0 AND (Padre IS NOT NULL OR Padre <> '') AND IdSolicitudUsuario = '"
+                    var Datatable = SqlHelper.ExecuteDatatable("SELECT * FROM " + HeaderTableName + " WHERE NUM_DOC > 0 AND (Padre IS NOT NULL AND Padre <> '') AND IdSolicitudUsuario = '"
                         + EscapeSql(SolicitudInfoSAT.IdSolicitudUsuario) + "'", ConnectionString, CommandTimeOut999);
 
                     if (Datatable == null || Datatable.Rows.Count <= 0)
@@ -1958,7 +1958,7 @@ namespace SATProcessCore.DataLayer.SATWSProcess
                     builder.AppendLine("DECLARE @SPLIT AS INTEGER");
                     builder.AppendLine("");
                     builder.AppendLine("SELECT @SPLIT = MAX(NivelDivision) FROM " + HeaderTableName);
-                    builder.AppendLine("WHERE NUM_DOC > 0 AND (Padre IS NOT NULL OR Padre <> '') AND IdSolicitudUsuario = '" + EscapeSql(satRequest.IdSolicitudUsuario) + "'");
+                    builder.AppendLine("WHERE NUM_DOC > 0 AND (Padre IS NOT NULL AND Padre <> '') AND IdSolicitudUsuario = '" + EscapeSql(satRequest.IdSolicitudUsuario) + "'");
                     builder.AppendLine("");
                     builder.AppendLine("SELECT @SPLIT");
 
