@@ -1977,9 +1977,11 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                         break;
                     }
 
-                    // For historics, any non-terminal status resubmits a new SAT request with its
-                    // counters reset, instead of polling the old one.
-                    if (!EntonRespuesta.EstatusAuditaNET.Equals(SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Terminada) && UserRequest.IsAHistoric)
+                    // For historics, a request that SAT no longer accepts or processes is resubmitted
+                    // as a new SAT request with its counters reset; one still accepted or in process
+                    // goes on as the other requests do.
+                    if (!EntonRespuesta.EstatusAuditaNET.Equals(SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Terminada) && UserRequest.IsAHistoric
+                        && EntonRespuesta.EstatusAuditaNET != SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Aceptada && EntonRespuesta.EstatusAuditaNET != SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.EnProceso)
                     {
                         solicitudInfo.CodEstatus = string.Empty;
                         solicitudInfo.IdSolicitud = string.Empty;
