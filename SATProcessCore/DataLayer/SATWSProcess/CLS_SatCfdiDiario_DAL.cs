@@ -314,12 +314,11 @@ namespace SATProcessCore.DataLayer.SATWSProcess
         {
             try
             {
-                // This replaces the instance's MaestraDAL and HeaderTableName with the branch
-                // database's. Later calls on the same instance that use HeaderTableName will
-                // therefore read the branch table name.
-                MaestraDAL = new LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.CLS_MAESTRA();
+                // The local variables shadow the fields, so this method leaves the instance's
+                // MaestraDAL and table name untouched.
+                var MaestraDAL = new LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.CLS_MAESTRA();
                 MaestraDAL.ConnectionString = ConeccionSucursales;
-                HeaderTableName = MaestraDAL.GetHeaderTableName(BookName);
+                string HeaderTableName = MaestraDAL.GetHeaderTableName(BookName);
                 List<CLS_SatCfdiDiarioInfo> retVal = new List<CLS_SatCfdiDiarioInfo>();
                 if (!string.IsNullOrEmpty(HeaderTableName))
                 {
@@ -378,7 +377,7 @@ namespace SATProcessCore.DataLayer.SATWSProcess
             {
                 var db_maestra = new CLS_MAESTRA() { ConnectionString = builderconnection };
                 // The local variable shadows the field, so this method leaves the instance's table
-                // name untouched, unlike GetEntityObjectByRankMultiEmpresa.
+                // name untouched.
                 string HeaderTableName = db_maestra.GetHeaderTableName(BookName);
                 List<CLS_SatCfdiDiarioInfo> retVal = new List<CLS_SatCfdiDiarioInfo>();
                 if (!string.IsNullOrEmpty(HeaderTableName))
