@@ -104,6 +104,18 @@ namespace SATProcessCore.Tests
                     Assert.Equal(2, Convert.ToInt32(request["TotalComprobantes"]));
                     Assert.Equal(new[] { "Metadatos|" + request["IdInterno"], "CFDI|" + request["IdInterno"] },
                         Query("SELECT TipoSolicitud, IdSolicitudUsuario FROM SATProcessRequest WHERE NUM_DOC > 0 ORDER BY NUM_DOC").Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
+
+                    // The count of the period's CFDI, as the monitor runs it for a project that is
+                    // not automatic, records one more request of them, with no parent (""). None of
+                    // the user request's requests is divided.
+                    var requests = new SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL(GLOBAL.CONFIG.SystemConnectionString);
+                    Assert.Equal(1, requests.StartConteoComprobantes(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info
+                    {
+                        IdInterno = (string)request["IdInterno"], Fecha = DateTime.Now, FechaInicial = new DateTime(2024, 1, 1), FechaFinal = new DateTime(2024, 1, 31, 23, 59, 59),
+                        TipoComprobante = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info.Tipo_Comprobante.Emitidos
+                    }));
+                    var userRequest = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudInfo { IdSolicitudUsuario = (string)request["IdInterno"] };
+                    Assert.Equal(0, requests.GetCantidadSolicitudesDivididasBySolicitud(userRequest));
                 }
                 finally
                 {
