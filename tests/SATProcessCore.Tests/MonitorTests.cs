@@ -107,7 +107,9 @@ namespace SATProcessCore.Tests
 
                     // The count of the period's CFDI, as the monitor runs it for a project that is
                     // not automatic, records one more request of them, with no parent (""). None of
-                    // the user request's requests is divided.
+                    // the user request's requests is divided, also once another project's requests
+                    // were asked for (a database of a server of its own, whose installs have not
+                    // made the book yet).
                     var requests = new SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL(GLOBAL.CONFIG.SystemConnectionString);
                     Assert.Equal(1, requests.StartConteoComprobantes(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info
                     {
@@ -115,6 +117,11 @@ namespace SATProcessCore.Tests
                         TipoComprobante = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info.Tipo_Comprobante.Emitidos
                     }));
                     var userRequest = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudInfo { IdSolicitudUsuario = (string)request["IdInterno"] };
+                    Assert.Equal(0, requests.GetCantidadSolicitudesDivididasBySolicitud(userRequest));
+                    using (CLS_SqlServerFixture other = new CLS_SqlServerFixture())
+                    {
+                        Assert.ThrowsAny<Exception>(() => requests.GetSolicitudesByProject(2, other.ConnectionString(CLS_SqlServerFixture.DbSystem)));
+                    }
                     Assert.Equal(0, requests.GetCantidadSolicitudesDivididasBySolicitud(userRequest));
                 }
                 finally
