@@ -4,13 +4,18 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using ConnectorSATCore.Tests;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess;
+using LORVAVEX.PROCNASA;
 using SATProcessCore.BusinessLayer.Configuration.Service;
+using SATProcessCore.BusinessLayer.SATWSProcess;
 using SATProcessCore.EntityObjects.Configuration.Service;
 using SATProcessCore.EntityObjects.Enums;
 using SATProcessCore.EntityObjects.Enums.DownloadCenter;
 using SATProcessCore.Global;
+using SATProcessCore.Properties;
 using Xunit;
 
 namespace SATProcessCore.Tests
@@ -65,6 +70,54 @@ namespace SATProcessCore.Tests
                 {
                     Query("DELETE FROM Aud_FielTemporal");
                     CLS_ServiceSettings.ProjectsMonitored.Clear();
+                    Directory.Delete(folder, true);
+                }
+            });
+        }
+
+        /// <summary>
+        /// A historic metadata request that SAT still has in process once the project's
+        /// verifications are spent (ContadorDeVerificaciones, one here) is not sent to SAT again:
+        /// the download gives it up (-1), as it gives up a check, instead of sending a new request
+        /// on each pass.
+        /// </summary>
+        [Fact]
+        public void Metadatos_HistoricStillInProcessIsNotSentAgain()
+        {
+            Run(() =>
+            {
+                MonitorTests.StoreFiel(SAT);
+                string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svcTasks" + Guid.NewGuid().ToString("N"))).FullName;
+                object counter = Settings.Default["VerificationsCounter"];
+                DataTable parameters = Query("SELECT NUM_DOC, ContadorDeVerificaciones FROM AutomaticDownloadParams WHERE NUM_DOC > 0");
+                int verified = Convert.ToInt32(Query("SELECT ISNULL(MAX(NUM_DOC), 0) FROM SATProcessVerification").Rows[0][0]);
+                Task<int> download = null;
+                try
+                {
+                    Settings.Default["VerificationsCounter"] = 1;
+                    Query("UPDATE AutomaticDownloadParams SET ContadorDeVerificaciones = 1 WHERE NUM_DOC > 0");
+                    SAT.Server.Processing = TimeSpan.FromMinutes(10);
+                    var verification = new CLS_VerificacionCFDIBAL(GLOBAL.CONFIG.SystemConnectionString) { ProjectID = 1, ExecutionPath = folder };
+                    var historic = new CLS_SolicitudUsuario_Info
+                    {
+                        IdInterno = Guid.NewGuid().ToString(), FechaInicial = new DateTime(2024, 1, 1), FechaFinal = new DateTime(2024, 1, 31, 23, 59, 59),
+                        TipoComprobante = CLS_SolicitudUsuario_Info.Tipo_Comprobante.Emitidos, IdProject = 1, IsAHistoric = true
+                    };
+                    download = Task.Run(() => verification.DownloadAndImportMetadata(historic));
+
+                    Assert.True(download.Wait(TimeSpan.FromSeconds(90)), "La descarga sigue enviando solicitudes al SAT");
+                    Assert.Equal(-1, download.Result);
+                    Assert.Equal(new[] { (int)SolicitudSAT.Status.EnProceso }, Query("SELECT EstatusAuditaNET FROM SATProcessVerification WHERE NUM_DOC > " + verified).Rows.Cast<DataRow>().Select(x => Convert.ToInt32(x[0])));
+                }
+                finally
+                {
+                    // A request sent again is then finished at once, which ends the download.
+                    SAT.Server.Processing = TimeSpan.Zero;
+                    download?.Wait(TimeSpan.FromSeconds(90));
+                    Settings.Default["VerificationsCounter"] = counter;
+                    foreach (DataRow row in parameters.Rows)
+                        Query(string.Format("UPDATE AutomaticDownloadParams SET ContadorDeVerificaciones = {0} WHERE NUM_DOC = {1}", Convert.ToInt32(row[1]), Convert.ToInt32(row[0])));
+                    Query("DELETE FROM Aud_FielTemporal");
                     Directory.Delete(folder, true);
                 }
             });
