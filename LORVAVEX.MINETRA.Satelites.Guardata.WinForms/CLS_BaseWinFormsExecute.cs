@@ -21,8 +21,8 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms
 
         /// <summary>
         /// The environment variable through which a program of the suite hands the user's password
-        /// to the program it starts, with "" in PASS's place, off the command line: it sets it in
-        /// its own environment, which the started program inherits.
+        /// to the program it starts, with "" in PASS's place, off the command line: Login sets it in
+        /// the program's own environment, which every program it starts inherits.
         /// </summary>
         public const string PasswordVariable = "MINETRA_PASSWORD";
 
@@ -74,7 +74,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms
 
         /// <summary>
         /// Signs the user in (GLOBAL.gUsuario) when login and password match a user of the
-        /// password database.
+        /// password database, and keeps the password in PasswordVariable for the programs it starts.
         /// </summary>
         public void Login(string Login, string Password)
         {
@@ -87,6 +87,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms
                 throw new Exception("El usuario especificado no existe, favor de verificar los datos.");
             }
             GLOBAL.gUsuario = CLS_USUARIO.GetUsuaurioByLogin_(Login);
+            Environment.SetEnvironmentVariable(PasswordVariable, Password);
         }
     }
 }

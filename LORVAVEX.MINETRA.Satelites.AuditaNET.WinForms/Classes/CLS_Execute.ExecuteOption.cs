@@ -8,12 +8,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
         /// <summary>
         /// Runs an option in a new AuditaNET.exe, as the suite's menu does (the IVA detail opens
         /// VERXML and VERPDF so): option is "USER PASS OPTIONKEY [parameters]", path the folder of
-        /// the program (this one's when empty); Id names the request, as in Guardata's. The signed-in
-        /// user's password goes through the new program's environment, for a PASS given as "".
+        /// the program (this one's when empty); Id names the request, as in Guardata's.
         /// </summary>
         public void ExecuteOption(string Id = null, string option = "", string path = "")
         {
-            System.Environment.SetEnvironmentVariable(PasswordVariable, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password);
             Process.Start(new ProcessStartInfo(System.IO.Path.Combine(string.IsNullOrEmpty(path) ? Application.StartupPath : path, "AuditaNET.exe"), option) { UseShellExecute = false });
         }
     }

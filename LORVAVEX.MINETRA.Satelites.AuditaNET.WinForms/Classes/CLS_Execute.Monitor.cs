@@ -330,7 +330,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             System.Diagnostics.Process ProcesoGuardata = new System.Diagnostics.Process();
             ProcesoGuardata.StartInfo.FileName = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Guardata.exe");
             ProcesoGuardata.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " \"\" GBB";
-            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             ProcesoGuardata.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             ProcesoGuardata.StartInfo.WorkingDirectory = System.Environment.CurrentDirectory;
             ProcesoGuardata.Start();
@@ -345,7 +344,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             System.Diagnostics.Process ProcesoGuardata = new System.Diagnostics.Process();
             ProcesoGuardata.StartInfo.FileName = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Guardata.exe");
             ProcesoGuardata.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " \"\" GBA";
-            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             ProcesoGuardata.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             ProcesoGuardata.StartInfo.WorkingDirectory = System.Environment.CurrentDirectory;
             ProcesoGuardata.Start();

@@ -602,7 +602,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             if (!string.IsNullOrEmpty(Sucursal)) proc.StartInfo.Arguments += QuoteArgument(Sucursal);
             proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             proc.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
-            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             // WaitForExit blocks the calling UI thread until Guardata.exe ends, so this screen
             // stays unresponsive while the external tool runs.
             proc.Start();
@@ -622,7 +621,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             if (!string.IsNullOrEmpty(Sucursal)) proc.StartInfo.Arguments += QuoteArgument(Sucursal);
             proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             proc.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
-            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             proc.Start();
             proc.WaitForExit();
         }

@@ -237,7 +237,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
                                 process.StartInfo.Arguments = GLOBAL.gUsuario.Login + " \"\" ANFD 0";
                                 process.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
                                 process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                                Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
                                 process.Start();
                                 process.WaitForExit();
                                 return;
@@ -673,7 +672,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 		private void PerformMenuRestricciones()
 		{
 			string commandLine = Path.Combine(Application.StartupPath, "AuditaNET.exe") + " " + GLOBAL.gUsuario.Login + " \"\" xANC220010 ";
-			Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
 			Interaction.Shell(commandLine, AppWinStyle.Hide, true, -1);
 		}
 
@@ -1025,7 +1023,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			process.StartInfo.Arguments = GLOBAL.gUsuario.Login + " \"\" COMP_IMP_MISATIX 0";
 			process.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
 			process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-			Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
 			process.Start();
 			process.WaitForExit();
 		}
@@ -2002,7 +1999,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 				satellite
 			});
 			process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-			Environment.SetEnvironmentVariable(PasswordVariable, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password);
 			process.Start();
 			process.WaitForExit();
 		}
@@ -2050,7 +2046,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			process.StartInfo.FileName = "AuditaNET.exe";
 			process.StartInfo.Arguments = string.Format("{0} \"\" EXPORTARXMLPAGOS {1}", GLOBAL.gUsuario.Login, CLS_Execute.QuoteArgument(UUID));
 			process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-			Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
 			process.Start();
 			process.WaitForExit();
 		}
@@ -2061,7 +2056,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.WinForms.Classes
 			process.StartInfo.FileName = "AuditaNET.exe";
 			process.StartInfo.Arguments = string.Format("{0} \"\" EXPORTARPDFPAGOS {1}", GLOBAL.gUsuario.Login, CLS_Execute.QuoteArgument(UUID));
 			process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-			Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
 			process.Start();
 			process.WaitForExit();
 		}

@@ -677,7 +677,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             // and it is passed unquoted.
             proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument("") + " GBB";
             proc.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
-            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             proc.Start();
             // Blocks the calling thread until the child process exits, so this form stays
             // unresponsive while the archive tool is open.
@@ -691,7 +690,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             // differs.
             proc.StartInfo.Arguments = QuoteArgument(gUsuario.Login) + " " + QuoteArgument("") + " GBA";
             proc.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
-            Environment.SetEnvironmentVariable(PasswordVariable, gUsuario.Password);
             proc.Start();
             proc.WaitForExit();
         }

@@ -42,7 +42,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
       // password through its environment (an empty argument in its place), followed by the "GBA"
       // mode token. This call blocks until that program exits.
       process.StartInfo.Arguments = "\"" + GLOBAL.gUsuario.Login + "\" \"\" GBA";
-      Environment.SetEnvironmentVariable(PasswordVariable, GLOBAL.gUsuario.Password);
       // The working directory is the current directory, which may differ from the startup folder
       // that the executable path comes from.
       process.StartInfo.WorkingDirectory = Environment.CurrentDirectory;

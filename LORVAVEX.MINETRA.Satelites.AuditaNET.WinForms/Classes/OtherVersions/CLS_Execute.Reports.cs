@@ -382,7 +382,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
 
             Proceso.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             Proceso.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
-            Environment.SetEnvironmentVariable(PasswordVariable, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password);
             Proceso.Start();
             Proceso.WaitForExit();
         }
@@ -402,7 +401,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Classes
             }
             Proceso.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             Proceso.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
-            Environment.SetEnvironmentVariable(PasswordVariable, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Password);
             Proceso.Start();
             Proceso.WaitForExit();
         }

@@ -58,7 +58,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.Articulo69 {
                     }
                 };
 
-                Environment.SetEnvironmentVariable(Guardata.WinForms.CLS_BaseWinFormsExecute.PasswordVariable, GLOBAL.gUsuario.Password);
                 proc.Start();
                 // Blocks until the child exits, so the lists are updated before this method
                 // returns.

@@ -572,7 +572,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.SATProcess
                 string sFormat = "{0} {1} {2} {3}";
                 string args = string.Format(sFormat, QuoteArgument(PROCNASA.GLOBAL.gUsuario.Login), QuoteArgument(""), "ANCP", num_doc);
                 p.StartInfo.Arguments = args;
-                Environment.SetEnvironmentVariable(CLS_Execute.PasswordVariable, PROCNASA.GLOBAL.gUsuario.Password);
                 p.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
                 p.Start();
                 this.Close();

@@ -281,7 +281,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                 if (string.IsNullOrEmpty(path)) path = Environment.CurrentDirectory + @"\";
 
                 // Antes de iniciar agregamos el usuario del sistema; la contraseña va vacía
-                // (ExecuteOption la pasa por el entorno del proceso)
+                // (va por el entorno del proceso desde el inicio de sesión)
                 option = gUsuario.Login + " \"\" " + option;
 
                 new CLS_Execute().ExecuteOption(option: option, path: path);
