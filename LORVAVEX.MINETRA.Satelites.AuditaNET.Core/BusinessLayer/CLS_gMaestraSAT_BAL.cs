@@ -72,6 +72,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
 		public CLS_gMaestraSAT_BAL(bool _IsMISATIX) : base()
         {
             base.gMaestraDAL = new CLS_gMaestraSAT_DAL();
+            SetIsMisatix(_IsMISATIX);
         }
 
         public void SetIsMisatix(bool _IsMisatix)
@@ -454,11 +455,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                     querybuilder.AppendLine("AS");
                     querybuilder.AppendLine("BEGIN");
                     querybuilder.AppendFormat("select {0} as TipoComprobante,", base.gMaestraDAL.FieldName.TipoComprobante);
-                    querybuilder.AppendFormat("{0} as Origen", base.gMaestraDAL.FieldName.Origen);
-                    querybuilder.AppendFormat("RFC = case when {0} = '{1}' then {2}", base.gMaestraDAL.FieldName.Origen, "Proveedores", base.gMaestraDAL.FieldName.RFCEmisor);
+                    querybuilder.AppendFormat("{0} as Origen, ", base.gMaestraDAL.FieldName.Origen);
+                    querybuilder.AppendFormat("RFC = case when {0} = '{1}' then {2} ", base.gMaestraDAL.FieldName.Origen, "Proveedores", base.gMaestraDAL.FieldName.RFCEmisor);
                     querybuilder.AppendFormat("else {0} end, RazonSocial = case when {1} = ", base.gMaestraDAL.FieldName.RFCReceptor, base.gMaestraDAL.FieldName.Origen);
                     querybuilder.AppendFormat("'{0}' then {1} else {2} end,", "Proveedores", base.gMaestraDAL.FieldName.RazonSocialEmisor, base.gMaestraDAL.FieldName.RazonSocialReceptor);
-                    querybuilder.AppendFormat("{0} as MES, {1} as AÑO", base.gMaestraDAL.FieldName.Mes, base.gMaestraDAL.FieldName.Año);
+                    querybuilder.AppendFormat("{0} as MES, {1} as AÑO, ", base.gMaestraDAL.FieldName.Mes, base.gMaestraDAL.FieldName.Año);
                     querybuilder.AppendFormat("IVA= case when {0} = '{1}' and {2} = 'ingreso' then ", base.gMaestraDAL.FieldName.Origen, "Clientes", base.gMaestraDAL.FieldName.TipoComprobante);
                     querybuilder.AppendFormat("case when {0} != 0 then {1} * {0} else {1} end ", base.gMaestraDAL.FieldName.TipoDeCambio, base.gMaestraDAL.FieldName.Iva);
                     querybuilder.AppendFormat("when {0} = '{1}' and {2} = 'egreso' then ", base.gMaestraDAL.FieldName.Origen, "Proveedores", base.gMaestraDAL.FieldName.TipoComprobante);
@@ -466,7 +467,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                     querybuilder.AppendFormat("else case when {0} != 0 then {1} *{0} * -1 else {1} *-1 end end,", base.gMaestraDAL.FieldName.TipoDeCambio, base.gMaestraDAL.FieldName.Iva);
                     querybuilder.AppendFormat("Subtotal = case when {0} = '{1}' and {2} = 'ingreso' then ", base.gMaestraDAL.FieldName.Origen, "Clientes", base.gMaestraDAL.FieldName.TipoComprobante);
                     querybuilder.AppendFormat("case when {0} != 0 then {1} * {0} else {1} end ", base.gMaestraDAL.FieldName.TipoDeCambio, base.gMaestraDAL.FieldName.Subtotal);
-                    querybuilder.AppendFormat("case when {0} = '{1}' and {2} = 'egreso' then ", base.gMaestraDAL.FieldName.Origen, "Proveedores", base.gMaestraDAL.FieldName.TipoComprobante);
+                    querybuilder.AppendFormat("when {0} = '{1}' and {2} = 'egreso' then ", base.gMaestraDAL.FieldName.Origen, "Proveedores", base.gMaestraDAL.FieldName.TipoComprobante);
                     querybuilder.AppendFormat("case when {0} != 0 then {1} * {0} else {1} end ", base.gMaestraDAL.FieldName.TipoDeCambio, base.gMaestraDAL.FieldName.Subtotal);
                     querybuilder.AppendFormat("else case when {0} != 0 then {1} * {0} * -1  else {1} * -1 end ", base.gMaestraDAL.FieldName.TipoDeCambio, base.gMaestraDAL.FieldName.Subtotal);
                     querybuilder.AppendFormat("end, Total= case when {0} = '{1}' and {2} = 'ingreso' then ", base.gMaestraDAL.FieldName.Origen, "Clientes", base.gMaestraDAL.FieldName.TipoComprobante);
@@ -474,7 +475,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                     querybuilder.AppendFormat("when {0} = '{1}' and {2} = 'egreso' then ", base.gMaestraDAL.FieldName.Origen, "Proveedores", base.gMaestraDAL.FieldName.TipoComprobante);
                     querybuilder.AppendFormat("case when {0} != 0 then {1} * {0} else {1} end ", base.gMaestraDAL.FieldName.TipoDeCambio, base.gMaestraDAL.FieldName.Total);
                     querybuilder.AppendFormat("else case when {0} != 0 then {1} * {0} * -1 else {1} * -1 end end,", base.gMaestraDAL.FieldName.TipoDeCambio, base.gMaestraDAL.FieldName.Total);
-                    querybuilder.AppendFormat(" {0} as Cancelado, from {1} where {2} = @ANIO END", base.gMaestraDAL.FieldName.Cancelado, base.gMaestraDAL.BookName, base.gMaestraDAL.FieldName.Año);
+                    querybuilder.AppendFormat(" {0} as Cancelado from {1} where {2} = @ANIO END", base.gMaestraDAL.FieldName.Cancelado, base.gMaestraDAL.BookName, base.gMaestraDAL.FieldName.Año);
                     SqlHelper.ExecuteNonQuery(querybuilder.ToString(), base.ConnectionString);
                 }
 
@@ -1347,6 +1348,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 gBitacoraInfo.Usuario = gUsuario.Login;
                 gBitacoraInfo.Evento = "Importación";
                 GDr_Bitacora_BAL.Save(gBitacoraInfo);
+                throw;
             }
         }
         public void ExecImport(string sql)
