@@ -562,8 +562,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                // This fills the list with YEAR_MIN through YEAR_MIN+4, that is 2024..2028. The
-                // SelectedIndex arithmetic below relies on the list starting at YEAR_MIN with a
+                // This fills the list with YEAR_MIN through the current year, at least 2024..2028.
+                // The SelectedIndex arithmetic below relies on the list starting at YEAR_MIN with a
                 // step of one.
                 YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, Math.Max(5, DateTime.Now.Year - YEAR_MIN + 1)).ToArray());
 
@@ -610,16 +610,15 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                 //Preguntar si tiene año, si no lo tiene se le pone fecha actual
                 if (Year > 0)
                 {
-                    // The index is the year's offset from YEAR_MIN inside the five-year list. For
-                    // example, Year 2026 gives index 2. A year outside 2024..2028 gives an index
-                    // outside the list.
-                    YearsComboBoxEdit.SelectedIndex = (Year - YEAR_MIN);
+                    // The year is selected by its value, so a year the list does not offer is
+                    // still the one shown and loaded.
+                    YearsComboBoxEdit.EditValue = Year;
                 }
 
                 if (Year == 0)
                 {
-                    // With no preset Year, the current year is selected the same way. For example,
-                    // 2025 gives index 1.
+                    // With no preset Year, the current year, which the list always holds, is
+                    // selected by its offset from YEAR_MIN. For example, 2025 gives index 1.
                     YearsComboBoxEdit.SelectedIndex = (DateTime.Now.Year - YEAR_MIN);
 
                     await LoadDesign();
