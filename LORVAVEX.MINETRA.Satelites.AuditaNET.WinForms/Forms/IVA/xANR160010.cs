@@ -335,7 +335,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                 // index is 3 - 1 = 2.
                 if (Month == 0) MonthsComboBoxEdit.SelectedIndex = DateTime.Now.Month - 1;
 
-                if (Year > 0) YearsComboBoxEdit.SelectedIndex = Year - YEAR_MIN;
+                if (Year > 0) YearsComboBoxEdit.EditValue = Year;
                 if (Month > 0) MonthsComboBoxEdit.SelectedIndex = Month - 1;
 
                 // Only a call without parameters loads the design here. With both Year and Month
