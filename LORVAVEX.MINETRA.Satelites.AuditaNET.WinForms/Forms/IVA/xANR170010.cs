@@ -567,7 +567,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                 //Si la forma es llamada con año, buscarlo en la lista y en consecuencia seleccionarlo
                 if (this.Year > 0)
                 {
-                    YearsComboBoxEdit.SelectedIndex = (this.Year) - YEAR_MIN;
+                    YearsComboBoxEdit.EditValue = this.Year;
                 }
 
                 //Si la forma es llamada con mes, buscarlo en la lista y en consecuencia seleccionarlo
