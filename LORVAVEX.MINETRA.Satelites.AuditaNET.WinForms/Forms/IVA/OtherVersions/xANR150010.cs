@@ -453,8 +453,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
         {
             try
             {
-                // The combo offers five consecutive years starting at YEAR_MIN, so item index =
-                // year - YEAR_MIN.
+                // The combo offers consecutive years from YEAR_MIN through the current year (at
+                // least five), so item index = year - YEAR_MIN.
                 YearsComboBoxEdit.Properties.Items.AddRange(Enumerable.Range(YEAR_MIN, Math.Max(5, DateTime.Now.Year - YEAR_MIN + 1)).ToArray());
                 string msg_error = string.Empty;
                 // Errors on the worker thread are kept in msg_error and rethrown here on the UI
@@ -492,14 +492,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
 
                 if (Year > 0)
                 {
-                    // Year is set by the caller before the form is shown. Only 2024 to 2028 give
-                    // an index inside the five years added above.
-                    YearsComboBoxEdit.SelectedIndex = Year - YEAR_MIN;
+                    // Year is set by the caller before the form is shown. It is selected by its
+                    // value, so a year the list does not offer is still the one shown and loaded.
+                    YearsComboBoxEdit.EditValue = Year;
                 }
                 if (Year == 0)
                 {
-                    // This picks the current year, which maps to an item only while it falls in
-                    // 2024 to 2028.
+                    // This picks the current year, which the list always holds.
                     YearsComboBoxEdit.SelectedIndex = YearsComboBoxEdit.SelectedIndex = (DateTime.Now.Year - YEAR_MIN);
                     await LoadDesign();
                 }
