@@ -433,7 +433,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.IVA
                 if (this.Year == 0) YearsComboBoxEdit.SelectedIndex = DateTime.Now.Year - YEAR_MIN;
                 if (this.Month == 0) MonthsComboBoxEdit.SelectedIndex = DateTime.Now.Month;
 
-                if (this.Year > 0) YearsComboBoxEdit.SelectedIndex = this.Year - YEAR_MIN;
+                if (this.Year > 0) YearsComboBoxEdit.EditValue = this.Year;
                 if (this.Month > 0) MonthsComboBoxEdit.SelectedIndex = this.Month;
 
                 CompanyNameComboBoxEdit.Text = GetCompanyInfo().RazonSocial;
