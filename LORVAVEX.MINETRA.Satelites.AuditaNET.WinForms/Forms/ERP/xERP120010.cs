@@ -1377,16 +1377,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
                     FormReport.isAuto = true;
                     FormReport.Tipo = Tipo;
                     DateTime fecha;
-                    // Min and Max compare FechaPago as objects. For these string values that is an
-                    // ordinal text order, which matches date order only for the year-first
-                    // formats. The parsed bounds are left unset when no format matches.
-                    if (DateTime.TryParseExact(TablaTemporal.AsEnumerable().Min(row => row["FechaPago"]).ToString(), formats,
+                    // Min and Max compare FechaPago as text, skipping the incomplete rows that have
+                    // none. That text order matches date order only for the year-first formats.
+                    // The parsed bounds are left unset when no format matches.
+                    if (DateTime.TryParseExact(TablaTemporal.AsEnumerable().Min(row => row["FechaPago"] as string), formats,
                         null, System.Globalization.DateTimeStyles.None, out fecha))
                     {
                         FormReport.FInicio = fecha;
                     }
 
-                    if (DateTime.TryParseExact(TablaTemporal.AsEnumerable().Max(row => row["FechaPago"]).ToString(), formats,
+                    if (DateTime.TryParseExact(TablaTemporal.AsEnumerable().Max(row => row["FechaPago"] as string), formats,
                         null, System.Globalization.DateTimeStyles.None, out fecha))
                     {
                         FormReport.FFin = fecha;
@@ -1566,9 +1566,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.WinForms.Forms.ERP
             {
                 if (!string.IsNullOrEmpty(OutputDirectory) && !string.IsNullOrEmpty(fullFileName))
                 {
-                    // The name is taken after the last backslash. Forward-slash paths keep their
-                    // folders in the name.
-                    fileN = fullFileName.Split(new char[] { '\\' }).Last();
+                    // The name is taken after the last folder separator.
+                    fileN = Path.GetFileName(fullFileName);
                     if (OutputDirectory.Trim() != string.Empty)
                     {
                         // Files go into a dated subfolder named TXT_yyyyMMdd under the
