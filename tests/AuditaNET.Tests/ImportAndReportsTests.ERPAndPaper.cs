@@ -46,7 +46,8 @@ namespace AuditaNET.Tests
         /// <summary>
         /// ANDC AUTOSTART reads the layouts of the folder of the ERP configuration (a book the
         /// install makes) and keeps each payment line in the book PagosERP, which ANFE then reconciles.
-        /// A file with an incomplete line goes to the errors folder, though its last line is valid.
+        /// A file with an incomplete line is moved to the errors folder, though its last line is valid.
+        /// Imported by hand, the same file then opens the report of its payments.
         /// </summary>
         [Fact]
         public void ErpPaymentLayoutIsImportedIntoItsBook()
@@ -58,11 +59,12 @@ namespace AuditaNET.Tests
                 string input = Directory.CreateDirectory(Path.Combine(root, "in")).FullName;
                 Functions.InsertinBook("ConfiguracionERP", new List<CLS_FieldValues> { new CLS_FieldValues("TxtPath", input), new CLS_FieldValues("ExitososPath", Path.Combine(root, "ok")),
                     new CLS_FieldValues("ErroresPath", Path.Combine(root, "err")) }, null, ebook);
-                File.WriteAllLines(Path.Combine(input, "pagos.txt"), new[] { "2.0|" + Rfc + "|C|P|DOC0", "2.0|" + Rfc + "|C|P|DOC1|A|1||CLI1|XAXX010101000|PUBLICO EN GENERAL|2024-04-01|03|MXN|1|1160.00|2024-04-02|A|101|" +
-                    "AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|2024-03-15|MXN|1|1|2320.00|1160.00|1160.00|Ventas|REF|PPD|Nota" });
+                string[] layout = { "2.0|" + Rfc + "|C|P|DOC0", "2.0|" + Rfc + "|C|P|DOC1|A|1||CLI1|XAXX010101000|PUBLICO EN GENERAL|2024-04-01|03|MXN|1|1160.00|2024-04-02|A|101|" +
+                    "AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|2024-03-15|MXN|1|1|2320.00|1160.00|1160.00|Ventas|REF|PPD|Nota" };
+                File.WriteAllLines(Path.Combine(input, "pagos.txt"), layout);
                 Start("ANDC", new[] { "0", "0", "0", "AUTOSTART" });
                 string moved = "TXT_" + System.DateTime.Today.ToString("yyyyMMdd");
-                Assert.Equal(new[] { true, false }, new[] { Directory.Exists(Path.Combine(root, "err", moved)), Directory.Exists(Path.Combine(root, "ok", moved)) });
+                Assert.Equal(new[] { true, false }, new[] { File.Exists(Path.Combine(root, "err", moved, "pagos.txt")), Directory.Exists(Path.Combine(root, "ok", moved)) });
                 Assert.Equal(new[] { "DOC1|AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|1160|OK" }, Query("SELECT NoDocumentoPago, UUIDFactura, ImportePagado, Observaciones FROM [" +
                     new CLS_MAESTRA { ConnectionString = ebook }.GetHeaderTableName("PagosERP") + "] WHERE NUM_DOC > 0").Rows.Cast<DataRow>()
                     .Select(r => string.Join("|", r[0], r[1], System.Convert.ToDecimal(r[2]).ToString("0.##"), r[3])));
@@ -70,6 +72,16 @@ namespace AuditaNET.Tests
                 Start("ANFE", new[] { "0", "0", "0", "1", "0", "1", "AUTOSTART" });
                 Assert.Equal(new[] { "DOC1|AAAAAAAA-BBBB-CCCC-DDDD-EEEEEEEEEEEE|EXISTE" }, Query("SELECT NoDocumentoPago, UUIDFactura, ExisteSAT FROM [" +
                     new CLS_MAESTRA { ConnectionString = ebook }.GetHeaderTableName("PagosConciliados") + "] WHERE NUM_DOC > 0").Rows.Cast<DataRow>().Select(r => string.Join("|", r[0], r[1], r[2])));
+                // By hand the same file, loaded and imported with its errors, opens the report of its payments.
+                File.WriteAllLines(Path.Combine(input, "pagos.txt"), layout);
+                int clicks = 0;
+                List<string> shown = Start("ANDC", new[] { "0", "0", "0" }, form =>
+                {
+                    if (form.Name != "xERP120010" || clicks == 2) return true;
+                    Field<DevExpress.XtraBars.BarButtonItem>(form, clicks++ == 0 ? "CargarbarButtonItem" : "ImportarbarButtonItem").PerformClick();
+                    return false;
+                }, true);
+                Assert.Contains("Complementos de Pagos|", shown);
             }
         }
 
