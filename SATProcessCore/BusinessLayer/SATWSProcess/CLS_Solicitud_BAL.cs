@@ -1554,7 +1554,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
         /// Counts the CFDIs in the metadata stored for the user's range, which is historical or
         /// current depending on IsAHistoric. If the total is over _LimiteCFDIsSAT, the range is
         /// split into several CFDI requests; otherwise a single one is created. Any error is logged
-        /// and 0 is returned.
+        /// and passed on to the caller.
         /// </summary>
         public int StartConteoComprobantes(CLS_SolicitudUsuario_Info SolicitudUsuario)
         {
@@ -1607,7 +1607,7 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
             catch (Exception ex)
             {
                 Funciones.Log("StartConteoComprobantes: " + ex.Message, "CheckingConteoComprobantes");
-                return 0;
+                throw;
             }
         }
 
@@ -1810,12 +1810,12 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                     Save(SolicitudSAT);
                 }
                 // Returns the number of date ranges, each saved as a new CFDI request. An empty
-                // range list throws, and the exception is caught here, so the method returns 0.
+                // range list or a failed save throws, and the error is passed on to the caller.
                 return ListRangos.Count;
             }
             catch (Exception ex)
             {
-                return 0;
+                throw new Exception("BuildSolicitudSATByRango: " + ex.Message);
             }
         }
 
@@ -1856,13 +1856,13 @@ namespace SATProcessCore.BusinessLayer.SATWSProcess
                     };
                     Save(SolicitudSAT);
                 }
-                // Returns 1 on success and 0 on any failure. Existing requests stay finalized even
-                // when building the new ones fails.
+                // Returns 1 on success; any failure is passed on to the caller. Existing requests
+                // stay finalized even when building the new ones fails.
                 return 1;
             }
             catch (Exception ex)
             {
-                return 0;
+                throw new Exception("BuildSolicitudUsuarioBySolicitudSATExistente: " + ex.Message);
             }
         }
 
