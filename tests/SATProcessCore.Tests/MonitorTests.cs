@@ -10,6 +10,7 @@ using ConnectorSATCore.Tests;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Service;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.PROCNASA;
@@ -111,11 +112,12 @@ namespace SATProcessCore.Tests
                     // were asked for (a database of a server of its own, whose installs have not
                     // made the book yet).
                     var requests = new SATProcessCore.BusinessLayer.SATWSProcess.CLS_Solicitud_BAL(GLOBAL.CONFIG.SystemConnectionString);
-                    Assert.Equal(1, requests.StartConteoComprobantes(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info
+                    var count = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info
                     {
                         IdInterno = (string)request["IdInterno"], Fecha = DateTime.Now, FechaInicial = new DateTime(2024, 1, 1), FechaFinal = new DateTime(2024, 1, 31, 23, 59, 59),
                         TipoComprobante = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudUsuario_Info.Tipo_Comprobante.Emitidos
-                    }));
+                    };
+                    Assert.Equal(1, requests.StartConteoComprobantes(count));
                     var userRequest = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_SolicitudInfo { IdSolicitudUsuario = (string)request["IdInterno"] };
                     Assert.Equal(0, requests.GetCantidadSolicitudesDivididasBySolicitud(userRequest));
                     using (CLS_SqlServerFixture other = new CLS_SqlServerFixture())
@@ -123,6 +125,21 @@ namespace SATProcessCore.Tests
                         Assert.ThrowsAny<Exception>(() => requests.GetSolicitudesByProject(2, other.ConnectionString(CLS_SqlServerFixture.DbSystem)));
                     }
                     Assert.Equal(0, requests.GetCantidadSolicitudesDivididasBySolicitud(userRequest));
+
+                    // Over the limit of CFDIs of one SAT request the count splits the period in date
+                    // ranges, each a request of its own; with the book of the requests gone, the
+                    // count fails rather than pass as done.
+                    int limit = CLS_EnvioSolicitudUsuario._LimiteCFDIsSAT;
+                    CLS_EnvioSolicitudUsuario._LimiteCFDIsSAT = 1;
+                    try
+                    {
+                        Query("DROP TABLE SATProcessRequest");
+                        Assert.Contains("SATProcessRequest", Assert.ThrowsAny<Exception>(() => requests.StartConteoComprobantes(count)).Message);
+                    }
+                    finally
+                    {
+                        CLS_EnvioSolicitudUsuario._LimiteCFDIsSAT = limit;
+                    }
                 }
                 finally
                 {
