@@ -76,6 +76,11 @@ namespace AuditaNET.Tests
         private static List<Tuple<Form, string>> Start(string Option, Action<Form> Fill, params string[] Parameters)
         {
             List<Tuple<Form, string>> closed = new List<Tuple<Form, string>>();
+            // Mono's HttpWebRequest now and then posts its completion to the caller's
+            // SynchronizationContext: on the screen's thread, blocked in SAT's download (a synchronous
+            // WCF call), that hangs the call until its timeout. The downloads run without one.
+            WindowsFormsSynchronizationContext.AutoInstall = Option != "ANRG" && Option != "ANDA";
+            if (!WindowsFormsSynchronizationContext.AutoInstall) System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             using (Timer closer = new Timer { Interval = 200 })
             {
                 closer.Tick += (sender, e) =>
@@ -93,7 +98,14 @@ namespace AuditaNET.Tests
                     top.Close();
                 };
                 closer.Start();
-                new CLS_Execute().Start(new[] { Login, Password, Option }.Concat(Parameters).ToArray());
+                try
+                {
+                    new CLS_Execute().Start(new[] { Login, Password, Option }.Concat(Parameters).ToArray());
+                }
+                finally
+                {
+                    WindowsFormsSynchronizationContext.AutoInstall = true;
+                }
             }
             return closed;
         }
@@ -337,7 +349,7 @@ namespace AuditaNET.Tests
             {
                 Install();
                 if (!FielStored) StoreFiel();
-                Assert.DoesNotContain(Start("ANRG", null, "2024-01-01", "2024-01-31", "1", "0", "0"), c => c.Item1.Name == "MessageBoxForm");
+                Assert.DoesNotContain(Start("ANRG", null, "2024-01-01", "2024-01-31", "1", "0", "0"), c => c.Item1.GetType().Name == "MessageBoxForm");
                 Assert.Equal(SATFixture.Uuids, Query("SELECT UUID FROM gMetadatosSAT WHERE NUM_DOC > 0 AND RFCEmisor = 'AAA010101AAA' ORDER BY UUID").Rows.Cast<DataRow>().Select(r => (string)r[0]));
                 Assert.Equal(1, Query("SELECT COUNT(*) FROM SATProcessRequest WHERE NUM_DOC > 0 AND TipoSolicitud = 'CFDI' AND RFCEmisor = 'AAA010101AAA' AND FechaInicial = '2024-01-01'").Rows[0][0]);
 
@@ -377,7 +389,7 @@ namespace AuditaNET.Tests
                 new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.SATWSProcess.CLS_Verificacion_BAL("").Save(new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATWSProcess.CLS_VerificacionInfo(
                     service.VerifyRequestWSSATNew(request, ConnectorSATCore.Requester.TipoDescargaMasivaTerceros.CFDI, ConnectorSATCore.EntityObjects.Enumeradores.Estado_Comprobante.Todos, ConnectorSATCore.EntityObjects.Enumeradores.Complemento.NoAplica)));
 
-                Assert.DoesNotContain(Start("ANDA", null, "0", "1", "0", request.Id.ToString()), c => c.Item1.Name == "MessageBoxForm");
+                Assert.DoesNotContain(Start("ANDA", null, "0", "1", "0", request.Id.ToString()), c => c.Item1.GetType().Name == "MessageBoxForm");
                 DataTable downloads = Grid(Start("ANCO", null, "0", "0").Single().Item1, "DescargasGridControl");
                 DataRow download = Assert.Single(downloads.Rows.Cast<DataRow>(), r => (string)r["IdSolicitud"] == request.IdSolicitud);
                 using (Ionic.Zip.ZipFile package = Ionic.Zip.ZipFile.Read((string)download["RutaZip"]))
@@ -390,7 +402,7 @@ namespace AuditaNET.Tests
                 SATProcessCore.Properties.Settings.Default["SATProcessCore_RequestService1_Service"] = ((System.Configuration.ClientSettingsSection)System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None)
                     .GetSection("applicationSettings/SATProcessCore.Properties.Settings")).Settings.Get("SATProcessCore_RequestService1_Service").Value.ValueXml.InnerText;
                 WithStandIn("RequestService", 8662, Path.Combine(SAT.Folder, "RequestService"), () => WithPermissions(() =>
-                    Assert.DoesNotContain(Start("ANDB", null, "0", "1", "0", request.Id.ToString()), c => c.Item1.Name == "MessageBoxForm")));
+                    Assert.DoesNotContain(Start("ANDB", null, "0", "1", "0", request.Id.ToString()), c => c.Item1.GetType().Name == "MessageBoxForm")));
                 Assert.Equal(SATProcessCore.EntityObjects.Enums.SolicitudSAT.Status.Importada, requests.GetEntityObject(request.Id).EstatusAuditaNET);
             }
         }
