@@ -21,16 +21,20 @@ namespace SATProcessCore.DataLayer
         }
 
         /// <summary>
-        /// The rows of the day; an empty table when nothing was logged that day.
+        /// The rows of the day; an empty table when nothing was logged that day. Read under the lock of
+        /// Save, which rewrites the whole file.
         /// </summary>
         public DataTable Load(DateTime ExecutionDate)
         {
             DataTable Table = CreateTable();
             string fileName = GetFileName(ExecutionDate);
-            if (File.Exists(fileName))
+            lock (FileLock)
             {
-                using (StringReader Rd = new StringReader(Funciones.FileReadAllText(fileName)))
-                    Table.ReadXml(Rd);
+                if (File.Exists(fileName))
+                {
+                    using (StringReader Rd = new StringReader(Funciones.FileReadAllText(fileName)))
+                        Table.ReadXml(Rd);
+                }
             }
             return Table;
         }
