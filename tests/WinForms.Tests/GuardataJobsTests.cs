@@ -366,6 +366,10 @@ namespace WinForms.Tests
         {
             Imported();
             string folder = Folder();
+            // Mono's file dialog opens in the folder it showed last (MWFConfig, kept in the home folder), and its thread that makes
+            // the thumbnails of the images there waits for the screen's thread while holding the lock that Save waits for: it opens
+            // in the empty folder instead.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig")?.GetMethod("SetValue").Invoke(null, new object[] { "FileDialog", "LastFolder", folder });
             List<string> shown = Run("EXPORTARXMLPAGOS", form =>
             {
                 ComboBox name = All(form).OfType<ComboBox>().First(x => x.Text == "Save Here");
