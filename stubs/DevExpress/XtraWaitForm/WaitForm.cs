@@ -16,7 +16,11 @@ namespace DevExpress.XtraWaitForm
             ControlBox = false;
             ShowInTaskbar = false;
             TopMost = true;
-            StartPosition = FormStartPosition.CenterScreen;
+            // At the screen's corner, not under the pointer: Mono's X11 driver keeps one hover timer for
+            // all threads, and a form of SplashScreenManager's own thread that opens or closes under the
+            // pointer has both threads handle the crossing at once ("Key cannot be null").
+            StartPosition = FormStartPosition.Manual;
+            Location = Point.Empty;
             ClientSize = new Size(300, 90);
             Controls.Add(Panel);
         }
