@@ -83,6 +83,9 @@ namespace SATProcessCore.Tests
                     Assert.True(initializer.Verify());
                     if (!Installed.Contains(Sql))
                     {
+                        // The books' wait form installs WinForms' SynchronizationContext on this thread, to which Mono's HttpWebRequest
+                        // then posts the completions of the job's synchronous WCF calls while the thread waits in them: the test's own is put back.
+                        SynchronizationContext context = SynchronizationContext.Current;
                         new ChkAuditaNET().ExecuteAssemblyBookStructure();
                         new ChkSATProcess().ExecuteAssemblyBookStructure();
                         new CHKAuditaNET { EBookConnectionString = GLOBAL.CONFIG.SystemConnectionString, PasswordConnectionString = GLOBAL.CONFIG.PassConnectionString, EstuderConnectionString = GLOBAL.CONFIG.EstuderConnectionString, ProjectID = 1 }.ExecuteAssemblyBookStructure();
@@ -90,6 +93,7 @@ namespace SATProcessCore.Tests
                         if (new CLS_CompaniaBAL().GetCompaniaInfo() == null)
                             LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Functions.InsertinBook(LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks.CLS_CompaniaDAL.BookName,
                                 new List<CLS_FieldValues> { new CLS_FieldValues("Rfc", SATFixture.Rfc), new CLS_FieldValues("RazonSocial", "EMPRESA PRUEBA") }, null, GLOBAL.CONFIG.SystemConnectionString);
+                        SynchronizationContext.SetSynchronizationContext(context);
                         Installed.Add(Sql);
                     }
                     Job(initializer);
